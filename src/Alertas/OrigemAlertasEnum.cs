@@ -1,0 +1,10 @@
+namespace SIVPP.Library.Alertas
+{
+  public enum OrigemAlertasEnum
+  {
+    MonitoramentoVideos,
+    WebService,
+    VideosSendoGravados,
+    NA,
+  }
+}

@@ -1,0 +1,12 @@
+namespace SIVPP.Library.Contato
+{
+  /// <summary>
+  /// Tipos de Cadastro
+  /// </summary>
+  public enum TiposCadastro
+  {
+    CPF,
+    CNPJ,
+    Nenhum
+  }
+}

@@ -1,0 +1,10 @@
+namespace SIVPP.Library.NotaFiscalE
+{
+  public enum StatusNotaFiscalEnum
+  {
+    ND,
+    Cancelado,
+    Vencido,
+    Emitido
+  }
+}

@@ -1,0 +1,8 @@
+namespace SIVPP.Library.Parametros
+{
+  public enum ParametrosTipos
+  {
+    NO,
+    NP
+  }
+}

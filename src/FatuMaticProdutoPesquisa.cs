@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Security.Principal;
 using System.Text;
 using Otimiza;
-using Otimiza.Utilidades;
 
 namespace SIVPP.Library
 {

@@ -4,7 +4,6 @@ using Csla.Validation;
 using SIVPP.Library.Parametros;
 using SIVPP.Library.Alertas;
 using Otimiza;
-using SIVPP.Library.Destinatarios;
 
 namespace SIVPP.Library.Acessos
 {

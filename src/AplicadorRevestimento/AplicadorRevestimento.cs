@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Text;
 
 using Csla;
-using Csla.Serialization;
 using Csla.Data;
 using Csla.Validation;
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using Csla.Security;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using PrincipalLibrary.Historicos;
@@ -1962,7 +1961,7 @@ namespace SIVPP.Library.CIPP
                     continue;
                 if (inspecao.SIVPP_OrdemServicoItemId != _sIVPP_OrdensServicoItensId)
                     return false;
-                if (inspecao.Situacao == Inspecoes.InspecaoSituacaoEnum.Naoiniciada)
+                if (inspecao.Situacao == Listas.SituacaoInspecaoEnum.Aberta)
                     return false;
                 if (inspecao.Aprovado)
                     return false;
@@ -2061,7 +2060,7 @@ namespace SIVPP.Library.CIPP
 
             if (inspecao.Count > 0)
             {
-                if (!IsNew || inspecao[0].Situacao == Inspecoes.InspecaoSituacaoEnum.Naoiniciada)
+                if (!IsNew || inspecao[0].Situacao == Listas.SituacaoInspecaoEnum.Aberta)
                 {
                     if (data.Date.Date > Talberia.InternalDateTime.Now.Date)
                         return true;

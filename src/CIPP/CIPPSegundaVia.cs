@@ -7,7 +7,6 @@ using Csla.Data;
 using Talberia;
 using Csla.Validation;
 using TalberiaCsla;
-using PrincipalLibrary.Parametros;
 using SIVPP.Library.Controle;
 using SIVPP.Library.Controle.ControleCIPP;
 

@@ -1046,7 +1046,7 @@ namespace SIVPP.Library.CIV
                         }
                         else
                         {
-                            if (i.Situacao == Inspecoes.StatusInspecoesCodigoEnum.EmAndamento)
+                            if (i.Situacao == Listas.SituacaoInspecaoEnum.Aberta)
                             {
                                 return false;
                             }
@@ -1086,7 +1086,7 @@ namespace SIVPP.Library.CIV
 
             if (vCivInspecao.Count > 0)
 	        {
-                if (!IsNew || vCivInspecao[0].Situacao == Inspecoes.StatusInspecoesCodigoEnum.EmAndamento)
+                if (!IsNew || vCivInspecao[0].Situacao == Listas.SituacaoInspecaoEnum.Aberta)
 		        {
                     if (data.Date.Date > Otimiza.InternalDateTime.Now.Date)
                     {

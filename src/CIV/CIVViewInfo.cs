@@ -7,7 +7,6 @@ using Csla;
 using Csla.Data;
 using System.ComponentModel;
 using OtimizaCsla;
-using OtimizaCsla.ObserverPattern;
 using OtimizaCoreSF;
 using Mensagens;
 using SIVPP.Library;

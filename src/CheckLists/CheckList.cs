@@ -4,7 +4,6 @@ using System.Text;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Csla.Serialization;
 using Csla.Validation;
 
 using PrincipalLibrary.Historicos;

@@ -3,7 +3,6 @@ using System.Text;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Csla.Serialization;
 
 namespace SIVPP.Library.CheckLists
 {

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 
 using Csla;
 using Csla.Data;
-using Csla.Serialization;
 
 using OtimizaCsla;
 using OtimizaCoreSF;

@@ -1,6 +1,5 @@
 using Csla;
 using Csla.Data;
-using TalberiaCore;
 using TalberiaCoreSF;
 using System;
 using System.Data.SqlClient;

@@ -2,7 +2,6 @@ using Csla;
 using Csla.Core;
 using Csla.Data;
 using TalberiaCsla;
-using TalberiaCore;
 using TalberiaCoreSF;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ namespace SIVPP.Library.Equipamento
     using TalberiaCsla;
     using Talberia;
     using Database = CoreLibrary.Config.Database;
-    using OtmController = CoreLibrary.Control.OtmController;
     using PrincipalLibrary;
     using SIVPP_Mensagens;
     using SIVPP_Mensagens.ResourcesFile;

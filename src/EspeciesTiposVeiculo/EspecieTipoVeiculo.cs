@@ -6,11 +6,9 @@ using System.Data;
 using OtimizaCsla;
 using System.ComponentModel;
 using Csla;
-using OtimizaCsla.Core;
 using Csla.Validation;
 using Csla.Data;
 using Csla.Core;
-using PrincipalLibrary.Validation;
 using SIVPP_Mensagens.ResourcesFile;
 using Mensagens.ResourcesFile;
 

@@ -6,7 +6,6 @@ using Csla.Core;
 using System.ComponentModel;
 using OtimizaCsla;
 using System.Globalization;
-using PrincipalLibrary.FiltroPesquisa.Classes;
 
 namespace SIVPP.Library.EspeciesTiposVeiculo
 {

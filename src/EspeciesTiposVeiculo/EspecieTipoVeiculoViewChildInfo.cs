@@ -6,7 +6,6 @@ using Csla.Data;
 using System.Data.SqlClient;
 using System.Data;
 using OtimizaCsla;
-using PrincipalLibrary.Compartilhados.Classes;
 
 namespace SIVPP.Library.EspeciesTiposVeiculo
 {

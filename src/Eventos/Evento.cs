@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using System.Windows.Forms;
 using Csla;
 using Csla.Data;
 

@@ -5,7 +5,6 @@ using Csla;
 using Csla.Data;
 using OtimizaCsla;
 using OtimizaCoreSF;
-using SIVPP.Library.Seguranca;
 using SIVPP.Mensagens;
 
 namespace SIVPP.Library.Eventos

@@ -2,7 +2,6 @@ using System;
 
 using System.Text;
 using Csla;
-using Csla.Serialization;
 using Csla.Validation;
 using Csla.Data;
 using System.ComponentModel;
@@ -353,7 +352,7 @@ namespace SIVPP.Library.EvidenciasNaoConformidades
 
             if (ex.Message.Contains("IX_SIVPP_NaoConformidadesEvidencias_Evidencia"))
                 throw new Csla.DatabaseValidationException(
-                    string.Format(ResourcesFile.MensagemRestricao.IX_SIVPP_NaoConformidadesEvidencias_Evidencia,
+                    string.Format(SIVPP_Mensagens.ResourcesFile.MensagemRestricao.IX_SIVPP_NaoConformidadesEvidencias_Evidencia,
                         _evidencia, _item));
 
             if (ex.Number == 50000)

@@ -2,7 +2,6 @@ using System;
 
 using System.Text;
 using Csla;
-using Csla.Serialization;
 using Csla.Data;
 
 #if(!SILVERLIGHT)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Csla;
 using OtimizaCsla;
-using Csla.Serialization;
 
 #if (!SILVERLIGHT)
 using System.Data.SqlClient;

@@ -2,7 +2,6 @@ using System;
 using Csla;
 using Csla.Data;
 using OtimizaCsla;
-using Csla.Serialization;
 
 #if(!SILVERLIGHT)
 using System.Data.SqlClient;

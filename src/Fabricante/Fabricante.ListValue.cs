@@ -18,7 +18,7 @@ namespace SIVPP.Library.Fabricante {
         }
 
         public static FabricanteListValue Get() {
-            return DataPortal.Fetch<FabricanteListValue>();
+            return DataPortal.Fetch<FabricanteListValue>(new FilterCriteria());
         }
 
         public static FabricanteListValue Get(string initialValue) {
@@ -35,6 +35,9 @@ namespace SIVPP.Library.Fabricante {
             public bool InitialValueEnabled = false;
             public string InitialValue = string.Empty;
             public System.Guid GruposGerenciaisId = default(System.Guid);
+
+            public FilterCriteria() {
+            }
 
             public FilterCriteria(string initialValue) {
                 InitialValue = initialValue;

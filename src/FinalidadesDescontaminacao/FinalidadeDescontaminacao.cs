@@ -2,13 +2,10 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Csla.Security;
 using CoreLibrary;
 using System.ComponentModel;
 using Csla.Validation;
-using TalberiaCore;
 using TalberiaCoreSF;
-using SIVPP_Mensagens;
 using SIVPP_Mensagens.ResourcesFile;
 using TalberiaCsla;
 

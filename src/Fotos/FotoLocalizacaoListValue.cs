@@ -53,11 +53,11 @@ namespace SIVPP.Library.Fotos
         {
             this.RaiseListChangedEvents = false;
 
-            using (var ctx = Database.GetContext())
+            using (SqlConnection cn = new SqlConnection(Database.SivppConnection))
             {
-                using (SqlCommand cmd = ctx.Connection.CreateCommand())
+                using (SqlCommand cmd = cn.CreateCommand())
                 {
-                    ctx.Connection.Open();
+                    cn.Open();
 
                     cmd.CommandType = CommandType.StoredProcedure;
 

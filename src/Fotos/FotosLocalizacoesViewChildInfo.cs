@@ -3,9 +3,6 @@ using Csla;
 using Csla.Data;
 using System.ComponentModel;
 using SIVPP.Library.Inspecoes;
-using SIVPP.Library.LocalizacoesInternasViews;
-using SIVPP.Library.PaisViews;
-using SIVPP.Library.SolicitanteViews;
 using System.Windows;
 
 namespace SIVPP.Library.Fotos

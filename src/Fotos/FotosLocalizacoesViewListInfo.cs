@@ -11,7 +11,6 @@ using TalberiaCoreSF;
 using System.Diagnostics;
 using TalberiaCsla;
 using SIVPP.Library.Inspecoes;
-using SIVPP.Library.ModelosCalculo;
 using SIVPP.Library.ParametrosFotos;
 using System.Windows;
 

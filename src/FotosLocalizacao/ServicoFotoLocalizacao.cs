@@ -6,7 +6,6 @@ using PrincipalLibrary.Historicos;
 using Csla;
 using Csla.Data;
 using CoreLibrary.Connector;
-using TalberiaCore;
 using SIVPP_Mensagens;
 using SIVPP_Mensagens.ResourcesFile;
 using CoreLibrary.Business;
@@ -59,7 +58,7 @@ namespace SIVPP.Library.FotosLocalizacao
 
         public override OtmSqlConnector GetConnector()
         {
-            return SIVPP.Library.Core.Database.SIVPP;
+            return SIVPP.Library.Database.SIVPP;
         }
 
         #endregion

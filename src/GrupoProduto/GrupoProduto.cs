@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using System.Data;
 using System.ComponentModel;
 using Csla;
-using Csla.Security;
 using Csla.Data;
 using TalberiaCsla;
 using FiscalLibrary;

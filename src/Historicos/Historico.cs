@@ -6,8 +6,6 @@ using Csla.Data;
 using Csla.Validation;
 using Otimiza;
 using OtimizaCsla.HistoryLogging;
-using SIVPP.Library.Shared;
-using SIVPP.Library.Principal.Aplicacao;
 
 namespace SIVPP.Library.Historicos
 {

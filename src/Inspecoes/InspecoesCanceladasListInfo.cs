@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using SIVPP.Library.Validators;
 using TalberiaCoreSF;
 
 namespace SIVPP.Library.Inspecoes

@@ -6,12 +6,9 @@ using CoreLibrary.Connector.Core;
 using TalberiaCoreSF;
 using SIVPP_Mensagens;
 using CoreLibrary.Connector;
-using CoreLibrary.DataAccess;
 using Csla.Data;
-using SIVPP.Library.Validators;
 using System.Collections.Generic;
 using Mensagens;
-using SIVPP.Library.Pagamentos;
 
 namespace SIVPP.Library.Inspecoes
 {

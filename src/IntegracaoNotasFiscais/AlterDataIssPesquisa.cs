@@ -6,7 +6,6 @@ using System.Text;
 using Csla;
 using Csla.Data;
 using OtimizaCsla;
-using SIVPP.Library.Comum.Fiscal;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.ComponentModel;
 using Csla;
-using Talberia.Csla;
 using Csla.Data;
 
 namespace SIVPP.Library.IntegracaoNotasFiscais

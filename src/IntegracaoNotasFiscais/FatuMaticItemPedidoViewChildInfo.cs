@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Csla.Rules.CommonRules;
 using System.ComponentModel;
 
 namespace SIVPP.Library.IntegracaoNotasFiscais

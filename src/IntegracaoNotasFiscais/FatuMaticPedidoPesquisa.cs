@@ -7,7 +7,6 @@ using OtimizaCsla;
 using System.Globalization;
 using System.Text;
 using System.Data.SqlClient;
-using OtimizaCsla.DataAccess;
 
 
 namespace SIVPP.Library.IntegracaoNotasFiscais

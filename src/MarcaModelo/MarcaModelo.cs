@@ -4,7 +4,6 @@ using System.Text;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using Csla.Security;
 using System.Data.SqlClient;
 using System.Data;
 using System.Transactions;
@@ -306,14 +305,14 @@ namespace SIVPP.Library.MarcaModelo
                 {
                     CheckDataBaseRules(ex);
                 }
+                _id = (int)cm.Parameters["@NewId"].Value;
             }
         }
 
         private void AddInsertParameters(SqlCommand cm)
         {
             cm.Parameters.AddWithValue("@Descricao", _descricao);
-            // Output parameter declared without a value. The procedure fills it, and this method
-            // does not read it.
+            // Output parameter declared without a value; the procedure fills it with the new Id.
             cm.Parameters.Add("@NewId", SqlDbType.Int);
             cm.Parameters.AddWithValue("@Ativo", _ativo);
 

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using Csla.Security;
 using TalberiaCsla;
 
 

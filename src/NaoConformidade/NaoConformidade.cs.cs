@@ -7,7 +7,6 @@ using Csla;
 using Csla.Data;
 using SIVPP_Mensagens.ResourcesFile;
 using Csla.Validation;
-using PrincipalLibrary.DataType;
 using PrincipalLibrary.Historicos;
 using OtimizaCsla;
 

@@ -5,7 +5,6 @@ using Csla.Data;
 using Csla.Validation;
 using System.Data.SqlClient;
 using SIVPP_Mensagens.ResourcesFile;
-using PrincipalLibrary.DataType;
 using OtimizaCsla;
 
 namespace SIVPP.Library.NaoConformidade 

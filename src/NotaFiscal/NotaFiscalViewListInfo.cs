@@ -5,7 +5,6 @@ using Talberia;
 using TalberiaCsla;
 using TalberiaCoreSF;
 using System.Collections.Generic;
-using SIVPP_Mensagens;
 
 namespace SIVPP.Library.NotaFiscal
 {

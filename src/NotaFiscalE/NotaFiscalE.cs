@@ -9,7 +9,6 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 using PrincipalLibrary;
-using PrincipalLibrary.Enumeradores;
 using PrincipalLibrary.Historicos;
 using SIVPP_Mensagens.ResourcesFile;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using System.Text;
 using Csla;
-using Csla.Serialization;
 using Csla.Data;
 using OtimizaCsla;
 

@@ -1503,7 +1503,7 @@ namespace SIVPP.Library.OrdemServico
             ContatoViewListInfo lista = ContatoViewListInfo.GetById(this._principal_ContatosContratanteId);
             if (lista.Count > 0)
             {
-                Contato pessoa = lista[0];
+                PrincipalLibrary.Contatos.Contato pessoa = lista[0];
                 // The display form is document then name, joined by " - ".
                 this._contratanteNome = string.Format("{0} - {1}", pessoa.CpfCnpj, pessoa.NomeRazaoSocial);
             }
@@ -1533,7 +1533,7 @@ namespace SIVPP.Library.OrdemServico
             ContatoViewListInfo lista = ContatoViewListInfo.GetById(this._principal_ContatosProprietarioId);
             if (lista.Count > 0)
             {
-                Contato pessoa = lista[0];
+                PrincipalLibrary.Contatos.Contato pessoa = lista[0];
                 _proprietarioNome = string.Format("{0} - {1}", pessoa.CpfCnpj, pessoa.NomeRazaoSocial);
             }
         }
@@ -1546,7 +1546,7 @@ namespace SIVPP.Library.OrdemServico
             ContatoViewListInfo lista = ContatoViewListInfo.GetById(this._principal_ContatosCondutorId);
             if (lista.Count > 0)
             {
-                Contato pessoa = lista[0];
+                PrincipalLibrary.Contatos.Contato pessoa = lista[0];
                 _condutorNome = string.Format("{0} - {1}", pessoa.CpfCnpj, pessoa.NomeRazaoSocial);
             }
         }

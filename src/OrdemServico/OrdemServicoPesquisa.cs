@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using OtimizaCsla;
 using Mensagens;
-using SIVPP.Library.Resources;
 using System.Globalization;
 using Otimiza;
 

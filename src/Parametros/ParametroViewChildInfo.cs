@@ -5,7 +5,6 @@ namespace SIVPP.Library.Parametros
     using System.ComponentModel;
     using Csla;
     using Csla.Core;
-    using Csla.Serialization;
     using Csla.Data;
     using OtimizaCsla;
     using OtimizaCoreSF;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
 using Csla.Data;
-using Csla.DataPortalClient;
-using Csla.Web;
 using OtimizaCsla;
 
 namespace SIVPP.Library.ParametrosAlterData

@@ -5,12 +5,9 @@ using System.Data.SqlClient;
 
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 using Csla.Data;
 
 using OtimizaCsla;
-using OtimizaCsla.ExceptionType;
-using OtimizaCsla.CustomAttribute;
 
 using PrincipalLibrary.Historicos;
 

@@ -3,11 +3,9 @@ using System.Data;
 using System.Data.SqlClient;
 
 using Csla;
-using Csla.Serialization;
 using Csla.Data;
 
 using OtimizaCsla;
-using OtimizaCsla.ExceptionType;
 
 namespace SIVPP.Library.ProcessoFotografico
 {

@@ -6,13 +6,10 @@ using Csla.Data;
 using Talberia;
 using System.Data;
 using TalberiaCsla;
-using TalberiaCsla.Log;
 using TalberiaCoreSF;
 using System.Linq.Expressions;
 using System.Security.Permissions;
-using Csla.Serialization;
 using Csla.Core;
-using Csla.Security;
 
 namespace SIVPP.Library.RecuperarSenhas
 {

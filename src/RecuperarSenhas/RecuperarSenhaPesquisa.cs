@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Validation;
 using System.ComponentModel;
-using OtimizaDados;
 namespace SIVPP.Library.RecuperarSenhas
 {
     [Serializable]

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Csla.Data;
+using Csla;
 using OtimizaCoreSF;
 using OtimizaCsla;
 

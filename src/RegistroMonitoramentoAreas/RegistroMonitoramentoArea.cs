@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using OtimizaCSLA = Otimiza.Csla;
 using OtimizaCoreSF;
 using Otimiza;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Text;
 using Csla;
-using w = Talberia.Resources.MensagemProvider;
 using TalberiaCsla;
 using TalberiaCoreSF;
 using Talberia;

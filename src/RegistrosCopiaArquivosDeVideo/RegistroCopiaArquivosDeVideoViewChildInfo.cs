@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using TalberiaCsla;
-using TalberiaCsla.Log;
 using TalberiaCoreSF;
 
 namespace SIVPP.Library.RegistrosCopiaArquivosDeVideo

@@ -5,13 +5,10 @@ using System.Data.SqlClient;
 using Csla.Data;
 using System.Data;
 using TalberiaCsla;
-using TalberiaCsla.Log;
 using TalberiaCoreSF;
 using System.Linq.Expressions;
 using System.Security.Permissions;
-using Csla.Serialization;
 using Csla.Core;
-using Csla.Security;
 using Talberia;
 
 namespace SIVPP.Library.RegistrosCopiaArquivosDeVideo

@@ -5,19 +5,13 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Csla.Core;
-using Csla.Serialization;
 
 using Otimiza;
-using Otimiza.Csla;
-using Otimiza.Properties;
 using Otimiza.Windows;
-using Otimiza.Collections.ObjectModel;
-using Otimiza.Configuration;
 using Csla.Validation;
 
 using PrincipalLibrary;
 using OtimizaCoreSF;
-using SIVPP_Mensagens;
 
 namespace SIVPP.Library.RegistrosExclusaoArquivoDeVideo
 {

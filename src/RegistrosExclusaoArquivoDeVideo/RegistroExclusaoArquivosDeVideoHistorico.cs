@@ -15,7 +15,6 @@ using System.ComponentModel;
 using SIVPP.Library;
 using TalberiaCoreSF;
 
-using Talberia.DatabaseObjects;
 
 namespace SIVPP.Library.RegistrosExclusaoArquivoDeVideo
 {

@@ -5,7 +5,6 @@ using Csla.Data;
 
 using System.Text;
 
-using Talberia.DatabaseObjects;
 
 namespace SIVPP.Library.RegistrosExclusaoArquivoDeVideo
 {

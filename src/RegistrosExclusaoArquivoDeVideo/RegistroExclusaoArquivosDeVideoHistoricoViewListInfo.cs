@@ -1,10 +1,8 @@
 using System;
-using Otimiza.CorporateMessenger;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Core;
 using Csla.Data;
-using Csla.Properties;
 using Csla.Validation;
 using System.Data;
 using OtimizaCsla;

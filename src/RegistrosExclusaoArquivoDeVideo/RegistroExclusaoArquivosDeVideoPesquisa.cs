@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Otimiza.CorporateMessenger;
 using System.Data.SqlClient;
 using Csla;
-using Otimiza.Csla;
 using System.ComponentModel;
 using OtimizaCsla;
 

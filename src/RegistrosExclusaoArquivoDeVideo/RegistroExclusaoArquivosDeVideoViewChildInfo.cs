@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Otimiza.CorporateMessenger;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Core;
-using w = Talberia.Resources.MensagemProvider;
 using Csla.Data;
 using TalberiaCsla;
 using TalberiaCoreSF;

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Otimiza.Data;
 using SIVPP.Library.Listas;
-using FinanceiroLibrary.Contato.ContatoBanco;
-using FinanceiroLibrary.ClasseValor.ClasseValorCentroCusto;
 
 namespace SIVPP.Library.Relatorio
 {

@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Csla.Security;
 using Csla.Validation;
 using TalberiaCsla.Data;
 

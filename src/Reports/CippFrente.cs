@@ -4,7 +4,6 @@ using System.Data;
 using System.Xml.Serialization;
 using OtimizaCsla.Data;
 using OtimizaCsla;
-using Otimiza.Core.SF;
 using SIVPP.Library.ProcessoFotografico;
 using FinanceiroLibrary.ResponsaveisInspecao;
 using SIVPP.Library.CIPP;
@@ -16,7 +15,6 @@ using SIVPP.Library.OrdemServico;
 using SIVPP.Library.OrdemServico.OrdemServicoItem;
 using SIVPP.Library.Listas;
 using SIVPP.Library.Parametros;
-using SIVPP.Library.Parametros.Parametro;
 using PrincipalLibrary.Contatos;
 using SIVPP.Library.Servico;
 using SIVPP.Library.Security;
@@ -535,7 +533,7 @@ namespace SIVPP.Library.Reports
                     }
 
                     ContatoViewListInfo contatoList = ContatoViewListInfo.GetById(cipp.Principal_ContatosProprietarioId);
-                    Contato contato = null;
+                    PrincipalLibrary.Contatos.Contato contato = null;
 
                     if (contatoList.Count > 0)
                     {

@@ -1,8 +1,6 @@
 using System;
 using Csla;
-using Csla.Data;
 using System.Data;
-using Csla.Serialization;
 using OtimizaCsla.Data;
 using PrincipalLibrary.Contatos;
 using SIVPP.Library.Parametros;
@@ -15,8 +13,6 @@ using FinanceiroLibrary.ResponsaveisInspecao;
 using SIVPP.Library.Empresas.EmpresasDadosGarraria;
 using SIVPP.Library.Veiculo;
 using SIVPP.Library.Equipamento;
-using SIVPP.Library.Os;
-using SIVPP.Library.TabelasAuxiliares;
 using SIVPP.Library.OrdemServico;
 using SIVPP.Library.Inspecoes;
 using SIVPP.Library.CIPP;
@@ -833,7 +829,7 @@ namespace SIVPP.Library.Reports
 
                     ContatoViewListInfo listaContatos = ContatoViewListInfo.GetById(cIpp.Principal_ContatosProprietarioId);
 
-                    Contato proprietario = null;
+                    PrincipalLibrary.Contatos.Contato proprietario = null;
                     if (listaContatos.Count > 0)
                     {
                         proprietario = listaContatos[0];

@@ -10,16 +10,12 @@ using SIVPP.Library.Inspecoes;
 using SIVPP.Library.Empresas.EmpresasDadosGarraria;
 using PrincipalLibrary.Contatos;
 using SIVPP.Library.Veiculo;
-using SIVPP.Library.OrdensServicoFinanceiro;
 using PrincipalLibrary;
 using FinanceiroLibrary.ResponsaveisInspecao;
 using Otimiza;
 using SIVPP.Library.ParametrosFotos;
-using SIVPP.Library.Camera;
-using Otimiza.Plugin;
 using OtimizaCsla.Data;
 using SIVPP.Library.Fotos;
-using PrincipalLibrary.PickID;
 using FiscalLibrary.NotaFiscal;
 using FinanceiroLibrary.Lancamentos;
 using FinanceiroLibrary.LancamentosNfse;
@@ -27,9 +23,7 @@ using SIVPP.Library.CIV;
 using SIVPP.Library.Servico;
 using SIVPP.Library.OrdemServico;
 using SIVPP.Library.Parametros;
-using Otimiza.Csla;
 using SIVPP.Library.ProcessoFotografico;
-using SIVPP.Library.GestaoSiv;
 namespace SIVPP.Library.Reports
 {
     [Serializable()]
@@ -476,7 +470,7 @@ namespace SIVPP.Library.Reports
                 VeiculoViewChildInfo veiInfo = VeiculoViewListInfo.GetByOrdemServicoId(civInfo.SIVPP_OrdensServicoId)[0];
 
                 ContatoViewListInfo contatoList = ContatoViewListInfo.GetById(civInfo.Principal_ContatosProprietarioId);
-                Contato contatoProp = null;
+                PrincipalLibrary.Contatos.Contato contatoProp = null;
 
                 if(contatoList.Count > 0)
                 {

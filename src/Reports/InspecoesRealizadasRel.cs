@@ -4,13 +4,11 @@ using System.Data;
 using System.Xml.Serialization;
 
 using Csla;
-using Csla.Data;
 
 using Otimiza;
 
 using OtimizaCsla;
 using OtimizaCsla.Data;
-using OtimizaCsla.Reporting;
 
 using SIVPP.Library;
 using SIVPP.Library.Empresas.EmpresasDadosGarraria;

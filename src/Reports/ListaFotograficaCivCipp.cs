@@ -1,10 +1,5 @@
 using System;
 using Csla;
-using Otimiza.CsSf;
-using Otimiza.Csla;
-using Otimiza.Csla.Windows;
-using Llbll;
-using CsSf;
 using SIVPP.Library.Fotos;
 using SIVPP.Library.OrdemServico;
 using SIVPP.Library.Inspecoes;
@@ -12,14 +7,8 @@ using SIVPP.Library.Listas;
 using System.Data;
 using OtimizaCoreSF;
 using OtimizaCsla.Data;
-using Otimiza.Window;
 using Otimiza;
-using SIVPP.Library.Processos;
-using SireCsla;
 using PrincipalLibrary;
-using PrincipalLibrary.Processos;
-using PrincipalLibrary.Usuarios;
-using PrincipalLibrary.Permissoes;
 using System.Windows.Forms;
 using SIVPP.Library.OrdemServico.OrdemServicoItem;
 

@@ -3,11 +3,9 @@ using System.Data;
 using System.Xml.Serialization;
 
 using Csla;
-using Csla.Data;
 
 using OtimizaCsla;
 using OtimizaCsla.Data;
-using OtimizaCsla.Reporting;
 
 using SIVPP.Library.OrdemServico.OrdemServicoItem;
 using SIVPP.Library.Security;

@@ -2,19 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using OtimizaCsla.Aop;
-using OtimizaCsla.Core;
 using OtimizaCsla;
-using OtimizaCsla.Security;
 using OtimizaCsla.Data;
 
 using Csla.Data;
 
-using PrincipalLibrary.Municipios;
 using PrincipalLibrary.Contatos;
 
 using FiscalLibrary.ContatosDadosFiscais;
-using FiscalLibrary.ProcessoMigracaoNfse;
 using FiscalLibrary.NotaFiscal;
 
 using FinanceiroLibrary.Lancamentos;
@@ -22,61 +17,31 @@ using FinanceiroLibrary.LancamentosNfse;
 using FinanceiroLibrary.ResponsaveisInspecao;
 
 using SIVPP.Library.CIPP;
-using SIVPP.Library.CIPPNormas;
 using SIVPP.Library.DocumentoInspecao;
 using SIVPP.Library.Empresas;
-using SIVPP.Library.Empresas.EmpresasBoletos;
 using SIVPP.Library.Empresas.EmpresasDadosGarraria;
-using SIVPP.Library.Empresas.EmpresasLimitesUsuarios;
-using SIVPP.Library.Empresas.EmpresasTiposDocumentos;
-using SIVPP.Library.Empresas.EmpresasTiposDocumentos.EmpresasTiposDocumentosConfiguracoes;
-using SIVPP.Library.Empresas.EmpresasWBS;
 using SIVPP.Library.Equipamento;
-using SIVPP.Library.ErrosLog;
-using SIVPP.Library.Fotografo;
 using SIVPP.Library.Fotos;
-using SIVPP.Library.Grupo;
 using SIVPP.Library.Indicacao;
 using SIVPP.Library.OrdemServico;
-using SIVPP.Library.OrdemServico.OrdemServicoEventos;
 using SIVPP.Library.OrdemServico.OrdemServicoItem;
-using SIVPP.Library.OrdemServico.OrdemServicoRNC;
-using SIVPP.Library.OrdemServico.OrdemServicoRNC.OrdemServicoRNCItem;
-using SIVPP.Library.OrdemServico.OrdemServicoSelo;
-using SIVPP.Library.Otimiza;
 using SIVPP.Library.Parametros;
-using SIVPP.Library.Parametros.ParametrosBoleto;
-using SIVPP.Library.Permissoes;
-using SIVPP.Library.Planejamento;
-using SIVPP.Library.Principal;
 using SIVPP.Library.Security;
 using SIVPP.Library.Servico;
-using SIVPP.Library.Sistema;
 using SIVPP.Library.Usuario;
 using SIVPP.Library.Veiculo;
-using SIVPP.Library.WBS;
 
 using SIVPP.Library.DadoRNC.DadoRncCipp;
 using SIVPP.Library.DadoRNC.DadoRncCiv;
 
 using SIVPP.Library.Listas;
-using SIVPP.Library.OrdemServico.OrdemServicoRNC.OrdemServicoRNCItem.OrdemServicoRNCItemFoto;
 using SIVPP.Library.ProcessoFotografico;
-using SIVPP.Library.FotoEquipamento;
 using SIVPP.Library.NotaFiscal;
 
 using SIVPP.Library.CIV;
-using SIVPP.Library.CIV.CIVItem;
-using OtimizaCsla.Windows;
-using SIVPP.Library.Empresas.EmpresasParceiros;
 
-using SIVPP.Library.DocumentoInspecao.HierarquiaDocumentos;
-using SIVPP.Library.DocumentoInspecao.HierarquiaDocumentos.HierarquiaDocumentosNaoConformidades;
 
-using FiscalLibrary.NotasFiscaisItens;
-using FiscalLibrary.NotaFiscalItemRetencao;
 
-using FinanceiroLibrary.Rateios;
 
 namespace SIVPP.Library.Reports
 {

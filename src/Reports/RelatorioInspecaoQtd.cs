@@ -1,17 +1,13 @@
 using System;
 using System.Data;
 using TalberiaCsla;
-using SIVPP.Library.Clientes;
 using TalberiaCsla.Data;
 using SIVPP.Library.Equipamento;
 using SIVPP.Library.OrdemServico;
 using SIVPP.Library.OrdemServico.OrdemServicoItem;
-using SIVPP.Library.ExecutorDoServico.Collections;
 using SIVPP.Library.Empresas.EmpresasDadosGarraria;
 using SIVPP.Library.Parametros;
 using SIVPP.Library.Security;
-using SIVPP.Library.Municipio;
-using SIVPP.Library.Instrumento;
 using System.Linq;
 using System.Xml.Serialization;
 

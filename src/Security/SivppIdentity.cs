@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Principal;
 using Csla;
 using Csla.Data;
-using Csla.Security;
 using CoreLibrary;
 using Talberia;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Security.Principal;
 using Csla;
-using Csla.Security;
-using CoreLibrary.Security;
 using PrincipalLibrary.Security;
 
 namespace SIVPP.Library.Security

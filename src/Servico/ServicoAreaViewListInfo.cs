@@ -6,8 +6,6 @@ using Csla.Data;
 using OtimizaCsla;
 using OtimizaCoreSF;
 using CoreLibrary.Business;
-using PrincipalLibrary.Cartoes;
-using FinanceiroLibrary.Conta;
 
 namespace SIVPP.Library.Servico
 {

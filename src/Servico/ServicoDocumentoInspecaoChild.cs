@@ -8,12 +8,6 @@ using Csla.Validation;
 using OtimizaCsla;
 using CoreLibrary.Business;
 using PrincipalLibrary.Historicos;
-using FinanceiroLibrary.TabelaValor;
-using PrincipalLibrary.Contato;
-using PrincipalLibrary.Endereco;
-using FinanceiroLibrary.MapaRecibo;
-using FinanceiroLibrary.Conta;
-using PrincipalLibrary.ValorTabela;
 
 namespace SIVPP.Library.Servico
 {

@@ -3,12 +3,8 @@ using System.Data.SqlClient;
 using CoreLibrary.Business;
 using CoreLibrary.Connector;
 using PrincipalLibrary.Historicos;
-using PrincipalLibrary.ValorTabela;
-using PrincipalLibrary.TipoTelefone;
 using Csla;
-using Otimiza.Csla.Business;
 using OtimizaCsla;
-using FinanceiroLibrary.PlanoConta;
 
 namespace SIVPP.Library.Servico
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Csla.Security;
 using Csla.Validation;
 using CoreLibrary.Business;
 using CoreLibrary;

@@ -3,7 +3,6 @@ using Csla;
 using OtimizaCsla;
 using OtimizaCoreSF;
 using System.Data.SqlClient;
-using Otimiza.Library;
 using Otimiza;
 
 namespace SIVPP.Library.TipoIndicacao

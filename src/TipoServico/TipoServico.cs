@@ -1,14 +1,11 @@
 using System;
 using System.Data.SqlClient;
 
-using OtimizaCsla.Core;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
 
 using SIVPP.Library.Listas;
-using Csla.Reflection;
-using EnvironmentConfig.Environments;
 
 namespace SIVPP.Library.TipoServico
 {

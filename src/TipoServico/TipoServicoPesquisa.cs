@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Csla;
-using EnvironmentConfig.Environments;
 using Csla.Data;
 using System.Text;
 using System.Globalization;

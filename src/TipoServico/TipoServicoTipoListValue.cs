@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 
 using Csla;
 using Csla.Data;
-using EnvironmentConfig.Environments;
 
 namespace SIVPP.Library.TipoServico
 {

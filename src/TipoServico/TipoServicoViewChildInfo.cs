@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Csla;
-using EnvironmentConfig.Environments;
 using Csla.Data;
 using OtimizaCsla;
 

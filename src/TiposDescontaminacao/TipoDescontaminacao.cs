@@ -7,10 +7,8 @@ using System.Data.SqlClient;
 using System.Reflection.Emit;
 using OtimizaCsla;
 using OtimizaCoreSF;
-using SIVPP_Mensagens;
 using Mensagens;
 using Csla.Validation;
-using Otimiza.Library;
 
 
 namespace SIVPP.Library.TiposDescontaminacao

@@ -5,7 +5,6 @@ using System.Text;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using Otimiza.Library;
 using ClientDeployment.Library;
 using Otimiza;
 using OtimizaCsla;

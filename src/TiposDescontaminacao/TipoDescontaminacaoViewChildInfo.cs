@@ -2,7 +2,6 @@ using System;
 using Csla;
 using Csla.Data;
 using Otimiza;
-using Otimiza.Library;
 using System.Data;
 using System.Data.SqlClient;
 

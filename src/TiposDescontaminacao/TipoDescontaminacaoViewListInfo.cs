@@ -1,12 +1,10 @@
 using System;
 using Csla;
 using Csla.Data;
-using Csla.Security;
 using TalberiaCsla;
 using System.Data.SqlClient;
 using TalberiaCsla.Data;
 using Talberia;
-using Talberia.CodeBuilder;
 using TalberiaCoreSF;
 using SIVPP.Library.RelatoriosMensal;
 

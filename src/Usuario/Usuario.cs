@@ -4,19 +4,14 @@ using System.Data.SqlClient;
 using System.ComponentModel;
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 using Csla.Validation;
 using Csla.Data;
 using Talberia;
-using Talberia.Csla;
 using TalberiaCoreSF;
 using TalberiaCsla;
 using TalberiaCsla.Validation;
-using PrincipalLibrary.General;
-using PrincipalLibrary.Cargos;
 using PrincipalLibrary.Historicos;
 using SIVPP.Library.Usuario.Permissoes;
-using FiscalLibrary.Fiscal.NotasFiscaisServico;
 using SIVPP_Mensagens.ResourcesFile;
 namespace SIVPP.Library.Usuario
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Csla;
 using Csla.Validation;
-using Otimiza.Reflection;
 using Otimiza;
 using OtimizaCsla;
 using System.Text;

@@ -1,22 +1,17 @@
 using System;
 using System.Text;
 using Csla.Validation;
-using PrincipalLibrary.Contatos.ContatoTelefone;
 using Talberia;
 using TalberiaCsla;
-using SIVPP.Library.ComunicacaoAutomatica;
 using SIVPP_Mensagens.ResourcesFile;
 using System.Data;
 using System.Data.SqlClient;
 using PrincipalLibrary.Historicos;
-using SIVPP.Library.Pessoas;
 using SIVPP.Library.OrdemServico.OrdemServicoItem;
 using System.ComponentModel;
 using Csla;
 using Csla.Data;
 using PrincipalLibrary.Contatos;
-using PrincipalLibrary.Enderecos;
-using PrincipalLibrary.Pais;
 
 namespace SIVPP.Library.Veiculo
 {

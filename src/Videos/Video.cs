@@ -6,15 +6,12 @@ using System.Text;
 
 using Csla;
 using Csla.Data;
-using Csla.Security;
 using Csla.Validation;
 using System.Security.Cryptography;
 using System.IO;
 using Talberia;
-using TalberiaCoreSF.Utils;
 using TalberiaCoreSF;
 using CoreLibrary;
-using CoreLibrary.Control;
 using PrincipalLibrary;
 using SIVPP.Library.Areas;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Csla;
-using SIVPP.Library.Dicionarios;
-using SIVPP.Library.Inspecoes.Direcao;
 using SIVPP.Library.ParametrosFotos;
 using TalberiaCoreSF;
 using Talberia;

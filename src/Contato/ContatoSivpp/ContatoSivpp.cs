@@ -9,10 +9,7 @@ using Otimiza;
 using PrincipalLibrary.Contatos;
 using PrincipalLibrary.Historicos;
 using PrincipalLibrary;
-using Otimiza.Transactions;
 using FinanceiroLibrary.ContatosTipos;
-using SIVPP.Library.Contato.TipoContato;
-using SIVPP.Library.Parametros.Parametro;
 using SIVPP.Library.Security;
 using SIVPP_Mensagens;
 

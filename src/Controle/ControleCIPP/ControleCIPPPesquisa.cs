@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Serialization;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Text;

@@ -20,7 +20,7 @@ namespace SIVPP.Library.Controle.ControleCIV
         private string _numero = string.Empty;
         private int _numeroSequencial = 0;
         private SmartDate _dataEntrada = new SmartDate(true);
-        private StatusControleEnum _estado = StatusControleEnum.NaoDefinido;
+        private StatusControleEnum _estado = StatusControleEnum.ND;
         private Guid _sIVPP_ResponsaveisInspecaoId = Guid.Empty;
         private string _motivo = string.Empty;
         private string _inspetor = string.Empty;

@@ -421,8 +421,8 @@ namespace SIVPP.Library.Controle.ControleCIV
                 }
                 else
                 {
-                    string numeroPrefixoDocumento = ControleCIV.ControleCivInclusaoSequencia.EncontrarPrefixoNumeroCiv(documento.Numero.ToCharArray());
-                    string numeroPrefixoUltimoDocumento = ControleCIV.ControleCivInclusaoSequencia.EncontrarPrefixoNumeroCiv(ultimoDocumento.Numero.ToCharArray());
+                    string numeroPrefixoDocumento = ControleCivInclusaoSequencia.EncontrarPrefixoNumeroCiv(documento.Numero.ToCharArray());
+                    string numeroPrefixoUltimoDocumento = ControleCivInclusaoSequencia.EncontrarPrefixoNumeroCiv(ultimoDocumento.Numero.ToCharArray());
 
                     int numeroAtualDocumento = Convert.ToInt32(documento.Numero.Remove(documento.Numero.IndexOf(numeroPrefixoDocumento), numeroPrefixoDocumento.Length));
                     int numeroAtualUltimoDocumento = Convert.ToInt32(ultimoDocumento.Numero.Remove(ultimoDocumento.Numero.IndexOf(numeroPrefixoUltimoDocumento), numeroPrefixoUltimoDocumento.Length));

@@ -8,9 +8,7 @@ using Csla;
 using OtimizaCsla;
 using Csla.Data;
 using System.Data.SqlClient;
-using Csla.Serialization;
 using System.ComponentModel;
-using PrincipalLibrary.Pessoa.Empregado;
 
 #endregion
 

@@ -8,7 +8,6 @@ using Csla.Data;
 using System.Data.SqlClient;
 using System.ComponentModel;
 using Csla.Validation;
-using PrincipalLibrary.Pessoa.Empregado;
 
 
 

@@ -6,7 +6,6 @@ using Csla;
 using OtimizaCsla;
 using Csla.Data;
 using System.Data.SqlClient;
-using Otimiza.Library.PrincipalLibrary.Empresa;
 
 #endregion
 

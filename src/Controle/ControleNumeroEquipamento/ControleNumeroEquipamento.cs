@@ -7,8 +7,6 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 using Otimiza;
-using Culture = PrincipalLibrary.Culture;
-using UserHelper = Otimiza.UserHelper;
 using PrincipalLibrary.Historicos;
 
 namespace SIVPP.Library.Controle.ControleNumeroEquipamento

@@ -5,12 +5,7 @@ using Csla.Core;
 using Csla.Data;
 using Csla.Validation;
 using Otimiza;
-using Culture = PrincipalLibrary.Culture;
-using UserHelper = Otimiza.UserHelper;
 using SIVPP.Library.Controle.ControleNumeroEquipamento;
-using Csla.Serialization;
-using Otimiza.Csla;
-using Otimiza.Otimiza;
 using SIVPP_Mensagens;
 using SIVPP_Mensagens.ResourcesFile;
 

@@ -13,7 +13,6 @@ namespace SIVPP.Library.Controle.ControleNumeroEquipamento
     /// <remarks>
     /// This class contains <see cref="ControleNumeroEquipamentoViewChildInfo"/> objects.
     /// </remarks>
-    [Serializable()]
     public partial class ControleNumeroEquipamentoViewListInfo
     {
         public static ControleNumeroEquipamentoViewListInfo GetById(Guid id)

@@ -1,7 +1,6 @@
 using System;
 using Csla;
 using Csla.Data;
-using Csla.Security;
 using Csla.Validation;
 using System.ComponentModel;
 using OtimizaCsla;

@@ -55,7 +55,7 @@ namespace SIVPP.Library.DadoRNC.DadoRncCipp
         /// <summary>
         /// Obtém o valor para a propriedade <see cref="Id"/>.
         /// </summary>
-        [DataObjectField(true, false)]
+        [System.ComponentModel.DataObjectField(true, false)]
         public Guid Id
         {
             get { return _id; }

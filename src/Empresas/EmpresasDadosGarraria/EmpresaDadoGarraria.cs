@@ -6,11 +6,8 @@ using System.Data.SqlClient;
 using Csla.Validation;
 using Csla.Data;
 using Csla;
-using Csla.Properties;
-using PrincipalLibrary.ACLPrincipal;
 using Otimiza;
 using OtimizaCoreSF;
-using PrincipalLibrary.Properties;
 
 namespace SIVPP.Library.Empresas.EmpresasDadosGarraria
 {

@@ -8,7 +8,6 @@ namespace SIVPP.Library.Equipamento.TipoEquipamento {
     using Csla.Validation;
     using SIVPP_Mensagens;
     using Mensagens;
-    using PrincipalLibrary.GenericFunctions;
 
     [Serializable]
     public class TipoEquipamento : PrincipalLibrary.Historicos.HistoricoBusinessBase<TipoEquipamento> {

@@ -2,10 +2,8 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Otimiza;
-using SIVPP.Library.Shared;
 using Csla;
 using Csla.Data;
-using Csla.Security;
 
 namespace SIVPP.Library.Indicacao.IndicacaoPagamento
 {

@@ -7,7 +7,6 @@ namespace SIVPP.Library.OrdemServico.OrdemServicoItem {
   using Csla.Data;
   using OtimizaCsla;
   using Csla.Core;
-  using PrincipalLibrary.Base;
 
   /// <summary>
   /// RelatorioInspecaoQtdeViewListInfo (read only list).<br/>

@@ -2,7 +2,6 @@ using System;
 using Csla;
 using Csla.Data;
 using System.Data.SqlClient;
-using PrincipalLibrary.Base;
 using SIVPP_Mensagens;
 
 namespace SIVPP.Library.OrdemServico.OrdemServicoItem

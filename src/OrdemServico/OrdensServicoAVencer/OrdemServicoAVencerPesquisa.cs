@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Text;
 using Talberia;
 using TalberiaCsla;
-using TalberiaCsla.DataAnnotations;
 
 namespace SIVPP.Library.OrdemServico.OrdensServicoAVencer
 {

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Text;
 using System.ComponentModel;
 using TalberiaCsla;
-using TalberiaCsla.DataAnnotations;
 
 namespace SIVPP.Library.OrdemServico.OsVencida
 {

@@ -1,13 +1,7 @@
-using GALMEREL.Library.TipoPessoa.TipoPessoaLaudo;
-using SIVPP.Library.CIP.CIPTransporte;
-using SIVPP.Library.CIP.CIP;
-using SIVPP.Library.FornecedorNaoHabitual;
-using SIVPP.Library.SMS.SMSRecebidoOcorrencia;
 using System;
 using Csla;
 using System.Data.SqlClient;
 using System.Security.Principal;
-using SIVPP.Library.SMS;
 using Csla.Data;
 using SIVPP.Library.OrdemServico.OrdemServicoItem;
 using SIVPP.Library.OrdemServico;
@@ -17,7 +11,6 @@ using FiscalLibrary.ContatosDadosFiscais;
 using SIVPP.Library.Equipamento;
 using SIVPP.Library.CIPP;
 using SIVPP.Library.CIV;
-using SIVPP.Library.SQLServer;
 
 namespace SIVPP.Library.Relatorio.InspecoesRealizadas
 {

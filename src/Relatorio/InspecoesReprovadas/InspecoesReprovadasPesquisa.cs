@@ -5,7 +5,6 @@ using Csla;
 using Csla.Data;
 using System.Text;
 using System.Data.SqlClient;
-using Otimiza.Library;
 using OtimizaCsla;
 
 namespace SIVPP.Library.Relatorio.InspecoesReprovadas

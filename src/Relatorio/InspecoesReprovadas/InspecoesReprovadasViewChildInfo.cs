@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Csla;
 using Csla.Data;
-using Otimiza.Library;
 using System.ComponentModel;
 
 namespace SIVPP.Library.Relatorio.InspecoesReprovadas

@@ -6,7 +6,6 @@ using Csla.Data;
 using System.Data.SqlClient;
 using OtimizaCsla;
 using Otimiza;
-using Otimiza.Windows.Controls;
 
 namespace SIVPP.Library.Relatorio.InspecoesVencer
 {

@@ -1,5 +1,4 @@
 using System;
-using Otimiza.Windows.Controls;
 using Csla;
 using Csla.Core;
 using Csla.Data;

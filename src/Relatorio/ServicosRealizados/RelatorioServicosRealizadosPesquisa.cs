@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Csla;
 using Otimiza;
 using OtimizaCsla;
-using Otimiza.Data;
 
 namespace SIVPP.Library.Relatorio.ServicosRealizados
 {

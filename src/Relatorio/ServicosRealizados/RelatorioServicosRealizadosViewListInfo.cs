@@ -4,8 +4,6 @@ using Csla.Data;
 using Csla;
 using Otimiza;
 using OtimizaCsla;
-using Otimiza.Data;
-using Otimiza.Security;
 
 namespace SIVPP.Library.Relatorio.ServicosRealizados
 {

@@ -5,9 +5,6 @@ using Csla.Data;
 using Csla;
 using Otimiza;
 using OtimizaCsla;
-using Otimiza.Security;
-using SIVPP.Library.Utilidades;
-using SIVPP.Library.SeguroObrigatorio;
 using SIVPP.Library.Indicacao;
 
 namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao

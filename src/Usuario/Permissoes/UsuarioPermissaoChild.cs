@@ -1,12 +1,10 @@
 using System;
-using OtimizaCsla.Core;
 using Csla.Data;
 using System.Data.SqlClient;
 using Csla;
 using System.ComponentModel;
 using PrincipalLibrary.Historicos;
 using Csla.Validation;
-using EnvironmentConfig.Environments;
 
 namespace SIVPP.Library.Usuario.Permissoes
 {

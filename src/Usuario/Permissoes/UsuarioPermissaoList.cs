@@ -2,7 +2,6 @@ using System;
 using Csla;
 using Csla.Data;
 using System.Data.SqlClient;
-using EnvironmentConfig.Environments;
 
 namespace SIVPP.Library.Usuario.Permissoes
 {

@@ -1,0 +1,29 @@
+using System;
+using NUnit.Framework;
+using SIVPP.Library.Security;
+
+namespace SIVPP.Library.Tests
+{
+    /// <summary>
+    /// Base dos testes que usam o banco: entra com o administrador da carga inicial
+    /// (db/SIVPP/10_login.sql), como um usuário da biblioteca faria.
+    /// </summary>
+    public abstract class TesteBase
+    {
+        public const string Usuario = "admin";
+        public const string Senha = "admin";
+        public const string Modulo = "SIVPP";
+
+        [SetUp]
+        public void Entrar()
+        {
+            Assert.IsTrue(SivppPrincipal.Login(Usuario, Senha, Modulo), "login do administrador da carga inicial");
+        }
+
+        /// <summary>Texto único por execução, para nomes que o banco exige únicos.</summary>
+        protected static string Unico(string prefixo)
+        {
+            return prefixo + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+    }
+}

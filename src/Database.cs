@@ -11,6 +11,9 @@ namespace SIVPP.Library
     [Serializable]
     public class Database
     {
+        // The runtime's AppSettings are read-only (Mono gives a new copy at each read): they are read once into this copy, which the setters write to.
+        private static class ConfigurationManager { public static readonly System.Collections.Specialized.NameValueCollection AppSettings = new System.Collections.Specialized.NameValueCollection(System.Configuration.ConfigurationManager.AppSettings); }
+
         #region Atributos
 
         /// <summary>

@@ -10,7 +10,7 @@ bash db/start.sh
 trap 'bash db/stop.sh' EXIT
 RUNNER=$(ls ~/.nuget/packages/nunit.consolerunner/3.16.3/tools/nunit3-console.exe)
 set +e
-mono "$RUNNER" tests/bin/out/SIVPP.Library.Tests.dll --noresult --labels=Off "$@" | tee /tmp/sivpp-tests.log
+xvfb-run -a mono "$RUNNER" tests/bin/out/SIVPP.Library.Tests.dll --noresult --labels=Off "$@" | tee /tmp/sivpp-tests.log
 rc=${PIPESTATUS[0]}
 passed=$(grep -oP '^\s*Test Count: \d+, Passed: \K\d+' /tmp/sivpp-tests.log | tail -1)
 failed=$(grep -oP '^\s*Test Count: \d+, Passed: \d+, Failed: \K\d+' /tmp/sivpp-tests.log | tail -1)

@@ -32,6 +32,7 @@ namespace ClientDeployment.Library
             DatabaseInfo[] bancos, bool atualizarAplicacao, int segundosTimeout, int segundosTimeoutBackup)
         {
             Text = produto;
+            PastaScripts = pastaScripts; Bancos = bancos; SegundosTimeout = segundosTimeout; SegundosTimeoutBackup = segundosTimeoutBackup;
             Size = new Size(480, 260);
             StartPosition = FormStartPosition.CenterParent;
             var lista = new ListBox { Dock = DockStyle.Fill };
@@ -42,5 +43,11 @@ namespace ClientDeployment.Library
             Controls.Add(ok);
             AcceptButton = ok;
         }
+
+        // What the window was given, for the caller to read.
+        public string PastaScripts { get; private set; }
+        public DatabaseInfo[] Bancos { get; private set; }
+        public int SegundosTimeout { get; private set; }
+        public int SegundosTimeoutBackup { get; private set; }
     }
 }

@@ -612,6 +612,15 @@ namespace SIVPP.Library.Inspecoes
             }
         }
 
+        private void DataPortal_Fetch(CreateCriteria criteria)
+        {
+            using (SqlConnection cn = new SqlConnection(Database.SivppConnection))
+            {
+                cn.Open();
+                ExecuteFetchInspecao(cn, criteria);
+            }
+        }
+
         private void ExecuteFetchInspecao(SqlConnection cn, CreateCriteria criteria)
         {
             using (SqlCommand cm = cn.CreateCommand())

@@ -324,7 +324,7 @@ namespace SIVPP.Library.ProcessoFotografico
 		}
 
 
-		public static ProcessoFotograficoViewListInfo GetByOrdemServicoId(Guid ordemServicoId)
+		public static ProcessoFotograficoViewListInfo GetByOrdemServicoId(int ordemServicoId)
 		{
 			return Get(string.Format("OrdemServicoId = '{0}'", ordemServicoId));
 		}

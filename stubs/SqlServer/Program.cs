@@ -140,7 +140,7 @@ class Session(TcpClient client, string maria)
         try
         {
             db = new MySqlConnection(new MySqlConnectionStringBuilder(maria)
-            { Database = database, GuidFormat = MySqlGuidFormat.Char36, AllowUserVariables = true, ConvertZeroDateTime = true, CharacterSet = "utf8mb4" }.ConnectionString);
+            { Database = database, GuidFormat = MySqlGuidFormat.Char36, AllowUserVariables = true, ConvertZeroDateTime = true, CharacterSet = "utf8mb4", NoBackslashEscapes = true }.ConnectionString);
             db.Open();
         }
         catch (MySqlException e)

@@ -54,7 +54,7 @@ namespace SIVPP.Library.Descontaminacoes.Finalidades
 		public bool Selecionado
 		{
 			get { return _selecionado; }
-			set { _selecionado = value; }
+			set { _selecionado = value; MarkDirty(); }
 		}
 
 		public override string HistoryLogObjectName

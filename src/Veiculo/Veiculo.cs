@@ -1717,9 +1717,8 @@ namespace SIVPP.Library.Veiculo
             }
             else
             {
-                // The chassi is passed to the same lookup used for plates. This is the only key
-                // available when no plate was given.
-                tmpVeiculo = VeiculoViewListInfo.GetByPlaca(_chassi);
+                // Without a plate the chassi is the only key, so the lookup is by chassi.
+                tmpVeiculo = VeiculoViewListInfo.GetByChassi(_chassi);
             }
 
             if (tmpVeiculo != null && tmpVeiculo.Count > 0)

@@ -38,11 +38,12 @@ namespace Csla
         private static object Run(Type type, string method, object criteria, bool withCriteria, bool create)
         {
             object target = Activator.CreateInstance(type, true);
+            var bo = target as Core.BusinessBase;
+            if (bo != null && !create) bo.SetOld(); // already old while DataPortal_Fetch runs its rules
             if (withCriteria)
                 Call(target, Find(type, method, criteria), new[] { criteria });
             else
                 Call(target, Find(type, method, null), new object[0]);
-            var bo = target as Core.BusinessBase;
             if (bo != null)
             {
                 if (create) bo.SetNew();

@@ -9,7 +9,7 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas
     {
         #region Business Methods
 
-        private int _id;
+        private Guid _id;
         private int _ordemServicoId = 0;
         private int _tipoServicoId = 0;
         private int _servicoId = 0;
@@ -43,7 +43,7 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas
         private string _cpfCondutor = string.Empty;
 
         [System.ComponentModel.DataObjectField(true, false)]
-        public int Id
+        public Guid Id
         {
             get { return _id; }
         }
@@ -247,7 +247,7 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas
         {
             try
             {
-                _id = dr.GetInt32("Id");
+                _id = dr.GetGuid("Id");
                 _ordemServicoId = dr.GetInt32("OrdemServicoId");
                 _ordemServicoNumero = dr.GetString("OrdemServicoNumero");
                 _tipoServicoId = dr.GetInt32("TipoServicoId");

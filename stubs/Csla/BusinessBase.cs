@@ -23,9 +23,11 @@ namespace Csla
             return _hasData.Value;
         }
 
-        // Fields were changed without their setters: the object is dirty and bound views refresh.
+        // Fields were changed without their setters: the rules run again, the object is dirty and bound
+        // views refresh.
         protected void AttributesHaveChanged()
         {
+            ValidationRules.CheckRules();
             MarkDirty();
             OnPropertyChanged(string.Empty);
         }

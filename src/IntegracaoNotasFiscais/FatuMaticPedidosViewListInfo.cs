@@ -292,9 +292,9 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (!string.IsNullOrEmpty(fileName))
                 {
-                    string arquivoEmpresa = System.IO.Path.Combine(fileName, "EMPRESA.FSI");
-                    string arquivoPedido1 = System.IO.Path.Combine(fileName, "PEDIDO1.FSI");
-                    string arquivoItensPedido2 = System.IO.Path.Combine(fileName, "PEDIDO2.FSI");
+                    string arquivoEmpresa = string.Format("{0}\\EMPRESA.FSI", fileName);
+                    string arquivoPedido1 = string.Format("{0}\\PEDIDO1.FSI", fileName);
+                    string arquivoItensPedido2 = string.Format("{0}\\PEDIDO2.FSI", fileName);
 
                     if (System.IO.File.Exists(arquivoEmpresa))
                     {

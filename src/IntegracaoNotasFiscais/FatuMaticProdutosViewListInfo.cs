@@ -749,7 +749,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
       {
         if (!string.IsNullOrEmpty(fileName))
         {
-          string path = Path.Combine(fileName, "PRODUTOS.FSI");
+          string path = string.Format(@"{0}\PRODUTOS.FSI", fileName);
           if (File.Exists(path))
             File.Delete(path);
 

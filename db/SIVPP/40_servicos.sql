@@ -14,7 +14,7 @@ CREATE TABLE SIVPP_DocumentosInspecoes (
   Norma VARCHAR(72) NOT NULL,
   Nome VARCHAR(10) NOT NULL,
   Descricao VARCHAR(255) NOT NULL,
-  Documento LONGBLOB,
+  Documento LONGBLOB NOT NULL DEFAULT '',
   Ordenacao INT NOT NULL DEFAULT 0,
   DataAtualizacao DATETIME(3),
   TipoServico VARCHAR(10) NOT NULL DEFAULT '',

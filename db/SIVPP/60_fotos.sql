@@ -184,7 +184,7 @@ CREATE TABLE SIVPP_Fotos (
   KEY IX_SIVPP_Fotos_Hash (Hash)
 );
 
--- Photo positions, the norms that ask for them and their default mandatory flag; the mandatory
+-- Photo positions (with their default mandatory flag) and the norms that ask for them; the mandatory
 -- flag a service sets for each of its positions; the product groups that ask for a position.
 CREATE TABLE SIVPP_FotosLocalizacoes (
   Codigo VARCHAR(3) NOT NULL PRIMARY KEY,
@@ -508,9 +508,10 @@ CREATE OR REPLACE PROCEDURE SIVPP_Videos_Get(IN p_Id CHAR(36) CHARACTER SET asci
   FROM SIVPP_Videos WHERE Id = p_Id//
 
 -- Fotos: photos still to be sent (not sent, not replaced by a corrected one), with what sending them
--- needs, and their count per company.
+-- needs (no image bytes read as empty), and their count per company.
 CREATE OR REPLACE PROCEDURE SIVPP_ProcessarFotosPendentes_GetList()
-  SELECT f.Id, f.SIVPP_InspecaoId, f.SIVPP_IncluidoUsuarioId, f.LocalizacaoCodigo, f.ImagemNome, f.Hash, f.IncluidoDataHora, f.Imagem,
+  SELECT f.Id, f.SIVPP_InspecaoId, f.SIVPP_IncluidoUsuarioId, f.LocalizacaoCodigo, f.ImagemNome, f.Hash, f.IncluidoDataHora,
+    COALESCE(f.Imagem, x'') AS Imagem,
     f.Corrigida, f.Enviada, o.Principal_EmpresasId, i.Situacao, i.DocumentoEmitidoWS, e.CpfCnpj AS EmpresaCnpj,
     e.NomeRazaoSocial AS EmpresaNomeRazaoSocial, w.Login AS EmpresaLogin, w.Senha AS EmpresaSenha,
     e.NomeIdentificacaoRapida AS EmpresaNomeIdentificacaoRapida, o.NumeroOs, i.LaudoNumero, i.LaudoDigitoVerificador,

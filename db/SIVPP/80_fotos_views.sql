@@ -36,12 +36,13 @@ CREATE OR REPLACE VIEW SIVPP_Fotos_View AS
   FROM SIVPP_Fotos f LEFT JOIN SIVPP_Usuarios u ON u.Id = f.SIVPP_IncluidoUsuarioId
     LEFT JOIN SIVPP_Inspecoes i ON i.Id = f.SIVPP_InspecaoId LEFT JOIN SIVPP_OrdensServicoItens oi ON oi.Id = i.SIVPP_OrdemServicoItemId
     LEFT JOIN SIVPP_OrdensServico o ON o.Id = oi.SIVPP_OrdensServicoId;
--- Photos not sent yet whose last sending failed, with the company of their inspection.
+-- Photos not sent yet (with the time and message of their last failed sending, if any) and the
+-- company of their inspection.
 CREATE OR REPLACE VIEW SIVPP_FotosPendenteEnvio_View AS
   SELECT f.FalhaEnvioDataHora, f.MensagemEmissaoFotoWS, o.Principal_EmpresasId AS EmpresaId, f.IncluidoDataHora
   FROM SIVPP_Fotos f JOIN SIVPP_Inspecoes i ON i.Id = f.SIVPP_InspecaoId
     JOIN SIVPP_OrdensServicoItens oi ON oi.Id = i.SIVPP_OrdemServicoItemId JOIN SIVPP_OrdensServico o ON o.Id = oi.SIVPP_OrdensServicoId
-  WHERE NOT f.Enviada AND NOT f.Corrigida AND f.FalhaEnvioDataHora IS NOT NULL;
+  WHERE NOT f.Enviada AND NOT f.Corrigida;
 -- One row a position, norm that asks for it and service that configured it (ServicoId); the
 -- position's own mandatory flag (a service's flag is read through SIVPP_ServicosFotosLocalizacoes_View).
 -- FotosLocalizacoesViewListInfo joins a code's rows into one.
@@ -62,3 +63,6 @@ CREATE OR REPLACE VIEW SIVPP_DocumentosPendenteEnvio_View AS
     i.LaudoDigitoVerificador, oi.TipoServico, o.NumeroSequencialOs
   FROM SIVPP_DocumentosPendenteEnvio d LEFT JOIN SIVPP_Inspecoes i ON i.Id = d.InspecaoId
     LEFT JOIN SIVPP_OrdensServicoItens oi ON oi.Id = i.SIVPP_OrdemServicoItemId LEFT JOIN SIVPP_OrdensServico o ON o.Id = oi.SIVPP_OrdensServicoId;
+-- The companies as PrincipalLibrary's UnidadeOrganizacional reads them (NotificacaoLaudoFotoPendente).
+CREATE OR REPLACE VIEW Principal_UnidadesOrganizacionais AS
+  SELECT Id, CpfCnpj, NomeRazaoSocial, NomeFantasia FROM Principal_Empresas;

@@ -161,7 +161,8 @@ class Session(TcpClient client, string maria)
     {
         var bulk = Regex.Match(sql, @"^select @@trancount; SET FMTONLY ON select \* from (.+?) SET FMTONLY OFF|^insert bulk (\S+)", RegexOptions.IgnoreCase);
         if (bulk.Success) { BulkStart(TSql.Rewrite(bulk.Groups[1].Value + bulk.Groups[2].Value).Trim('`'), bulk.Groups[1].Success, o); return; }
-        if (Execute(new MySqlCommand(TSql.Rewrite(sql), db), o, 0xFD, sql)) o.Done(0xFD, 0, 0, 0);
+        // SQL Server's CREATE/DROP TABLE join the client transaction; MariaDB's commit it, except for temporary tables
+        if (Execute(new MySqlCommand(TSql.Rewrite(inTransaction ? Regex.Replace(sql, @"^\s*(CREATE|DROP)\s+TABLE\b", "$1 TEMPORARY TABLE", RegexOptions.IgnoreCase) : sql), db), o, 0xFD, sql)) o.Done(0xFD, 0, 0, 0);
     }
 
     void TransactionRequest(byte[] p, W o)

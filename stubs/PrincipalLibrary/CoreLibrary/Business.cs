@@ -56,6 +56,43 @@ namespace CoreLibrary.Business
     public abstract class OtmReadOnlyBase<T> : ReadOnlyBase<T> where T : OtmReadOnlyBase<T>
     {
         public abstract OtmSqlConnector GetConnector();
+
+        // criterio: SQL condition on the view's columns with one '?' per value, in order.
+        public static Mensagem TrySelect(out List<T> lista, string criterio, params object[] valores)
+        {
+            lista = new List<T>();
+            var view = (ViewAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(ViewAttribute), true);
+            return Selecao.TrySelect(((T)Activator.CreateInstance(typeof(T), true)).GetConnector(), view.Nome, ref lista, null, criterio, valores);
+        }
+    }
+
+    // The SELECT on a class's view that both bases run: each '?' of the condition becomes a parameter.
+    internal static class Selecao
+    {
+        public static Mensagem TrySelect<T>(OtmSqlConnector conector, string view, ref List<T> lista, QueryOptions opcoes, string criterio, object[] valores)
+        {
+            var mensagem = new Mensagem();
+            try
+            {
+                var parametros = new List<KeyValuePair<string, object>>();
+                string[] partes = (criterio ?? string.Empty).Split('?');
+                string onde = partes[0];
+                for (int i = 1; i < partes.Length; i++)
+                {
+                    parametros.Add(new KeyValuePair<string, object>("@p" + i, valores[i - 1]));
+                    onde += "@p" + i + partes[i];
+                }
+                string sql = "SELECT * FROM " + view
+                    + (onde.Trim().Length > 0 ? " WHERE " + onde : string.Empty)
+                    + (opcoes != null && !string.IsNullOrEmpty(opcoes.OrderBy) ? " ORDER BY " + opcoes.OrderBy : string.Empty);
+                lista = conector.Query<T>(sql, CommandType.Text, parametros, null);
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+            }
+            return mensagem;
+        }
     }
 
     [Serializable]
@@ -104,27 +141,8 @@ namespace CoreLibrary.Business
 
         public static Mensagem TrySelect(ref List<T> lista, QueryOptions opcoes, string criterio, params object[] valores)
         {
-            var mensagem = new Mensagem();
-            try
-            {
-                var parametros = new List<KeyValuePair<string, object>>();
-                string[] partes = (criterio ?? string.Empty).Split('?');
-                string onde = partes[0];
-                for (int i = 1; i < partes.Length; i++)
-                {
-                    parametros.Add(new KeyValuePair<string, object>("@p" + i, valores[i - 1]));
-                    onde += "@p" + i + partes[i];
-                }
-                string sql = "SELECT * FROM " + Atributo<ViewAttribute>().Nome
-                    + (onde.Trim().Length > 0 ? " WHERE " + onde : string.Empty)
-                    + (opcoes != null && !string.IsNullOrEmpty(opcoes.OrderBy) ? " ORDER BY " + opcoes.OrderBy : string.Empty);
-                lista = Novo().GetConnector().Query<T>(sql, CommandType.Text, parametros, null);
-                foreach (T item in lista) item.MarkOld();
-            }
-            catch (Exception ex)
-            {
-                ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
-            }
+            Mensagem mensagem = Selecao.TrySelect(Novo().GetConnector(), Atributo<ViewAttribute>().Nome, ref lista, opcoes, criterio, valores);
+            foreach (T item in lista) item.MarkOld();
             return mensagem;
         }
 

@@ -89,7 +89,7 @@ namespace SIVPP.Library.Tests
                 b = NovoCipp(12, p, out ib);
                 Assert.AreEqual(b.DataInspecao.AddMonths(6).Date, b.DataVencimento.Date);
                 b.NumeroCIPP = p + "1";
-                StringAssert.Contains("Número do CIPP", b.BrokenRulesCollection.ToString());
+                StringAssert.Contains("não existe ou já foi utilizado", b.BrokenRulesCollection.ToString());
                 b.ObterNumeroCIPPDisponivel();
                 b.NumeroLacre = "L-" + p;
                 Assert.IsTrue(CIPP.TrySave(ref b).Sucesso, b.BrokenRulesCollection.ToString());

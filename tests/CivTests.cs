@@ -60,7 +60,7 @@ namespace SIVPP.Library.Tests
                 b = NovoCiv(15, out ib);
                 Assert.AreEqual(b.DataInspecao.AddMonths(6), b.DataVencimento);
                 b.NumeroCIV = p + "000001";
-                StringAssert.Contains("Número do CIV", b.BrokenRulesCollection.ToString());
+                StringAssert.Contains("não existe ou já foi utilizado", b.BrokenRulesCollection.ToString());
                 Assert.IsFalse(CIV.TrySave(ref b).Sucesso);
                 b.PreencherNumeroCiv();
                 Assert.AreEqual(p + "000002", b.NumeroCIV);

@@ -15,7 +15,7 @@ namespace OtimizaCsla.Validation
             string valor = Valor(target, e);
             if (Otimiza.MaskedString.RemoveMask(valor).Length == 0 || Otimiza.Validations.CpfValid(valor) || Otimiza.Validations.CnpjValid(valor))
                 return true;
-            e.Description = string.Format("O campo '{0}' não é um CPF ou CNPJ válido", e.PropertyName);
+            e.Description = e.Description ?? string.Format("O campo '{0}' não é um CPF ou CNPJ válido", e.PropertyName);
             return false;
         }
 
@@ -25,7 +25,7 @@ namespace OtimizaCsla.Validation
             string valor = Valor(target, e).Trim();
             if (valor.Length == 0 || Regex.IsMatch(valor, @"^[^@\s]+@[^@\s]+\.[^@\s]+$"))
                 return true;
-            e.Description = string.Format("O campo '{0}' não é um e-mail válido", e.PropertyName);
+            e.Description = e.Description ?? string.Format("O campo '{0}' não é um e-mail válido", e.PropertyName);
             return false;
         }
 

@@ -55,7 +55,7 @@ namespace Csla.Validation
         public static bool StringRequired(object target, RuleArgs e)
         {
             if (!string.IsNullOrEmpty(Convert.ToString(Valor(target, e.PropertyName)))) return true;
-            e.Description = string.Format("O campo '{0}' é obrigatório", e.PropertyName);
+            e.Description = e.Description ?? string.Format("O campo '{0}' é obrigatório", e.PropertyName);
             return false;
         }
 
@@ -63,7 +63,7 @@ namespace Csla.Validation
         {
             object v = Valor(target, e.PropertyName);
             if (v != null && !Guid.Empty.Equals(v)) return true;
-            e.Description = string.Format("O campo '{0}' é obrigatório", e.PropertyName);
+            e.Description = e.Description ?? string.Format("O campo '{0}' é obrigatório", e.PropertyName);
             return false;
         }
 
@@ -72,7 +72,7 @@ namespace Csla.Validation
             var a = (MaxLengthRuleArgs)e;
             string v = Convert.ToString(Valor(target, e.PropertyName)) ?? string.Empty;
             if (v.Length <= a.MaxLength) return true;
-            e.Description = a.Texto ?? string.Format("O campo '{0}' não pode ter mais de {1} caracteres", e.PropertyName, a.MaxLength);
+            e.Description = e.Description ?? a.Texto ?? string.Format("O campo '{0}' não pode ter mais de {1} caracteres", e.PropertyName, a.MaxLength);
             return false;
         }
 
@@ -80,7 +80,7 @@ namespace Csla.Validation
         {
             var a = (IntegerMinValueRuleArgs)e;
             if (Convert.ToInt32(Valor(target, e.PropertyName)) >= a.MinValue) return true;
-            e.Description = a.Texto ?? string.Format("O campo '{0}' não pode ser menor que {1}", e.PropertyName, a.MinValue);
+            e.Description = e.Description ?? a.Texto ?? string.Format("O campo '{0}' não pode ser menor que {1}", e.PropertyName, a.MinValue);
             return false;
         }
 
@@ -88,7 +88,7 @@ namespace Csla.Validation
         {
             var a = (IntegerMaxValueRuleArgs)e;
             if (Convert.ToInt32(Valor(target, e.PropertyName)) <= a.MaxValue) return true;
-            e.Description = a.Texto ?? string.Format("O campo '{0}' não pode ser maior que {1}", e.PropertyName, a.MaxValue);
+            e.Description = e.Description ?? a.Texto ?? string.Format("O campo '{0}' não pode ser maior que {1}", e.PropertyName, a.MaxValue);
             return false;
         }
 
@@ -96,7 +96,7 @@ namespace Csla.Validation
         {
             var a = (DecimalMinValueRuleArgs)e;
             if (Convert.ToDecimal(Valor(target, e.PropertyName)) >= a.MinValue) return true;
-            e.Description = a.Texto ?? string.Format("O campo '{0}' não pode ser menor que {1}", e.PropertyName, a.MinValue);
+            e.Description = e.Description ?? a.Texto ?? string.Format("O campo '{0}' não pode ser menor que {1}", e.PropertyName, a.MinValue);
             return false;
         }
 
@@ -104,7 +104,7 @@ namespace Csla.Validation
         {
             var a = (DecimalMaxValueRuleArgs)e;
             if (Convert.ToDecimal(Valor(target, e.PropertyName)) <= a.MaxValue) return true;
-            e.Description = a.Texto ?? string.Format("O campo '{0}' não pode ser maior que {1}", e.PropertyName, a.MaxValue);
+            e.Description = e.Description ?? a.Texto ?? string.Format("O campo '{0}' não pode ser maior que {1}", e.PropertyName, a.MaxValue);
             return false;
         }
 

@@ -129,9 +129,10 @@ namespace Csla.Validation
 
         private void Executar(Regra r)
         {
-            r.Args.Description = null;
+            // The text given when the rule was added is the default; a rule that sets its own text wins.
+            r.Args.Description = r.Descricao;
             r.Quebrada = !r.Handler(_target, r.Args);
-            r.Texto = r.Descricao ?? r.Args.Description ?? r.Args.PropertyName;
+            r.Texto = r.Args.Description ?? r.Args.PropertyName;
         }
 
         private void Publicar()

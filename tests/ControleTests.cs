@@ -188,9 +188,6 @@ namespace SIVPP.Library.Tests
         public void ControleLacre_SequenciaEProximoDisponivel()
         {
             int inicial = Numero(100000, 899999);
-            ControleLacrePesquisa pesquisa = ControleLacrePesquisa.New();
-            pesquisa.Estado = string.Empty;
-            pesquisa.GenericFilter = inicial.ToString().Substring(0, 5);
             try
             {
                 ControleLacreInclusaoSequencia seq = ControleLacreInclusaoSequencia.New(Empresa);
@@ -217,7 +214,7 @@ namespace SIVPP.Library.Tests
             }
             finally
             {
-                Limpar(ControleLacreViewListInfo.Get(pesquisa).Where(x => x.NumeroSequencial >= inicial && x.NumeroSequencial <= inicial + 3).Select(x => x.Id), ControleLacre.Delete);
+                Limpar(Enumerable.Range(inicial, 4).SelectMany(n => ControleLacreViewListInfo.GetByNumeroLacre(Empresa, n.ToString())).Select(x => x.Id), ControleLacre.Delete);
             }
         }
 
@@ -228,6 +225,7 @@ namespace SIVPP.Library.Tests
             ControleNumeroEquipamentoPesquisa pesquisa = ControleNumeroEquipamentoPesquisa.New();
             pesquisa.Principal_EmpresasId = Empresa;
             pesquisa.LetraInicial = letra;
+            pesquisa.Estado = string.Empty;
             try
             {
                 ControleNumeroEquipamentoInclusaoSequencia seq = ControleNumeroEquipamentoInclusaoSequencia.New(Empresa);
@@ -237,6 +235,7 @@ namespace SIVPP.Library.Tests
                 Assert.IsTrue(seq.IncluirSequencia(Empresa));
                 Assert.AreEqual(new[] { letra + "00001", letra + "00002", letra + "00003" },
                     ControleNumeroEquipamentoViewListInfo.Get(pesquisa, "Numero").Select(x => x.Numero).ToArray());
+                Assert.AreEqual(3, ControleNumeroEquipamentoViewListInfo.GetCount(pesquisa));
                 Assert.AreEqual(3, ControleNumeroEquipamentoViewListInfo.ObterContaRegistro(Empresa, letra));
                 Assert.AreEqual(3, ControleNumeroEquipamentoViewListInfo.ObterUltimoCadastrado(Empresa, letra));
                 Assert.IsTrue(ControleNumeroEquipamentoViewListInfo.GetByNumero(letra + "00002")[0].Sequencial);

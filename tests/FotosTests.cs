@@ -62,7 +62,8 @@ namespace SIVPP.Library.Tests
         [Test]
         public void ProcessoFotografico_FotosManuaisDoCivEDoCipp()
         {
-            Guid civ = Guid.NewGuid(), cipp = Guid.NewGuid(), os = Guid.NewGuid();
+            var dados = new RelatorioOsCompleta(); // the order, its CIV and CIPP the photos refer to
+            Guid civ = dados.Civ, cipp = dados.Cipp, os = dados.Os;
             FotoManualList lista = FotoManualList.New();
             string[] nomes = { "Placa", "Lateral", "Tanque" };
             foreach (string nome in nomes)

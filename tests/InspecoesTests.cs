@@ -69,10 +69,19 @@ namespace SIVPP.Library.Tests
             return NovoItem(tipoServico, placa, out os, out proprietario);
         }
 
-        /// <summary>The order's tank (of a new manufacturer and type), built on the given date.</summary>
+        /// <summary>The order's vehicle (its plate and owner), unless it has one: tanks and CIVs refer to it.</summary>
+        public static void NovoVeiculo(Guid os)
+        {
+            Sql("INSERT INTO SIVPP_Veiculos (SIVPP_OrdensServicoId, Principal_EmpresasId, Principal_ContatosProprietarioId, Placa, Chassi) " +
+                "SELECT Id, Principal_EmpresasId, COALESCE(Principal_ContatosProprietarioId, Principal_ContatosContratanteId), Placa, '' " +
+                "FROM SIVPP_OrdensServico WHERE Id = @Os AND NOT EXISTS (SELECT 1 FROM SIVPP_Veiculos WHERE SIVPP_OrdensServicoId = @Os)", "@Os", os);
+        }
+
+        /// <summary>The order's tank (of a new manufacturer and type), built on the given date, on the order's vehicle.</summary>
         public static void NovoEquipamento(Guid os, string numero, DateTime construcao)
         {
             Guid fabricante = Guid.NewGuid(), tipo = Guid.NewGuid();
+            NovoVeiculo(os);
             Sql("INSERT INTO SIVPP_Fabricantes (Id, Nome) VALUES (@Id, @Nome)", "@Id", fabricante, "@Nome", "Fab " + fabricante);
             Sql("INSERT INTO SIVPP_TiposEquipamento (Id, Nome) VALUES (@Id, @Nome)", "@Id", tipo, "@Nome", "Tipo " + tipo.ToString("N").Substring(0, 20));
             Sql("INSERT INTO SIVPP_Equipamentos (SIVPP_OrdensServicoId, Principal_EmpresasId, NumeroEquipamento, SIVPP_FabricantesId, " +

@@ -124,6 +124,7 @@ namespace SIVPP.Library.Tests
             Guid os1 = D.Os(e, n1, Maio, c, "VEN0001"), os2 = D.Os(e, n2, Maio, c, "VEN0002"), os3 = D.Os(e, n3, Maio, c, "VEN0003");
             Guid i1 = D.Item(os1, n1, s1, "CIPP", 10, 0, "AP"), i2 = D.Item(os2, n2, s2, tipo, 10, 0, "AP");
             D.Item(os3, n3, s1, "CIPP", 10, 0, "A");
+            D.Veiculo(e, os1, c, "VEN0001"); D.Equipamento(e, os1, "EQ-VEN0001"); D.Veiculo(e, os2, c, "VEN0002");
             D.Certificado("CP", e, os1, i1, null, insp, D.TesteUnico("P"), new DateTime(2025, 3, 15));
             D.Certificado("CV", e, os2, i2, null, insp, D.TesteUnico("V"), new DateTime(2025, 4, 10));
 

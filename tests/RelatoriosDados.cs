@@ -142,7 +142,7 @@ namespace SIVPP.Library.Tests
     /// An order of the logged-in company (whose accreditation row the reports read) with a vehicle, a
     /// road tank, a CIPP and a CIV item, each with a concluded approved inspection and its certificate.
     /// </summary>
-    public class OsCompleta
+    public class RelatorioOsCompleta
     {
         public static readonly Guid EmpresaDoLogin = new Guid("22222222-2222-2222-2222-222222222222");
         public string[] Servicos = { RelatorioDados.TesteUnico("Tanque "), RelatorioDados.TesteUnico("Veículo ") };
@@ -151,9 +151,9 @@ namespace SIVPP.Library.Tests
         public string NumeroCipp = RelatorioDados.TesteUnico("P"), NumeroCiv = RelatorioDados.TesteUnico("V");
         public readonly DateTime Abertura;
 
-        public OsCompleta() : this(new DateTime(2024, 5, 10, 9, 0, 0)) { }
+        public RelatorioOsCompleta() : this(new DateTime(2024, 5, 10, 9, 0, 0)) { }
 
-        public OsCompleta(DateTime abertura)
+        public RelatorioOsCompleta(DateTime abertura)
         {
             Abertura = abertura;
             Guid e = EmpresaDoLogin;

@@ -17,6 +17,7 @@ namespace SIVPP.Library.Tests
             string n = D.Numero(), cipp = D.TesteUnico("P"), civ = D.TesteUnico("V");
             Guid os = D.Os(e, n, new DateTime(2024, 5, 10), c, "IRE0001");
             D.Veiculo(e, os, c, "IRE0001");
+            D.Equipamento(e, os, "EQ-IRE0001");
             Guid i1 = D.Item(os, n, D.Servico(e, "CIPP", "Tanque IR"), "CIPP", 120, 20, "AP");
             Guid i2 = D.Item(os, n, D.Servico(e, "CIV", "Veículo IR"), "CIV", 80, 0, "R");
             D.Item(os, n, D.Servico(e, "CIV", "Cancelado IR"), "CIV", 10, 0, "CA");

@@ -24,6 +24,7 @@ namespace SIVPP.Library.Tests
             servico.Grupos.Assign("Inflamáveis");
             servico.AtualizarValidacao();
             OrdemServicoTests.NovoItem(os, servico.Save(), 0m);
+            OsTeste.NovoVeiculo(os.Id);
             return os;
         }
 

@@ -122,6 +122,39 @@ namespace SIVPP.Library.Tests
         }
 
         [Test]
+        public void Os_RecebimentoSoExcluidoEmContaDeCapitalSemBoletoAtivo()
+        {
+            Guid capital = Guid.NewGuid(), corrente = Guid.NewGuid(), l1 = Guid.NewGuid(), l2 = Guid.NewGuid();
+            using (var cn = new SqlConnection(Database.FinanceiroConnection))
+            using (SqlCommand cm = cn.CreateCommand())
+            {
+                cm.CommandText = "INSERT INTO Financeiro_Contas (Id, ContaTipo) VALUES (@C, 'ContaCapital'), (@D, 'ContaCorrente'); " +
+                    "INSERT INTO Financeiro_Lancamentos (Id, Principal_EmpresasId, Sequencia, ContaControleId) VALUES (@L1, @E, 7, @C), (@L2, @E, 8, @D); " +
+                    "INSERT INTO Financeiro_LancamentosBoletos (Id, LancamentoId) VALUES (@B, @L1)";
+                foreach (var p in new[] { Tuple.Create("@C", capital), Tuple.Create("@D", corrente), Tuple.Create("@L1", l1),
+                    Tuple.Create("@L2", l2), Tuple.Create("@E", ServicoTests.Empresa), Tuple.Create("@B", Guid.NewGuid()) })
+                    cm.Parameters.AddWithValue(p.Item1, p.Item2);
+                cn.Open();
+                cm.ExecuteNonQuery();
+            }
+            Assert.AreEqual(string.Format(MensagemAlerta.SIVPPNaoExcluiLancamentoEmContaDeCapital, "Não é possível excluir", 8, ""),
+                Os.VerificaSePodeExcluirRecebimentoSIVPP(l2).Descricao);
+            Assert.IsFalse(Os.VerificaSePodeExcluirRecebimentoSIVPP(Guid.NewGuid()).Sucesso, "título inexistente");
+            Parametros.Parametro.Parametros.UtilizaSistemaFinanceiro = false;
+            Assert.IsTrue(Os.VerificaSePodeExcluirRecebimentoSIVPP(l1).Sucesso, "boleto ativo sem o sistema financeiro");
+            Parametros.Parametro.Parametros.UtilizaSistemaFinanceiro = true;
+            try
+            {
+                Assert.AreEqual(string.Format(MensagemAlerta.SIVPPNaoExcluiLancamentoComBoletoAtivo, "Não é possível excluir", 7, ""),
+                    Os.VerificaSePodeExcluirRecebimentoSIVPP(l1).Descricao);
+            }
+            finally
+            {
+                Parametros.Parametro.RenovarInstancia();
+            }
+        }
+
+        [Test]
         public void Itens_ValoresDescontosVencimentoTotaisEServicoRepetido()
         {
             Guid empresa = NovaEmpresa(true), contratante = NovoContato("Cliente Itens");

@@ -62,6 +62,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(new[] { 120, 600 }, new[] { janela.SegundosTimeout, janela.SegundosTimeoutBackup });
             CollectionAssert.AreEqual(new[] { "Historico", "Financeiro", "SIVPP" }, janela.Bancos.Select(b => b.Name));
             CollectionAssert.AreEqual(new[] { "Historico", "SIVPP", "SIVPP" }, janela.Bancos.Select(b => b.Database));
+            CollectionAssert.AreEqual(new[] { "1.0.3", "1.4.0", "2.1.0" }, janela.Bancos.Select(b => b.Version));
             CollectionAssert.AreEqual(new[] { "http://deploy.teste/historico", "http://deploy.teste/financeiro", "http://deploy.teste/sivpp" },
                 janela.Bancos.Select(b => b.DeploymentUrl));
             Assert.AreEqual(Database.HistoricoConnection, janela.Bancos[0].ConnectionString);

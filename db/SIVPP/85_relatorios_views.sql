@@ -95,7 +95,7 @@ SELECT i.Id, o.NumeroSequencialOs AS OrdemServicoId, o.NumeroOs AS OrdemServicoN
        IFNULL(v.Chassi, o.Chassi) AS Chassi, v.Renavam, v.MarcaModeloVersao, es.Descricao AS TipoVeiculo,
        te.Nome AS TipoEquipamento, ct.Nome_RazaoSocial AS Contratante, ct.CPF_CNPJ AS CpfContratante,
        pr.Nome_RazaoSocial AS Proprietario, pr.CPF_CNPJ AS CpfProprietario, cd.Nome_RazaoSocial AS Condutor,
-       cd.CPF_CNPJ AS CpfCondutor, o.Principal_EmpresasId
+       cd.CPF_CNPJ AS CpfCondutor
   FROM SIVPP_OrdensServicoItens i
   JOIN SIVPP_OrdensServico o ON o.Id = i.SIVPP_OrdensServicoId
   JOIN SIVPP_Servicos s ON s.Id = i.SIVPP_ServicosId

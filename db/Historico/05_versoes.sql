@@ -1,0 +1,6 @@
+-- Version of each database, as the update window reads it (Otimiza.Windows.DatabaseVersion).
+CREATE TABLE BancoVersoes (
+  Banco VARCHAR(50) NOT NULL PRIMARY KEY,
+  Versao VARCHAR(20) NOT NULL
+);
+INSERT INTO BancoVersoes (Banco, Versao) VALUES ('Historico', '1.0.3');

@@ -4,7 +4,7 @@
 set -e
 cd "$(dirname "$0")/.."
 dotnet build example/Example.csproj -c Release -o example/bin/out -v q -nologo -clp:ErrorsOnly
-sed -i "s/127.0.0.1,14330/127.0.0.1,${SQLSERVER_PORT:-14330}/" example/bin/out/SIVPP.Example.exe.config
+sed -i "s/127\.0\.0\.1,[0-9]*/127.0.0.1,${SQLSERVER_PORT:-14330}/" example/bin/out/SIVPP.Example.exe.config
 bash db/start.sh > /dev/null
 trap 'bash db/stop.sh > /dev/null' EXIT
 mono example/bin/out/SIVPP.Example.exe

@@ -23,13 +23,11 @@ namespace Csla
             return _hasData.Value;
         }
 
-        // Fields were changed without their setters: the rules run again, the object is dirty and bound
-        // views refresh.
+        // Fields were changed without their setters: the rules run again and the object is dirty.
         protected void AttributesHaveChanged()
         {
             ValidationRules.CheckRules();
             MarkDirty();
-            OnPropertyChanged(string.Empty);
         }
 
         public virtual T Save()

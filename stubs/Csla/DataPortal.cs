@@ -18,7 +18,6 @@ namespace Csla
 
         public static T Fetch<T>() { return (T)Run(typeof(T), "DataPortal_Fetch", null, false, false); }
         public static T Fetch<T>(object criteria) { return (T)Run(typeof(T), "DataPortal_Fetch", criteria, true, false); }
-        public static object Fetch(object criteria) { return Run(TypeOf(criteria), "DataPortal_Fetch", criteria, true, false); }
 
         public static void Delete(object criteria) { Run(TypeOf(criteria), "DataPortal_Delete", criteria, true, false); }
 

@@ -38,7 +38,6 @@ namespace Csla
     [Serializable]
     public class DataPortalException : Exception
     {
-        public DataPortalException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

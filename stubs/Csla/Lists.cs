@@ -1,5 +1,5 @@
 // Stands in for CSLA .NET 3.x list bases: Csla.ReadOnlyListBase<T,C>, Csla.BusinessListBase<T,C>
-// (deleted list, child marking, Save through DataPortal_Update) and Csla.NameValueListBase<K,V>.
+// (deleted list, Save through DataPortal_Update) and Csla.NameValueListBase<K,V>.
 // Written from the callers in src.
 using System;
 using System.Collections.Generic;
@@ -32,11 +32,10 @@ namespace Csla
         where C : Core.BusinessBase
     {
         private List<C> _deletedList = new List<C>();
-        private bool _isChild;
 
         protected List<C> DeletedList { get { return _deletedList; } }
-        public bool IsChild { get { return _isChild; } }
-        protected void MarkAsChild() { _isChild = true; }
+        // Child state is not kept: nothing here or in src reads it.
+        protected void MarkAsChild() { }
 
         public virtual bool IsDirty
         {
@@ -58,8 +57,6 @@ namespace Csla
                 return true;
             }
         }
-
-        public virtual bool IsSavable { get { return IsDirty && IsValid; } }
 
         // A removed child is marked deleted and kept until the list is saved.
         protected override void RemoveItem(int index)
@@ -103,20 +100,6 @@ namespace Csla
             public V Value { get { return _value; } }
 
             public override string ToString() { return Convert.ToString(_value); }
-        }
-
-        public V Value(K key)
-        {
-            foreach (NameValuePair item in this)
-                if (item.Key.Equals(key)) return item.Value;
-            return default(V);
-        }
-
-        public K Key(V value)
-        {
-            foreach (NameValuePair item in this)
-                if (item.Value.Equals(value)) return item.Key;
-            return default(K);
         }
 
         public bool ContainsKey(K key)

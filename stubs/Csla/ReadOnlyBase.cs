@@ -7,8 +7,16 @@ namespace Csla
     [Serializable]
     public abstract class ReadOnlyBase<T> where T : ReadOnlyBase<T>
     {
-        // A read-only object exists only once it was filled from a row.
-        public bool HasData { get { return true; } }
+        // Filled from a row: its id (GetIdValue) is set, not null nor its type's default (a blank
+        // object, e.g. OrdemServicoViewChildInfo.GetBlankObject, has none).
+        public bool HasData
+        {
+            get
+            {
+                object id = GetIdValue();
+                return id != null && !id.Equals(id is ValueType ? Activator.CreateInstance(id.GetType()) : null);
+            }
+        }
 
         protected virtual object GetIdValue() { return null; }
 

@@ -19,7 +19,7 @@ namespace OtimizaCoreSF
     }
 
     // Each Catch*Block replaces the Mensagem with a failure that tells the operation and the
-    // cause (the exception inside the DataPortal/reflection wrappers) and carries that cause.
+    // cause (the exception inside the reflection wrappers) and carries that cause.
     public static class ExceptionHandlerBlock
     {
         public static void CatchGetBlock(Exception ex, ref Mensagem mensagem) { mensagem = Falha(MensagemDefeitoSF.FalhaAoConsultar, ex); }
@@ -42,7 +42,7 @@ namespace OtimizaCoreSF
 
         internal static Exception Causa(Exception ex)
         {
-            while ((ex is Csla.DataPortalException || ex is TargetInvocationException) && ex.InnerException != null)
+            while (ex is TargetInvocationException && ex.InnerException != null)
                 ex = ex.InnerException;
             return ex;
         }

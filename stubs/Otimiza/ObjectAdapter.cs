@@ -25,9 +25,7 @@ namespace OtimizaCsla.Data
                 return;
             IEnumerable lista = source as IEnumerable;
             IEnumerable<object> itens = lista == null ? new[] { source } : lista.Cast<object>();
-            Type tipo = lista == null ? source.GetType() : TipoDoItem(source.GetType(), itens);
-            if (tipo == null)
-                return;
+            Type tipo = lista == null ? source.GetType() : TipoDoItem(source.GetType());
             PropertyInfo[] propriedades = tipo.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(p => p.CanRead && p.GetIndexParameters().Length == 0 && !p.IsDefined(typeof(XmlIgnoreAttribute), true))
                 .ToArray();
@@ -47,22 +45,18 @@ namespace OtimizaCsla.Data
             }
         }
 
-        // T of the list's IEnumerable<T>, else the type of its first item.
-        private static Type TipoDoItem(Type tipoLista, IEnumerable<object> itens)
+        // T of the list's IEnumerable<T> (src's lists are all generic).
+        private static Type TipoDoItem(Type tipoLista)
         {
-            Type generico = tipoLista.GetInterfaces().Concat(new[] { tipoLista })
-                .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>));
-            if (generico != null)
-                return generico.GetGenericArguments()[0];
-            object primeiro = itens.FirstOrDefault();
-            return primeiro == null ? null : primeiro.GetType();
+            return tipoLista.GetInterfaces()
+                .First(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>)).GetGenericArguments()[0];
         }
 
         // Primitive, text, date, number, Guid and byte[] columns keep their type; others hold text.
         private static Type TipoDaColuna(Type tipo)
         {
             tipo = Nullable.GetUnderlyingType(tipo) ?? tipo;
-            return (tipo.IsPrimitive && tipo != typeof(IntPtr) && tipo != typeof(UIntPtr)) || TiposSimples.Contains(tipo) ? tipo : typeof(string);
+            return tipo.IsPrimitive || TiposSimples.Contains(tipo) ? tipo : typeof(string);
         }
     }
 }

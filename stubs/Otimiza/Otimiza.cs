@@ -36,7 +36,7 @@ namespace Otimiza
         public static string RenderMask(string value, params string[] masks)
         {
             string valor = RemoveMask(value);
-            if (valor.Length == 0 || masks == null || masks.Length == 0)
+            if (valor.Length == 0)
                 return valor;
             string[] ordenadas = masks.OrderBy(Posicoes).ToArray();
             string mascara = ordenadas.FirstOrDefault(m => Posicoes(m) >= valor.Length) ?? ordenadas.Last();

@@ -20,7 +20,7 @@ namespace OtimizaCsla
         // The filter with {0}, {1}... replaced by the values (invariant culture) made safe by Parse.
         public static string Format(string filter, params object[] parameters)
         {
-            object[] valores = (parameters ?? new object[0])
+            object[] valores = parameters
                 .Select(p => (object)Parse(Convert.ToString(p, CultureInfo.InvariantCulture))).ToArray();
             return string.Format(filter, valores);
         }

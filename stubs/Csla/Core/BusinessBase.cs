@@ -1,30 +1,24 @@
 // Stands in for CSLA .NET 3.x Csla.Core.BusinessBase (customised fork): the non-generic editable
-// base (new/dirty/deleted/child state, validation rules, PropertyChanged). Written from the callers in src.
+// base (new/dirty/deleted state, validation rules). Written from the callers in src.
 using System;
-using System.ComponentModel;
 using System.Runtime.Serialization;
 using Csla.Validation;
 
 namespace Csla.Core
 {
     [Serializable]
-    public abstract class BusinessBase : INotifyPropertyChanged
+    public abstract class BusinessBase
     {
         private bool _isNew = true;
         private bool _isDirty = true;
         private bool _isDeleted;
-        private bool _isChild;
         private BrokenRulesCollection _brokenRules = new BrokenRulesCollection();
         [NonSerialized] private ValidationRules _validationRules;
         [NonSerialized] private bool _copia;
 
-        [field: NonSerialized]
-        public event PropertyChangedEventHandler PropertyChanged;
-
         public bool IsNew { get { return _isNew; } }
         public virtual bool IsDirty { get { return _isDirty; } }
         public bool IsDeleted { get { return _isDeleted; } }
-        public bool IsChild { get { return _isChild; } }
         public virtual bool IsValid { get { return _brokenRules.Count == 0; } }
         public virtual bool IsSavable { get { return IsDirty && IsValid; } }
         public BrokenRulesCollection BrokenRulesCollection { get { return _brokenRules; } }
@@ -63,7 +57,8 @@ namespace Csla.Core
         }
 
         protected void MarkDirty() { _isDirty = true; }
-        protected void MarkAsChild() { _isChild = true; }
+        // Child state is not kept: nothing here or in src reads it.
+        protected void MarkAsChild() { }
         protected void MarkDeleted() { _isDeleted = true; MarkDirty(); }
 
         public virtual void Delete() { MarkDeleted(); }
@@ -75,12 +70,6 @@ namespace Csla.Core
         {
             ValidationRules.CheckRules(propertyName);
             MarkDirty();
-            OnPropertyChanged(propertyName);
-        }
-
-        protected virtual void OnPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         internal void SetNew() { MarkNew(); }

@@ -9,18 +9,17 @@ namespace Csla.Data
 {
     public class ObjectAdapter
     {
-        // One column per public readable property of the items (when criarColunas), one row per item;
-        // the rows already in the table are dropped first when limparLinhas. Null values become DBNull.
+        // One column per public readable property of the items, one row per item; the rows already in
+        // the table are dropped first (src passes true for both flags). Null values become DBNull.
         public void Fill(DataTable dt, object source, bool criarColunas, bool limparLinhas)
         {
-            if (limparLinhas) dt.Rows.Clear();
+            dt.Rows.Clear();
             foreach (object item in (IEnumerable)source)
             {
                 PropertyInfo[] props = item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
-                if (criarColunas)
-                    foreach (PropertyInfo p in props)
-                        if (p.GetIndexParameters().Length == 0 && !dt.Columns.Contains(p.Name))
-                            dt.Columns.Add(p.Name, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType);
+                foreach (PropertyInfo p in props)
+                    if (p.GetIndexParameters().Length == 0 && !dt.Columns.Contains(p.Name))
+                        dt.Columns.Add(p.Name, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType);
                 DataRow row = dt.NewRow();
                 foreach (PropertyInfo p in props)
                     if (dt.Columns.Contains(p.Name))

@@ -38,9 +38,7 @@ namespace Csla.Validation
         public class DecimalMinValueRuleArgs : RuleArgs
         {
             public DecimalMinValueRuleArgs(string propertyName, decimal minValue) : base(propertyName) { MinValue = minValue; }
-            public DecimalMinValueRuleArgs(string propertyName, decimal minValue, string description) : this(propertyName, minValue) { Texto = description; }
             public decimal MinValue { get; private set; }
-            internal string Texto;
         }
 
         [Serializable]
@@ -96,7 +94,7 @@ namespace Csla.Validation
         {
             var a = (DecimalMinValueRuleArgs)e;
             if (Convert.ToDecimal(Valor(target, e.PropertyName)) >= a.MinValue) return true;
-            e.Description = e.Description ?? a.Texto ?? string.Format("O campo '{0}' não pode ser menor que {1}", e.PropertyName, a.MinValue);
+            e.Description = e.Description ?? string.Format("O campo '{0}' não pode ser menor que {1}", e.PropertyName, a.MinValue);
             return false;
         }
 

@@ -85,7 +85,7 @@ namespace CoreLibrary.Business
                 string sql = "SELECT * FROM " + view
                     + (onde.Trim().Length > 0 ? " WHERE " + onde : string.Empty)
                     + (opcoes != null && !string.IsNullOrEmpty(opcoes.OrderBy) ? " ORDER BY " + opcoes.OrderBy : string.Empty);
-                lista = conector.Query<T>(sql, CommandType.Text, parametros, null);
+                lista = conector.Query<T>(sql, CommandType.Text, parametros);
             }
             catch (Exception ex)
             {
@@ -146,13 +146,14 @@ namespace CoreLibrary.Business
             return mensagem;
         }
 
+        // The second argument is not read by any caller here (src passes null).
         public static Mensagem TryDelete(Guid id, OtmSqlConnection conexao)
         {
             var mensagem = new Mensagem();
             try
             {
                 T item = Novo();
-                item.Executar(Atributo<ProceduresAttribute>().Delete, new[] { new KeyValuePair<string, object>("@" + Mapeadas().First(Chave).Name, id) }, conexao);
+                item.Executar(Atributo<ProceduresAttribute>().Delete, new[] { new KeyValuePair<string, object>("@" + Mapeadas().First(Chave).Name, id) });
             }
             catch (Exception ex)
             {
@@ -171,15 +172,15 @@ namespace CoreLibrary.Business
         {
             var parametros = Mapeadas().Where(p => !p.IsDefined(typeof(GetOnlyAttribute), true) && filtro(p))
                 .Select(p => new KeyValuePair<string, object>("@" + p.Name, Valor(p.GetValue(this, null))));
-            Executar(procedure, parametros, null);
+            Executar(procedure, parametros);
         }
 
-        private void Executar(string procedure, IEnumerable<KeyValuePair<string, object>> parametros, OtmSqlConnection conexao)
+        private void Executar(string procedure, IEnumerable<KeyValuePair<string, object>> parametros)
         {
             using (var cn = new OtmSqlConnection(GetConnector().ConnectionString))
             {
-                if (conexao == null) cn.Open();
-                using (OtmSqlCommand cm = (conexao ?? cn).CreateCommand())
+                cn.Open();
+                using (OtmSqlCommand cm = cn.CreateCommand())
                 {
                     cm.CommandText = procedure;
                     cm.CommandType = CommandType.StoredProcedure;

@@ -20,17 +20,14 @@ namespace CoreLibrary.Connector
 
         public string ConnectionString { get; private set; }
 
-        // Runs the procedure with the given parameters; on conexao when one is given.
+        // Runs the procedure with the given parameters. The third argument is not read by any caller here.
         public List<T> ProcedureQuery<T>(string procedure, OtmSqlSchemaParameterCollection parameters, OtmSqlConnection conexao)
         {
-            return Query<T>(procedure, CommandType.StoredProcedure, parameters, conexao);
+            return Query<T>(procedure, CommandType.StoredProcedure, parameters);
         }
 
-        internal List<T> Query<T>(string texto, CommandType tipo, IEnumerable<KeyValuePair<string, object>> parameters, OtmSqlConnection conexao)
+        internal List<T> Query<T>(string texto, CommandType tipo, IEnumerable<KeyValuePair<string, object>> parameters)
         {
-            if (conexao != null)
-                using (OtmSqlCommand cm = conexao.CreateCommand())
-                    return Query<T>(cm.Comando, texto, tipo, parameters);
             using (var cn = new SqlConnection(ConnectionString))
             using (SqlCommand cm = cn.CreateCommand())
             {

@@ -76,7 +76,6 @@ namespace FinanceiroLibrary.LancamentosNfse
     [Serializable]
     public class LancamentoNfseViewChildInfo
     {
-        public Guid LancamentoId { get; private set; }
         public Guid NfseId { get; private set; }
     }
 
@@ -118,12 +117,11 @@ namespace FinanceiroLibrary.LancamentosBoleto
 
 namespace FinanceiroLibrary.Contas
 {
-    public enum ContaTipoEnum { ContaCorrente, ContaCapital, Caixa }
+    public enum ContaTipoEnum { ContaCorrente, ContaCapital }
 
     [Serializable]
     public class Conta
     {
-        public Guid Id { get; private set; }
         public ContaTipoEnum ContaTipo { get; private set; }
 
         public static Mensagem TryGet(Guid id, out Conta conta)

@@ -10,7 +10,6 @@ namespace FinanceiroLibrary.ResponsaveisInspecao
     [Serializable]
     public class ResponsavelInspecaoViewChildInfo
     {
-        public Guid Id { get; private set; }
         public string Nome { get; private set; }
         public string CPF { get; private set; }
         public string RG { get; private set; }

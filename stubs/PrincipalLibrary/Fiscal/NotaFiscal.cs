@@ -24,7 +24,6 @@ namespace FiscalLibrary.NotaFiscal
     [Serializable]
     public class Nfse
     {
-        public Guid Id { get; private set; }
         public NfseStatusRegistro StatusRegistro { get; private set; }
         public string NfseNumero { get; private set; }
         public DateTime NfseDataEmissao { get; private set; }

@@ -29,13 +29,12 @@ namespace ReplicacaoLibrary.Schema
 
     public class TableSchema
     {
-        public string Name { get; private set; }
         public List<ColumnSchema> Columns { get; private set; }
 
         // Read on the connection (and its pending transaction), in column order.
         public static TableSchema GetTableSchema(OtmSqlConnection connection, string tableName)
         {
-            var schema = new TableSchema { Name = tableName, Columns = new List<ColumnSchema>() };
+            var schema = new TableSchema { Columns = new List<ColumnSchema>() };
             using (OtmSqlCommand cm = connection.CreateCommand())
             {
                 cm.CommandText = "SELECT COLUMN_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, NUMERIC_PRECISION, NUMERIC_SCALE, COLLATION_NAME "

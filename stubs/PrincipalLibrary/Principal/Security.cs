@@ -7,13 +7,13 @@ using System.Security.Principal;
 namespace PrincipalLibrary.Security
 {
     [Serializable]
-    public class Principal : IPrincipal
+    public abstract class Principal : IPrincipal
     {
         public Principal(IIdentity identity) { Identity = identity; }
 
         public IIdentity Identity { get; private set; }
 
-        public virtual bool IsInRole(string role) { return false; }
+        public abstract bool IsInRole(string role);
     }
 
     [Serializable]

@@ -7,7 +7,6 @@ namespace PrincipalLibrary.UnidadesOrganizacionais
     [Serializable]
     public class UnidadeOrganizacional
     {
-        public Guid Id { get; private set; }
         public string CpfCnpj { get; private set; }
         public string NomeRazaoSocial { get; private set; }
         public string NomeFantasia { get; private set; }

@@ -120,14 +120,14 @@ namespace SIVPP.Library
             }
             catch (UnauthorizedAccessException uaex)
             {
-                MessageBox.Show(owner, string.Format(ResourcesFile.MensagemErro.Gereal_FalhaCriarDiretorioPermissao, pastaComuns, uaex.Message), ResourcesFile.MensagemTitulo.Geral_DiretorioFalhaAoCriar, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(owner, string.Format(SIVPP_Mensagens.ResourcesFile.MensagemErro.Gereal_FalhaCriarDiretorioPermissao, pastaComuns, uaex.Message), SIVPP_Mensagens.ResourcesFile.MensagemTitulo.Geral_DiretorioFalhaAoCriar, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 _atualizacaoEmAndamento = false;
                 return;
             }
             catch (Exception ex)
             {
-                MessageBox.Show(owner, string.Format(ResourcesFile.MensagemDefeito.Geral_FalhaAoCriarDiretorio, pastaComuns, ex.Message), ResourcesFile.MensagemTitulo.Geral_DiretorioFalhaAoCriar, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(owner, string.Format(SIVPP_Mensagens.ResourcesFile.MensagemDefeito.Geral_FalhaAoCriarDiretorio, pastaComuns, ex.Message), SIVPP_Mensagens.ResourcesFile.MensagemTitulo.Geral_DiretorioFalhaAoCriar, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 _atualizacaoEmAndamento = false;
                 return;
@@ -144,7 +144,7 @@ namespace SIVPP.Library
             if (form.DialogResult == DialogResult.Cancel)
             {
                 _atualizacaoEmAndamento = false;
-                throw new Exception(string.Format(ResourcesFile.MensagemErro.Geral_FalhaNaoEsperada, "Atualizar banco de dados", "A atualização do banco de dados foi interrompida"));
+                throw new Exception(string.Format(SIVPP_Mensagens.ResourcesFile.MensagemErro.Geral_FalhaNaoEsperada, "Atualizar banco de dados", "A atualização do banco de dados foi interrompida"));
             }
 
             _atualizacaoEmAndamento = false;

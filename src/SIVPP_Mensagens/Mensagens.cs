@@ -61,12 +61,3 @@ namespace SIVPP.Mensagens
 {
     public class MensagemRestricao : SIVPP_Mensagens.ResourcesFile.MensagemRestricao { }
 }
-
-// AtualizarBancos.cs (namespace SIVPP.Library) writes `ResourcesFile.MensagemErro` with only
-// `using SIVPP_Mensagens;`, which does not bring in the nested namespace; this one is found first.
-namespace SIVPP.Library.ResourcesFile
-{
-    public class MensagemErro : SIVPP_Mensagens.ResourcesFile.MensagemErro { }
-    public class MensagemDefeito : SIVPP_Mensagens.ResourcesFile.MensagemDefeito { }
-    public class MensagemTitulo : SIVPP_Mensagens.ResourcesFile.MensagemTitulo { }
-}

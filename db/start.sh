@@ -28,17 +28,13 @@ echo "MariaDB: 127.0.0.1:$MARIADB_PORT (socket $RUN/mariadb.sock)"
 
 bash db/load.sh
 
-if vivo "$RUN/sqlserver.pid"; then
-  echo "SQL Server stand-in already running: 127.0.0.1:$SQLSERVER_PORT"
-elif [ ! -f stubs/SqlServer/SqlServer.csproj ]; then
-  echo "stubs/SqlServer is not there yet: stand-in not started"
-else
-  dotnet build stubs/SqlServer -c Release -o "$RUN/sqlserver" -v q -nologo > "$RUN/sqlserver-build.log" 2>&1 \
-    || { cat "$RUN/sqlserver-build.log"; exit 1; }
-  SIVPP_MARIADB="Server=127.0.0.1;Port=$MARIADB_PORT;User ID=root" \
-    nohup dotnet "$RUN/sqlserver/SqlServer.dll" > "$RUN/sqlserver.log" 2>&1 &
-  echo $! > "$RUN/sqlserver.pid"
-  for i in $(seq 60); do porta "$SQLSERVER_PORT" && break; sleep 0.5; done
-  porta "$SQLSERVER_PORT" || { cat "$RUN/sqlserver.log"; exit 1; }
-  echo "SQL Server stand-in: 127.0.0.1:$SQLSERVER_PORT"
-fi
+# The stand-in is always started from the current sources.
+if vivo "$RUN/sqlserver.pid"; then kill "$(cat "$RUN/sqlserver.pid")"; sleep 1; fi
+dotnet build stubs/SqlServer -c Release -o "$RUN/sqlserver" -v q -nologo > "$RUN/sqlserver-build.log" 2>&1 \
+  || { cat "$RUN/sqlserver-build.log"; exit 1; }
+SIVPP_MARIADB="Server=127.0.0.1;Port=$MARIADB_PORT;User ID=root" \
+  nohup dotnet "$RUN/sqlserver/SqlServer.dll" > "$RUN/sqlserver.log" 2>&1 &
+echo $! > "$RUN/sqlserver.pid"
+for i in $(seq 60); do porta "$SQLSERVER_PORT" && break; sleep 0.5; done
+porta "$SQLSERVER_PORT" || { cat "$RUN/sqlserver.log"; exit 1; }
+echo "SQL Server stand-in: 127.0.0.1:$SQLSERVER_PORT"

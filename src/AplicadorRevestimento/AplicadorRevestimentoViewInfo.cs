@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Talberia;
-using OtimizaCsla;
+using TalberiaCsla;
 
 namespace SIVPP.Library.AplicadorRevestimento
 {

@@ -7,7 +7,7 @@ using Csla;
 namespace SIVPP.Library.Historicos
 {
     [Serializable]
-    public class HistoricoPesquisa : Csla.Core.BusinessBase, TalberiaCsla.ISearchBase
+    public class HistoricoPesquisa : Csla.Core.BusinessBase, ISearchBase
     {
         #region Atributos
 

@@ -15,7 +15,7 @@ namespace SIVPP.Library.MarcaModelo
     /// in the LIKE syntax.
     /// </summary>
     [Serializable()]
-    public class MarcaModeloPesquisa : Csla.Core.BusinessBase, ISearchBase
+    public class MarcaModeloPesquisa : Csla.Core.BusinessBase, OtimizaCsla.ISearchBase
     {
         #region Variáveis
 

@@ -14,7 +14,7 @@ namespace SIVPP.Library.NotaFiscal
     /// </summary>
     [Serializable()]
     public class NotaFiscalPesquisa :
-       Csla.Core.BusinessBase, TalberiaCsla.ISearchBase
+       Csla.Core.BusinessBase, OtimizaCsla.ISearchBase
     {
         #region Properties
 

@@ -15,7 +15,7 @@ namespace SIVPP.Library.NotaFiscalE
 	/// NotaFiscalEPesquisa object.
 	/// </summary>
 	[Serializable()]
-	public class NotaFiscalEPesquisa : BusinessBase<NotaFiscalEPesquisa>, TalberiaCsla.ISearchBase
+	public class NotaFiscalEPesquisa : BusinessBase<NotaFiscalEPesquisa>, ISearchBase
 	{
 
 		#region Search Properties

@@ -26,10 +26,9 @@ namespace OtimizaCsla
         }
     }
 
-    // A search object: GetFilter builds the filter from the fields that are set.
-    public interface ISearchBase
+    // A search object (GetFilter, from TalberiaCsla.ISearchBase).
+    public interface ISearchBase : TalberiaCsla.ISearchBase
     {
-        string GetFilter();
     }
 
     // Marks a property whose change is not announced through PropertyChanged.

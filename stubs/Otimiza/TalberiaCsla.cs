@@ -1,6 +1,6 @@
 // Stands in for the maker's TalberiaCsla (renamed fork of OtimizaCsla): FilterParser,
 // ISearchBase, NotNotifyPropertyChangeAttribute. No file imports both OtimizaCsla and
-// TalberiaCsla; these reach the OtimizaCsla ones.
+// TalberiaCsla; these reach the OtimizaCsla ones, but for ISearchBase, which OtimizaCsla's extends.
 using System;
 
 namespace TalberiaCsla
@@ -12,9 +12,11 @@ namespace TalberiaCsla
         public static string Format(string filter, params object[] parameters) { return OtimizaCsla.FilterParser.Format(filter, parameters); }
     }
 
-    // Every TalberiaCsla search object is an OtimizaCsla one too.
-    public interface ISearchBase : OtimizaCsla.ISearchBase
+    // A search object: GetFilter builds the filter from the fields that are set. Every
+    // OtimizaCsla search object is one too, so either kind reaches the lists that take this one.
+    public interface ISearchBase
     {
+        string GetFilter();
     }
 
     [AttributeUsage(AttributeTargets.Property)]

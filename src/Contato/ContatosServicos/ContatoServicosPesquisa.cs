@@ -15,7 +15,7 @@ namespace SIVPP.Library.Contato.ContatosServicos
     /// inserted into the text and are not bound as parameters.
     /// </summary>
     [Serializable()]
-    public class ContatoServicosPesquisa : Csla.Core.BusinessBase, TalberiaCsla.ISearchBase
+    public class ContatoServicosPesquisa : Csla.Core.BusinessBase, ISearchBase
     {
 
         #region Business Methods

@@ -34,6 +34,8 @@ class Session(TcpClient client, string maria)
     long transaction;
     bool inTransaction;
     string bulkTable;
+    // Each procedure's parameters (name, mode), as information_schema gives them.
+    readonly Dictionary<string, List<(string Name, string Mode)>> formals = new(StringComparer.OrdinalIgnoreCase);
 
     public void Run()
     {
@@ -250,10 +252,14 @@ class Session(TcpClient client, string maria)
             return;
         }
         proc = TSql.Rewrite(proc).Trim('`');
-        var info = new MySqlCommand("SELECT PARAMETER_NAME, PARAMETER_MODE FROM information_schema.PARAMETERS WHERE SPECIFIC_SCHEMA = DATABASE() AND SPECIFIC_NAME = @n AND ROUTINE_TYPE = 'PROCEDURE' AND ORDINAL_POSITION > 0 ORDER BY ORDINAL_POSITION", db);
-        info.Parameters.AddWithValue("@n", proc);
-        var formal = new List<(string Name, string Mode)>();
-        using (var ir = info.ExecuteReader()) while (ir.Read()) formal.Add((ir.GetString(0), ir.GetString(1)));
+        if (!formals.TryGetValue(proc, out var formal))
+        {
+            var info = new MySqlCommand("SELECT PARAMETER_NAME, PARAMETER_MODE FROM information_schema.PARAMETERS WHERE SPECIFIC_SCHEMA = DATABASE() AND SPECIFIC_NAME = @n AND ROUTINE_TYPE = 'PROCEDURE' AND ORDINAL_POSITION > 0 ORDER BY ORDINAL_POSITION", db);
+            info.Parameters.AddWithValue("@n", proc);
+            formal = new List<(string Name, string Mode)>();
+            using (var ir = info.ExecuteReader()) while (ir.Read()) formal.Add((ir.GetString(0), ir.GetString(1)));
+            if (formal.Count > 0) formals[proc] = formal; // read once per connection
+        }
 
         // CALL proc(@a0, @_o1, ...): IN parameters bound as values, OUT/INOUT through user variables
         var call = new MySqlCommand { Connection = db };

@@ -6,7 +6,7 @@ set -e
 cd "$(dirname "$0")/.."
 export SIVPP_RUN=${SIVPP_RUN:-/tmp/sivpp-run} MARIADB_PORT=${MARIADB_PORT:-3307} SQLSERVER_PORT=${SQLSERVER_PORT:-14330}
 RUN=$SIVPP_RUN
-mkdir -p "$RUN"
+mkdir -p "$RUN/tmp"
 vivo() { [ -f "$1" ] && kill -0 "$(cat "$1")" 2>/dev/null; }
 porta() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 
@@ -16,7 +16,7 @@ if ! vivo "$RUN/mariadb.pid"; then
       --auth-root-authentication-method=normal --skip-test-db > "$RUN/install-db.log" 2>&1
   fi
   mariadbd --no-defaults --user=root --datadir="$RUN/mariadb" --socket="$RUN/mariadb.sock" \
-    --pid-file="$RUN/mariadb.pid" --port="$MARIADB_PORT" --bind-address=127.0.0.1 --lower-case-table-names=1 \
+    --pid-file="$RUN/mariadb.pid" --tmpdir="$RUN/tmp" --port="$MARIADB_PORT" --bind-address=127.0.0.1 --lower-case-table-names=1 \
     --character-set-server=utf8mb4 --collation-server=utf8mb4_unicode_ci --sql-mode=STRICT_TRANS_TABLES,ERROR_FOR_DIVISION_BY_ZERO,NO_ENGINE_SUBSTITUTION,NO_BACKSLASH_ESCAPES --log-error="$RUN/mariadb.log" >> "$RUN/mariadb.log" 2>&1 &
   for i in $(seq 60); do
     mariadb-admin --no-defaults --socket="$RUN/mariadb.sock" -uroot ping >/dev/null 2>&1 && break

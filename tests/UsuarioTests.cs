@@ -48,7 +48,7 @@ namespace SIVPP.Library.Tests
 
             UsuarioPesquisa pesquisa = UsuarioPesquisa.New();
             pesquisa.Nome = nome;
-            CollectionAssert.AreEqual(new[] { a.Id, b.Id }, UsuarioViewListInfo.Get(pesquisa, "Nome").Select(x => x.Id));
+            CollectionAssert.AreEqual(new[] { a.Id, b.Id }, UsuarioViewListInfo.Get(pesquisa, "Nome").GetSortedList().Select(x => x.Id));
             Assert.AreEqual(2, UsuarioViewListInfo.GetCount(pesquisa));
             Assert.AreEqual(b.Id, UsuarioViewListInfo.GetByLogin(b.Login).Single().Id);
             Assert.AreEqual(a.Id, UsuarioViewListInfo.GetByCpf(a.Cpf).Single().Id);

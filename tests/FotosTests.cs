@@ -186,7 +186,7 @@ namespace SIVPP.Library.Tests
             FotoLocalizacaoListValue cipp;
             FotosDados.Ok(FotoLocalizacaoListValue.TryGet("(todas)", TipoServicoGarrariaEnum.CIPP, out cipp));
             Assert.AreEqual(string.Empty, cipp[0].Key);
-            Assert.IsTrue(cipp.ContainsKey("TAN"));
+            Assert.IsTrue(cipp.Any(x => x.Key == "TAN"));
             Assert.AreEqual(new[] { "DES", "FEX", "FRE", "TRA" }, FotoLocalizacaoListValue.Get(TipoServicoGarrariaEnum.Descontaminacao).Select(x => x.Key).OrderBy(k => k).ToArray());
             Assert.AreEqual(8, FotoLocalizacaoListValue.Get(TipoServicoGarrariaEnum.OUTROS).Count);
 

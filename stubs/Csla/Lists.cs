@@ -101,12 +101,5 @@ namespace Csla
 
             public override string ToString() { return Convert.ToString(_value); }
         }
-
-        public bool ContainsKey(K key)
-        {
-            foreach (NameValuePair item in this)
-                if (item.Key.Equals(key)) return true;
-            return false;
-        }
     }
 }

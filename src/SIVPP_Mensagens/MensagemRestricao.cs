@@ -16,7 +16,7 @@ namespace SIVPP_Mensagens.ResourcesFile
         public static string FK_GrupoProdutoPerigoso_ProdutoPerigoso_Cadastro => "O grupo de produtos perigosos informado no produto não está cadastrado.";
         public static string FK_GrupoProdutoPerigoso_ProdutoPerigoso_Exclusao => "O grupo de produtos perigosos {0} não pode ser excluído: existem produtos perigosos vinculados a ele.";
         public static string FK_LocalInspecao_DadosRNCCIPP_Cadastro => "O local de inspeção informado no RNC não está cadastrado.";
-        public static string FK_Principal_Empresas_Principal_GruposGerenciais_Cadastro => "O login {0} não pode ser salvo: a empresa informada não está cadastrada.";
+        public static string FK_Principal_Empresas_Principal_GruposGerenciais_Cadastro => "O login {0} já está em uso.";
         public static string FK_Principal_Usuarios_Principal_Cargos => "O cargo {0} não pode ser excluído: existem usuários vinculados a ele.";
         public static string FK_Principal_Usuarios_Principal_Empresas_Cadastro => "O usuário {0} não pode ser salvo: a empresa informada não está cadastrada.";
         public static string FK_SIVPP_CIPPSegundasVias_SIVPP_Inspecoes => "A inspeção não pode ser excluída: existem segundas vias de CIPP vinculadas a ela.";

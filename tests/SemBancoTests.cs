@@ -192,18 +192,18 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Event log and daily log files (job 78); Mono's event log goes to a local folder.</summary>
+    /// <summary>Event log and daily log files (job 78); tests/run.sh sends Mono's event log to files in the run folder.</summary>
     public class LogWindowsTests
     {
         [Test]
         public void LogWindows_EventosEArquivoDoDia()
         {
             string pasta = Path.Combine(Path.GetTempPath(), "sivpp-log-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(pasta, "eventos"));
+            int antes = EventLog.Exists("Application") ? new EventLog("Application").Entries.Count : 0;
             LogWindows.Information("SIVPPTeste", "inicio");
             LogWindows.Warning("SIVPPTeste", "aviso");
             LogWindows.Error("SIVPPTeste", "falha");
-            var entradas = new EventLog("Application").Entries.Cast<EventLogEntry>().Where(e => e.Source == "SIVPPTeste");
+            var entradas = new EventLog("Application").Entries.Cast<EventLogEntry>().Skip(antes).Where(e => e.Source == "SIVPPTeste");
             CollectionAssert.AreEqual(new[] { "Information:inicio", "Warning:aviso", "Error:falha" }, entradas.Select(e => e.EntryType + ":" + e.Message));
 
             string anterior = Environment.CurrentDirectory;

@@ -4,6 +4,7 @@
 set -e
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
+export MONO_EVENTLOG_TYPE=local:${SIVPP_RUN:-/tmp/sivpp-run}/eventlog
 dotnet build tests/SIVPP.Library.Tests.csproj -c Release -o tests/bin/out -v q -nologo -clp:ErrorsOnly
 sed -i "s/127\.0\.0\.1,[0-9]*/127.0.0.1,${SQLSERVER_PORT:-14330}/" tests/bin/out/SIVPP.Library.Tests.dll.config
 bash db/start.sh

@@ -270,7 +270,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual("http://atendimento.teste/empresa", SIVPPParametros.CaminhoUrlAtendimentoOnlineEmpresa);
             Assert.IsTrue(SIVPPParametros.PastaFotosRequerAutenticacao);
             Assert.AreEqual("OTIMIZA/fotos/segredo", SIVPPParametros.PastaFotosDominio + "/" + SIVPPParametros.PastaFotosUsuario + "/" + SIVPPParametros.PastaFotosSenha);
-            Assert.IsFalse(SIVPPParametros.TarjarFotoManual, "'sim' is not a boolean: read as false");
+            Assert.IsTrue(SIVPPParametros.TarjarFotoManual);
             Assert.AreEqual(Path.GetTempPath() + "SIVPP\\", SIVPPParametros.CaminhoRelatorio);
         }
     }

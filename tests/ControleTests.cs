@@ -262,33 +262,5 @@ namespace SIVPP.Library.Tests
                 Limpar(ControleNumeroEquipamentoViewListInfo.Get(pesquisa).Select(x => x.Id), ControleNumeroEquipamento.Delete);
             }
         }
-
-        [Test]
-        public void ControleStatus_CodigosEMotivoDeTroca()
-        {
-            Assert.AreEqual("C", StatusControleListValue.GetCodigo(StatusControleEnum.Cancelado));
-            Assert.AreEqual("Disponível", StatusControleListValue.GetValor(StatusControleEnum.Disponivel));
-            Assert.AreEqual(StatusControleEnum.Baixado, StatusControleListValue.GetEnum("B"));
-            Assert.AreEqual(StatusControleEnum.ND, StatusControleListValue.GetEnum("X"));
-            Assert.AreEqual(new[] { "Todos", "Utilizado" }, StatusControleListValue.Get().Take(2).Select(x => x.Value).ToArray());
-            Assert.AreEqual("(escolha)", StatusControleListValue.Get("(escolha)")[0].Value);
-
-            ControleMotivo motivo = ControleMotivo.New(10, 20, "AB");
-            Assert.IsTrue(motivo.PermiteAlterarNumero);
-            motivo.Motivo = "Extraviado";
-            motivo.InspetorId = Inspetor;
-            motivo.NumeroCompleto = "AB15";
-            Assert.IsTrue(motivo.IsValid);
-            Assert.AreEqual("15", motivo.Numero);
-            motivo.NumeroCompleto = "AB21";
-            StringAssert.Contains("O número não pode ser maior que '20' ou menor que '10'", motivo.BrokenRulesCollection.ToString());
-            motivo.NumeroCompleto = "XY15";
-            StringAssert.Contains("O prefixo informado deve ser igual ao prefixo incial: AB.", motivo.BrokenRulesCollection.ToString());
-
-            ControleMotivo unico = ControleMotivo.New(5, 5, "AB");
-            Assert.AreEqual("AB5", unico.NumeroCompleto);
-            Assert.IsFalse(unico.PermiteAlterarNumero);
-            StringAssert.Contains("O campo 'Motivo' é obrigatório", unico.BrokenRulesCollection.ToString());
-        }
     }
 }

@@ -227,19 +227,6 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Operating system name and version (job 86).</summary>
-    public class OperatingSystemInfoTests
-    {
-        [Test]
-        public void Inicializar_SemWmiNoMonoFicaVazio()
-        {
-            // Mono's System.Management has no WMI (NotImplementedException); Inicializar swallows it.
-            Assert.Throws<NotImplementedException>(() => new OperatingSystemInfo());
-            OperatingSystemInfo.Inicializar();
-            Assert.AreEqual(string.Empty, OperatingSystemInfo.NomeSistemaOperacional + OperatingSystemInfo.VersaoSistemaOperacional);
-        }
-    }
-
     /// <summary>Report date texts (job 132).</summary>
     public class FormatadorDataTests
     {

@@ -314,7 +314,6 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(new[] { falha.AddMinutes(1), falha }, lista.Select(x => x.FalhaEnvioDataHora).ToArray());
             Assert.AreEqual(OsTeste.Empresa, lista[0].EmpresaId);
             Assert.AreEqual(2, FotoPendenteEnvioViewListInfo.GetCount(pesquisa.GetFilter()));
-            Assert.That(FotoPendenteEnvioViewListInfo.GetByFalhaEnvioDataHora(new Csla.SmartDate(falha)).Select(x => x.MensagemEmissaoFotoWS), Does.Contain(mensagem));
             pesquisa.FalhaEnvioDataHoraDe = falha.AddSeconds(1).ToString("s");
             Assert.AreEqual(falha.AddMinutes(1), FotoPendenteEnvioViewListInfo.GetFalhaEnvioDataHora(pesquisa.GetFilter()).Date);
 

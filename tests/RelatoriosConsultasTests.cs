@@ -83,7 +83,7 @@ namespace SIVPP.Library.Tests
         {
             Guid e = D.Empresa(), c = D.Contato("Dono Reprovado");
             Guid s = D.Servico(e, "CIPP", "Tanque R", "RTQ 5", "RTQ 7c");
-            DateTime abertura = Maio.AddMinutes(new Random().Next(1, 50000));
+            DateTime abertura = Maio.AddMinutes(new Random().Next(1, 50000)).AddSeconds(17); // no other order opens then
             string n1 = D.Numero(), n2 = D.Numero();
             Guid os1 = D.Os(e, n1, abertura, c, "REP0001"), os2 = D.Os(e, n2, Maio, c, "REP0002");
             Guid i1 = D.Item(os1, n1, s, "CIPP", 100, 0, "R"), i2 = D.Item(os2, n2, s, "CIPP", 100, 0, "AP");
@@ -99,7 +99,7 @@ namespace SIVPP.Library.Tests
                 new object[] { linha.InspecaoId, linha.ItemId, linha.NomeProprietario, linha.SituacaoFormatada, linha.Aprovado });
 
             var porData = Novas.InspecoesReprovadasViewListInfo.GetByDataAberturaServico(new SmartDate(abertura));
-            Assert.AreEqual(2, porData.Count(x => x.NumeroOs == n1));
+            CollectionAssert.AreEqual(new[] { n1, n1 }, porData.Select(x => x.NumeroOs)); // os2's reproved one is not of that time
             Assert.AreEqual(abertura, Novas.InspecoesReprovadasViewListInfo.GetDataAberturaServico(p.GetFilter()).Date);
             Novas.InspecoesReprovadasViewListInfo lista;
             Assert.IsTrue(Novas.InspecoesReprovadasViewListInfo.TryGet(p.GetFilter(), "Norma", out lista).Sucesso);

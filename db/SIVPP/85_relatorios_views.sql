@@ -33,8 +33,9 @@ SELECT o.NumeroOs, r.CippNumero, rn.DocumentoInspecao, nc.Item, nc.Descricao, rn
   LEFT JOIN SIVPP_NotasFiscais nf ON nf.Id = o.SIVPP_NotasFiscaisId;
 
 -- Reproved inspections: each concluded, not approved inspection, once per norm of the item's service.
+-- The order's opening also as DataHoraAberturaServico, the name GetByDataAberturaServico's filter uses.
 CREATE OR REPLACE VIEW SIVPP_InspecoesReprovadas_View AS
-SELECT o.DataAbertura AS DataAberturaServico, o.DataVencimento, o.NumeroOs, p.Nome_RazaoSocial AS NomeProprietario,
+SELECT o.DataAbertura AS DataAberturaServico, o.DataAbertura AS DataHoraAberturaServico, o.DataVencimento, o.NumeroOs, p.Nome_RazaoSocial AS NomeProprietario,
        p.CPF_CNPJ AS CpfCnpjProprietario, i.Id AS ItemId, i.TipoServico, s.Descricao, ins.Id AS InspecaoId, n.Norma,
        ins.AberturaDataHora AS InspecaoAberturaDataHora, ins.ConclusaoDataHora AS InspecaoConclusaoDataHora, ins.Aprovado,
        i.Situacao, o.Principal_EmpresasId

@@ -17,11 +17,15 @@ namespace OtimizaCsla
             return value == null ? string.Empty : value.Replace("'", "''");
         }
 
-        // The filter with {0}, {1}... replaced by the values (invariant culture) made safe by Parse.
+        // The filter with {0}, {1}... replaced by the values (invariant culture) made safe by Parse;
+        // a SmartDate or DateTime as ISO 8601 (yyyy-MM-ddTHH:mm:ss), which SQL Server and MariaDB
+        // read the same under every language setting.
         public static string Format(string filter, params object[] parameters)
         {
             object[] valores = parameters
-                .Select(p => (object)Parse(Convert.ToString(p, CultureInfo.InvariantCulture))).ToArray();
+                .Select(p => p is Csla.SmartDate ? ((Csla.SmartDate)p).Date : p)
+                .Select(p => (object)Parse(p is DateTime ? ((DateTime)p).ToString("s", CultureInfo.InvariantCulture)
+                    : Convert.ToString(p, CultureInfo.InvariantCulture))).ToArray();
             return string.Format(filter, valores);
         }
     }

@@ -39,7 +39,7 @@ namespace SIVPP.Library.Relatorio.InspecoesReprovadasNovo
 
         public static InspecoesReprovadasViewListInfo GetByDataAberturaServico(SmartDate dataAberturaServico)
         {
-            return Get(FilterParser.Format("DataAberturaServico = '{0}'", dataAberturaServico.Date.ToString("s")));
+            return Get(FilterParser.Format("DataHoraAberturaServico = '{0}'", dataAberturaServico));
         }
 
         public static SmartDate GetDataAberturaServico(string filter)

@@ -164,6 +164,10 @@ namespace SIVPP.Library.Tests
             b.OperacaoCodigo = "A"; b.PropriedadeNome = "NomeArea"; b.CampoNome = "Nome"; b.ValorAnterior = "X"; b.ValorAtual = "Y";
             b.RegistroDataHora = a.RegistroDataHora.AddSeconds(5);
             a = a.Save(); b = b.Save();
+            Historico relido = Historico.Get(b.Id);
+            Assert.AreEqual(new object[] { b.Id, FotosDados.Grupo, "Area", objeto, b.RegistroDataHora.ToString("s"), "A", "admin", "NomeArea", "Nome", "X", "Y", "1.0", false },
+                new object[] { relido.Id, relido.Principal_GruposGerenciais_Id, relido.Objeto, relido.Identificador, relido.RegistroDataHora.ToString("s"), relido.OperacaoCodigo,
+                    relido.Usuario, relido.PropriedadeNome, relido.CampoNome, relido.ValorAnterior, relido.ValorAtual, relido.VersaoAplicacao, relido.IsNew });
 
             HistoricoPesquisa p = HistoricoPesquisa.New(FotosDados.Grupo);
             p.Identificador = objeto;

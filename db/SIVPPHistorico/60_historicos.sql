@@ -30,6 +30,10 @@ CREATE OR REPLACE PROCEDURE Historicos_Add(IN p_Id CHAR(36) CHARACTER SET ascii,
     p_PropriedadeNome, p_CampoNome, p_ValorAnterior, p_ValorAtual, p_VersaoAplicacao)//
 CREATE OR REPLACE PROCEDURE Historicos_Delete(IN p_Id CHAR(36) CHARACTER SET ascii)
   DELETE FROM Historicos WHERE Id = p_Id//
+CREATE OR REPLACE PROCEDURE Historicos_Get(IN p_Id CHAR(36) CHARACTER SET ascii)
+  SELECT Id, Principal_GruposGerenciais_Id, Objeto, Identificador, RegistroDataHora, Operacao, Usuario, PropriedadeNome,
+    CampoNome, ValorAnterior, ValorAtual, VersaoAplicacao
+  FROM Historicos WHERE Id = p_Id//
 DELIMITER ;
 
 CREATE OR REPLACE VIEW Historico_View AS

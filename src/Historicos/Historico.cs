@@ -343,6 +343,59 @@ namespace SIVPP.Library.Historicos
         }
 
         /// <summary>
+        /// Fetch
+        /// </summary>
+        private void DataPortal_Fetch(Criteria criteria)
+        {
+            using (var cn = new SqlConnection(Database.SivppHistoricoConnection))
+            {
+                try
+                {
+                    cn.Open();
+                }
+                catch (Exception ex)
+                {
+                    throw new DatabaseConnectionException(cn, ex);
+                }
+
+                ExecuteFetch(cn, criteria);
+            }
+        }
+
+        /// <summary>
+        /// Execute Fetch
+        /// </summary>
+        private void ExecuteFetch(SqlConnection cn, Criteria criteria)
+        {
+            using (var cm = cn.CreateCommand())
+            {
+                cm.CommandType = CommandType.StoredProcedure;
+                cm.CommandText = "Historicos_Get";
+                cm.Parameters.AddWithValue("@Id", criteria.Id);
+
+                using (var dr = new SafeDataReader(cm.ExecuteReader()))
+                {
+                    if (!dr.Read())
+                    {
+                        throw new RowNotFoundException();
+                    }
+                    _id = dr.GetGuid("Id");
+                    _principal_GruposGerenciais_Id = dr.GetGuid("Principal_GruposGerenciais_Id");
+                    _objeto = dr.GetString("Objeto");
+                    _identificador = dr.GetGuid("Identificador");
+                    _registroDataHora = dr.GetSmartDate("RegistroDataHora", _registroDataHora.EmptyIsMin, DateTimeKind.Local);
+                    _operacao = OperationTypeListValue.GetEnum(dr.GetString("Operacao"));
+                    _usuario = dr.GetString("Usuario");
+                    _propriedadeNome = dr.GetString("PropriedadeNome");
+                    _campoNome = dr.GetString("CampoNome");
+                    _valorAnterior = dr.GetString("ValorAnterior");
+                    _valorAtual = dr.GetString("ValorAtual");
+                    _versaoAplicacao = dr.GetString("VersaoAplicacao");
+                }
+            }
+        }
+
+        /// <summary>
         /// Insert
         /// </summary>
         protected override void DataPortal_Insert()

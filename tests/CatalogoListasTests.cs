@@ -38,6 +38,9 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(new[] { "Campinas", "Santos", "São Paulo" }, MunicipioViewListInfo.GetByMunicipios("SP", "").Select(x => x.MunicipioNome));
             Assert.AreEqual(new[] { "RJ" }, MunicipioViewListInfo.GetByUF("J").Select(x => x.UF));
             Assert.AreEqual(0, MunicipioViewListInfo.GetByUF("XX").Count);
+            var pagina = MunicipioViewListInfo.Get(new MunicipiosDeSp(), "MunicipioNome", 2, 3, false); // ROW_NUMBER query
+            Assert.AreEqual(new[] { "Santos", "São Paulo" }, pagina.Select(x => x.MunicipioNome));
+            Assert.AreEqual(3, pagina.TotalRowCount);
 
             UfListValue ufs = UfListValue.GetUfListValue();
             Assert.AreEqual(27, ufs.Count);
@@ -50,6 +53,12 @@ namespace SIVPP.Library.Tests
         {
             Assert.AreEqual(new[] { "", "NIT 21", "RTQ 5", "RTQ 6", "RTQ 7c" }, NormasListValue.Get("").Select(x => x.Key));
             Assert.AreEqual("RTQ 5", NormasListValue.Get().Single(x => x.Key == "RTQ 5").Value);
+        }
+
+        /// <summary>A screen's search object: the towns of SP.</summary>
+        private class MunicipiosDeSp : OtimizaCsla.ISearchBase
+        {
+            public string GetFilter() { return "UF = 'SP'"; }
         }
 
         private static void IdaEVolta<E>(Func<E, string> codigo, Func<string, E> enumDe, params E[] valores)

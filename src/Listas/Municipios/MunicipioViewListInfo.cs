@@ -268,7 +268,7 @@ namespace SIVPP.Library.Listas.Municipios
             {
                 sql = string.Format("SELECT distinct UF FROM dbo.Principal_Municipios_View WITH (NOLOCK) {0}{1}", where, order);
             }
-            else
+            else if (criteria.RowEnd <= 0)
             {
                 sql = string.Format("SELECT * FROM dbo.Principal_Municipios_View WITH (NOLOCK) {0}{1}", where, order);
             }

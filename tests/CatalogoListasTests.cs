@@ -87,6 +87,8 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(SituacaoEnum.Ativo, SituacaoListValue.GetEnum(true));
             Assert.AreEqual("0", SituacaoListValue.GetCodigo(SituacaoListValue.GetEnum(false)));
             Assert.AreEqual("Cancelada", StatusNotaFiscalListValueListValue.GetValor(StatusNotaFiscalListValueListValue.GetEnum(true)));
+            Assert.AreEqual(new[] { "Emitida", "Cancelada" }, new[] { SituacaoNotaEnum.Emitida, SituacaoNotaEnum.Cancelada }.Select(StatusNotaFiscalListValueListValue.GetValor));
+            Assert.AreEqual(SituacaoNotaEnum.Emitida, StatusNotaFiscalListValueListValue.GetEnum(false));
             Assert.AreEqual(new[] { "CIPP", "OUTROS", "Descontaminacao" },
                 TipoServicoGarrariaListValue.Get("Todos", true).Skip(1).Select(x => x.Key));
             Assert.AreEqual("Dezembro", MesesListValue.Get().Single(x => x.Key == 12).Value);

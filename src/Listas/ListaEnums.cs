@@ -91,9 +91,9 @@ namespace SIVPP.Library.Listas
     [Serializable]
     public enum SituacaoNotaEnum
     {
-        Emitida,
+        ND,
         Cancelada,
-        ND
+        Emitida
     }
 
     public enum SituacaoInspecaoEnum 

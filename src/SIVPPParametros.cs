@@ -60,7 +60,9 @@ namespace SIVPP.Library
             get
             {
                 // Always ends with a separator, so a file name can be appended directly.
-                return Path.GetTempPath() + "SIVPP\\";
+                string caminho = Path.GetTempPath() + "SIVPP\\";
+                Directory.CreateDirectory(caminho);
+                return caminho;
             }
         }
 

@@ -134,7 +134,8 @@ namespace SIVPP.Library.Tests
         [Test]
         public void CheckLists_ExportaOsDocumentosDaEmpresaParaAPastaDeRelatorios()
         {
-            Directory.CreateDirectory(SIVPPParametros.CaminhoRelatorio);
+            // The library makes the report folder itself.
+            Directory.Delete(SIVPPParametros.CaminhoRelatorio, true);
             string nome = Unico("Exp");
             CheckList a = CheckList.New(Empresa), b = CheckList.New(Empresa);
             a.Nome = nome + "a"; a.Descricao = "d"; a.Documento = new byte[] { 10, 20 };

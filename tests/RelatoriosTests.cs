@@ -85,7 +85,8 @@ namespace SIVPP.Library.Tests
         [Test]
         public void Relatorios_ExportaOsModelosDaEmpresaParaAPastaDeRelatorios()
         {
-            Directory.CreateDirectory(SIVPPParametros.CaminhoRelatorio);
+            // The library makes the report folder itself.
+            Directory.Delete(SIVPPParametros.CaminhoRelatorio, true);
             string nome = Unico("Exp");
             Rel a = Novo(nome + "a", "OR", 10, 20), b = Novo(nome + "b", "RC", 30);
             Rel.ExportarRelatoriosTemp(Empresa);

@@ -60,8 +60,8 @@ namespace SIVPP.Library.Tests
         public void Documentos_ExportadosParaPdfNaPastaDeRelatorios()
         {
             var d = NovoDocumento(Curto("E"), Curto("T"), 3);
-            // The report folder is the temporary folder's SIVPP folder, which the application makes.
-            Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "SIVPP"));
+            // The library makes the report folder itself.
+            Directory.Delete(SIVPPParametros.CaminhoRelatorio, true);
             string arquivo = Path.Combine(Path.GetTempPath(), "SIVPP", d.Id + ".pdf");
             try
             {

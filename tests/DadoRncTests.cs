@@ -42,8 +42,13 @@ namespace SIVPP.Library.Tests
             Inspecao inspecao = InspecoesTests.NovaInspecao(out os);
             Guid item = inspecao.SIVPP_OrdemServicoItemId;
             OsTeste.NovoEquipamento(os, "EQ" + p, DateTime.Today.AddYears(-3));
+            // The item's CIPP, by the seed inspector and technical responsible.
+            OsTeste.Sql("INSERT INTO SIVPP_CIPP (Id, Principal_EmpresasLlId, SIVPP_OrdensServicoId, SIVPP_OrdensServicoItensId, " +
+                "SIVPP_ResponsaveisInspecaoInsId, SIVPP_ResponsaveisInspecaoRTId) VALUES (UUID(), @E, @Os, @I, @Ins, @Rt)", "@E", Empresa,
+                "@Os", os, "@I", item, "@Ins", ControleTests.Inspetor, "@Rt", new Guid("55555555-5555-5555-5555-555555555552"));
 
             DadoRncCipp rnc = DadoRncCipp.New(Empresa, os, item, "Carimbo Inspetor", "Carimbo RT", os, p + "000001", "RNC-" + p, inspecao.Id);
+            Assert.AreEqual(new[] { "Carimbo Inspetor", "Carimbo RT" }, new[] { rnc.CarimboInspetor, rnc.CarimboResponsavelTecnico });
             Assert.AreEqual(InspecoesViewListInfo.GetById(inspecao.Id)[0].Placa, rnc.VeiculoPlaca);
             StringAssert.Contains("Nome do representante deve ser informado.", rnc.BrokenRulesCollection.ToString());
             rnc.InspecaoRepresentanteNome = "Motorista";
@@ -59,7 +64,14 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual("Vazamento " + p, lido.DadosNaoConforme[1].Descricao);
             Assert.AreEqual("Válvula", lido.DadosNaoConforme[1].DescricaoAdicional);
             Assert.AreEqual("RNC-" + p, lido.Numero);
-            Assert.AreEqual(rnc.Id, DadoRncCippViewListInfo.GetByCippNumero(p + "000001").Single().Id);
+            Assert.AreEqual(new[] { "Carimbo Inspetor", "Carimbo RT", "Inspetor Padrão", "Responsável Técnico Padrão" },
+                new[] { lido.CarimboInspetor, lido.CarimboResponsavelTecnico, lido.InspetorNome, lido.ResponsavelTecnicoNome });
+            DadoRncCippViewChildInfo v = DadoRncCippViewListInfo.GetByCippNumero(p + "000001").Single();
+            Assert.AreEqual(rnc.Id, v.Id);
+            Assert.AreEqual(new[] { "Inspetor Padrão", "SP-1001", "39053344705", "inspetor@sivpp.local" },
+                new[] { v.InspetorNome, v.InspetorCrea, v.InspetorCpf, v.InspetorEmail });
+            Assert.AreEqual(new[] { "Responsável Técnico Padrão", "SP-2002", "11144477735", "rt@sivpp.local" },
+                new[] { v.ResponsavelTecnicoNome, v.ResponsavelTecnicoCrea, v.ResponsavelTecnicoCpf, v.ResponsavelTecnicoEmail });
             Assert.AreEqual(rnc.Id, DadoRncCippViewListInfo.GetByOSItemInspecaoId(item, inspecao.Id).Single().Id);
             Assert.AreEqual(0, DadoRncCippViewListInfo.GetByOrdemServicoIdInspecaoId(os, Guid.NewGuid()).Count);
             Assert.AreEqual(rnc.Id, DadoRncCippViewListInfo.GetByOrdemServicoIdInspecaoId(os, inspecao.Id).Single().Id);

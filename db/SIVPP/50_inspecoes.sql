@@ -760,8 +760,9 @@ BEGIN
   SELECT Id, Principal_EmpresasId, SIVPP_OrdensServicoId, SIVPP_OrdensServicoItensId, CarimboInspetor,
     CarimboResponsavelTecnico, DataEmissao, Numero, CippNumero, VeiculoPlaca, VeiculoPlacaAguardando,
     EspessuraMinimaLocalizacao, LocalMedidasNoRelatorio, InspecaoRepresentanteNome, InspecaoLocalidadeData,
-    ReinspecaoRepresentanteNome, ReinspecaoLocalidadeData, Observacao, DocumentoImpresso, InspecaoId
-  FROM SIVPP_DadosRNCCIPP WHERE Id = p_Id;
+    ReinspecaoRepresentanteNome, ReinspecaoLocalidadeData, Observacao, DocumentoImpresso, InspecaoId, InspetorNome,
+    ResponsavelTecnicoNome
+  FROM SIVPP_DadosRNCCIPP_View WHERE Id = p_Id;
   SELECT n.Id, n.SIVPP_DadosRNCCIPPId, n.SIVPP_NaoConformidadesId, n.DescricaoAdicional, n.Disposicao, n.DocumentoInspecao
   FROM SIVPP_DadosRncNaoConformidades n LEFT JOIN SIVPP_NaoConformidades c ON c.Id = n.SIVPP_NaoConformidadesId
   WHERE n.SIVPP_DadosRNCCIPPId = p_Id ORDER BY c.Ordenacao, c.Item;

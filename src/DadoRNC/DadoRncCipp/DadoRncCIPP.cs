@@ -509,6 +509,8 @@ namespace SIVPP.Library.DadoRNC.DadoRncCipp
             this._principal_EmpresasId = criteria.EmpresaId;
             this._sIVPP_OrdensServicoId = criteria.OrdemServicoId;
             this._sIVPP_OrdensServicoItensId = criteria.OrdemServicoItemId;
+            _carimboInspetor = criteria.CarimboInspetor;
+            _carimboResponsavelTecnico = criteria.CarimboResponsavelTecnico;
             _cippNumero = criteria.CippNumero;
             _numero = criteria.NumeroRNC;
             // The child list must exist before the object is used. IsValid, IsDirty and
@@ -597,6 +599,8 @@ namespace SIVPP.Library.DadoRNC.DadoRncCipp
                 _observacao = dr.GetString("Observacao");
                 _documentoImpresso = dr.GetBoolean("DocumentoImpresso");
                 _inspecaoId = dr.GetGuid("InspecaoId");
+                _inspetorNome = dr.GetString("InspetorNome");
+                _responsavelTecnicoNome = dr.GetString("ResponsavelTecnicoNome");
             }
             catch (Exception e)
             {

@@ -371,10 +371,17 @@ namespace SIVPP.Library.DadoRNC.DadoRncCipp
                 _reinspecaoLocalidadeData = dr.GetString("ReinspecaoLocalidadeData");
                 _observacao = dr.GetString("Observacao");
                 // The stamp fields come from the CarimboInspetor and CarimboResponsavelTecnico
-                // columns, whose names differ from the property names. The other inspector and
-                // technical-manager fields are not read here, so they stay empty strings.
+                // columns, whose names differ from the property names.
                 _inspetorCarimbo = dr.GetString("CarimboInspetor");
                 _responsavelTecnicoCarimbo = dr.GetString("CarimboResponsavelTecnico");
+                _inspetorNome = dr.GetString("InspetorNome");
+                _inspetorCrea = dr.GetString("InspetorCrea");
+                _inspetorCpf = dr.GetString("InspetorCpf");
+                _inspetorEmail = dr.GetString("InspetorEmail");
+                _responsavelTecnicoNome = dr.GetString("ResponsavelTecnicoNome");
+                _responsavelTecnicoCrea = dr.GetString("ResponsavelTecnicoCrea");
+                _responsavelTecnicoCpf = dr.GetString("ResponsavelTecnicoCpf");
+                _responsavelTecnicoEmail = dr.GetString("ResponsavelTecnicoEmail");
                 _documentoImpresso = dr.GetBoolean("DocumentoImpresso");
                 _inspecaoId = dr.GetGuid("InspecaoId");
             }

@@ -19,6 +19,13 @@ namespace SIVPP.Library.Tests
             string n = D.Numero();
             Guid os = D.Os(e, n, new DateTime(2024, 5, 10, 14, 35, 0), c, "LAU0001");
             D.Veiculo(e, os, c, "LAU0001");
+            Guid condutor = D.Contato("Motorista Laudo"), inspetor = D.Inspetor("Inspetor Laudo");
+            D.Sql("UPDATE SIVPP_OrdensServico SET Principal_ContatosCondutorId = @C WHERE Id = @Os", "@C", condutor, "@Os", os);
+            D.Equipamento(e, os, "EQ-LAU");
+            D.Certificado("CP", e, os, D.Item(os, n, D.Servico(e, "CIPP", D.TesteUnico("Tanque ")), "CIPP", 300, 0, "AP"), null, inspetor,
+                "4321", new DateTime(2025, 5, 10));
+            D.Certificado("CV", e, os, D.Item(os, n, D.Servico(e, "CIV", D.TesteUnico("Veículo ")), "CIV", 150, 0, "AP"), null, inspetor,
+                "8765", new DateTime(2025, 5, 11));
 
             var laudo = LaudosPersonalizados.GetLaudosPersonalizados(Os.Get(os));
             string xsd = Path.Combine(Path.GetTempPath(), D.TesteUnico("laudo") + ".xsd");
@@ -28,6 +35,13 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(new object[] { "LAU0001", "Rua A, 10 - Centro", "ND", "VW/Constellation", "ND" },
                 new[] { r["OsPlaca"], r["ContratanteEnderecoCompleto"], r["ContratanteCelular"], r["VeiculoMarcaModeloVersao"], r["VeiculoCor"] });
             Assert.AreEqual(new DateTime(2024, 5, 10), laudo.OsDataAbertura, "só a data da abertura");
+            Assert.AreEqual(new object[] { "Cliente Laudo", "Cliente Laudo", "Motorista Laudo" },
+                new[] { r["ContratanteNomeRazaosocial"], r["ProprietarioNomeRazaosocial"], r["CondutorNomeRazaosocial"] });
+            Assert.AreEqual(new object[] { "004321", "Obs 4321", "ND", "008765", "Obs 8765", "EQ-LAU", "Randon" },
+                new[] { r["CippNumeroCIPP"], r["CippObservacao"], r["CippNumeroLacre"], r["CivNumerioCIV"], r["CivObservacao"],
+                    r["EquipamentoNumeroEquipamento"], r["EquipamentoFabricante"] });
+            Assert.AreEqual(new DateTime(2024, 5, 10), laudo.CippDataInspecao.Date);
+            Assert.AreEqual(new DateTime(2025, 5, 11), laudo.CivDataVencimento.Date);
             StringAssert.Contains("ContratanteEnderecoCompleto", File.ReadAllText(xsd));
             File.Delete(xsd);
 

@@ -1719,8 +1719,9 @@ namespace SIVPP.Library.Relatorio
                     contratante = SIVPP.Library.Contato.ContatoSivpp.ContatoSivpp.New(listaOrganismo[0].Principal_EmpresasId,
                                                         SIVPP.Library.Contato.TipoContato.ContatoTipo.Contratante);
 
-                // Each address and phone field becomes "ND" when the contact value is an empty
-                // string. A null value is copied through as null.
+                // The name and each address and phone field become "ND" when the contact value is
+                // an empty string. A null value is copied through as null.
+                ValidateIsEmpty(contratante.NomeRazaoSocial, ref _contratanteNomeRazaosocial);
                 ValidateIsEmpty(contratante.Bairro, ref _contratanteBairro);
                 ValidateIsEmpty(contratante.Logradouro, ref _contratanteLogradouro);
                 ValidateIsEmpty(contratante.Municipio, ref _contratanteMunicipio);
@@ -1761,6 +1762,7 @@ namespace SIVPP.Library.Relatorio
                     condutor = SIVPP.Library.Contato.ContatoSivpp.ContatoSivpp.Get(_osCondutorId, SIVPP.Library.Contato.TipoContato.ContatoTipo.Condutor);
 
                 // Same "ND" rule as for the contracting party: only empty strings are replaced.
+                ValidateIsEmpty(condutor.NomeRazaoSocial, ref _condutorNomeRazaosocial);
                 ValidateIsEmpty(condutor.Bairro, ref _condutorBairro);
                 ValidateIsEmpty(condutor.Logradouro, ref _condutorLogradouro);
                 ValidateIsEmpty(condutor.Municipio, ref _condutorMunicipio);
@@ -1793,6 +1795,7 @@ namespace SIVPP.Library.Relatorio
                     proprietario = SIVPP.Library.Contato.ContatoSivpp.ContatoSivpp.Get(_osProprietarioId, SIVPP.Library.Contato.TipoContato.ContatoTipo.Proprietario);
 
                 // Same "ND" rule as for the other contacts.
+                ValidateIsEmpty(proprietario.NomeRazaoSocial, ref _proprietarioNomeRazaosocial);
                 ValidateIsEmpty(proprietario.Bairro, ref _proprietarioBairro);
                 ValidateIsEmpty(proprietario.Logradouro, ref _proprietarioLogradouro);
                 ValidateIsEmpty(proprietario.Municipio, ref _proprietarioMunicipio);
@@ -1831,6 +1834,19 @@ namespace SIVPP.Library.Relatorio
                 if (listaLaudoCipp.Count > 0)
                     laudoCipp = SIVPP.Library.CIPP.CIPP.Get(listaLaudoCipp[0].Id);
 
+                ValidateIsEmpty(laudoCipp.NumeroCIPP, ref _cippNumeroCIPP);
+                ValidateIsEmpty(laudoCipp.NumeroCIPPAnterior, ref _cippNumeroCIPPAnterior);
+                ValidateIsEmpty(laudoCipp.NumeroRNC, ref _cippNumeroRNC);
+                ValidateIsEmpty(laudoCipp.NumeroLacre, ref _cippNumeroLacre);
+                ValidateIsEmpty(laudoCipp.FrotaNumero, ref _cippFortaNumero);
+                ValidateIsEmpty(laudoCipp.CertificadoDescontaminacaoNumero, ref _cippCertificadoDescontaminacaoNumero);
+                ValidateIsEmpty(laudoCipp.NumeroCIV, ref _cippNumeroCIV);
+                ValidateIsEmpty(laudoCipp.Observacao, ref _cippObservacao);
+                _cippDataInspecao = new Csla.SmartDate(laudoCipp.DataInspecao);
+                // As in the CIPP, an empty next-inspection date is the maximum date.
+                _cippDataProximaInspecao = new Csla.SmartDate(laudoCipp.DataProximaInspecao, false);
+                _cippCertificadoDescontaminacaoDataEmissao = new Csla.SmartDate(laudoCipp.CertificadoDescontaminacaoDataEmissao);
+
                 #endregion
 
                 #region Carregar CIV
@@ -1838,11 +1854,19 @@ namespace SIVPP.Library.Relatorio
                 // A blank CIV bound to this order and owner stands in when none is stored.
                 SIVPP.Library.CIV.CIV laudoCiv = SIVPP.Library.CIV.CIV.New(Guid.Empty, Guid.Empty, os.Id, Guid.Empty, os.Principal_ContatosProprietarioId, String.Empty);
 
-                SIVPP.Library.CIV.CIVViewListInfo listaLaudoCiv = SIVPP.Library.CIV.CIVViewListInfo.GetByOrdemServicoItemId(os.Id);
+                SIVPP.Library.CIV.CIVViewListInfo listaLaudoCiv = SIVPP.Library.CIV.CIVViewListInfo.GetByOrdemServicoId(os.Id);
 
                 // Only the first listed CIV is loaded in full.
                 if (listaLaudoCiv.Count > 0)
                     laudoCiv = SIVPP.Library.CIV.CIV.Get(listaLaudoCiv[0].Id);
+
+                ValidateIsEmpty(laudoCiv.NumeroCIV, ref _civNumerioCIV);
+                ValidateIsEmpty(laudoCiv.FrotaNumero, ref _civFrotaNumero);
+                ValidateIsEmpty(laudoCiv.DocumentoReferenciaNome, ref _civDocumentoReferenciaNome);
+                ValidateIsEmpty(laudoCiv.Observacao, ref _civObservacao);
+                _civDataVencimento = new Csla.SmartDate(laudoCiv.DataVencimento);
+                _civDataInspecao = new Csla.SmartDate(laudoCiv.DataInspecao);
+                _civDataEmissao = new Csla.SmartDate(laudoCiv.DataEmissao);
 
                 #endregion
 
@@ -1899,6 +1923,19 @@ namespace SIVPP.Library.Relatorio
 
                 if (Guid.NewGuid() != Guid.Empty)
                     listaEquipamento = SIVPP.Library.Equipamento.EquipamentoViewListInfo.GetByOrdemServicoId(os.Id);
+
+                // Only the first equipment of the order is used.
+                if (listaEquipamento.Count > 0)
+                {
+                    ValidateIsEmpty(listaEquipamento[0].Placa, ref _equipamentoPlaca);
+                    ValidateIsEmpty(listaEquipamento[0].Chassi, ref _equipamentoChassi);
+                    ValidateIsEmpty(listaEquipamento[0].Renavam, ref _equipamentoRenavam);
+                    ValidateIsEmpty(listaEquipamento[0].NumeroEquipamento, ref _equipamentoNumeroEquipamento);
+                    ValidateIsEmpty(listaEquipamento[0].Fabricante, ref _equipamentoFabricante);
+                    ValidateIsEmpty(listaEquipamento[0].TipoEquipamento, ref _equipamentoTipoEquipamentoNome);
+                    ValidateIsEmpty(listaEquipamento[0].AplicadorRevestimento, ref _equipamentoAplicadorRevestimentoNome);
+                    _equipamentoDataConstrucao = new Csla.SmartDate(listaEquipamento[0].DataConstrucao);
+                }
 
                 #endregion
 

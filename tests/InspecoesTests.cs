@@ -265,7 +265,9 @@ namespace SIVPP.Library.Tests
         public void InspecoesMensagem_RegistroListaEExclusaoDasAntigas()
         {
             Guid inspecao = InspecoesTests.NovaInspecao().Id;
-            InspecoesMensagem a = NovaMensagem(inspecao, false), b = NovaMensagem(inspecao, true);
+            InspecoesMensagem a = NovaMensagem(inspecao, false);
+            System.Threading.Thread.Sleep(10); // b after a even at a datetime's 1/300 s
+            InspecoesMensagem b = NovaMensagem(inspecao, true);
             InspecoesMensagem antiga = InspecoesMensagem.New(inspecao);
             antiga.Descricao = "Antiga";
             antiga.MensagemTipo = "Info";

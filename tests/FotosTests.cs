@@ -255,12 +255,20 @@ namespace SIVPP.Library.Tests
             NovaFoto(inspecao, "LDI", 3, false, false, "c.jpg", DateTime.Now, "Tempo esgotado");
             NovaFoto(inspecao, "LES", 4, false, false, "d.jpg", new DateTime(2010, 1, 1));
             NovaFoto(inspecao, "PLA", 5, false, true, "e.jpg", DateTime.Now, "Enviada depois");
+            // Laudos: one approved inspection still to be sent, two whose sending failed today.
+            InspecoesTests.Concluir(InspecoesTests.NovaInspecao(), true);
+            for (int i = 0; i < 2; i++)
+                InspecoesMensagensTests.NovaMensagem(InspecoesTests.Concluir(InspecoesTests.NovaInspecao(), true).Id, false);
             string alerta = Unico("Câmera parada");
             OsTeste.Sql("INSERT INTO SIVPP_Alertas (Id, EmpresaId, Reconhecido, Descricao, CriadoNomeMaquina, CriadoDataHora, ValidadeDataHora, Origem) " +
                 "VALUES (UUID(), @Empresa, FALSE, @Descricao, 'PC', NOW(3), @Validade, 'MV')", "@Empresa", FotosDados.Empresa,
                 "@Descricao", alerta, "@Validade", DateTime.Now.AddDays(1));
 
             FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(FotosDados.Empresa, out depois));
+            Assert.AreEqual(1, depois.LaudosPendentesEnvio - antes.LaudosPendentesEnvio);
+            Assert.AreEqual(2, depois.LaudosPendentesErro - antes.LaudosPendentesErro);
+            Assert.AreEqual(2, depois.LaudosPendentesErroDia - antes.LaudosPendentesErroDia);
+            Assert.AreEqual("Falha de comunicação", depois.LaudosPendentesErroDiaDescricao);
             Assert.AreEqual(1, depois.FotosPendentesEnvio - antes.FotosPendentesEnvio);
             Assert.AreEqual(2, depois.FotosPendentesErro - antes.FotosPendentesErro);
             Assert.AreEqual(2, depois.FotosPendentesErroDia - antes.FotosPendentesErroDia);

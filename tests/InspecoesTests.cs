@@ -116,7 +116,7 @@ namespace SIVPP.Library.Tests
             return inspecao;
         }
 
-        static Inspecao Concluir(Inspecao inspecao, bool aprovado)
+        public static Inspecao Concluir(Inspecao inspecao, bool aprovado)
         {
             inspecao.Situacao = SituacaoInspecaoEnum.Finalizada;
             inspecao.Aprovado = aprovado;
@@ -213,8 +213,8 @@ namespace SIVPP.Library.Tests
             Assert.That(naoEmitidas.Select(x => x.InspecaoId), Does.Contain(a.Id).And.Not.Contain(b.Id));
             Assert.AreEqual("CIV", InspecoesNaoEmitidasViewListInfo.GetByInspecaoId(a.Id)[0].TipoServico);
             InspecaoPendenteEnvioPorEmpresaViewListInfo envio = InspecaoPendenteEnvioPorEmpresaViewListInfo.GetByEmpresaId(Empresa);
-            Assert.AreEqual(falha.Codigo, envio.Single().CodigoFalha);
-            Assert.AreEqual(falha.Descricao, envio.Single().DescricaoFalha);
+            // One row per inspection still to be sent: a with its failure, b with code 0.
+            Assert.That(envio.Select(x => x.CodigoFalha + " " + x.DescricaoFalha), Does.Contain(falha.Codigo + " " + falha.Descricao).And.Contain("0 "));
 
             foreach (Inspecao i in new[] { a, b })
             {

@@ -68,16 +68,17 @@ CREATE OR REPLACE VIEW SIVPP_InspecoesNaoEmitidas_View AS
     LEFT JOIN SIVPP_EmpresasWebServiceLogin w ON w.Principal_EmpresaId = e.Id
   WHERE i.Situacao = 'FI' AND i.Aprovado AND NOT i.DocumentoEmitidoWS;
 
--- Per company, the latest failed emission message of its inspections still not sent.
+-- One row per approved concluded inspection not yet sent to the web service (as in
+-- SIVPP_InspecoesNaoEmitidas_View), with its latest failed emission message (code 0 while there is none).
 CREATE OR REPLACE VIEW SIVPP_InspecoesPendentesEnvioPorEmpresa_View AS
   SELECT EmpresaId, CodigoFalha, DataFalha, DescricaoFalha FROM (
-    SELECT o.Principal_EmpresasId AS EmpresaId, m.Codigo AS CodigoFalha, m.RegistroDataHora AS DataFalha,
+    SELECT o.Principal_EmpresasId AS EmpresaId, IFNULL(m.Codigo, 0) AS CodigoFalha, m.RegistroDataHora AS DataFalha,
       m.Descricao AS DescricaoFalha,
-      ROW_NUMBER() OVER (PARTITION BY o.Principal_EmpresasId ORDER BY m.RegistroDataHora DESC) AS Ordem
-    FROM SIVPP_InspecoesMensagemEmissao m JOIN SIVPP_Inspecoes i ON i.Id = m.SIVPP_InspecaoId
-      JOIN SIVPP_OrdensServicoItens oi ON oi.Id = i.SIVPP_OrdemServicoItemId
+      ROW_NUMBER() OVER (PARTITION BY i.Id ORDER BY m.RegistroDataHora DESC) AS Ordem
+    FROM SIVPP_Inspecoes i JOIN SIVPP_OrdensServicoItens oi ON oi.Id = i.SIVPP_OrdemServicoItemId
       JOIN SIVPP_OrdensServico o ON o.Id = oi.SIVPP_OrdensServicoId
-    WHERE NOT m.Sucesso AND NOT i.DocumentoEmitidoWS) f
+      LEFT JOIN SIVPP_InspecoesMensagemEmissao m ON m.SIVPP_InspecaoId = i.Id AND NOT m.Sucesso
+    WHERE i.Situacao = 'FI' AND i.Aprovado AND NOT i.DocumentoEmitidoWS) f
   WHERE Ordem = 1;
 
 -- Per company, how many cancelled inspections still wait for the web service, with the date and

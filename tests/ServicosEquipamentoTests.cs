@@ -87,6 +87,8 @@ namespace SIVPP.Library.Tests
             var pesquisa = EquipamentoPesquisa.New();
             pesquisa.Principal_EmpresasId = empresa; pesquisa.NumeroEquipamento = a.NumeroEquipamento;
             Assert.AreEqual(2, EquipamentoViewListInfo.GetCount(pesquisa));
+            pesquisa.SIVPP_OrdensServicoId = os2.Id;
+            Assert.AreEqual(os2.Id, EquipamentoViewListInfo.GetId(pesquisa));
             Assert.AreEqual(2, ConsultaOrdemServicoViewListInfo.GetByNumeroEquipamento(a.NumeroEquipamento).Count);
 
             // The product groups of the certificate are written by the inspection application.

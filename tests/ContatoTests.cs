@@ -160,7 +160,7 @@ namespace SIVPP.Library.Tests
             Veiculo.Veiculo v2 = Veiculo.Veiculo.New(empresa, os2, dono.Id, placa, chassi);
             Assert.AreEqual(v1.Renavam, v2.Renavam);
             Assert.AreEqual(2020, v2.AnoFabricacao);
-            v2.CorDescricao = "Branca";
+            v2.CorDescricao = "Branca"; v2.CarrocariaDescricao = "Tanque"; v2.CombustivelDescricao = "Diesel";
             v2.Save();
             Veiculo.Veiculo zeroKm = Veiculo.Veiculo.New(empresa, os3, dono.Id, "", chassi);
             Assert.IsTrue(zeroKm.VerificaCarro0);
@@ -171,6 +171,8 @@ namespace SIVPP.Library.Tests
             VeiculoPesquisa pesquisa = VeiculoPesquisa.New();
             pesquisa.Chassi = chassi;
             pesquisa.Cor = "Branca";
+            Assert.AreEqual(os2, VeiculoViewListInfo.GetId(pesquisa));
+            pesquisa.SIVPP_CoresId = 1; pesquisa.SIVPP_CarrocariasId = 3; pesquisa.SIVPP_CombustiveisId = 3;
             Assert.AreEqual(os2, VeiculoViewListInfo.GetId(pesquisa));
             Assert.AreEqual(2, VeiculoViewListInfo.GetByChassi(chassi).Count);
 

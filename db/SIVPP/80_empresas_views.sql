@@ -84,7 +84,8 @@ SELECT u.Id, u.Principal_EmpresasId, e.Principal_GruposGerenciaisId, u.CargoId, 
   JOIN Principal_Empresas e ON e.Id = u.Principal_EmpresasId
   LEFT JOIN Principal_Cargos c ON c.Id = u.CargoId;
 
--- A vehicle has no id of its own: Id is its service order. The body/colour/fuel are kept as text.
+-- A vehicle has no id of its own: Id is its service order. The body/colour/fuel are kept as text; their
+-- ids are those of the catalogue rows of that text.
 CREATE OR REPLACE VIEW SIVPP_Veiculos_View AS
 SELECT v.SIVPP_OrdensServicoId AS Id, v.Principal_EmpresasId, v.SIVPP_OrdensServicoId, v.Principal_ContatosProprietarioId,
        v.SIVPP_EspeciesTiposVeiculoId, v.CarrocariaDescricao, v.Renavam, v.MarcaModeloVersao, v.Potencia, v.Cilindradas,
@@ -92,8 +93,10 @@ SELECT v.SIVPP_OrdensServicoId AS Id, v.Principal_EmpresasId, v.SIVPP_OrdensServ
        v.AnoModelo, v.CapacidadePassageiro, v.CapacidadeCarga, v.Tara, v.Pbt, v.Cmt, v.ChassiTipoRemarcacao, v.TipoMontagem,
        v.NumeroEixos, v.NumeroEixosAuxiliar, v.ChassiRemarcado, v.VerificaCarro0, v.Cronotacografo, c.Nome_RazaoSocial AS NomeRazaoSocial,
        c.CPF_CNPJ AS CpfCnpj, t.Descricao AS EspecieTipoVeiculo, v.CarrocariaDescricao AS Carrocaria,
-       v.CombustivelDescricao AS Combustivel, v.CorDescricao AS Cor, NULL AS SIVPP_CarrocariasId, NULL AS SIVPP_CombustiveisId,
-       NULL AS SIVPP_CoresId
+       v.CombustivelDescricao AS Combustivel, v.CorDescricao AS Cor,
+       (SELECT MIN(x.Id) FROM SIVPP_Carrocarias x WHERE x.Descricao = v.CarrocariaDescricao) AS SIVPP_CarrocariasId,
+       (SELECT MIN(x.Id) FROM SIVPP_Combustiveis x WHERE x.Descricao = v.CombustivelDescricao) AS SIVPP_CombustiveisId,
+       (SELECT MIN(x.Id) FROM SIVPP_Cores x WHERE x.Descricao = v.CorDescricao) AS SIVPP_CoresId
   FROM SIVPP_Veiculos v
   LEFT JOIN Principal_Contatos c ON c.Id = v.Principal_ContatosProprietarioId
   LEFT JOIN SIVPP_EspeciesTiposVeiculo t ON t.Id = v.SIVPP_EspeciesTiposVeiculoId;

@@ -195,7 +195,6 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(new[] { "FRE", "LDI", "LES", "PLA", "TRA" }, lista.Select(l => l.Codigo).OrderBy(c => c).ToArray());
             FotosDados.Ok(FotosLocalizacoesViewListInfo.TryGetPorTipoServico(TipoServicoGarrariaEnum.CIPP, new List<string> { "6", "7c" }, out lista));
             Assert.AreEqual(new[] { "FRE", "LDI", "LES", "TAN", "TRA" }, lista.Select(l => l.Codigo).OrderBy(c => c).ToArray());
-            Assert.IsFalse(lista.FindBy("LES").FotoObrigatoria);
             Assert.AreEqual(1080, lista.FindBy("TRA").AlturaMaxima);
             FotosDados.Ok(FotosLocalizacoesViewListInfo.TryGetPorTipoServicoComExtra(TipoServicoGarrariaEnum.CIPP, new List<string> { "7c" }, out lista));
             Assert.AreEqual(new[] { "FEX", "TAN" }, lista.Select(l => l.Codigo).OrderBy(c => c).ToArray());
@@ -208,10 +207,11 @@ namespace SIVPP.Library.Tests
 
             Guid servico = Guid.NewGuid();
             FotosDados.Ok(ServicoFotoLocalizacao.AtualizarServicoFotoLocalizacaoMerge(new List<FotoLocalizacaoDTO> {
-                new FotoLocalizacaoDTO { SIVPP_ServicoId = servico, FotoCodigo = "PLA", FotoObrigatoria = true },
+                new FotoLocalizacaoDTO { SIVPP_ServicoId = servico, FotoCodigo = "PLA", FotoObrigatoria = false },
                 new FotoLocalizacaoDTO { SIVPP_ServicoId = servico, FotoCodigo = "TAN", FotoObrigatoria = true } }));
             FotosDados.Ok(FotosLocalizacoesViewListInfo.TryGetByServicoId(servico, TipoServicoGarrariaEnum.CIV, out lista));
             Assert.AreEqual("PLA", lista.Single().Codigo);
+            Assert.IsFalse(lista.Single().FotoObrigatoria, "the service's flag, not the catalogue's");
             FotosDados.Ok(FotosLocalizacoesViewListInfo.TryGetByServicoId(servico, TipoServicoGarrariaEnum.Descontaminacao, out lista));
             Assert.AreEqual(2, lista.Count);
         }

@@ -43,11 +43,11 @@ CREATE OR REPLACE VIEW SIVPP_FotosPendenteEnvio_View AS
   FROM SIVPP_Fotos f JOIN SIVPP_Inspecoes i ON i.Id = f.SIVPP_InspecaoId
     JOIN SIVPP_OrdensServicoItens oi ON oi.Id = i.SIVPP_OrdemServicoItemId JOIN SIVPP_OrdensServico o ON o.Id = oi.SIVPP_OrdensServicoId
   WHERE NOT f.Enviada AND NOT f.Corrigida;
--- One row a position, norm that asks for it and service that configured it (ServicoId); the
--- position's own mandatory flag (a service's flag is read through SIVPP_ServicosFotosLocalizacoes_View).
+-- One row a position, norm that asks for it and service that configured it (ServicoId), with the
+-- mandatory flag the service gave it (the position's own flag where no service configured it).
 -- FotosLocalizacoesViewListInfo joins a code's rows into one.
 CREATE OR REPLACE VIEW SIVPP_FotosLocalizacoes_View2 AS
-  SELECT l.Codigo, l.FotoObrigatoria, l.Descricao, l.CIV, l.CIPP, l.Descontaminacao, l.AlturaMaxima, l.LarguraMaxima, l.TamanhoMaximo,
+  SELECT l.Codigo, IF(s.Id IS NULL, l.FotoObrigatoria, s.FotoObrigatoria) AS FotoObrigatoria, l.Descricao, l.CIV, l.CIPP, l.Descontaminacao, l.AlturaMaxima, l.LarguraMaxima, l.TamanhoMaximo,
     l.RepeteFoto, n.Norma, s.SIVPP_ServicoId AS ServicoId
   FROM SIVPP_FotosLocalizacoes l LEFT JOIN SIVPP_FotosLocalizacoesNormas n ON n.FotoCodigo = l.Codigo
     LEFT JOIN SIVPP_ServicosFotosLocalizacoes s ON s.FotoCodigo = l.Codigo;

@@ -211,7 +211,8 @@ class TypeInfo
 static class Tds
 {
     /// <summary>Writes the current MariaDB result set as COLMETADATA, ROWs and a done token. Types:
-    /// Guid → uniqueidentifier, bool → bit, byte/sbyte → tinyint (when 0..255), other integers → int when
+    /// Guid → uniqueidentifier, bool → bit, sbyte → bit (a BOOLEAN that went through an expression, which MariaDB
+    /// gives as signed TINYINT(4); the schema's tinyints are unsigned), byte → tinyint, other integers → int when
     /// every value of the column fits, else bigint (so COUNT(*) arrives as int), decimal → decimal(p,s),
     /// float/double → float, DateTime → datetime, byte[] → varbinary(8000) or varbinary(max),
     /// everything else → nvarchar(4000) or nvarchar(max) (by the longest value).</summary>
@@ -228,8 +229,8 @@ static class Tds
             var ft = r.GetFieldType(i);
             bool FitsInt() => values.All(x => Convert.ToDecimal(x) is >= int.MinValue and <= int.MaxValue);
             types[i] = ft == typeof(Guid) ? new TypeInfo { Type = 0x24, Len = 16 }
-                : ft == typeof(bool) ? new TypeInfo { Type = 0x68, Len = 1 }
-                : ft == typeof(byte) || ft == typeof(sbyte) ? new TypeInfo { Type = 0x26, Len = values.All(x => Convert.ToInt32(x) is >= 0 and <= 255) ? 1 : 4 }
+                : ft == typeof(bool) || ft == typeof(sbyte) ? new TypeInfo { Type = 0x68, Len = 1 }
+                : ft == typeof(byte) ? new TypeInfo { Type = 0x26, Len = 1 }
                 : ft == typeof(short) || ft == typeof(ushort) || ft == typeof(int) || ft == typeof(uint) || ft == typeof(long) || ft == typeof(ulong)
                     ? new TypeInfo { Type = 0x26, Len = FitsInt() ? 4 : 8 }
                 : ft == typeof(decimal) ? new TypeInfo { Type = 0x6A, Len = 17, Scale = (byte)Math.Min(38, schema[i].NumericScale ?? 0), Prec = (byte)Math.Clamp(schema[i].NumericPrecision ?? 38, Math.Max(1, schema[i].NumericScale ?? 0), 38) }

@@ -238,7 +238,7 @@ namespace SIVPP.Library.TiposDescontaminacao
                 }
                 else
                 {
-                    queryType = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_TipoDescontaminacao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sort, filter, criteria.RowStart, criteria.RowEnd);
+                    queryType = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_TipoDescontaminacao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sort != string.Empty ? sort : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

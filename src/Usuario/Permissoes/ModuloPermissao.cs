@@ -77,7 +77,6 @@ namespace SIVPP.Library.Usuario.Permissoes
         /// <summary>
         /// Armazena lista de ações do módulo
         /// </summary>
-        [NonSerialized()]
         private List<ModuloAcao> _listaAcoes = new List<ModuloAcao>();
         public List<ModuloAcao> ListaAcoes
         {
@@ -87,7 +86,6 @@ namespace SIVPP.Library.Usuario.Permissoes
         /// <summary>
         /// Armazena as informações do privilégio para ação de visualização
         /// </summary>
-        [NonSerialized()]
         private ModuloAcao _visualizacao = new ModuloAcao();
         public ModuloAcao Visualizacao
         {
@@ -174,7 +172,6 @@ namespace SIVPP.Library.Usuario.Permissoes
         /// <summary>
         /// Armazena as informações do privilégio para ação de inclusão
         /// </summary>
-        [NonSerialized()]
         private ModuloAcao _inclusao = new ModuloAcao();
         public ModuloAcao Inclusao
         {
@@ -261,7 +258,6 @@ namespace SIVPP.Library.Usuario.Permissoes
         /// <summary>
         /// Armazena as informações do privilégio para ação de edição
         /// </summary>
-        [NonSerialized()]
         private ModuloAcao _edicao = new ModuloAcao();
         public ModuloAcao Edicao
         {
@@ -348,7 +344,6 @@ namespace SIVPP.Library.Usuario.Permissoes
         /// <summary>
         /// Armazena as informações do privilégio para ação de exclusão
         /// </summary>
-        [NonSerialized()]
         private ModuloAcao _exclusao = new ModuloAcao();
         public ModuloAcao Exclusao
         {
@@ -435,7 +430,6 @@ namespace SIVPP.Library.Usuario.Permissoes
         /// <summary>
         /// Armazena as informações do privilégio para ação de execução
         /// </summary>
-        [NonSerialized()]
         private ModuloAcao _execucao = new ModuloAcao();
         
         /// <summary>

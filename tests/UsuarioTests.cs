@@ -81,6 +81,11 @@ namespace SIVPP.Library.Tests
             Assert.IsFalse(m.Sucesso);
             StringAssert.Contains(string.Format(MensagemRestricao.IX_Principal_Usuarios_Email, a.Email), m.Descricao);
 
+            b = UsuarioBO.Get(b.Id);
+            b.AtivoString = "0";
+            Ok(UsuarioBO.TrySave(ref b));
+            Assert.IsFalse(UsuarioBO.Get(b.Id).Ativo);
+
             Ok(UsuarioBO.TryDelete(b.Id));
             Assert.AreEqual(0, UsuarioViewListInfo.GetById(b.Id).Count);
         }

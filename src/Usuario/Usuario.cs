@@ -535,12 +535,11 @@ namespace SIVPP.Library.Usuario
             set
             {
                 // Only "1" means active; any other string turns the flag off. A null value throws.
-                // This setter does not raise PropertyHasChanged, so the object is not marked
-                // dirty.
+                // The flag is set through Ativo, so a change marks the object dirty.
                 if (value.Equals("1"))
-                    _ativo = true;
+                    Ativo = true;
                 else
-                    _ativo = false;
+                    Ativo = false;
             }
         }
         

@@ -82,6 +82,12 @@ namespace SIVPP.Library.Tests
             StringAssert.Contains(string.Format(MensagemRestricao.IX_Principal_Usuarios_Email, a.Email), m.Descricao);
 
             b = UsuarioBO.Get(b.Id);
+            b.UltimaVisita = DateTime.Now.AddDays(1);
+            Ok(UsuarioBO.TrySave(ref b));
+            UsuarioViewListInfo ultimo;
+            Ok(UsuarioViewListInfo.TryGetUltimoLogado(out ultimo));
+            Assert.AreEqual(b.Id, ultimo.Single().Id);
+            b = UsuarioBO.Get(b.Id);
             b.AtivoString = "0";
             Ok(UsuarioBO.TrySave(ref b));
             Assert.IsFalse(UsuarioBO.Get(b.Id).Ativo);

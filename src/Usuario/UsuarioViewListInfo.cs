@@ -147,7 +147,7 @@ namespace SIVPP.Library.Usuario
                 {
                     commandText = string.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Usuarios_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        sort, filter, criteria.RowStart, criteria.RowEnd);
+                        sort != string.Empty ? sort : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             // seleciona todas linhas sem limit
@@ -520,7 +520,7 @@ namespace SIVPP.Library.Usuario
             businessObject = null;
             try
             {
-                businessObject = Get(string.Empty, "UltimaVisita", 1, 1);
+                businessObject = Get(string.Empty, "UltimaVisita DESC", 1, 1);
             }
             catch (Exception ex)
             {

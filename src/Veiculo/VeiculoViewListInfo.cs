@@ -243,7 +243,7 @@ namespace SIVPP.Library.Veiculo
         {
 					sqlCommand = String.Format
 				(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Veiculos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-					orderCriteria, filterCriteria, criteria.RowStart, criteria.RowEnd);
+					(orderCriteria != string.Empty ? orderCriteria : " ORDER BY Id"), filterCriteria, criteria.RowStart, criteria.RowEnd);
         }
       }
       else

@@ -141,7 +141,7 @@ namespace SIVPP.Library.Versoes
                         , criterioOrderBy);
                 else
                     selectCommandText = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Versoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}"
-                        , criterioOrderBy
+                        , criterioOrderBy != string.Empty ? criterioOrderBy : " ORDER BY Id"
                         , criterioSelectWhere
                         , criteria.RowStart
                         , criteria.RowEnd);

@@ -249,6 +249,9 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(2, VideosViewListInfo.GetCount(p.GetFilter()));
             p.VideoNome = "cam2";
             Assert.AreEqual(b.Id, VideosViewListInfo.GetId(p.GetFilter()));
+            p.GenericFilter = "cam2'";
+            Assert.AreEqual(p.GetFilter(), p.GetFilter(), "o texto não é escapado de novo");
+            Assert.AreEqual("cam2'", p.GenericFilter);
             FotosDados.Ok(VideosViewListInfo.TryGetOrderByNumeroOs(string.Format("SIVPP_InspecaoId = '{0}'", inspecao), out lista));
             Assert.AreEqual(2, lista.Count);
 

@@ -703,18 +703,17 @@ namespace SIVPP.Library.Videos
       // parentheses. The group is appended last, after any AND conditions.
       if (_genericFilter != string.Empty) 
       {
-          // This overwrites the field with its parsed form, so each call to GetFilter parses the
-          // already parsed text again.
-          _genericFilter = FilterParser.Parse(_genericFilter);
+          // The parsed form is kept in a local, so the field keeps the text as entered.
+          string genericFilter = FilterParser.Parse(_genericFilter);
 
           filter.Append("(");
-          filter.Append(string.Format("VideoNome LIKE '%{0}%' OR ", _genericFilter));
-          filter.Append(string.Format("SubPasta LIKE '%{0}%' OR ", _genericFilter));
-          filter.Append(string.Format("Hash LIKE '%{0}%' OR ", _genericFilter));
-          filter.Append(string.Format("NomeArea LIKE '%{0}%' OR ", _genericFilter));
-          filter.Append(string.Format("PastaVideos LIKE '%{0}%' OR ", _genericFilter));
-          filter.Append(string.Format("TipoServico LIKE '%{0}%' OR ", _genericFilter));
-          filter.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", _genericFilter));
+          filter.Append(string.Format("VideoNome LIKE '%{0}%' OR ", genericFilter));
+          filter.Append(string.Format("SubPasta LIKE '%{0}%' OR ", genericFilter));
+          filter.Append(string.Format("Hash LIKE '%{0}%' OR ", genericFilter));
+          filter.Append(string.Format("NomeArea LIKE '%{0}%' OR ", genericFilter));
+          filter.Append(string.Format("PastaVideos LIKE '%{0}%' OR ", genericFilter));
+          filter.Append(string.Format("TipoServico LIKE '%{0}%' OR ", genericFilter));
+          filter.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", genericFilter));
           // The group ends in "... OR )". The trailing OR is removed further down.
           filter.Append(")");
       } 

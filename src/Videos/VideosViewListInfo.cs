@@ -145,7 +145,7 @@ namespace SIVPP.Library.Videos
                 }
                 else
                 {
-                    cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Videos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderStatement, filterWhere, criteria.RowStart, criteria.RowEnd);
+                    cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Videos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3} ORDER BY Row", orderStatement == string.Empty ? " ORDER BY Id" : orderStatement, filterWhere, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

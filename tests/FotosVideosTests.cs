@@ -343,7 +343,7 @@ namespace SIVPP.Library.Tests
             VideoSelecionadoChild v0, v1;
             Assert.IsTrue(lista.ObterChildPorNome("v0.avi", out v0));
             FotosDados.Ok(v0.MoverArquivoParaDestino());
-            Assert.AreEqual(Md5(origem + "\\v0.avi"), Md5(destino + "\\v0.avi"));
+            Assert.AreEqual(Md5(origem + "\\v0.avi"), Md5(v0.CaminhoDestinoCompleto));
             Assert.IsFalse(v0.MoverArquivoParaDestino().Sucesso, "o destino já existe");
             lista.ObterChildPorNome("v1.avi", out v1);
             StringAssert.Contains("arquivo de origem não existe", v1.MoverArquivoParaDestino().Descricao);

@@ -246,7 +246,7 @@ namespace SIVPP.Library.VideosInspecao
 
 
                 string sourcePath = string.Format("{0}\\{1}", _caminhoArquivoOrigem, _nomeArquivo);
-                string destinationFile = string.Format("{0}\\{1}", _caminhoArquivoDestino, _nomeArquivo);
+                string destinationFile = CaminhoDestinoCompleto;
 
                 if (!File.Exists(sourcePath))
                 {

@@ -327,6 +327,9 @@ namespace SIVPP.Library.Tests
                 lista.AddNew(Guid.Empty, i == 1, false, destino, origem, "v" + i + ".avi", t.AddMinutes(10 * i), t.AddMinutes(10 * i + 5), Guid.Empty, 500);
             Assert.AreEqual(1, lista.QuantidadeTotalSelecionados);
             Assert.AreEqual("00:05:00", lista.DuracaoTotalSelecionadosFormatada);
+            lista.AlterarSelecao(1, false);
+            Assert.AreEqual(0, lista.QuantidadeTotalSelecionados, "desmarca o único selecionado");
+            lista.AlterarSelecao(1, true);
 
             lista.AlterarSelecao(3, true);
             Assert.AreEqual(new[] { false, true, true, true }, lista.ListaItens.Select(v => v.VideoSelecionado).ToArray(), "seleciona o intervalo");

@@ -209,7 +209,7 @@ namespace SIVPP.Library.VideosInspecao
                 ultimoSelecionado = numero;
             }
 
-            if (numero < primeiroSelecionado || (selecionado && primeiroSelecionado == -1))
+            if (numero < primeiroSelecionado || primeiroSelecionado == -1)
             {
                 primeiroSelecionado = numero;
             }

@@ -20,13 +20,13 @@ static class TSql
         s = Regex.Replace(s, @"(=|<>|!=)\s*'(true|false)'", m => m.Groups[1].Value + (m.Groups[2].Value.Equals("true", StringComparison.OrdinalIgnoreCase) ? " 1" : " 0"), I);
         // CONVERT(DECIMAL(p,s), expr) → CAST(expr AS DECIMAL(p,s))
         s = Regex.Replace(s, @"\bCONVERT\s*\(\s*(DECIMAL\s*\(\s*\d+\s*(?:,\s*\d+\s*)?\))\s*,\s*((?>[^()]+|\((?<d>)|\)(?<-d>))*(?(d)(?!)))\)", "CAST($2 AS $1)", I);
-        // paging: SELECT TOP n * FROM (SELECT ROW_NUMBER() OVER (o) AS Row, * FROM X w) as Result WHERE Row >= a AND Row <= b
+        // paging: SELECT TOP n * FROM (SELECT ROW_NUMBER() OVER (o) AS Row, * FROM X w) as Result WHERE Row >= a AND Row <= b [ORDER BY Row]
         // → SELECT ROW_NUMBER() OVER (o) AS Row, X.* FROM X w o LIMIT b-a+1 OFFSET a-1 (a derived table over a window
         // function makes MariaDB lose the column types: CHAR(36) arrives as VARCHAR, BOOLEAN as TINYINT(4))
-        s = Regex.Replace(s, @"^\s*SELECT\s+TOP\s*\(?\s*\d+\s*\)?\s+\*\s+FROM\s+\(\s*SELECT\s+(ROW_NUMBER\s*\(\s*\)\s*OVER\s*\(([^()]*)\)\s*AS\s+(\w+))\s*,\s*\*\s+FROM\s+([\w`]+)(.*?)\)\s*AS\s+\w+\s+WHERE\s+\3\s*>=\s*(\d+)\s+AND\s+\3\s*<=\s*(\d+)\s*;?\s*$",
+        s = Regex.Replace(s, @"^\s*SELECT\s+TOP\s*\(?\s*\d+\s*\)?\s+\*\s+FROM\s+\(\s*SELECT\s+(ROW_NUMBER\s*\(\s*\)\s*OVER\s*\(((?:[^()]|\([^()]*\))*)\)\s*AS\s+(\w+))\s*,\s*\*\s+FROM\s+([\w`]+)(.*?)\)\s*AS\s+\w+\s+WHERE\s+\3\s*>=\s*(\d+)\s+AND\s+\3\s*<=\s*(\d+)(?:\s+ORDER\s+BY\s+\3)?\s*;?\s*$",
             m => $"SELECT {m.Groups[1]}, {m.Groups[4]}.* FROM {m.Groups[4]}{m.Groups[5]} {m.Groups[2]} LIMIT {Math.Max(0, long.Parse(m.Groups[7].Value) - long.Parse(m.Groups[6].Value) + 1)} OFFSET {Math.Max(0, long.Parse(m.Groups[6].Value) - 1)}", I | RegexOptions.Singleline);
         // ROW_NUMBER() OVER (...) AS Row, * FROM X → ..., X.* FROM X (MariaDB wants * qualified after another item)
-        s = Regex.Replace(s, @"(\bOVER\s*\([^()]*\)\s*AS\s+\w+\s*,\s*)\*(\s+FROM\s+)([\w`]+)", "$1$3.*$2$3", I);
+        s = Regex.Replace(s, @"(\bOVER\s*\((?:[^()]|\([^()]*\))*\)\s*AS\s+\w+\s*,\s*)\*(\s+FROM\s+)([\w`]+)", "$1$3.*$2$3", I);
         // table variable: DECLARE @T TABLE (...) → a temporary table named `@T`
         var tv = Regex.Match(s, @"\bDECLARE\s+(@\w+)\s+TABLE\b", I);
         if (tv.Success)

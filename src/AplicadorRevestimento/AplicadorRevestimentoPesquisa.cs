@@ -135,9 +135,9 @@ namespace SIVPP.Library.AplicadorRevestimento
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 comando.Append("(");
-                comando.Append(string.Format("Descricao LIKE '%{0}%' OR CpfCnpj LIKE '%{0}%' OR ", _genericFilter));
+                comando.Append(string.Format("Descricao LIKE '%{0}%' OR CpfCnpj LIKE '%{0}%' OR ", genericFilter));
                 comando.Append(")");
             }
 

@@ -146,13 +146,13 @@ namespace SIVPP.Library.CIV
 
             if( _genericFilter != string.Empty )
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 filter.Append("(");
-                filter.Append(string.Format("NumeroCIV LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("FrotaNumero LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("DocumentoReferenciaNome LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Observacao LIKE '%{0}%' OR ", _genericFilter));
+                filter.Append(string.Format("NumeroCIV LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("FrotaNumero LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("DocumentoReferenciaNome LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Observacao LIKE '%{0}%' OR ", genericFilter));
                 filter.Append(")");
             }
             

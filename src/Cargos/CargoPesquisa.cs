@@ -137,10 +137,10 @@ namespace SIVPP.Library.Cargos
             //monta filtro informado na tela
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 sb.Append("(");                
-                sb.Append(string.Format("Nome LIKE '%{0}%' OR ", _genericFilter));                
+                sb.Append(string.Format("Nome LIKE '%{0}%' OR ", genericFilter));                
                 sb.Append(")");
             }
 

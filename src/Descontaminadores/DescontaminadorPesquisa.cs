@@ -394,17 +394,17 @@ namespace SIVPP.Library.Descontaminadores
 			// Filtro genérico
 			if (_genericFilter != string.Empty)
 			{
-				_genericFilter = FilterParser.Parse(_genericFilter);
+				string genericFilter = FilterParser.Parse(_genericFilter);
 				sb.Append("(");
-				sb.Append(String.Format("NumeroRegistro LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(String.Format("RazaoSocial LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(String.Format("CNPJ LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(String.Format("ClasseRisco LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(String.Format("Endereco LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(String.Format("Bairro LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(String.Format("Cidade LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(String.Format("Estado LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(String.Format("CEP LIKE '%{0}%' OR ", _genericFilter));
+				sb.Append(String.Format("NumeroRegistro LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(String.Format("RazaoSocial LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(String.Format("CNPJ LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(String.Format("ClasseRisco LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(String.Format("Endereco LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(String.Format("Bairro LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(String.Format("Cidade LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(String.Format("Estado LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(String.Format("CEP LIKE '%{0}%' OR ", genericFilter));
 
 				sb.Append(")");
 			}

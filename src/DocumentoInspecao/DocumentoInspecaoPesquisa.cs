@@ -252,10 +252,10 @@ namespace SIVPP.Library.DocumentoInspecao
 
             if (_genericFilter != String.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 filter.Append("(");
-                filter.Append(string.Format("Nome LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Descricao LIKE '%{0}%' OR ", _genericFilter));
+                filter.Append(string.Format("Nome LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
                 filter.Append(")");
             }
 

@@ -178,13 +178,13 @@ namespace SIVPP.Library.DocumentosPadroes
             }
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 sb.Append("(");
-                sb.Append(string.Format("Tipo LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Titulo LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("TipoEntidade LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Principal_GrupoGerencialNome LIKE '%{0}%' OR ", _genericFilter));
+                sb.Append(string.Format("Tipo LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Titulo LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("TipoEntidade LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Principal_GrupoGerencialNome LIKE '%{0}%' OR ", genericFilter));
                 sb.Append(")");
             }
 

@@ -782,43 +782,42 @@ namespace SIVPP.Library.Equipamento
             // listed field is enough.
             if (_genericFilter != string.Empty)
             {
-                // This overwrites the stored GenericFilter with its parsed form, so each call to
-                // GetFilter parses the previous result again.
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 filter.Append("(");
 
-                filter.Append(string.Format("NumeroEquipamento LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Fabricante LIKE '%{0}%' OR ", _genericFilter));
+                filter.Append(string.Format("NumeroEquipamento LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Fabricante LIKE '%{0}%' OR ", genericFilter));
                 
-                filter.Append(string.Format("QtdInspecao LIKE '{0}' OR ", _genericFilter));
-                filter.Append(string.Format("LocalizarMedidasEspessura LIKE '{0}' OR ", _genericFilter));
+                filter.Append(string.Format("QtdInspecao LIKE '{0}' OR ", genericFilter));
+                filter.Append(string.Format("LocalizarMedidasEspessura LIKE '{0}' OR ", genericFilter));
 
-                filter.Append(string.Format("Calotas LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Costados LIKE '%{0}%' OR ", _genericFilter));
+                filter.Append(string.Format("Calotas LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Costados LIKE '%{0}%' OR ", genericFilter));
 
-                filter.Append(string.Format("Placa LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Chassi LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("ChassiTipoRemarcacao LIKE '{0}' OR ", _genericFilter));
-                filter.Append(string.Format("ChassiRemarcado LIKE '{0}' OR ", _genericFilter));
-                filter.Append(string.Format("VerificaCarro0 LIKE '{0}' OR ", _genericFilter));
-                filter.Append(string.Format("Cronotacografo LIKE '%{0}%' OR ", _genericFilter));
+                filter.Append(string.Format("Placa LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Chassi LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("ChassiTipoRemarcacao LIKE '{0}' OR ", genericFilter));
+                filter.Append(string.Format("ChassiRemarcado LIKE '{0}' OR ", genericFilter));
+                filter.Append(string.Format("VerificaCarro0 LIKE '{0}' OR ", genericFilter));
+                filter.Append(string.Format("Cronotacografo LIKE '%{0}%' OR ", genericFilter));
 
-                filter.Append(string.Format("TipoEquipamento LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("AplicadorRevestimento LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Revestimento LIKE '%{0}%' OR ", _genericFilter));
+                filter.Append(string.Format("TipoEquipamento LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("AplicadorRevestimento LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Revestimento LIKE '%{0}%' OR ", genericFilter));
 
-                filter.Append(string.Format("Renavam LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Mes LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Ano LIKE '{0}' OR ", _genericFilter));
+                filter.Append(string.Format("Renavam LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Mes LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Ano LIKE '{0}' OR ", genericFilter));
 
                 // Unlike its dedicated criterion, NumeroOs is matched here without wildcards.
                 // CodigoNiev and Anteparas are also matched without wildcards, and
                 // QuantidadeCompartimentos is not searched at all.
-                filter.Append(string.Format("NumeroOs LIKE '{0}' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoNiev LIKE '{0}' OR ", _genericFilter));
+                filter.Append(string.Format("NumeroOs LIKE '{0}' OR ", genericFilter));
+                filter.Append(string.Format("CodigoNiev LIKE '{0}' OR ", genericFilter));
 
-                filter.Append(string.Format("Anteparas LIKE '{0}' OR ", _genericFilter));
+                filter.Append(string.Format("Anteparas LIKE '{0}' OR ", genericFilter));
 
                 filter.Append(")");
             }

@@ -124,11 +124,11 @@ namespace SIVPP.Library.EspeciesTiposVeiculo
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 sb.Append("(");
 
-                sb.Append(string.Format("Descricao LIKE '%{0}%' OR ", _genericFilter));
+                sb.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
 
                 sb.Append(")");
             }

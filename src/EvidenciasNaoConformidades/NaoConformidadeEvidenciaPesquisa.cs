@@ -178,12 +178,12 @@ namespace SIVPP.Library.EvidenciasNaoConformidades
             if (_genericFilter != string.Empty)
             {
                 // Configura a Filter de filtragem genérica
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 f.Append("(");
 
-				f.Append(string.Format("Norma LIKE '%{0}%' OR ", _genericFilter));
-				f.Append(string.Format("Item LIKE '%{0}%' OR ", _genericFilter));
-				f.Append(string.Format("Evidencia LIKE '%{0}%' OR ", _genericFilter));
+				f.Append(string.Format("Norma LIKE '%{0}%' OR ", genericFilter));
+				f.Append(string.Format("Item LIKE '%{0}%' OR ", genericFilter));
+				f.Append(string.Format("Evidencia LIKE '%{0}%' OR ", genericFilter));
                 f.Append(")");
             }
 

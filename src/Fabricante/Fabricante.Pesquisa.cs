@@ -103,9 +103,9 @@ namespace SIVPP.Library.Fabricante {
             }
 
             if (_genericFilter != string.Empty) {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 sb.Append("(");
-                sb.Append(string.Format("Nome LIKE '%{0}%' OR ", _genericFilter));
+                sb.Append(string.Format("Nome LIKE '%{0}%' OR ", genericFilter));
                 sb.Append(")");
             }
             

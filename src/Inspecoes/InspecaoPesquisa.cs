@@ -660,17 +660,17 @@ namespace SIVPP.Library.Inspecoes
 
             if (_genericFilter != String.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 strbldFiltro.Append("(");
                 strbldFiltro.Append(string.Format("Situacao LIKE '%{0}%' OR ",
-                _genericFilter));
+                genericFilter));
                 strbldFiltro.Append(string.Format("TipoServico LIKE '%{0}%' OR ",
-                _genericFilter));
+                genericFilter));
                 strbldFiltro.Append(string.Format("NumeroCIV LIKE '%{0}%' OR ",
-                _genericFilter));
+                genericFilter));
                 strbldFiltro.Append(string.Format("NumeroCIPP LIKE '%{0}%' OR ",
-                _genericFilter));
+                genericFilter));
                 strbldFiltro.Append(")");
             }
 

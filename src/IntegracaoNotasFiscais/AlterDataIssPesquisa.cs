@@ -600,18 +600,17 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             // never stores null, so comparing with an empty string is enough.
             if (_genericFilter != string.Empty)
             {
-                // The parsed text is written back into the field. After one call, GenericFilter
-                // returns the parsed form, and a later GetFilter call parses that form again.
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 strWhere.Append("(");
                 // The invoice number and the invoice value are matched without surrounding %, so
                 // they must match whole. The series and the document numbers are matched as
                 // substrings.
-                strWhere.Append(string.Format("NumeroNota LIKE '{0}' OR ", _genericFilter));
-                strWhere.Append(string.Format("Serie LIKE '%{0}%' OR ", _genericFilter));
-                strWhere.Append(string.Format("ValorNota LIKE '{0}' OR ", _genericFilter));
-                strWhere.Append(string.Format("CodigoCNPJCliente LIKE '%{0}%' OR ", _genericFilter));
-                strWhere.Append(string.Format("CnpjCpf LIKE '%{0}%' OR ", _genericFilter));
+                strWhere.Append(string.Format("NumeroNota LIKE '{0}' OR ", genericFilter));
+                strWhere.Append(string.Format("Serie LIKE '%{0}%' OR ", genericFilter));
+                strWhere.Append(string.Format("ValorNota LIKE '{0}' OR ", genericFilter));
+                strWhere.Append(string.Format("CodigoCNPJCliente LIKE '%{0}%' OR ", genericFilter));
+                strWhere.Append(string.Format("CnpjCpf LIKE '%{0}%' OR ", genericFilter));
                 strWhere.Append(")");
             }
 

@@ -108,14 +108,13 @@ namespace SIVPP.Library.MarcaModelo
 
             if (_genericFilter != string.Empty)
             {
-                // The field is overwritten with its parsed form, so each further call parses the
-                // text that was already parsed.
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 stmFilter.Append("(");
                 // Every generic term ends with " OR " so more columns can be appended. The last
                 // one is removed below.
-                stmFilter.Append(string.Format("Descricao LIKE '%{0}%' OR ", _genericFilter));
+                stmFilter.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
                 stmFilter.Append(")");
 
             }

@@ -224,14 +224,14 @@ namespace SIVPP.Library.NaoConformidade
 
       if (_genericFilter != string.Empty)
       {
-        _genericFilter = FilterParser.Parse(_genericFilter);
+        string genericFilter = FilterParser.Parse(_genericFilter);
         filter.Append(@"(");
-        filter.Append(string.Format(@"Norma LIKE '%{0}%' OR ", _genericFilter));
-        filter.Append(string.Format(@"Item LIKE '%{0}%' OR ", _genericFilter));
-        filter.Append(string.Format(@"Ordenacao LIKE '{0}' OR ", _genericFilter));
-        filter.Append(string.Format(@"Descricao LIKE '%{0}%' OR ", _genericFilter));
-        filter.Append(string.Format(@"ItemDeAgrupamento LIKE '{0}' OR ", _genericFilter));
-        filter.Append(string.Format(@"GrupoInspecao LIKE '{0}' OR ", _genericFilter));
+        filter.Append(string.Format(@"Norma LIKE '%{0}%' OR ", genericFilter));
+        filter.Append(string.Format(@"Item LIKE '%{0}%' OR ", genericFilter));
+        filter.Append(string.Format(@"Ordenacao LIKE '{0}' OR ", genericFilter));
+        filter.Append(string.Format(@"Descricao LIKE '%{0}%' OR ", genericFilter));
+        filter.Append(string.Format(@"ItemDeAgrupamento LIKE '{0}' OR ", genericFilter));
+        filter.Append(string.Format(@"GrupoInspecao LIKE '{0}' OR ", genericFilter));
         filter.Append(@")");
       }
 

@@ -1076,34 +1076,33 @@ namespace SIVPP.Library.OrdemServico
             // block coming last.
             if (_genericFilter != string.Empty)
             {
-                // This overwrites the stored field with its parsed form, so each call to GetFilter
-                // parses the generic text again on top of the previous result. The parsed value is
-                // then used in every OR term below.
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered. The
+                // parsed value is then used in every OR term below.
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 // The generic search looks for one text across many columns. Some columns use
                 // '%{0}%' (contains) and others use '{0}' (a plain LIKE with only the wildcards
                 // the user typed), the same as the specific criteria above. NumeroOs is an
                 // exception: it uses contains above but a plain LIKE here.
                 sb.Append("(");
-                sb.Append(string.Format("Fiscal_NfseNumero LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Placa LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Chassi LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Prisma LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("Observacao LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Situacao LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Cancelado LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("CanceladoMotivo LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CanceladoPor LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("EmitirNotaFiscal LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("CpfCnpj LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Contratante LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ContratanteReferencia LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("NotaFiscal LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroOs LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("NfseNumero LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroEquipamento LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ProprietarioNome LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("OrdemServicoConcluidaUsuarioNome LIKE '{0}' OR ", _genericFilter));
+                sb.Append(string.Format("Fiscal_NfseNumero LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Placa LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Chassi LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Prisma LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("Observacao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Situacao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Cancelado LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("CanceladoMotivo LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CanceladoPor LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("EmitirNotaFiscal LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("CpfCnpj LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Contratante LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ContratanteReferencia LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NotaFiscal LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("NumeroOs LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("NfseNumero LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("NumeroEquipamento LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ProprietarioNome LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("OrdemServicoConcluidaUsuarioNome LIKE '{0}' OR ", genericFilter));
                 sb.Append(")");
             }
 

@@ -266,15 +266,15 @@ using OtimizaCoreSF;
              **/
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 _filter.Append("(");
-                _filter.Append(string.Format("ContratoOrdemServico LIKE '{0}' OR ", _genericFilter));
-                _filter.Append(string.Format("EmitirNotaFiscalLaudos LIKE '{0}' OR ", _genericFilter));
-                _filter.Append(string.Format("EmitirDeclaracaoRecebimento LIKE '{0}' OR ", _genericFilter));
-                _filter.Append(string.Format("ImprimirDuasViasRecibo LIKE '{0}' OR ", _genericFilter));
-                _filter.Append(string.Format("Logomarca LIKE '{0}' OR ", _genericFilter));
-                _filter.Append(string.Format("RevisaoDocumentoContrato LIKE '{0}' OR ", _genericFilter));
-                _filter.Append(string.Format("PrefixoOs LIKE '{0}' OR ", _genericFilter));
+                _filter.Append(string.Format("ContratoOrdemServico LIKE '{0}' OR ", genericFilter));
+                _filter.Append(string.Format("EmitirNotaFiscalLaudos LIKE '{0}' OR ", genericFilter));
+                _filter.Append(string.Format("EmitirDeclaracaoRecebimento LIKE '{0}' OR ", genericFilter));
+                _filter.Append(string.Format("ImprimirDuasViasRecibo LIKE '{0}' OR ", genericFilter));
+                _filter.Append(string.Format("Logomarca LIKE '{0}' OR ", genericFilter));
+                _filter.Append(string.Format("RevisaoDocumentoContrato LIKE '{0}' OR ", genericFilter));
+                _filter.Append(string.Format("PrefixoOs LIKE '{0}' OR ", genericFilter));
                 _filter.Append(")");
             }
             // Fim da geração do filtro genérico.

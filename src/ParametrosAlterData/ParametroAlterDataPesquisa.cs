@@ -446,23 +446,22 @@ namespace SIVPP.Library.ParametrosAlterData
             // that ending. With specific criteria set, the result looks like "A AND (B OR C)".
             if (_genericFilter != string.Empty)
             {
-                // The field is overwritten with the parsed text, so a second GetFilter call parses
-                // the already parsed value again.
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 // The parentheses keep the ORs from binding with the ANDed criteria before them.
                 filter.Append("(");
-                filter.Append(string.Format("CodigoEmpresa LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoOperacao LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoLancamentoAutomaticoValorNota LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoLancamentoAutomaticoValorISS LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoLancamentoAutomaticoValorMaterial LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoLancamentoAutomaticoValorIRRF LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoLancamentoAutomaticoINSSRetido LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoLancamentoAutomaticoISSRetido LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoLancAutomaticoValorCSLL LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoLancamentoAutomaticoValorCOFINS LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoLancamentoAutomaticoValorPIS LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("CodigoLancamentoAutomaticoSubempreitada LIKE '%{0}%' OR ", _genericFilter));
+                filter.Append(string.Format("CodigoEmpresa LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoOperacao LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoLancamentoAutomaticoValorNota LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoLancamentoAutomaticoValorISS LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoLancamentoAutomaticoValorMaterial LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoLancamentoAutomaticoValorIRRF LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoLancamentoAutomaticoINSSRetido LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoLancamentoAutomaticoISSRetido LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoLancAutomaticoValorCSLL LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoLancamentoAutomaticoValorCOFINS LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoLancamentoAutomaticoValorPIS LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("CodigoLancamentoAutomaticoSubempreitada LIKE '%{0}%' OR ", genericFilter));
                 filter.Append(")");
             }
 

@@ -216,14 +216,14 @@ namespace SIVPP.Library.ParametrosFatuMatic
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 sbuilder.Append("(");
-                sbuilder.Append(string.Format("CodigoEmpresa LIKE '%{0}%' OR ", _genericFilter));
-                sbuilder.Append(string.Format("IcmsSobreIPI LIKE '{0}' OR ", _genericFilter));
-                sbuilder.Append(string.Format("ExportaParaFinanceiro LIKE '{0}' OR ", _genericFilter));
-                sbuilder.Append(string.Format("FreteConta LIKE '%{0}%' OR ", _genericFilter));
-                sbuilder.Append(string.Format("TipoDesconto LIKE '%{0}%' OR ", _genericFilter));
+                sbuilder.Append(string.Format("CodigoEmpresa LIKE '%{0}%' OR ", genericFilter));
+                sbuilder.Append(string.Format("IcmsSobreIPI LIKE '{0}' OR ", genericFilter));
+                sbuilder.Append(string.Format("ExportaParaFinanceiro LIKE '{0}' OR ", genericFilter));
+                sbuilder.Append(string.Format("FreteConta LIKE '%{0}%' OR ", genericFilter));
+                sbuilder.Append(string.Format("TipoDesconto LIKE '%{0}%' OR ", genericFilter));
 
                 sbuilder.Append(")");
             }

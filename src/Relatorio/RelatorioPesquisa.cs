@@ -189,14 +189,13 @@ namespace SIVPP.Library.Relatorio
 
             if (_genericFilter != string.Empty)
             {
-                // This overwrites the field with its parsed form, so calling GetFilter again
-                // parses the already-parsed text a second time.
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                String genericFilter = FilterParser.Parse(_genericFilter);
                 filterBuilder.Append("(");
-                filterBuilder.Append(String.Format("Nome LIKE '%{0}%' OR ", _genericFilter));
-                filterBuilder.Append(String.Format("Descricao LIKE '%{0}%' OR ", _genericFilter));
-                filterBuilder.Append(String.Format("Binario LIKE '{0}' OR ", _genericFilter));
-                filterBuilder.Append(String.Format("Situacao LIKE '{0}' OR ", _genericFilter));
+                filterBuilder.Append(String.Format("Nome LIKE '%{0}%' OR ", genericFilter));
+                filterBuilder.Append(String.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
+                filterBuilder.Append(String.Format("Binario LIKE '{0}' OR ", genericFilter));
+                filterBuilder.Append(String.Format("Situacao LIKE '{0}' OR ", genericFilter));
                 filterBuilder.Append(")");
             }
 

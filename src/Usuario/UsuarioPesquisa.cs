@@ -754,13 +754,13 @@ namespace SIVPP.Library.Usuario
 
 			if (_genericFilter != string.Empty)
 			{
-				_genericFilter = FilterParser.Parse(_genericFilter);
+				string genericFilter = FilterParser.Parse(_genericFilter);
 				
 				criteria.Append("(");
-				criteria.Append(string.Format("Cpf LIKE '%{0}%' OR ", _genericFilter));
-				criteria.Append(string.Format("Nome LIKE '%{0}%' OR ", _genericFilter));
-				criteria.Append(string.Format("Email LIKE '%{0}%' OR ", _genericFilter));
-				criteria.Append(string.Format("CargoNome LIKE '%{0}%' OR ", _genericFilter));
+				criteria.Append(string.Format("Cpf LIKE '%{0}%' OR ", genericFilter));
+				criteria.Append(string.Format("Nome LIKE '%{0}%' OR ", genericFilter));
+				criteria.Append(string.Format("Email LIKE '%{0}%' OR ", genericFilter));
+				criteria.Append(string.Format("CargoNome LIKE '%{0}%' OR ", genericFilter));
 				criteria.Append(")");
 			}
 

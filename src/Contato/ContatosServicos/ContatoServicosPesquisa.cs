@@ -260,14 +260,13 @@ namespace SIVPP.Library.Contato.ContatosServicos
             // which is ANDed after the specific criteria.
             if (_genericFilter != string.Empty)
             {
-                // The field itself is replaced by its parsed form, so calling GetFilter again
-                // parses it once more.
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 retorno.Append("(");
-                           retorno.Append(string.Format("TipoServico LIKE '%{0}%' OR ", _genericFilter));
-            			   retorno.Append(string.Format("Valor LIKE '{0}' OR ", _genericFilter));
-            			   retorno.Append(string.Format("Situacao LIKE '{0}' OR ", _genericFilter));
-            			   retorno.Append(string.Format("Servico LIKE '%{0}%' OR ", _genericFilter));
+                           retorno.Append(string.Format("TipoServico LIKE '%{0}%' OR ", genericFilter));
+            			   retorno.Append(string.Format("Valor LIKE '{0}' OR ", genericFilter));
+            			   retorno.Append(string.Format("Situacao LIKE '{0}' OR ", genericFilter));
+            			   retorno.Append(string.Format("Servico LIKE '%{0}%' OR ", genericFilter));
                 retorno.Append(")");
             }
             

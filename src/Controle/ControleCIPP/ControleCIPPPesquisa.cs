@@ -118,14 +118,14 @@ namespace SIVPP.Library.Controle.ControleCIPP
 
 			if (_genericFilter != string.Empty)
 			{
-				_genericFilter = FilterParser.Parse(_genericFilter);
+				string genericFilter = FilterParser.Parse(_genericFilter);
 				
 				sb.Append("(");
-				sb.Append(string.Format("Numero LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(string.Format("Numero LIKE '%{0}%' OR ", _genericFilter.PadLeft(6, '0')));
-				sb.Append(string.Format("Motivo LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(string.Format("Inspetor LIKE '%{0}%' OR ", _genericFilter));
-				sb.Append(string.Format("NumeroSequencial LIKE '%{0}%'", _genericFilter));
+				sb.Append(string.Format("Numero LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(string.Format("Numero LIKE '%{0}%' OR ", genericFilter.PadLeft(6, '0')));
+				sb.Append(string.Format("Motivo LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(string.Format("Inspetor LIKE '%{0}%' OR ", genericFilter));
+				sb.Append(string.Format("NumeroSequencial LIKE '%{0}%'", genericFilter));
 				sb.Append(")");
 			} // if (_genericFilter != string.Empty)
 			

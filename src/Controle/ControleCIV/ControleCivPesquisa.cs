@@ -313,15 +313,15 @@ namespace SIVPP.Library.Controle.ControleCIV
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 criteria.Append("(");
 
-                criteria.Append(string.Format("Numero LIKE '%{0}%' OR ", _genericFilter));
-                criteria.Append(string.Format("Numero LIKE '%{0}%' OR ", _genericFilter.PadLeft(6, '0')));
-                criteria.Append(string.Format("Estado = '{0}' OR ", _genericFilter));
-                criteria.Append(string.Format("Motivo LIKE '%{0}%' OR ", _genericFilter));
-                criteria.Append(string.Format("Inspetor LIKE '%{0}%' OR ", _genericFilter));
+                criteria.Append(string.Format("Numero LIKE '%{0}%' OR ", genericFilter));
+                criteria.Append(string.Format("Numero LIKE '%{0}%' OR ", genericFilter.PadLeft(6, '0')));
+                criteria.Append(string.Format("Estado = '{0}' OR ", genericFilter));
+                criteria.Append(string.Format("Motivo LIKE '%{0}%' OR ", genericFilter));
+                criteria.Append(string.Format("Inspetor LIKE '%{0}%' OR ", genericFilter));
 
                 criteria.Append(")");
             }

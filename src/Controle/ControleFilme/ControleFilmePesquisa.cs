@@ -336,13 +336,13 @@ namespace SIVPP.Library.Controle.ControleFilme
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 filter.Append("(");
-                filter.Append(string.Format("Numero LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("NumeroPoses LIKE '{0}' OR ", _genericFilter));
-                filter.Append(string.Format("Estado = '{0}' OR ", _genericFilter));
-                filter.Append(string.Format("Motivo LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Inspetor LIKE '%{0}%' OR ", _genericFilter));
+                filter.Append(string.Format("Numero LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("NumeroPoses LIKE '{0}' OR ", genericFilter));
+                filter.Append(string.Format("Estado = '{0}' OR ", genericFilter));
+                filter.Append(string.Format("Motivo LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Inspetor LIKE '%{0}%' OR ", genericFilter));
                 filter.Append(")");
             }
 

@@ -318,15 +318,14 @@ namespace SIVPP.Library.Controle.ControleLacre
                 strBuilder.Append(string.Format("Inspetor LIKE '%{0}%' AND ", FilterParser.Parse(_inspetor)));
             if (_genericFilter != string.Empty)
             {
-                // This overwrites the stored GenericFilter with its parsed form, so calling
-                // GetFilter again parses the text a second time.
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 strBuilder.Append("(");
-                strBuilder.Append(string.Format("Numero LIKE '%{0}%' OR ", _genericFilter));
+                strBuilder.Append(string.Format("Numero LIKE '%{0}%' OR ", genericFilter));
                 // Also matches the zero-padded form, so typing 42 finds "000042".
-                strBuilder.Append(string.Format("Numero LIKE '%{0}%' OR ", _genericFilter.PadLeft(6, '0')));
-                strBuilder.Append(string.Format("Motivo LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(string.Format("Inspetor LIKE '%{0}%' OR ", _genericFilter));
+                strBuilder.Append(string.Format("Numero LIKE '%{0}%' OR ", genericFilter.PadLeft(6, '0')));
+                strBuilder.Append(string.Format("Motivo LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(string.Format("Inspetor LIKE '%{0}%' OR ", genericFilter));
                 strBuilder.Append(")");
             }
             string criteriaBase = strBuilder.ToString();

@@ -335,18 +335,18 @@ namespace SIVPP.Library.Controle.ControleNumeroEquipamento
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 where.Append("(");
 
-                where.Append(string.Format("Numero LIKE '%{0}%' OR ", _genericFilter));
-                where.Append(string.Format("Numero LIKE '%{0}%' OR ", _genericFilter.PadLeft(7, '0')));
-                where.Append(string.Format("Estado = '{0}' OR ", _genericFilter));
-                where.Append(string.Format("LetraInicial LIKE '%{0}%' OR ", _genericFilter));
-                where.Append(string.Format("NumeroSequencial LIKE '{0}' OR ", _genericFilter));
+                where.Append(string.Format("Numero LIKE '%{0}%' OR ", genericFilter));
+                where.Append(string.Format("Numero LIKE '%{0}%' OR ", genericFilter.PadLeft(7, '0')));
+                where.Append(string.Format("Estado = '{0}' OR ", genericFilter));
+                where.Append(string.Format("LetraInicial LIKE '%{0}%' OR ", genericFilter));
+                where.Append(string.Format("NumeroSequencial LIKE '{0}' OR ", genericFilter));
 
-                where.Append(string.Format("Motivo LIKE '%{0}%' OR ", _genericFilter));
-                where.Append(string.Format("Inspetor LIKE '%{0}%' OR ", _genericFilter));
+                where.Append(string.Format("Motivo LIKE '%{0}%' OR ", genericFilter));
+                where.Append(string.Format("Inspetor LIKE '%{0}%' OR ", genericFilter));
 
                 where.Append(")");
             }

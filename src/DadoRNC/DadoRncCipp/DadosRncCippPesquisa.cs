@@ -889,34 +889,33 @@ namespace SIVPP.Library.DadoRNC.DadoRncCipp
             // the earlier clauses through their trailing " AND ".
             if (_genericFilter != string.Empty)
             {
-                // This overwrites the stored GenericFilter with the parsed text, so calling
-                // GetFilter again parses the value that was already parsed.
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 filter.Append("(");
 
                 // Each column in this group uses the same wildcard rule as its dedicated criterion
                 // above.
-                filter.Append(String.Format("Numero LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("CippNumero LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("VeiculoPlaca LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("VeiculoPlacaAguardando LIKE '{0}' OR ", _genericFilter));
-                filter.Append(String.Format("EspessuraMinimaLocalizacao LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("LocalMedidasNoRelatorio LIKE '{0}' OR ", _genericFilter));
-                filter.Append(String.Format("InspecaoRepresentanteNome LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("InspecaoLocalidadeData LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("ReinspecaoRepresentanteNome LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("ReinspecaoLocalidadeData LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("Observacao LIKE '{0}' OR ", _genericFilter));
-                filter.Append(String.Format("InspetorNome LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("InspetorCrea LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("InspetorCarimbo LIKE '{0}' OR ", _genericFilter));
-                filter.Append(String.Format("InspetorEmail LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("InspetorCpf LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("ResponsavelTecnicoNome LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("ResponsavelTecnicoCpf LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("ResponsavelTecnicoCrea LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("ResponsavelTecnicoEmail LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("ResponsavelTecnicoCarimbo LIKE '{0}' OR ", _genericFilter));
+                filter.Append(String.Format("Numero LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("CippNumero LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("VeiculoPlaca LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("VeiculoPlacaAguardando LIKE '{0}' OR ", genericFilter));
+                filter.Append(String.Format("EspessuraMinimaLocalizacao LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("LocalMedidasNoRelatorio LIKE '{0}' OR ", genericFilter));
+                filter.Append(String.Format("InspecaoRepresentanteNome LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("InspecaoLocalidadeData LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("ReinspecaoRepresentanteNome LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("ReinspecaoLocalidadeData LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("Observacao LIKE '{0}' OR ", genericFilter));
+                filter.Append(String.Format("InspetorNome LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("InspetorCrea LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("InspetorCarimbo LIKE '{0}' OR ", genericFilter));
+                filter.Append(String.Format("InspetorEmail LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("InspetorCpf LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("ResponsavelTecnicoNome LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("ResponsavelTecnicoCpf LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("ResponsavelTecnicoCrea LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("ResponsavelTecnicoEmail LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("ResponsavelTecnicoCarimbo LIKE '{0}' OR ", genericFilter));
                 filter.Append(")");
             }
 

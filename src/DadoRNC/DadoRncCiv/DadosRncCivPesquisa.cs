@@ -356,15 +356,15 @@ namespace SIVPP.Library.DadoRNC.DadoRncCiv
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
 
                 sbFilter.Append("(");
-                sbFilter.Append(string.Format("Item LIKE '%{0}%' OR ", _genericFilter));
-                sbFilter.Append(string.Format("DescricaoAdicional LIKE '{0}' OR ", _genericFilter));
-                sbFilter.Append(string.Format("CivNumero LIKE '%{0}%' OR ", _genericFilter));
-                sbFilter.Append(string.Format("Descricao LIKE '%{0}%' OR ", _genericFilter));
-                sbFilter.Append(string.Format("ResponsavelInspecao LIKE '%{0}%' OR ", _genericFilter));
-                sbFilter.Append(string.Format("CPF LIKE '%{0}%' OR ", _genericFilter));
+                sbFilter.Append(string.Format("Item LIKE '%{0}%' OR ", genericFilter));
+                sbFilter.Append(string.Format("DescricaoAdicional LIKE '{0}' OR ", genericFilter));
+                sbFilter.Append(string.Format("CivNumero LIKE '%{0}%' OR ", genericFilter));
+                sbFilter.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
+                sbFilter.Append(string.Format("ResponsavelInspecao LIKE '%{0}%' OR ", genericFilter));
+                sbFilter.Append(string.Format("CPF LIKE '%{0}%' OR ", genericFilter));
                 sbFilter.Append(")");
             }
 

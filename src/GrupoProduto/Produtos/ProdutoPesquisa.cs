@@ -148,11 +148,11 @@ namespace SIVPP.Library.GrupoProduto.Produtos
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 filter.Append("(");
 
-                filter.Append(String.Format("Nome LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(String.Format("Situacao LIKE '{0}' OR ", _genericFilter));
+                filter.Append(String.Format("Nome LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(String.Format("Situacao LIKE '{0}' OR ", genericFilter));
 
                 filter.Append(")");
             }

@@ -219,10 +219,10 @@ namespace SIVPP.Library.Indicacao.IndicacaoPagamento
             // Filtro Genérico - (Campo1 or Campo2 or ...)
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 pesquisa.Append("(");
-                pesquisa.Append(String.Format("Valor LIKE '{0}' OR ", _genericFilter));
-                pesquisa.Append(String.Format("Situacao LIKE '{0}' OR ", _genericFilter));
+                pesquisa.Append(String.Format("Valor LIKE '{0}' OR ", genericFilter));
+                pesquisa.Append(String.Format("Situacao LIKE '{0}' OR ", genericFilter));
                 pesquisa.Append(")");
             }
 

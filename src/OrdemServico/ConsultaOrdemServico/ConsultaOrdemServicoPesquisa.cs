@@ -606,21 +606,21 @@ namespace SIVPP.Library.OrdemServico.ConsultaOrdemServico
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 sb.Append("(");
-                sb.Append(string.Format("Placa LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Chassi LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Situacao LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CpfCnpj LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Contratante LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ContratanteReferencia LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("NotaFiscal LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroOs LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroEquipamento LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroCIPP LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroCIV LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("ProprietarioNome LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("OrdemServicoConcluidaUsuarioNome LIKE '{0}' OR ", _genericFilter));
+                sb.Append(string.Format("Placa LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Chassi LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Situacao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CpfCnpj LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Contratante LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ContratanteReferencia LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NotaFiscal LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("NumeroOs LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("NumeroEquipamento LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroCIPP LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("NumeroCIV LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("ProprietarioNome LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("OrdemServicoConcluidaUsuarioNome LIKE '{0}' OR ", genericFilter));
                 sb.Append(")");
             }
 

@@ -227,16 +227,16 @@ namespace SIVPP.Library.OrdemServico.OsVencida
 			}
 			if (_genericFilter != string.Empty)
 			{
-				_genericFilter = FilterParser.Parse(_genericFilter);
+				string genericFilter = FilterParser.Parse(_genericFilter);
 				
 				builder.Append("(");
-				builder.Append(string.Format("Situacao LIKE '%{0}%' OR ", _genericFilter)); 
-				builder.Append(string.Format("NumeroCIPP LIKE '%{0}%' OR ", _genericFilter)); 
-				builder.Append(string.Format("NumeroCIV LIKE '%{0}%' OR ", _genericFilter)); 
-				builder.Append(string.Format("EquipamentoNumero LIKE '%{0}%' OR ", _genericFilter)); 
-				builder.Append(string.Format("NumeroFilme LIKE '%{0}%' OR ", _genericFilter)); 
-				builder.Append(string.Format("NumeroLacre LIKE '%{0}%' OR ", _genericFilter)); 
-				builder.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", _genericFilter));
+				builder.Append(string.Format("Situacao LIKE '%{0}%' OR ", genericFilter)); 
+				builder.Append(string.Format("NumeroCIPP LIKE '%{0}%' OR ", genericFilter)); 
+				builder.Append(string.Format("NumeroCIV LIKE '%{0}%' OR ", genericFilter)); 
+				builder.Append(string.Format("EquipamentoNumero LIKE '%{0}%' OR ", genericFilter)); 
+				builder.Append(string.Format("NumeroFilme LIKE '%{0}%' OR ", genericFilter)); 
+				builder.Append(string.Format("NumeroLacre LIKE '%{0}%' OR ", genericFilter)); 
+				builder.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", genericFilter));
 				builder.Append(")");
 			}
 

@@ -215,9 +215,9 @@ namespace SIVPP.Library.Relatorio.InspecoesPorEscopo
 
       if (_genericFilter != String.Empty)
       {
-        _genericFilter = FilterParser.Parse(_genericFilter);
+        string genericFilter = FilterParser.Parse(_genericFilter);
         aStr.Append("(");
-        aStr.Append(String.Format("Norma LIKE '%{0}%' OR ", _genericFilter));
+        aStr.Append(String.Format("Norma LIKE '%{0}%' OR ", genericFilter));
         aStr.Append(")");
 
       }

@@ -187,13 +187,13 @@ namespace SIVPP.Library.Relatorio.MargemRelatorio
 			// Filter by Generic Filter
 			if (_genericFilter != string.Empty)
 			{
-			    _genericFilter = FilterParser.Parse(_genericFilter);
+			    string genericFilter = FilterParser.Parse(_genericFilter);
 
                 builder.Append("(");
-				builder.Append(String.Format("Superior LIKE '{0}' OR ", _genericFilter));		
-				builder.Append(String.Format("Inferior LIKE '{0}' OR ", _genericFilter));		
-				builder.Append(String.Format("Esquerda LIKE '{0}' OR ", _genericFilter));		
-				builder.Append(String.Format("Direita LIKE '{0}' OR ", _genericFilter));		
+				builder.Append(String.Format("Superior LIKE '{0}' OR ", genericFilter));		
+				builder.Append(String.Format("Inferior LIKE '{0}' OR ", genericFilter));		
+				builder.Append(String.Format("Esquerda LIKE '{0}' OR ", genericFilter));		
+				builder.Append(String.Format("Direita LIKE '{0}' OR ", genericFilter));		
 				builder.Append(")");
 			}
 

@@ -414,17 +414,17 @@ namespace SIVPP.Library.Relatorio.ServicosRealizados
             // Adiciona o Filtro Genérico
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 filter.Append("(");
 
-                filter.Append(string.Format("SIVPP_OrdensServicoNumero LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Placa LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("TipoServico LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Descricao LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Valor LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Desconto LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("ValorLiquido LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Situacao LIKE '%{0}%' OR ", _genericFilter));
+                filter.Append(string.Format("SIVPP_OrdensServicoNumero LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Placa LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("TipoServico LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Valor LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Desconto LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("ValorLiquido LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Situacao LIKE '%{0}%' OR ", genericFilter));
                 filter.Append(")");
             }
 

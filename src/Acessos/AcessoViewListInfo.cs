@@ -234,7 +234,7 @@ namespace SIVPP.Library.Acessos
         else
         {
           strSql = String.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Acessos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                                 sortString, filterString, criteria.RowStart, criteria.RowEnd);
+                                 sortString != String.Empty ? sortString : " ORDER BY (SELECT NULL)", filterString, criteria.RowStart, criteria.RowEnd);
         }
       }
       else

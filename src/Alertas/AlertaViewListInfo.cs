@@ -132,7 +132,7 @@ namespace SIVPP.Library.Alertas
                         "FROM dbo.SIVPP_Alertas_View WITH (NOLOCK) {1}) as Result " +
                         "WHERE Row >= {2} " +
                         "AND Row <= {3}",
-                        sortOrder,
+                        sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)",
                         filter,
                         criteria.RowStart,
                         criteria.RowEnd

@@ -185,7 +185,7 @@ namespace SIVPP.Library.Areas
                 {
                     selectSql = string.Format("SELECT TOP {3} * FROM " +
                                                     "(SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Areas_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                                                    order, filter, criteria.RowStart, criteria.RowEnd);
+                                                    order != string.Empty ? order : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -138,7 +138,7 @@ namespace SIVPP.Library.CIPP
                 {
                     commandText = string.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_CIPP_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        orderByClausule, whereClausule, criteria.RowStart, criteria.RowEnd);
+                        orderByClausule != string.Empty ? orderByClausule : " ORDER BY (SELECT NULL)", whereClausule, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

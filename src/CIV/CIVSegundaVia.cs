@@ -828,7 +828,7 @@ namespace SIVPP.Library.CIV
 				else
 				{
 					sqlQuery = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_CIVSegundasVias_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-						new[]{	sortString, 
+						new[]{	sortString != string.Empty ? sortString : " ORDER BY (SELECT NULL)", 
 										filterString,
 										criteria.RowStart.ToString(),
 										criteria.RowEnd.ToString()});

@@ -170,7 +170,7 @@ namespace SIVPP.Library.CheckLists
         else
         {
           sqlCommand = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_CheckList_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-          orderBy,
+          orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)",
           condition,
           criteria.RowStart, criteria.RowEnd);
         }

@@ -187,7 +187,7 @@ namespace SIVPP.Library.Descontaminadores
 				}
 				else
 				{
-					commandText = String.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_DescontaminadoresListValue_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderByCondition, filterCondition, criteria.RowStart, criteria.RowEnd);
+					commandText = String.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_DescontaminadoresListValue_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderByCondition != string.Empty ? orderByCondition : " ORDER BY (SELECT NULL)", filterCondition, criteria.RowStart, criteria.RowEnd);
 				}
 			}
 			else

@@ -141,7 +141,7 @@ namespace SIVPP.Library.Descontaminadores
                 {
                     selectCommand = string.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Descontaminadores_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        sortOrder,
+                        sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)",
                         filter,
                         criteria.RowStart,
                         criteria.RowEnd);

@@ -119,7 +119,7 @@ namespace SIVPP.Library.DocumentoInspecao
 				{
 					commandText = string.Format(
 						"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_DocumentosInspecoesListValue_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", 
-						orderBy,sqlWhere,criteria.RowStart, criteria.RowEnd);
+						orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)",sqlWhere,criteria.RowStart, criteria.RowEnd);
 				}
 			}
 			else

@@ -248,7 +248,7 @@ namespace SIVPP.Library.DocumentoInspecao
 				if (criteria.RowStart == 1)
 				    sql = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_DocumentosInspecoes_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, where, orderBy);
                 else
-				    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_DocumentosInspecoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderBy, where, criteria.RowStart, criteria.RowEnd);
+				    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_DocumentosInspecoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
 			}
 			else
 			{

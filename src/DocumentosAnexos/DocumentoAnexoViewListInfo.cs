@@ -164,7 +164,7 @@ namespace SIVPP.Library.DocumentosAnexos
                 else
                 {
                     strCommandText = String.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_DocumentosAnexos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        strSortOrder, strFilter, criteria.RowStart, criteria.RowEnd);
+                        strSortOrder != String.Empty ? strSortOrder : " ORDER BY (SELECT NULL)", strFilter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -160,7 +160,7 @@ namespace SIVPP.Library.Equipamento
                 }
                 else
                 {
-                    selectClause = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Equipamentos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderBy, whereClause, criteria.RowStart, criteria.RowEnd);
+                    selectClause = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Equipamentos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)", whereClause, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -100,7 +100,7 @@ namespace SIVPP.Library.EspeciesTiposVeiculo
                 }
                 else
                 {
-                    commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_EspeciesTiposVeiculo_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortClause, filterClause, criteria.RowStart, criteria.RowEnd);
+                    commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_EspeciesTiposVeiculo_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortClause != string.Empty ? sortClause : " ORDER BY (SELECT NULL)", filterClause, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

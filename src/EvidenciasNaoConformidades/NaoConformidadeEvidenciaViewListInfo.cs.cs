@@ -285,7 +285,7 @@ namespace SIVPP.Library.EvidenciasNaoConformidades {
         else
         {
           sqlStoredProcedure = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_NaoConformidadesEvidencias_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}"
-            , ordenacao, filtro, criteria.RowStart, criteria.RowEnd);
+            , ordenacao != string.Empty ? ordenacao : " ORDER BY (SELECT NULL)", filtro, criteria.RowStart, criteria.RowEnd);
         }
       }
       else

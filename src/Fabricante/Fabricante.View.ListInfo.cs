@@ -199,7 +199,7 @@ namespace SIVPP.Library.Fabricante {
                 if (criteria.RowStart == 1) {
                         strCmd = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_Fabricantes_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, strWhere, strOrder);
                 } else {
-                        strCmd = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Fabricantes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", strOrder, strWhere, criteria.RowStart, criteria.RowEnd);
+                        strCmd = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Fabricantes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", strOrder != string.Empty ? strOrder : " ORDER BY (SELECT NULL)", strWhere, criteria.RowStart, criteria.RowEnd);
                 }
             } else {
                     strCmd = string.Format("SELECT * FROM dbo.SIVPP_Fabricantes_View WITH (NOLOCK) {0}{1}", strWhere, strOrder);

@@ -264,7 +264,7 @@ String.Format(
                 {
                     cmdText =
 String.Format(
-@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Fotos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", strSortOrder, strFilter, criteria.RowStart, criteria.RowEnd);
+@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Fotos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", strSortOrder != string.Empty ? strSortOrder : " ORDER BY (SELECT NULL)", strFilter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

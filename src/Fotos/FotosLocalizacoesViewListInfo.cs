@@ -297,7 +297,7 @@ namespace SIVPP.Library.Fotos
                 else
                 {
                     sqlCommand = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_FotosLocalizacoes_View2 WITH (NOLOCK) {1}) as Result " +
-                        "WHERE Row >= {2} AND Row <= {3}", orderByClause, whereClause, criteria.RowStart, criteria.RowEnd);
+                        "WHERE Row >= {2} AND Row <= {3}", orderByClause != string.Empty ? orderByClause : " ORDER BY (SELECT NULL)", whereClause, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -338,9 +338,9 @@ namespace SIVPP.Library.GrupoProduto
                 {
                     // Other pages number the rows in the given order and keep Row from RowStart to
                     // RowEnd. Example: rows 11 to 20 return at most 10 rows. ROW_NUMBER requires
-                    // an ORDER BY, so this branch fails if no sort was given.
+                    // an ORDER BY, so without a sort the rows are numbered in no set order.
                     sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_GruposProdutosPerigosos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", 
-                        sort,
+                        sort != string.Empty ? sort : " ORDER BY (SELECT NULL)",
                         filter,
                         criteria.RowStart,
                         criteria.RowEnd);

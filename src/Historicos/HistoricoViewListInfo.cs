@@ -140,7 +140,7 @@ namespace SIVPP.Library.Historicos
                 {
                     sql = string.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.Historico_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        orderBy, where, criteria.RowStart, criteria.RowEnd);
+                        orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -153,7 +153,7 @@ namespace SIVPP.Library.Indicacao
                 else
                 {
                     _strSQL = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_IndicacoesListValue_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                                            _strSortOrder, _strFilter, criteria.RowStart, criteria.RowEnd);
+                                            _strSortOrder != string.Empty ? _strSortOrder : " ORDER BY (SELECT NULL)", _strFilter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

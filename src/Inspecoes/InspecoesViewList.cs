@@ -641,7 +641,7 @@ namespace SIVPP.Library.Inspecoes
 				if (criteria.RowStart == 1)
 				{ query = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_Inspecoes_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, whereClause, orderByClause); }
 				else
-				{ query = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Inspecoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderByClause, whereClause, criteria.RowStart, criteria.RowEnd); }
+				{ query = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Inspecoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderByClause != string.Empty ? orderByClause : " ORDER BY (SELECT NULL)", whereClause, criteria.RowStart, criteria.RowEnd); }
 			}
 			else
 			{ query = string.Format("SELECT * FROM dbo.SIVPP_Inspecoes_View WITH (NOLOCK) {0}{1}", whereClause, orderByClause); }

@@ -157,7 +157,7 @@ namespace SIVPP.Library.InspecoesFotosPendentesPorEmpresa
                 }
                 else
                 {
-                    strSQL = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_FotosPendenteEnvio_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", strOrder, strWhere, criteria.RowStart, criteria.RowEnd);
+                    strSQL = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_FotosPendenteEnvio_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", strOrder != string.Empty ? strOrder : " ORDER BY (SELECT NULL)", strWhere, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -208,7 +208,7 @@ namespace SIVPP.Library.InspecoesFotosPendentesPorEmpresa
 				else
 				{
 					query = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_InspecoesPendentesCancelamentoPorEmpresa_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-						stringSortOrder, stringFilter, criteria.RowStart, criteria.RowEnd);
+						stringSortOrder != string.Empty ? stringSortOrder : " ORDER BY (SELECT NULL)", stringFilter, criteria.RowStart, criteria.RowEnd);
 				}
 			}
 			else

@@ -98,7 +98,7 @@ namespace SIVPP.Library.InspecoesFotosPendentesPorEmpresa
                 }
                 else
                 {
-                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_InspecoesPendentesEnvioPorEmpresa_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder, where, criteria.RowStart, criteria.RowEnd);
+                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_InspecoesPendentesEnvioPorEmpresa_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

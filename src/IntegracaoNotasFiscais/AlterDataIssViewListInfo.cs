@@ -194,7 +194,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais {
           sql = string.Format("SELECT TOP {3} * FROM " +
                 "(SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.Integracao_Alterdata_ISS_View WITH (NOLOCK) {1}) as Result " +
                 "WHERE Row >= {2} AND Row <= {3}"
-                , sort, filter, criteria.RowStart, criteria.RowEnd);
+                , sort != string.Empty ? sort : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
         }
       }
       else

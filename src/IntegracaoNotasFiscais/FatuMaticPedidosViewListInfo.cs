@@ -120,7 +120,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
                 }
                 else
                 {                        
-                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.IntegracaoFatuMatic_Pedidos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sort, filter, criteria.RowStart, criteria.RowEnd);
+                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.IntegracaoFatuMatic_Pedidos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sort != string.Empty ? sort : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -147,7 +147,7 @@ namespace SIVPP.Library.NaoConformidade
 						"SELECT TOP {3} * FROM (" +
 						"SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_NaoConformidades_View WITH (NOLOCK) {1}) as Result " +
 						"WHERE Row >= {2} AND Row <= {3}", 
-						orderBy, filter, criteria.RowStart, criteria.RowEnd);
+						orderBy != String.Empty ? orderBy : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
 				}
 			}
 			else

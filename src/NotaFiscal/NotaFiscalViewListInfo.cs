@@ -250,7 +250,7 @@ namespace SIVPP.Library.NotaFiscal
     if (criteria.RowStart == 1)
       query = string.Format(   @"SELECT TOP {0} * FROM dbo.SIVPP_NotasFiscais_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, filtro, sortOrder);
     else
-      query = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_NotasFiscais_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder, filtro, criteria.RowStart, criteria.RowEnd);
+      query = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_NotasFiscais_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filtro, criteria.RowStart, criteria.RowEnd);
       }
       else
     query = string.Format(   @"SELECT * FROM dbo.SIVPP_NotasFiscais_View WITH (NOLOCK) {0}{1}", filtro, sortOrder);

@@ -229,7 +229,7 @@ namespace SIVPP.Library.NotaFiscalE
             else
             {
                 sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.Fiscal_Nfse_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                    order, where, criteria.RowStart, criteria.RowEnd);
+                    order != string.Empty ? order : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
             }
         }
         else

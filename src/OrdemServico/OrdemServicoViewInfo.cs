@@ -781,7 +781,7 @@ namespace SIVPP.Library.OrdemServico
                 if (criteria.RowStart == 1)
                     commandText = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_OrdensServico_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, _filter, _sortOrder);
                 else
-                    commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_OrdensServico_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", _sortOrder, _filter, criteria.RowStart, criteria.RowEnd);
+                    commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_OrdensServico_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", _sortOrder != string.Empty ? _sortOrder : " ORDER BY (SELECT NULL)", _filter, criteria.RowStart, criteria.RowEnd);
             }
             else
                 commandText = string.Format("SELECT * FROM dbo.SIVPP_OrdensServico_View WITH (NOLOCK) {0}{1}", _filter, _sortOrder);

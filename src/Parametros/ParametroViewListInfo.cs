@@ -147,7 +147,7 @@ using OtimizaCoreSF;
                 if (criteria.RowStart == 1) // Carga Inicial de Linhas (Simplificado)
                 { commandText = string.Format(@"SELECT TOP {0} * FROM dbo.SIVPP_Parametros_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, sqlWhere, sqlOrderBy); }
                 else // Compõe a clásula with para carga a partir das proximas linhas
-                { commandText = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Parametros_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sqlOrderBy, sqlWhere, criteria.RowStart, criteria.RowEnd); }
+                { commandText = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Parametros_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sqlOrderBy != string.Empty ? sqlOrderBy : " ORDER BY (SELECT NULL)", sqlWhere, criteria.RowStart, criteria.RowEnd); }
             }
             else // retorno de todas as linhas
             { commandText = string.Format(@"SELECT * FROM dbo.SIVPP_Parametros_View WITH (NOLOCK) {0}{1}", sqlWhere, sqlOrderBy); }

@@ -247,7 +247,7 @@ namespace SIVPP.Library.ParametrosAlterData
                 else
                 {
                     strSql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Parametros_AlterData_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        strOrderBy,
+                        strOrderBy != string.Empty ? strOrderBy : " ORDER BY (SELECT NULL)",
                         strFilter,
                         criteria.RowStart,
                         criteria.RowEnd);

@@ -516,7 +516,7 @@ namespace SIVPP.Library.ParametrosFotos
                                     @"SELECT ROW_NUMBER() OVER ({0}) AS Row, * " +
                                     @"FROM dbo.SIVPP_ParametrosFotos_View WITH (NOLOCK) {1}) as Result " +
                                     @"WHERE Row >= {2} AND Row <= {3}",
-                                    orderBy, where, criteria.RowStart, criteria.RowEnd);
+                                    orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
 
         }
       }

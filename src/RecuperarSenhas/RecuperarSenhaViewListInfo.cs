@@ -153,7 +153,7 @@ namespace SIVPP.Library.RecuperarSenhas
                 if (criteria.RowStart == 1)
                     query = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_RecuperarSenhas_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, filtro, ordem);
                 else
-                    query = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_RecuperarSenhas_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", ordem, filtro, criteria.RowStart, criteria.RowEnd);
+                    query = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_RecuperarSenhas_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", ordem != string.Empty ? ordem : " ORDER BY (SELECT NULL)", filtro, criteria.RowStart, criteria.RowEnd);
             }
             else
                 query = string.Format("SELECT * FROM dbo.SIVPP_RecuperarSenhas_View WITH (NOLOCK) {0}{1}", filtro, ordem);

@@ -307,7 +307,7 @@ namespace SIVPP.Library.RegistrosExclusaoArquivoDeVideo
 				}
 				else
 				{
-					SQL = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_RegistroExclusaoArquivoDeVideoHistorico_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", SQLOrderBy, SQLFilter, criteria.RowStart, criteria.RowEnd);
+					SQL = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_RegistroExclusaoArquivoDeVideoHistorico_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", SQLOrderBy != string.Empty ? SQLOrderBy : " ORDER BY (SELECT NULL)", SQLFilter, criteria.RowStart, criteria.RowEnd);
 				}
 			}
 			else

@@ -170,7 +170,7 @@ namespace SIVPP.Library.Relatorio
                 else
                 {
                     sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Relatorios_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        sortClausure,
+                        sortClausure != string.Empty ? sortClausure : " ORDER BY (SELECT NULL)",
                         whereClausure,
                         criteria.RowStart,
                         criteria.RowEnd);

@@ -263,7 +263,7 @@ namespace SIVPP.Library.Servico
                 {
                     comandoSql = String.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ServicosAreas_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        ordenation,
+                        ordenation != String.Empty ? ordenation : " ORDER BY (SELECT NULL)",
                         filter,
                         criteria.RowStart,
                         criteria.RowEnd);

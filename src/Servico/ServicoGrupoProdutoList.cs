@@ -157,7 +157,7 @@ namespace SIVPP.Library.Servico
                 }
                 else
                 {
-                    cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ServicosGruposProdutos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", cmdSortOrder, cmdFilter, criteria.RowStart, criteria.RowEnd);
+                    cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ServicosGruposProdutos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", cmdSortOrder != string.Empty ? cmdSortOrder : " ORDER BY (SELECT NULL)", cmdFilter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

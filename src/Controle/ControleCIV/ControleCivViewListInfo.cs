@@ -182,7 +182,7 @@ namespace SIVPP.Library.Controle.ControleCIV
                 }
                 else
                 {
-                    commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ControlesCIV_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", order_by, where, criteria.RowStart, criteria.RowEnd);
+                    commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ControlesCIV_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", order_by != string.Empty ? order_by : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -179,7 +179,7 @@ namespace SIVPP.Library.Controle.ControleFilme
                         orderStatement);
                 else
                     cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ControlesFilme_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        orderStatement,
+                        orderStatement != string.Empty ? orderStatement : " ORDER BY (SELECT NULL)",
                         whereStatement,
                         criteria.RowStart,
                         criteria.RowEnd);

@@ -443,7 +443,7 @@ namespace SIVPP.Library.Controle.ControleLacre
 				{
 					commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * " + 
 						"FROM dbo.SIVPP_ControlesLacre_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-						sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+						sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
 				}
 			}
 			else

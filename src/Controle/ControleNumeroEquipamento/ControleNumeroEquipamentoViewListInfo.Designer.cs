@@ -161,7 +161,7 @@ namespace SIVPP.Library.Controle.ControleNumeroEquipamento
                 else
                 {
                     comando = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ControlesNumerosEquipamento_View WITH (NOLOCK) {1}) as Result " +
-                                "WHERE Row >= {2} AND Row <= {3}", orderby, filter, criteria.RowStart, criteria.RowEnd);
+                                "WHERE Row >= {2} AND Row <= {3}", orderby != string.Empty ? orderby : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

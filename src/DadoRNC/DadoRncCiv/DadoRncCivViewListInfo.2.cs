@@ -183,7 +183,7 @@ namespace SIVPP.Library.DadoRNC.DadoRncCiv
                 {
                     commandSql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * "
                         + "FROM dbo.SIVPP_DadosRNCCIV_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+                        sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -189,7 +189,7 @@ namespace SIVPP.Library.Empresas.EmpresasDadosGarraria
                 else
                 {
                     commandText = "SELECT TOP {3} * FROM (" +
-                                  "SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_EmpresasDadosGarrariaComFinanceiro_View WITH (NOLOCK) {1}) as Result " +
+                                  "SELECT ROW_NUMBER() OVER (" + (sortOrder != string.Empty ? "{0}" : " ORDER BY (SELECT NULL)") + ") AS Row, * FROM dbo.SIVPP_EmpresasDadosGarrariaComFinanceiro_View WITH (NOLOCK) {1}) as Result " +
                                   "WHERE Row >= {2} AND Row <= {3}";
                 }
                 commandText = String.Format(commandText, sortOrder, filter, criteria.RowStart, criteria.RowEnd);

@@ -188,7 +188,7 @@ namespace SIVPP.Library.Equipamento.TipoEquipamento {
                 } else {
                     cmdTextQuery = string.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_TiposEquipamento_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        cmdTextOrder, cmdTextFilter, criteria.RowStart, criteria.RowEnd);
+                        cmdTextOrder != string.Empty ? cmdTextOrder : " ORDER BY (SELECT NULL)", cmdTextFilter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else {

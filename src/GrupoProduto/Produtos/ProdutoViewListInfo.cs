@@ -197,7 +197,7 @@ namespace SIVPP.Library.GrupoProduto.Produtos
                 else
                 {
                     cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ProdutosPerigosos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                                            orderByString,
+                                            orderByString != string.Empty ? orderByString : " ORDER BY (SELECT NULL)",
                                             whereCondition,
                                             criteria.RowStart,
                                             criteria.RowEnd);

@@ -133,7 +133,7 @@ namespace SIVPP.Library.Indicacao.IndicacaoPagamento
                         "FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, " +
                         "* FROM dbo.SIVPP_IndicacoesPagamentos_View WITH (NOLOCK) {1}) as Result " +
                         "WHERE Row >= {2} AND Row <= {3}",
-                        sqlOrderBy, sqlWhere, criteria.RowStart, criteria.RowEnd);
+                        sqlOrderBy != string.Empty ? sqlOrderBy : " ORDER BY (SELECT NULL)", sqlWhere, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -155,7 +155,7 @@ namespace SIVPP.Library.Listas.Carrocarias
                 if (criteria.RowStart == 1)
                     queryString = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_Carrocarias_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, filterString, orderByString);
                 else
-                    queryString = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Carrocarias_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderByString, filterString, criteria.RowStart, criteria.RowEnd);
+                    queryString = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Carrocarias_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderByString != string.Empty ? orderByString : " ORDER BY (SELECT NULL)", filterString, criteria.RowStart, criteria.RowEnd);
             }
             else
             {

@@ -253,7 +253,7 @@ namespace SIVPP.Library.Listas.Cores
 					sql = string.Format("SELECT TOP {3} * FROM " +
                         "(SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Cores_View WITH (NOLOCK) {1}) as Result " +
                         "WHERE Row >= {2} AND Row <= {3}",
-                    order, where, criteria.RowStart, criteria.RowEnd);
+                    order != string.Empty ? order : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
 				}
 			}
 			else

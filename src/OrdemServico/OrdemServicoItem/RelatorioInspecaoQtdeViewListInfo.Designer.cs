@@ -169,7 +169,7 @@ namespace SIVPP.Library.OrdemServico.OrdemServicoItem {
           selectSql = String.Format("SELECT TOP {0} * FROM dbo.SIVPP_RelatorioInspecaoQtde_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, where, orderBy);
         else
           selectSql = String.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_RelatorioInspecaoQtde_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                      orderBy, where, criteria.RowStart, criteria.RowEnd);
+                      orderBy != String.Empty ? orderBy : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
       }
       else
         selectSql = String.Format("SELECT * FROM dbo.SIVPP_RelatorioInspecaoQtde_View WITH (NOLOCK) {0}{1}", where, orderBy);

@@ -219,7 +219,7 @@ namespace SIVPP.Library.OrdemServico.OsVencida
 				if (criteria.RowStart == 1)
 					strSql = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_OsVencidas_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, sqlFilter, sqlOrder);
 				else
-					strSql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_OsVencidas_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sqlOrder, sqlFilter, criteria.RowStart, criteria.RowEnd);
+					strSql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_OsVencidas_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sqlOrder != string.Empty ? sqlOrder : " ORDER BY (SELECT NULL)", sqlFilter, criteria.RowStart, criteria.RowEnd);
 			else
 				strSql = string.Format("SELECT * FROM dbo.SIVPP_OsVencidas_View WITH (NOLOCK) {0}{1}", sqlFilter, sqlOrder);
 

@@ -151,7 +151,7 @@ namespace SIVPP.Library.Relatorio.InspecoesReprovadas
 				else
 				{
 						strSql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_RelatorioInspecoesReprovadas_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}"
-					, strSortOrder
+					, strSortOrder != string.Empty ? strSortOrder : " ORDER BY (SELECT NULL)"
 					, strFilter
 					, criteria.RowStart
 					, criteria.RowEnd);

@@ -105,7 +105,7 @@ namespace SIVPP.Library.Relatorio.InspecoesReprovadasNovo
                 }
                 else
                 {
-                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_InspecoesReprovadas_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", ordenacao, filtro, criteria.RowStart, criteria.RowEnd);
+                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_InspecoesReprovadas_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", ordenacao != string.Empty ? ordenacao : " ORDER BY (SELECT NULL)", filtro, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

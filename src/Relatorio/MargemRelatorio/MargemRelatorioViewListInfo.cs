@@ -255,7 +255,7 @@ namespace SIVPP.Library.Relatorio.MargemRelatorio
 			    }
 			    else
 			    {
-                    sqlCommandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_MargensRelatorios_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", order, where, criteria.RowStart, criteria.RowEnd);
+                    sqlCommandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_MargensRelatorios_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", order != string.Empty ? order : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
 			    }
 			}
 			else

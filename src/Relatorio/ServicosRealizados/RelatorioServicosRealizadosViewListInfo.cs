@@ -134,7 +134,7 @@ namespace SIVPP.Library.Relatorio.ServicosRealizados
                 }
                 else
                 {
-                    query = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_RelatorioServicosRealizados_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderBy, whereCondition, criteria.RowStart, criteria.RowEnd);
+                    query = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_RelatorioServicosRealizados_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)", whereCondition, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else

@@ -92,7 +92,7 @@ namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao
                 }
                 else
                 {
-                    object[] objArray2 = new object[] { str2, str, criteria.RowStart, criteria.RowEnd };
+                    object[] objArray2 = new object[] { str2 != string.Empty ? str2 : " ORDER BY (SELECT NULL)", str, criteria.RowStart, criteria.RowEnd };
                     cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", objArray2);
                 }
             }

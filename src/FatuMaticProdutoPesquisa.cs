@@ -1167,68 +1167,66 @@ namespace SIVPP.Library
                 // hold.
                 if (!_genericFilter.Equals(string.Empty))
                 {
-                    // This overwrites the stored free-text term with its parsed form, and it does
-                    // not raise a property change. Every later call therefore parses the already
-                    // parsed text again.
-                    _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                    // The parsed form is kept in a local, so the field keeps the text as entered.
+                    string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
                     sb.Append("(");
-                    	sb.Append(string.Format("Informe LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("CodigoProduto LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("DescricaoProduto LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("CodigoGrupoProduto LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("CodigoSubGrupoProduto LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("UnidadeMedida LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("ValorProduto LIKE '%{0}%' OR ", _genericFilter));
+                    	sb.Append(string.Format("Informe LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("CodigoProduto LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("DescricaoProduto LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("CodigoGrupoProduto LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("CodigoSubGrupoProduto LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("UnidadeMedida LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("ValorProduto LIKE '%{0}%' OR ", genericFilter));
 					// As in the criterion block, TipoProduto has no wildcards here, so the term
 					// matches this field only when it equals the whole value.
-					sb.Append(string.Format("TipoProduto LIKE '{0}' OR ", _genericFilter));
-					sb.Append(string.Format("PesoLiquidoProduto LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("CodigoEmbalagem LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("MargemLucro LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("ProdutoFinal LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("MateriaPrima LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Comissao LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("PesoEmbalagem LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("ItensEmbalagem LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("QuantidadeEmbalagens LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("CodigoClassificacao LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("CodigoTributacao LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("SituacaoTributariaTabelaA LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("SituacaoTributariaTabelaB LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("AliquotaIPIProduto LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("AliquotaICMSProduto LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("ReducaoBaseICMS LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("ReducaoICMSProduto LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("ReducaoINSSProduto LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("SubstituicaoTributaria LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("PreencherComespacos LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("PrecoMedio LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("EstoqueMinimo LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("EstoqueMaximo LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("PontoPedido LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("LoteMinimoCompra LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("UltimoCusto LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("ValorUnitario LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("DiasEntrega LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento1 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento2 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento3 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento4 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento5 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento6 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento7 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento8 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento9 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento10 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento11 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento12 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento13 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento14 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("Complemento15 LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("FichaTecnica LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("DataInicial LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("DataFinal LIKE '%{0}%' OR ", _genericFilter));
-					sb.Append(string.Format("AlterarDados LIKE '%{0}%' OR ", _genericFilter));
+					sb.Append(string.Format("TipoProduto LIKE '{0}' OR ", genericFilter));
+					sb.Append(string.Format("PesoLiquidoProduto LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("CodigoEmbalagem LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("MargemLucro LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("ProdutoFinal LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("MateriaPrima LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Comissao LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("PesoEmbalagem LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("ItensEmbalagem LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("QuantidadeEmbalagens LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("CodigoClassificacao LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("CodigoTributacao LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("SituacaoTributariaTabelaA LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("SituacaoTributariaTabelaB LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("AliquotaIPIProduto LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("AliquotaICMSProduto LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("ReducaoBaseICMS LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("ReducaoICMSProduto LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("ReducaoINSSProduto LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("SubstituicaoTributaria LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("PreencherComespacos LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("PrecoMedio LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("EstoqueMinimo LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("EstoqueMaximo LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("PontoPedido LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("LoteMinimoCompra LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("UltimoCusto LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("ValorUnitario LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("DiasEntrega LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento1 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento2 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento3 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento4 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento5 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento6 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento7 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento8 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento9 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento10 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento11 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento12 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento13 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento14 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("Complemento15 LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("FichaTecnica LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("DataInicial LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("DataFinal LIKE '%{0}%' OR ", genericFilter));
+					sb.Append(string.Format("AlterarDados LIKE '%{0}%' OR ", genericFilter));
                     sb.Append(")");
                 }
                 // At this point the text either is empty, ends in " AND " (criteria only), or ends

@@ -1114,13 +1114,12 @@ namespace SIVPP.Library
                 // that remains.
                 if (_genericFilter != string.Empty)
                 {
-                    // The parsed value overwrites the field, so calling GetFilter again parses the
-                    // already parsed text a second time.
-                    _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                    // The parsed form is kept in a local, so the field keeps the text as entered.
+                    string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
 
                     builderFilter.Append("(");
 
-                    builderFilter.Append(String.Format("FotoPadraoCIV LIKE '%{0}%' OR ", _genericFilter));
+                    builderFilter.Append(String.Format("FotoPadraoCIV LIKE '%{0}%' OR ", genericFilter));
                     
                     builderFilter.Append(")");
                 }

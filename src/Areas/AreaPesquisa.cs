@@ -154,13 +154,12 @@ namespace SIVPP.Library.Areas
             }
             if (_genericFilter != String.Empty)
             {
-                // The parsed value is written back into the field, so each call to GetFilter
-                // parses GenericFilter again.
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
                 sb.Append("(");
-                sb.Append(string.Format("NomeArea LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("PastaVideos LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Ativo LIKE '{0}' OR ", _genericFilter));
+                sb.Append(string.Format("NomeArea LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("PastaVideos LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Ativo LIKE '{0}' OR ", genericFilter));
                 sb.Append(")");
             }
             string newFilter = sb.ToString();

@@ -498,8 +498,7 @@ namespace SIVPP.Library.CIPP
         }
 
         /// <summary>
-        /// This free-text term is checked against every text column at once. GetFilter replaces it
-        /// with its parsed form.
+        /// This free-text term is checked against every text column at once.
         /// </summary>
         public string GenericFilter
         {
@@ -780,32 +779,32 @@ namespace SIVPP.Library.CIPP
             // Comparing with string.Empty is enough because the setter never stores null.
             if (_genericFilter != string.Empty)
             {
-                // The stored term is replaced by its parsed form, so after this call GenericFilter
-                // reads back the parsed text. The same parsed term is then checked against every
-                // text column, and a row matches if any single column matches.
-                this._genericFilter = OtimizaCsla.FilterParser.Parse(this._genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered. The
+                // same parsed term is then checked against every text column, and a row matches if
+                // any single column matches.
+                string genericFilter = OtimizaCsla.FilterParser.Parse(this._genericFilter);
                 // The OR clauses are grouped in parentheses so that they combine as one condition
                 // with the AND clauses before them.
                 sb.Append("(");
-                sb.Append(string.Format("NumeroCIPP LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("NumeroCIPPAnterior LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("EquipamentoNumero LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("NumeroRNC LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("NumeroLacre LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("FrotaNumero LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("NumeroFilme LIKE '%{0}%' OR ", this._genericFilter));
+                sb.Append(string.Format("NumeroCIPP LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroCIPPAnterior LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("EquipamentoNumero LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroRNC LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroLacre LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("FrotaNumero LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroFilme LIKE '%{0}%' OR ", genericFilter));
                 // Unlike the other columns, Poses is not wrapped in %. The term is compared as a
                 // LIKE pattern against the whole column value, not as a substring.
-                sb.Append(string.Format("Poses LIKE '{0}' OR ", this._genericFilter));
-                sb.Append(string.Format("CertificadoDescontaminacaoNumero LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("NumeroCIV LIKE '%{0}%' OR ", this._genericFilter));
+                sb.Append(string.Format("Poses LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("CertificadoDescontaminacaoNumero LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroCIV LIKE '%{0}%' OR ", genericFilter));
                 // Observacao is also compared without added %, just like the Observacao clause
                 // further up.
-                sb.Append(string.Format("Observacao LIKE '{0}' OR ", this._genericFilter));
-                sb.Append(string.Format("Normas LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("Grupos LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("MotivoTrocaValidade LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("DescontaminadorNome LIKE '%{0}%' OR ", this._genericFilter));
+                sb.Append(string.Format("Observacao LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("Normas LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Grupos LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("MotivoTrocaValidade LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("DescontaminadorNome LIKE '%{0}%' OR ", genericFilter));
                 sb.Append(")");
             }
             string filter = sb.ToString();

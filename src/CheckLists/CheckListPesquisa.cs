@@ -88,11 +88,11 @@ namespace SIVPP.Library.CheckLists
 
       if (_genericFilter != string.Empty)
       {
-        _genericFilter = TalberiaCsla.FilterParser.Parse(_genericFilter);
+        string genericFilter = TalberiaCsla.FilterParser.Parse(_genericFilter);
         sqlCommand.Append("(");
-        sqlCommand.Append(string.Format("Nome LIKE '%{0}%' OR ", _genericFilter));
-        sqlCommand.Append(string.Format("Descricao LIKE '%{0}%' OR ", _genericFilter));
-        sqlCommand.Append(string.Format("Documento LIKE '{0}' OR ", _genericFilter));
+        sqlCommand.Append(string.Format("Nome LIKE '%{0}%' OR ", genericFilter));
+        sqlCommand.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
+        sqlCommand.Append(string.Format("Documento LIKE '{0}' OR ", genericFilter));
         sqlCommand.Append(")");
       }
 

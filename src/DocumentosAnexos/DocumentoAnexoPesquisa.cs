@@ -332,15 +332,15 @@ namespace SIVPP.Library.DocumentosAnexos
 
             if (this._genericFilter != String.Empty)
             {
-                this._genericFilter = FilterParser.Parse(this._genericFilter);
+                string genericFilter = FilterParser.Parse(this._genericFilter);
                 resultado.Append("(");
-                resultado.Append(String.Format("Tipo LIKE '%{0}%' OR ", this._genericFilter));
-                resultado.Append(String.Format("Titulo LIKE '%{0}%' OR ", this._genericFilter));
-                resultado.Append(String.Format("CaminhoRelativo LIKE '%{0}%' OR ", this._genericFilter));
-                resultado.Append(String.Format("ArquivoNome LIKE '%{0}%' OR ", this._genericFilter));
-                resultado.Append(String.Format("PossuiVencimento LIKE '{0}' OR ", this._genericFilter));
-                resultado.Append(String.Format("IncluidoPor LIKE '%{0}%' OR ", this._genericFilter));
-                resultado.Append(String.Format("Principal_EmpresaNome LIKE '%{0}%' OR ", this._genericFilter));
+                resultado.Append(String.Format("Tipo LIKE '%{0}%' OR ", genericFilter));
+                resultado.Append(String.Format("Titulo LIKE '%{0}%' OR ", genericFilter));
+                resultado.Append(String.Format("CaminhoRelativo LIKE '%{0}%' OR ", genericFilter));
+                resultado.Append(String.Format("ArquivoNome LIKE '%{0}%' OR ", genericFilter));
+                resultado.Append(String.Format("PossuiVencimento LIKE '{0}' OR ", genericFilter));
+                resultado.Append(String.Format("IncluidoPor LIKE '%{0}%' OR ", genericFilter));
+                resultado.Append(String.Format("Principal_EmpresaNome LIKE '%{0}%' OR ", genericFilter));
                 resultado.Append(")");
             }
 

@@ -339,15 +339,14 @@ namespace SIVPP.Library.Fotos
             // It follows the last AND, so it combines with the other conditions.
             if (_genericFilter != string.Empty)
             {
-                // The parsed text is written back to the field, so each later call parses the
-                // already parsed value again.
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
 
                 filter.Append("(");
-                filter.Append(string.Format("LocalizacaoCodigo LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("ImagemNome LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Hash LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Imagem LIKE '{0}' OR ", _genericFilter));
+                filter.Append(string.Format("LocalizacaoCodigo LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("ImagemNome LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Hash LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Imagem LIKE '{0}' OR ", genericFilter));
                 filter.Append(")");
             }
 

@@ -303,18 +303,17 @@ namespace SIVPP.Library.GrupoProduto
             // it is AND-ed with the specific fields as a whole.
             if (_genericFilter != string.Empty)
             {
-                // The parsed text is written back to the field, so a second call to GetFilter
-                // parses the already parsed value again.
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
 
                 sb.Append("(");
 
-                sb.Append(string.Format("Nome LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("T10 LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("T10A15 LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("T15A20 LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("T20 LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("Norma LIKE '%{0}%' OR ", _genericFilter));
+                sb.Append(string.Format("Nome LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("T10 LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("T10A15 LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("T15A20 LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("T20 LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("Norma LIKE '%{0}%' OR ", genericFilter));
 
                 sb.Append(")");
             }

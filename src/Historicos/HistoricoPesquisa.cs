@@ -336,15 +336,15 @@ namespace SIVPP.Library.Historicos
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
                 sb.Append("(");
-                sb.Append(string.Format("Objeto LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Operacao LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Usuario LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("PropriedadeNome LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CampoNome LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ValorAnterior LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("ValorAtual LIKE '{0}' OR ", _genericFilter));
+                sb.Append(string.Format("Objeto LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Operacao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Usuario LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("PropriedadeNome LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CampoNome LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ValorAnterior LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("ValorAtual LIKE '{0}' OR ", genericFilter));
                 sb.Append(")");
             }
 

@@ -1598,10 +1598,8 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             // because the setter never stores null.
             if (_genericFilter != string.Empty)
             {
-                // The value put through FilterParser.Parse is written back into the field.
-                // GetFilter therefore changes GenericFilter itself and does not raise
-                // PropertyHasChanged for it.
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
 
                 // The generic term is wrapped in parentheses so that its OR chain binds as one
                 // unit. Any field criteria before it are then joined to the whole group by the
@@ -1612,57 +1610,57 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
                 // same split as the single-field criteria above, so a generic term of "10" finds
                 // "10" in a value but not "100". The date fields and
                 // Principal_ContatosContratanteId are never part of the generic group.
-                theFilter.Append(string.Format("Informe LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("TipoServico LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("NumeroPedidoCIPP LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("NumeroPedidoCIV LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("NumeroPedidoOutros LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("NumeroOrcamento LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("CodDepartamento LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("CodProduto LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("PossuiComplemento LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("ItemNumero LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("QuantItem LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("QuantItemBaixada LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("UnidadeMedida LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("DescProduto LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("ValorProduto LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("ValorDesconto LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("ValorTotal LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("IPIPercent LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("ValorIPI LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("ICMSPercent LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("ReducaoICMS LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("SubstTributria LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("ValorICMS LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("CodTributacao LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("CodClassFiscal LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("SituacaoTrib1 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("SituacaoTrib2 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Fechado LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("PercentComissao LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("ValorComissao LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento1 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento2 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento3 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento4 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento5 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento6 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento7 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento8 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento9 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento10 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento11 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento12 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento13 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento14 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Complemento15 LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("ComissaoValor LIKE '{0}' OR ", _genericFilter));
-                theFilter.Append(string.Format("AlterarDados LIKE '%{0}%' OR ", _genericFilter));
-                theFilter.Append(string.Format("Placa LIKE '%{0}%' OR ", _genericFilter));
+                theFilter.Append(string.Format("Informe LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("TipoServico LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("NumeroPedidoCIPP LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("NumeroPedidoCIV LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("NumeroPedidoOutros LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("NumeroOrcamento LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("CodDepartamento LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("CodProduto LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("PossuiComplemento LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("ItemNumero LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("QuantItem LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("QuantItemBaixada LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("UnidadeMedida LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("DescProduto LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("ValorProduto LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("ValorDesconto LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("ValorTotal LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("IPIPercent LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("ValorIPI LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("ICMSPercent LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("ReducaoICMS LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("SubstTributria LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("ValorICMS LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("CodTributacao LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("CodClassFiscal LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("SituacaoTrib1 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("SituacaoTrib2 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Fechado LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("PercentComissao LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("ValorComissao LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento1 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento2 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento3 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento4 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento5 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento6 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento7 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento8 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento9 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento10 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento11 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento12 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento13 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento14 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Complemento15 LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("ComissaoValor LIKE '{0}' OR ", genericFilter));
+                theFilter.Append(string.Format("AlterarDados LIKE '%{0}%' OR ", genericFilter));
+                theFilter.Append(string.Format("Placa LIKE '%{0}%' OR ", genericFilter));
                 // This clause still ends in " OR ", like every clause in the group. The trim after
                 // the group relies on that ending, so a new last clause must keep the same suffix.
-                theFilter.Append(string.Format("NotaFiscalCancelada LIKE '{0}' OR ", _genericFilter));
+                theFilter.Append(string.Format("NotaFiscalCancelada LIKE '{0}' OR ", genericFilter));
                 theFilter.Append(")");
             }
 

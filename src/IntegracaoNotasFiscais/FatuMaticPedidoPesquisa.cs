@@ -1376,7 +1376,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             }
         }
         /// <summary>
-        /// Unlike the other criteria, GetFilter overwrites this field with its parsed form.
+        /// Like the other criteria, GetFilter parses this term without changing the field.
         /// </summary>
         public string GenericFilter
         {
@@ -1840,98 +1840,96 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             // covers the unset case.
             if (_genericFilter != string.Empty)
             {
-                // The parsed text replaces the field value directly, bypassing the setter. No
-                // change notification is raised, and the next GetFilter call starts from the
-                // already parsed text.
-                _genericFilter    = FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 // The parentheses keep the OR chain as one term. Without them, the AND-ed criteria
                 // before it would bind only to the first alternative.
                 sb.Append("(");
                 // Each column keeps the same wildcard style as its own criterion: % on both sides
                 // for text, none for values. The date-range and contact-id columns are not
                 // searched by the free text.
-                sb.Append(string.Format("Informe LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("TipoServico LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroPedidoCIPP LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroPedidoCIV LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroPedidoOutros LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroOrcamento LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("DataOrcamento LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("DataFechamentoOrcamento LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CodDepartamento LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("TipoContratante LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CpfCnpjContratante LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CodVendedor LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ComissaoVendedor LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("DataEntrega LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CodViaTransporte LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CodTransportadora LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CodRedespacho LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("DescRedespachante LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("PlacaRedespachante LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("UFPlacaRedescpachante LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ObservacaoPedido LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Fechado LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ExportarFinanceiro LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("TotalProduto LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("TotalIPI LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("TotalICMS LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("TotalServico LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("TotalComissao LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("TotalPedido LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("CodCondPag LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Observacao1 LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Observacao2 LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CodListaPreco LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CodBanco LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CodTipoCobranca LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CodCentroCusto LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ValorDesconto LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("TotalPeso LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("TotalComissaoIPI LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("Observacao3 LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Observacao4 LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Observacao5 LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Observacao6 LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Observacao7 LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Observacao8 LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("RazaoSocialCliente LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("LogradouroEntrega LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroEntrega LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("EnderecoEntrega LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CidadeEntrega LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("UFEntrega LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CEPEntrega LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("BairroEntrega LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("LogradouroCobranca LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("NumeroCobranca LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("EnderecoCobranca LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("MunicipioCobranca LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("UFCobranca LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CEPCobranca LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("BairroCobranca LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ICMSIPI LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("NomeContato LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("Frete LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("FreteConta LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("PercentualFrete LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("ValorFrete LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("SomarFrete LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("SomarSeguroFrete LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ValorSeguroFrete LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("TipoFrete LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("PlacaVeiculoTransportadora LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("UFPlacaVeiculoTransportadora LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("PlacaCarretaTransportadora LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("UFPlacaCarretaTransportadora LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("PlacaTreminhaoTransportadora LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("UFPlacaTreminhaoTransportadora LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("CodMotorista LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("ValorComissao LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("PercentualDesconto LIKE '{0}' OR ", _genericFilter));
-                sb.Append(string.Format("TipoDesconto LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("AlterarDados LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(string.Format("NotaFiscalCancelada LIKE '{0}' OR ", _genericFilter));
+                sb.Append(string.Format("Informe LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("TipoServico LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroPedidoCIPP LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroPedidoCIV LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroPedidoOutros LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("NumeroOrcamento LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("DataOrcamento LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("DataFechamentoOrcamento LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CodDepartamento LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("TipoContratante LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CpfCnpjContratante LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CodVendedor LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ComissaoVendedor LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("DataEntrega LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CodViaTransporte LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CodTransportadora LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CodRedespacho LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("DescRedespachante LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("PlacaRedespachante LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("UFPlacaRedescpachante LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ObservacaoPedido LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Fechado LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ExportarFinanceiro LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("TotalProduto LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("TotalIPI LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("TotalICMS LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("TotalServico LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("TotalComissao LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("TotalPedido LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("CodCondPag LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Observacao1 LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Observacao2 LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CodListaPreco LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CodBanco LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CodTipoCobranca LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CodCentroCusto LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ValorDesconto LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("TotalPeso LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("TotalComissaoIPI LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("Observacao3 LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Observacao4 LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Observacao5 LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Observacao6 LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Observacao7 LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Observacao8 LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("RazaoSocialCliente LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("LogradouroEntrega LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroEntrega LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("EnderecoEntrega LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CidadeEntrega LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("UFEntrega LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CEPEntrega LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("BairroEntrega LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("LogradouroCobranca LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NumeroCobranca LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("EnderecoCobranca LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("MunicipioCobranca LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("UFCobranca LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CEPCobranca LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("BairroCobranca LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ICMSIPI LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NomeContato LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Frete LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("FreteConta LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("PercentualFrete LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("ValorFrete LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("SomarFrete LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("SomarSeguroFrete LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ValorSeguroFrete LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("TipoFrete LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("PlacaVeiculoTransportadora LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("UFPlacaVeiculoTransportadora LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("PlacaCarretaTransportadora LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("UFPlacaCarretaTransportadora LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("PlacaTreminhaoTransportadora LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("UFPlacaTreminhaoTransportadora LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("CodMotorista LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("ValorComissao LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("PercentualDesconto LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("TipoDesconto LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("AlterarDados LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NotaFiscalCancelada LIKE '{0}' OR ", genericFilter));
                 sb.Append(")");
             }
 

@@ -838,21 +838,20 @@ namespace SIVPP.Library.NotaFiscal
             // condition must be added above it.
             if (_genericFilter != string.Empty)
             {
-                // The parsed value is written back to the field. Calling GetFilter a second time
-                // parses the same text again.
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
 
                 _filterBuilder.Append("(");
 
-                _filterBuilder.Append(string.Format("Serie LIKE '%{0}%' OR ", _genericFilter));
-                _filterBuilder.Append(string.Format("Numero LIKE '{0}' OR ", _genericFilter));
-                _filterBuilder.Append(string.Format("ValorServicos LIKE '{0}' OR ", _genericFilter));
-                _filterBuilder.Append(string.Format("ValorTotal LIKE '{0}' OR ", _genericFilter));
-                _filterBuilder.Append(string.Format("CpfCnpj LIKE '%{0}%' OR ", _genericFilter));
-                _filterBuilder.Append(string.Format("NomeRazaoSocial LIKE '%{0}%' OR ", _genericFilter));
-                _filterBuilder.Append(string.Format("Email LIKE '%{0}%' OR ", _genericFilter));
-                _filterBuilder.Append(string.Format("TelefoneDDD LIKE '%{0}%' OR ", _genericFilter));
-                _filterBuilder.Append(string.Format("Telefone LIKE '%{0}%' OR ", _genericFilter));
+                _filterBuilder.Append(string.Format("Serie LIKE '%{0}%' OR ", genericFilter));
+                _filterBuilder.Append(string.Format("Numero LIKE '{0}' OR ", genericFilter));
+                _filterBuilder.Append(string.Format("ValorServicos LIKE '{0}' OR ", genericFilter));
+                _filterBuilder.Append(string.Format("ValorTotal LIKE '{0}' OR ", genericFilter));
+                _filterBuilder.Append(string.Format("CpfCnpj LIKE '%{0}%' OR ", genericFilter));
+                _filterBuilder.Append(string.Format("NomeRazaoSocial LIKE '%{0}%' OR ", genericFilter));
+                _filterBuilder.Append(string.Format("Email LIKE '%{0}%' OR ", genericFilter));
+                _filterBuilder.Append(string.Format("TelefoneDDD LIKE '%{0}%' OR ", genericFilter));
+                _filterBuilder.Append(string.Format("Telefone LIKE '%{0}%' OR ", genericFilter));
 
                 _filterBuilder.Append(")");
             }

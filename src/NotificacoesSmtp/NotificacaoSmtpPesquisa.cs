@@ -267,21 +267,20 @@ namespace SIVPP.Library.NotificacoesSmtp
 
           if (_genericFilter != string.Empty)
           {
-              // The parsed value overwrites the field, so each call parses the text again on top
-              // of the previous result.
-              _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+              // The parsed form is kept in a local, so the field keeps the text as entered.
+              string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
               // The generic text is ORed across every column inside parentheses, then ANDed with
               // the specific fields.
               sb.Append("(");
-              sb.Append(string.Format("Remetente LIKE '%{0}%' OR ", _genericFilter));
-              sb.Append(string.Format("Email LIKE '%{0}%' OR ", _genericFilter));
-              sb.Append(string.Format("Login LIKE '%{0}%' OR ", _genericFilter));
-              sb.Append(string.Format("Senha LIKE '%{0}%' OR ", _genericFilter));
-              sb.Append(string.Format("ServidorSmtp LIKE '%{0}%' OR ", _genericFilter));
-              sb.Append(string.Format("PortaSmtp LIKE '{0}' OR ", _genericFilter));
-              sb.Append(string.Format("RequerAutenticacao LIKE '{0}' OR ", _genericFilter));
-              sb.Append(string.Format("Mensagem LIKE '%{0}%' OR ", _genericFilter));
-              sb.Append(string.Format("Assunto LIKE '%{0}%' OR ", _genericFilter));
+              sb.Append(string.Format("Remetente LIKE '%{0}%' OR ", genericFilter));
+              sb.Append(string.Format("Email LIKE '%{0}%' OR ", genericFilter));
+              sb.Append(string.Format("Login LIKE '%{0}%' OR ", genericFilter));
+              sb.Append(string.Format("Senha LIKE '%{0}%' OR ", genericFilter));
+              sb.Append(string.Format("ServidorSmtp LIKE '%{0}%' OR ", genericFilter));
+              sb.Append(string.Format("PortaSmtp LIKE '{0}' OR ", genericFilter));
+              sb.Append(string.Format("RequerAutenticacao LIKE '{0}' OR ", genericFilter));
+              sb.Append(string.Format("Mensagem LIKE '%{0}%' OR ", genericFilter));
+              sb.Append(string.Format("Assunto LIKE '%{0}%' OR ", genericFilter));
               sb.Append(")");
           }
 

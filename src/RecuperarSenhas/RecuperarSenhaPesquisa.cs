@@ -193,9 +193,9 @@ namespace SIVPP.Library.RecuperarSenhas
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
                 result.Append("(");
-                result.Append(string.Format("Ativo LIKE '{0}' OR ", _genericFilter));
+                result.Append(string.Format("Ativo LIKE '{0}' OR ", genericFilter));
                 result.Append(")");
             }
 

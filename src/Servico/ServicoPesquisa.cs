@@ -494,11 +494,11 @@ namespace SIVPP.Library.Servico
 			}
 			if (this._genericFilter != string.Empty)
 			{
-				this._genericFilter = FilterParser.Parse(this._genericFilter);
+				string genericFilter = FilterParser.Parse(this._genericFilter);
 				filter.Append("(");
-				filter.Append(string.Format("TipoServico LIKE '{0}' OR ", this._genericFilter));
-				filter.Append(string.Format("Descricao LIKE '%{0}%' OR ", this._genericFilter));
-				filter.Append(string.Format("Procedimentos LIKE '%{0}%' OR ", this._genericFilter));
+				filter.Append(string.Format("TipoServico LIKE '{0}' OR ", genericFilter));
+				filter.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
+				filter.Append(string.Format("Procedimentos LIKE '%{0}%' OR ", genericFilter));
 				filter.Append(")");
 			}
 

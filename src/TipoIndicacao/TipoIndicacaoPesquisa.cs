@@ -95,10 +95,10 @@ namespace SIVPP.Library.TipoIndicacao
             if (!String.IsNullOrEmpty(_situacao)) strFilter.Append(String.Format("Situacao LIKE '{0}' AND ", OtimizaCsla.FilterParser.Parse(_situacao)));
             if (_genericFilter != String.Empty)
             {
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
                 strFilter.Append("(");
-                strFilter.Append(String.Format("Nome LIKE '%{0}%' OR ", _genericFilter));
-                strFilter.Append(String.Format("Situacao LIKE '{0}' OR ", _genericFilter));
+                strFilter.Append(String.Format("Nome LIKE '%{0}%' OR ", genericFilter));
+                strFilter.Append(String.Format("Situacao LIKE '{0}' OR ", genericFilter));
                 strFilter.Append(")");
             }
             string retorno = strFilter.ToString();

@@ -865,10 +865,8 @@ namespace SIVPP.Library.Veiculo
             // comparing against String.Empty is enough here.
             if (_genericFilter != String.Empty)
             {
-                // The parsed text is written back into the field without PropertyHasChanged, so
-                // the property now returns the parsed form. A second GetFilter call parses that
-                // stored text again rather than the text the user typed.
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                // The parsed form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
 
                 // All free-text alternatives are wrapped in one bracketed group so that their ORs
                 // bind together. The whole group is then ANDed with the field criteria before it.
@@ -880,35 +878,35 @@ namespace SIVPP.Library.Veiculo
                 // criterion above. Fields written without '%' only match when the whole value
                 // equals the term. Fields written with '%' match the term anywhere in the value.
                 // Keep both lists in step when adding or changing a field.
-                strBuilder.Append(String.Format("Renavam LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("MarcaModeloVersao LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Potencia LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Cilindradas LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Placa LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("NotaFiscalVeiculoNumero LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Chassi LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Municipio LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("UF LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("AnoFabricacao LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("AnoModelo LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("CapacidadePassageiro LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("CapacidadeCarga LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Tara LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Pbt LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Cmt LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("ChassiTipoRemarcacao LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("TipoMontagem LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("NumeroEixos LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("NumeroEixosAuxiliar LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("ChassiRemarcado LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("VerificaCarro0 LIKE '{0}' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Cronotacografo LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("NomeRazaoSocial LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("CpfCnpj LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("EspecieTipoVeiculo LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Carrocaria LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Combustivel LIKE '%{0}%' OR ", _genericFilter));
-                strBuilder.Append(String.Format("Cor LIKE '%{0}%' OR ", _genericFilter));
+                strBuilder.Append(String.Format("Renavam LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("MarcaModeloVersao LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("Potencia LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("Cilindradas LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("Placa LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("NotaFiscalVeiculoNumero LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("Chassi LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("Municipio LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("UF LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("AnoFabricacao LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("AnoModelo LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("CapacidadePassageiro LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("CapacidadeCarga LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("Tara LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("Pbt LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("Cmt LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("ChassiTipoRemarcacao LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("TipoMontagem LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("NumeroEixos LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("NumeroEixosAuxiliar LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("ChassiRemarcado LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("VerificaCarro0 LIKE '{0}' OR ", genericFilter));
+                strBuilder.Append(String.Format("Cronotacografo LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("NomeRazaoSocial LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("CpfCnpj LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("EspecieTipoVeiculo LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("Carrocaria LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("Combustivel LIKE '%{0}%' OR ", genericFilter));
+                strBuilder.Append(String.Format("Cor LIKE '%{0}%' OR ", genericFilter));
 
                 strBuilder.Append(")");
             }

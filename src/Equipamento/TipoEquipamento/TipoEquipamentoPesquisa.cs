@@ -94,9 +94,9 @@ namespace SIVPP.Library.Equipamento.TipoEquipamento {
             }
 
             if (_genericFilter != string.Empty) {
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
                 stb.Append("(");
-                stb.Append(string.Format("Nome LIKE '%{0}%' OR ", _genericFilter));
+                stb.Append(string.Format("Nome LIKE '%{0}%' OR ", genericFilter));
                 stb.Append(")");
             }
 

@@ -142,17 +142,17 @@ namespace SIVPP.Library.OrdemServico.OrdemServicoItem
             if (this._genericFilter != string.Empty)
             {
                 /* Faz filtro formata conforme determinação do parser */
-                this._genericFilter = FilterParser.Parse(this._genericFilter);
+                string genericFilter = FilterParser.Parse(this._genericFilter);
 
                 sb.Append("(");
-                sb.Append(string.Format("SIVPP_OrdensServicoNumero LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("TipoServico LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("Valor LIKE '{0}' OR ", this._genericFilter));
-                sb.Append(string.Format("Desconto LIKE '{0}' OR ", this._genericFilter));
-                sb.Append(string.Format("DescontoMaximo LIKE '{0}' OR ", this._genericFilter));
-                sb.Append(string.Format("ValorLiquido LIKE '{0}' OR ", this._genericFilter));
-                sb.Append(string.Format("Situacao LIKE '%{0}%' OR ", this._genericFilter));
-                sb.Append(string.Format("NomeServico LIKE '%{0}%' OR ", this._genericFilter));
+                sb.Append(string.Format("SIVPP_OrdensServicoNumero LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("TipoServico LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Valor LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("Desconto LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("DescontoMaximo LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("ValorLiquido LIKE '{0}' OR ", genericFilter));
+                sb.Append(string.Format("Situacao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NomeServico LIKE '%{0}%' OR ", genericFilter));
 
                 sb.Append(")");
             }

@@ -842,37 +842,36 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas {
             // The free-text term goes last as a single OR group, so the whole string then ends
             // with " OR )" instead of " AND ".
             if (_genericFilter != String.Empty) {
-                // The escaped value is written back to the field. Each call therefore doubles the
-                // quotes in the stored term again.
-                _genericFilter = _genericFilter.Replace("'", "''");
+                // The escaped form is kept in a local, so the field keeps the text as entered.
+                string genericFilter = _genericFilter.Replace("'", "''");
                 sb.Append("(");
-                sb.Append(String.Format("OrdemServicoNumero LIKE '%{0}%' OR ", _genericFilter));
+                sb.Append(String.Format("OrdemServicoNumero LIKE '%{0}%' OR ", genericFilter));
                 // Fields appended without % need the term to match their whole value; the rest
                 // match it as a substring.
-                sb.Append(String.Format("Valor LIKE '{0}' OR ", _genericFilter));
-                sb.Append(String.Format("Desconto LIKE '{0}' OR ", _genericFilter));
-                sb.Append(String.Format("TipoServico LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("Servico LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("Situacao LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("ValorLiquido LIKE '{0}' OR ", _genericFilter));
-                sb.Append(String.Format("ValidadeDia LIKE '{0}' OR ", _genericFilter));
-                sb.Append(String.Format("ValidadeMes LIKE '{0}' OR ", _genericFilter));
-                sb.Append(String.Format("DescontoMaximo LIKE '{0}' OR ", _genericFilter));
-                sb.Append(String.Format("NumeroCIPP LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("NumerioCIV LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("NF_Numero LIKE '{0}' OR ", _genericFilter));
-                sb.Append(String.Format("Placa LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("Chassi LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("Renavam LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("MarcaModeloVersao LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("TipoVeiculo LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("TipoEquipamento LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("Contratante LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("CpfContratante LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("Proprietario LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("CpfProprietario LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("Condutor LIKE '%{0}%' OR ", _genericFilter));
-                sb.Append(String.Format("CpfCondutor LIKE '%{0}%' OR ", _genericFilter));
+                sb.Append(String.Format("Valor LIKE '{0}' OR ", genericFilter));
+                sb.Append(String.Format("Desconto LIKE '{0}' OR ", genericFilter));
+                sb.Append(String.Format("TipoServico LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("Servico LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("Situacao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("ValorLiquido LIKE '{0}' OR ", genericFilter));
+                sb.Append(String.Format("ValidadeDia LIKE '{0}' OR ", genericFilter));
+                sb.Append(String.Format("ValidadeMes LIKE '{0}' OR ", genericFilter));
+                sb.Append(String.Format("DescontoMaximo LIKE '{0}' OR ", genericFilter));
+                sb.Append(String.Format("NumeroCIPP LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("NumerioCIV LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("NF_Numero LIKE '{0}' OR ", genericFilter));
+                sb.Append(String.Format("Placa LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("Chassi LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("Renavam LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("MarcaModeloVersao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("TipoVeiculo LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("TipoEquipamento LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("Contratante LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("CpfContratante LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("Proprietario LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("CpfProprietario LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("Condutor LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(String.Format("CpfCondutor LIKE '%{0}%' OR ", genericFilter));
                 sb.Append(")");
             }
 

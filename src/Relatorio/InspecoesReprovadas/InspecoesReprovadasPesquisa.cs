@@ -951,35 +951,34 @@ namespace SIVPP.Library.Relatorio.InspecoesReprovadas
       // the contracting-party id are not part of the group.
       if (this._genericFilter != string.Empty)
       {
-        // Overwrites the stored GenericFilter with its parsed form, so the property reads back the
-        // parsed text after GetFilter runs.
-        this._genericFilter = FilterParser.Parse(this._genericFilter);
+        // The parsed form is kept in a local, so the field keeps the text as entered.
+        string genericFilter = FilterParser.Parse(this._genericFilter);
         
         // The parentheses keep the OR group from binding to the preceding AND conditions.
         fb.Append("(");
 
-        fb.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("CippNumero LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("DocumentoInspecao LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("Item LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("Descricao LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("DescricaoAdicional LIKE '%{0}%' OR ", this._genericFilter));
+        fb.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("CippNumero LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("DocumentoInspecao LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("Item LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("DescricaoAdicional LIKE '%{0}%' OR ", genericFilter));
         // Columns without % need the generic term to equal their whole value, so for numeric or
         // boolean columns the term matches only an exact value.
-        fb.Append(string.Format("EmitirNotaFiscal LIKE '{0}' OR ", this._genericFilter));
-        fb.Append(string.Format("CanceladoPor LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("CanceladoMotivo LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("Cancelado LIKE '{0}' OR ", this._genericFilter));
-        fb.Append(string.Format("Situacao LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("Observacao LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("Prisma LIKE '{0}' OR ", this._genericFilter));
-        fb.Append(string.Format("Chassi LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("Fiscal_NfseNumero LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("CpfCnpj LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("Contratante LIKE '%{0}%' OR ", this._genericFilter));
-        fb.Append(string.Format("NumeroNotaFiscal LIKE '{0}' OR ", this._genericFilter));
-        fb.Append(string.Format("RecebimentoValor LIKE '{0}' OR ", this._genericFilter));
-        fb.Append(string.Format("Reinspecao LIKE '{0}' OR ", this._genericFilter));
+        fb.Append(string.Format("EmitirNotaFiscal LIKE '{0}' OR ", genericFilter));
+        fb.Append(string.Format("CanceladoPor LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("CanceladoMotivo LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("Cancelado LIKE '{0}' OR ", genericFilter));
+        fb.Append(string.Format("Situacao LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("Observacao LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("Prisma LIKE '{0}' OR ", genericFilter));
+        fb.Append(string.Format("Chassi LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("Fiscal_NfseNumero LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("CpfCnpj LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("Contratante LIKE '%{0}%' OR ", genericFilter));
+        fb.Append(string.Format("NumeroNotaFiscal LIKE '{0}' OR ", genericFilter));
+        fb.Append(string.Format("RecebimentoValor LIKE '{0}' OR ", genericFilter));
+        fb.Append(string.Format("Reinspecao LIKE '{0}' OR ", genericFilter));
 
         fb.Append(")");
       }

@@ -524,16 +524,16 @@ namespace SIVPP.Library.Relatorio.InspecoesReprovadasNovo
 
 			if (_genericFilter != string.Empty)
 			{
-					_genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+					string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
 				str.Append("(");
-					str.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", _genericFilter));
-					str.Append(string.Format("NomeProprietario LIKE '%{0}%' OR ", _genericFilter));
-					str.Append(string.Format("CpfCnpjProprietario LIKE '%{0}%' OR ", _genericFilter));
-					str.Append(string.Format("TipoServico LIKE '%{0}%' OR ", _genericFilter));
-					str.Append(string.Format("Descricao LIKE '%{0}%' OR ", _genericFilter));
-					str.Append(string.Format("Norma LIKE '%{0}%' OR ", _genericFilter));
-					str.Append(string.Format("Aprovado LIKE '{0}' OR ", _genericFilter));
-					str.Append(string.Format("Situacao LIKE '%{0}%' OR ", _genericFilter));
+					str.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", genericFilter));
+					str.Append(string.Format("NomeProprietario LIKE '%{0}%' OR ", genericFilter));
+					str.Append(string.Format("CpfCnpjProprietario LIKE '%{0}%' OR ", genericFilter));
+					str.Append(string.Format("TipoServico LIKE '%{0}%' OR ", genericFilter));
+					str.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
+					str.Append(string.Format("Norma LIKE '%{0}%' OR ", genericFilter));
+					str.Append(string.Format("Aprovado LIKE '{0}' OR ", genericFilter));
+					str.Append(string.Format("Situacao LIKE '%{0}%' OR ", genericFilter));
 				str.Append(")");
 			}
 

@@ -110,27 +110,27 @@ namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao
             }
             if (this._genericFilter != string.Empty)
             {
-                this._genericFilter = FilterParser.Parse(this._genericFilter);
+                string genericFilter = FilterParser.Parse(this._genericFilter);
                 builder.Append("(");
-                object[] objArray12 = new object[] { this._genericFilter };
+                object[] objArray12 = new object[] { genericFilter };
                 builder.Append(string.Format("NomeIndicacao LIKE '%{0}%' OR ", objArray12));
-                object[] objArray13 = new object[] { this._genericFilter };
+                object[] objArray13 = new object[] { genericFilter };
                 builder.Append(string.Format("ValorServico LIKE '{0}' OR ", objArray13));
-                object[] objArray14 = new object[] { this._genericFilter };
+                object[] objArray14 = new object[] { genericFilter };
                 builder.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", objArray14));
-                object[] objArray15 = new object[] { this._genericFilter };
+                object[] objArray15 = new object[] { genericFilter };
                 builder.Append(string.Format("NumeroNF LIKE '{0}' OR ", objArray15));
-                object[] objArray16 = new object[] { this._genericFilter };
+                object[] objArray16 = new object[] { genericFilter };
                 builder.Append(string.Format("Placa LIKE '%{0}%' OR ", objArray16));
-                object[] objArray17 = new object[] { this._genericFilter };
+                object[] objArray17 = new object[] { genericFilter };
                 builder.Append(string.Format("ValorComissao LIKE '{0}' OR ", objArray17));
-                object[] objArray18 = new object[] { this._genericFilter };
+                object[] objArray18 = new object[] { genericFilter };
                 builder.Append(string.Format("TipoIndicacao LIKE '%{0}%' OR ", objArray18));
-                object[] objArray19 = new object[] { this._genericFilter };
+                object[] objArray19 = new object[] { genericFilter };
                 builder.Append(string.Format("PagamentoFatura LIKE '{0}' OR ", objArray19));
-                object[] objArray20 = new object[] { this._genericFilter };
+                object[] objArray20 = new object[] { genericFilter };
                 builder.Append(string.Format("TipoServico LIKE '%{0}%' OR ", objArray20));
-                object[] objArray21 = new object[] { this._genericFilter };
+                object[] objArray21 = new object[] { genericFilter };
                 builder.Append(string.Format("CPF_CNPJ LIKE '%{0}%' OR ", objArray21));
                 builder.Length -= 4;
                 builder.Append(") AND ");

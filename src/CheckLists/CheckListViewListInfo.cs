@@ -148,7 +148,7 @@ namespace SIVPP.Library.CheckLists
                 else
                     commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() " +
                                                                 "OVER ({0}) AS Row, * FROM dbo.SIVPP_CheckList_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", 
-                                                                orderByClause, whereClause, criteria.RowStart, criteria.RowEnd);
+                                                                orderByClause != string.Empty ? orderByClause : " ORDER BY (SELECT NULL)", whereClause, criteria.RowStart, criteria.RowEnd);
                                         
             }
             else

@@ -121,6 +121,8 @@ namespace SIVPP.Library.Tests
                 Assert.AreEqual("Sem resposta", cb.TempoRespostaString);
                 double tempo;
                 Assert.IsFalse(DisponibilidadeAcesso.VerificarDisponibilidade("endereco-sem-protocolo", out tempo));
+                Assert.IsTrue(DisponibilidadeAcesso.VerificarDisponibilidade(lista.FindBy(a), out tempo), "o acesso dá o endereço com protocolo");
+                Assert.IsFalse(DisponibilidadeAcesso.VerificarDisponibilidade(lista.FindBy(b), out tempo));
             }
             finally
             {

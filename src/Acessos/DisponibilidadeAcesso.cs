@@ -15,7 +15,7 @@ namespace SIVPP.Library.Acessos
 
     public static bool VerificarDisponibilidade(AcessoViewChildInfo acesso, out double tempoResposta)
     {
-      return VerificarDisponibilidade(acesso.Endereco, out tempoResposta);
+      return VerificarDisponibilidade(acesso.EnderecoFormatado, out tempoResposta);
     }
 
     public static bool VerificarDisponibilidade(string acesso, out double tempoResposta)

@@ -56,7 +56,7 @@ namespace SIVPP.Library.Areas
         /// <returns>Retorna AreasViewListInfo</returns>
         public static AreasViewListInfo GetAtivasPorEmpresaId(Guid empresaId)
         {
-            return Get(String.Format(" Ativo = 1 AND Principal_EmpresaId = '{0}' ", empresaId), " NomeArea DESC");
+            return Get(String.Format(" Ativo = 1 AND Principal_EmpresaId = '{0}' ", empresaId), " NomeArea");
         }
 
         /// <summary>

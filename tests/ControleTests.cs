@@ -126,11 +126,18 @@ namespace SIVPP.Library.Tests
                 ControleCIV cancelado = ControleCIV.Get(proximo[0].Id);
                 cancelado.Estado = StatusControleEnum.Cancelado;
                 cancelado.Motivo = "Rasurado";
+                cancelado.SIVPP_ResponsaveisInspecaoId = Inspetor;
                 cancelado.Save();
                 Assert.AreEqual(p + "0000011", ControleCIVViewListInfo.ObterProximoCivDisponivel(Empresa)[0].Numero);
                 Assert.AreEqual(1, ControleCIVViewListInfo.GetByNumeroCIVDisponivel(Empresa, p + "0000011").Count);
                 Assert.AreEqual(StatusControleEnum.Cancelado, ControleCIVViewListInfo.GetByNumeroCIV(Empresa, p + "0000010")[0].Estado);
                 Assert.AreEqual(2, ControleCIVViewListInfo.GetCount(pesquisa));
+                // The cancelled run keeps its reason and inspector, before an available CIV and as the last run.
+                CollectionAssert.AreEqual(new[] { "Cancelado Rasurado Inspetor Padrão", "Disponivel  " },
+                    ControleCIVViewListInfo.GetConsultaProcessada(pesquisa).Select(f => f.EstadoString + " " + f.Motivo + " " + f.Inspetor));
+                pesquisa.Numero = p + "0000010";
+                Assert.AreEqual("Rasurado", ControleCIVViewListInfo.GetConsultaProcessada(pesquisa).Single().Motivo);
+                pesquisa.Numero = string.Empty;
 
                 seq.CivFinal = p + "9";
                 StringAssert.Contains("O número do CIV final não pode ser menor que o inicial",

@@ -427,7 +427,7 @@ namespace SIVPP.Library.Controle.ControleCIV
                     int numeroAtualDocumento = Convert.ToInt32(documento.Numero.Remove(documento.Numero.IndexOf(numeroPrefixoDocumento), numeroPrefixoDocumento.Length));
                     int numeroAtualUltimoDocumento = Convert.ToInt32(ultimoDocumento.Numero.Remove(ultimoDocumento.Numero.IndexOf(numeroPrefixoUltimoDocumento), numeroPrefixoUltimoDocumento.Length));
 
-                    if(documento.Estado == StatusControleEnum.Disponivel || documento.Estado == StatusControleEnum.Utilizado)
+                    if(ultimoDocumento.Estado == StatusControleEnum.Disponivel || ultimoDocumento.Estado == StatusControleEnum.Utilizado)
                     {
                         if (documento.Principal_EmpresasId != ultimoDocumento.Principal_EmpresasId
                             || numeroPrefixoDocumento != numeroPrefixoUltimoDocumento
@@ -480,7 +480,7 @@ namespace SIVPP.Library.Controle.ControleCIV
                                                            ultimoDocumento.Inspetor,
                                                            ultimoDocumento.SIVPP_ResponsaveisInspecaoId,
                                                            ultimoDocumento.DataEntradaString,
-                                                           string.Empty));
+                                                           ultimoDocumento.Motivo));
 
             retorno.IsReadOnly = true;
             retorno.RaiseListChangedEvents = true;

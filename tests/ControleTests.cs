@@ -176,7 +176,8 @@ namespace SIVPP.Library.Tests
                     ControleFilmeViewListInfo.GetConsultaProcessada(pesquisa).Select(f => f.EstadoString + " " + f.NumeroPoseInicial + "-" + f.NumeroPoseFinal).ToArray());
 
                 seq.NumeroPoses = 32;
-                Assert.Throws<DatabaseValidationException>(() => seq.IncluirSequencia(Empresa));
+                Assert.AreEqual(string.Format(MensagemErro.ExcessoNumeroFilme, filme, 5, 1),
+                    Assert.Throws<DatabaseValidationException>(() => seq.IncluirSequencia(Empresa)).Message);
                 seq.NumeroPoses = 37;
                 StringAssert.Contains("O número de poses deve ser maior que 0 e menor que 36",
                     Assert.Throws<InvalidOperationException>(() => seq.IncluirSequencia(Empresa)).Message);

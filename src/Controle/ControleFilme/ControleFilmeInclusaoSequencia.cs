@@ -183,7 +183,7 @@ namespace SIVPP.Library.Controle.ControleFilme
             // The film holds at most 36 poses; e.g. last pose 30 plus 7 new gives 37 and is
             // refused before anything is inserted.
             if ((ultimaPose + _numeroPoses) > 36)
-                throw new DatabaseValidationException(string.Format(MensagemErro.ExcessoNumeroFilme, _numeroFilme, totalSequencia, (totalSequencia - 36)));
+                throw new DatabaseValidationException(string.Format(MensagemErro.ExcessoNumeroFilme, _numeroFilme, totalSequencia, (ultimaPose + _numeroPoses - 36)));
             // The check and the inserts are separate calls, so another caller adding poses in
             // between is not seen here.
             return ControleFilme.IncluirSequencia(NumeroFilme, NumeroPoses, empresaId, ultimaPose);

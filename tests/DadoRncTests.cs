@@ -59,7 +59,10 @@ namespace SIVPP.Library.Tests
             Assert.IsTrue(rnc.IsValid, rnc.BrokenRulesCollection.ToString());
             rnc = rnc.Save();
 
+            // The order's driver is only the default of a new report: a read keeps the saved name.
+            OsTeste.Sql("UPDATE SIVPP_OrdensServico SET Principal_ContatosCondutorId = @C WHERE Id = @Os", "@C", OsTeste.NovoContato("Condutor " + p), "@Os", os);
             DadoRncCipp lido = DadoRncCipp.Get(rnc.Id);
+            Assert.AreEqual("Motorista", lido.InspecaoRepresentanteNome);
             Assert.AreEqual(new[] { p + ".1", p + ".2" }, lido.DadosNaoConforme.Select(x => x.Item).ToArray());
             Assert.AreEqual("Vazamento " + p, lido.DadosNaoConforme[1].Descricao);
             Assert.AreEqual("Válvula", lido.DadosNaoConforme[1].DescricaoAdicional);

@@ -553,14 +553,10 @@ namespace SIVPP.Library.DadoRNC.DadoRncCipp
                 using (SafeDataReader dr = new SafeDataReader(cm.ExecuteReader()))
                 {
                     // Order matters here. The main row is read and validated first. Then the
-                    // reader moves to the second result set for the non-conformity children. Last,
-                    // the representative name is refilled from the service order's driver contact,
-                    // which replaces the stored InspecaoRepresentanteNome whenever such a contact
-                    // exists.
+                    // reader moves to the second result set for the non-conformity children.
                     FetchObject(dr);
                     ValidationRules.CheckRules();
                     FetchChildren(dr);
-                    PreencherRepresentante();
                 }
             }
 

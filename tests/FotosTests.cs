@@ -420,6 +420,10 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(0, lista.Count, "a primeira tabela do lote também é desfeita");
             FotosDados.Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "", out lista));
             Assert.AreEqual("FRE:True LDI:True LES:False TRA:True", string.Join(" ", lista.Select(f => f.FotoCodigo + ":" + f.FotoObrigatoria).OrderBy(c => c)));
+
+            FotosDados.Ok(ProcessamentoLotes.TryApplyTargetInsertUpdateDelete(new List<MergeTableConfig> {
+                config, new MergeTableConfig { TableName = config.TableName, Table = outra, MergeSql = merge } }, out inseridos, out alterados, out excluidos));
+            Assert.AreEqual(new[] { 1, 4, 0 }, new[] { inseridos, alterados, excluidos }, "somadas as tabelas do lote");
         }
     }
 }

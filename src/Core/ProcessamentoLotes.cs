@@ -34,10 +34,10 @@ namespace SIVPP.Library.Core
                 {
                     foreach (var mergeTableConfig in mergeTableConfigList)
                     {
-                        // Each call resets the out counters, so after the loop they hold only the
-                        // counts of the last table in the list; earlier tables' counts are
-                        // overwritten.
-                        ApplyTargetInsertUpdateDelete(cn, mergeTableConfig.Table, mergeTableConfig.TableName, mergeTableConfig.MergeSql, null, out quantAdd, out quantUpdate, out quantDelete);
+                        // Each table's counts are added to the totals of the list.
+                        int add, update, delete;
+                        ApplyTargetInsertUpdateDelete(cn, mergeTableConfig.Table, mergeTableConfig.TableName, mergeTableConfig.MergeSql, null, out add, out update, out delete);
+                        quantAdd += add; quantUpdate += update; quantDelete += delete;
                     }
 
                     // All tables share one transaction: a failure in any table skips the commit,

@@ -105,8 +105,7 @@ namespace SIVPP.Library
 
 			//Configura o banco para efetuar a atualização.
             CoreLibrary.CoreDatabase.PrincipalConnections = new string[] { SIVPP.Library.Database.SivppConnection };
-            // Self-assignment; it leaves the historical connections as they were.
-            CoreLibrary.CoreDatabase.HistoricoConnections = CoreLibrary.CoreDatabase.HistoricoConnections;
+            CoreLibrary.CoreDatabase.HistoricoConnections = new string[] { SIVPP.Library.Database.HistoricoConnection };
 
             //Se o diretório não existir.
             try

@@ -170,9 +170,12 @@ namespace SIVPP.Library.Tests
         public void OutrosRel_OsComItensECertificados()
         {
             var os = new RelatorioOsCompleta();
+            D.Sql("UPDATE SIVPP_ResponsaveisInspecao SET CPF = '12345678901' WHERE Id = @Id", "@Id", os.Inspetor);
             var rel = OutrosRel.GetOrdemServico(os.Os);
             Assert.AreEqual(new object[] { os.Numero, os.Placa, "Administrador", os.NumeroCipp, os.NumeroCiv },
                 new object[] { rel.OsNumero, rel.OsPlaca, rel.OsAtendente, rel.OsCippNumeroCIPP, rel.OsCivNumeroCIV });
+            // The RNC put together from the CIPP takes the inspector's CPF, not the stamp.
+            Assert.AreEqual("12345678901", rel.OsDadosRncCippInspetorCpf);
             DataSet ds = Esquema(rel);
             Assert.AreEqual(2, ds.Tables["OrdemServicoItem"].Rows.Count);
             Assert.AreEqual(os.Numero, Linha(ds, "OrdemServicoRel")["OsNumero"]);

@@ -4533,7 +4533,7 @@ namespace SIVPP.Library.Reports
                                 _osDadosRncCippDataEmissaoString = cippInfo.DataInspecao.ToString("dd/MM/yyyy");
                                 _osDadosRncCippNumero = cippInfo.NumeroRNC;
                                 _osDadosRncCippCippNumero = cippInfo.NumeroCIPP;
-                                _osDadosRncCippInspetorCpf = cippInfo.InspetorCarimbo;
+                                _osDadosRncCippInspetorCpf = cippInfo.InspetorCPF;
                                 _osDadosRncCippInspetorCpfFormatado = cippInfo.InspetorCPFFormatado;
                                 _osDadosRncCippInspetorCrea = cippInfo.InspetorCrea;
                                 _osDadosRncCippInspetorEmail = cippInfo.InspetorEmail;

@@ -111,7 +111,17 @@ namespace SIVPP.Library.Tests
         {
             var os = new RelatorioOsCompleta();
             os.Foto(os.InspecaoCiv, "T");
-            DataSet ds = Esquema(Civ.GetCiv(os.Os));
+            // The CIV service's own procedure and the order's invoice number, as text too.
+            D.Ins("SIVPP_DocumentosInspecoes", "Id", Guid.NewGuid(), "Norma", "Portaria CIV", "Nome", DocumentoInspecaoTests.Curto("C"),
+                "Descricao", "Portaria CIV", "TipoServico", "CIV");
+            D.Sql("UPDATE SIVPP_Servicos SET Procedimentos = 'P1' WHERE Id = (SELECT SIVPP_ServicosId FROM SIVPP_OrdensServicoItens WHERE Id = @Id)", "@Id", os.ItemCiv);
+            Guid nota = (Guid)D.Ins("SIVPP_NotasFiscais", "Id", Guid.NewGuid(), "Principal_EmpresasId", RelatorioOsCompleta.EmpresaDoLogin,
+                "Principal_ContatosContratanteId", os.Contato, "Numero", 4321);
+            D.Sql("UPDATE SIVPP_OrdensServico SET SIVPP_NotasFiscaisId = @N WHERE Id = @Id", "@N", nota, "@Id", os.Os);
+            Civ civ = Civ.GetCiv(os.Os);
+            StringAssert.EndsWith(" - P1", civ.OsServicoCIVProcedimento);
+            Assert.AreEqual(new[] { "4321", "4321" }, new[] { civ.NotaFiscalNumero, civ.NotaFiscalNumeroString });
+            DataSet ds = Esquema(civ);
             DataRow r = Linha(ds, "Laudo");
             Assert.AreEqual(new object[] { os.Numero, "Transportadora Relatório", "VW/Constellation", "Obs " + os.NumeroCiv, "Carimbo CIV", "Carimbo Inspetor Relatório" },
                 new[] { r["OrdemServicoNumero"], r["ProprietarioNomeRazaosocial"], r["CaracteristicaMarcaModeloCRLV"], r["CivObservacao"], r["OrgaoCarimbo"], r["CivInspetorCarimbo"] });

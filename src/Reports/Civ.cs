@@ -314,10 +314,7 @@ namespace SIVPP.Library.Reports
                             if (item.TipoServico.Equals(TipoServicoGarrariaEnum.CIV.ToString()))
                             {
                                 _osServicoCIV = documentoInspecaoInfo[0].Descricao;
-                                // Built from the CIV procedures collected so far, so it still
-                                // holds the trailing ", " and lacks any CIV services listed after
-                                // this item.
-                                _osServicoCIVProcedimento = string.Format("{0} - {1}", _osServicoCIV, _civProcedimentos);
+                                _osServicoCIVProcedimento = string.Format("{0} - {1}", _osServicoCIV, servicoInfo[0].Procedimentos);
                             }
                         }
 
@@ -571,11 +568,6 @@ namespace SIVPP.Library.Reports
                     _proprietarioUf = contatoProp.UF;
                     _proprietarioTelefoneCompleto = string.Format("({0}) - {1}", contatoProp.Telefone1DDD, contatoProp.Telefone1);
                     
-                    // This runs after both invoice fields were set from ObtemNumeroNotaFiscal, so
-                    // NotaFiscalNumeroString always ends up empty whenever the CIV record and
-                    // owner contact are found, while NotaFiscalNumero keeps the number. Moving or
-                    // removing this line changes what the report prints in the string field.
-                    _notaFiscalNumeroString = string.Empty;
                     _civInspetorCarimbo = responsavelInsp.Carimbo;
                     _civResponsavelTecnicoCarimbo = responsavelTec.Carimbo;
 

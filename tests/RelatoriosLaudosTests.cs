@@ -19,6 +19,9 @@ namespace SIVPP.Library.Tests
             string n = D.Numero();
             Guid os = D.Os(e, n, new DateTime(2024, 5, 10, 14, 35, 0), c, "LAU0001");
             D.Veiculo(e, os, c, "LAU0001");
+            string especie = D.TesteUnico("Carga ");
+            D.Sql("UPDATE SIVPP_Veiculos SET SIVPP_EspeciesTiposVeiculoId = @T WHERE SIVPP_OrdensServicoId = @Os",
+                "@T", D.Ins("SIVPP_EspeciesTiposVeiculo", "Id", Guid.NewGuid(), "Descricao", especie), "@Os", os);
             Guid condutor = D.Contato("Motorista Laudo"), inspetor = D.Inspetor("Inspetor Laudo");
             D.Sql("UPDATE SIVPP_OrdensServico SET Principal_ContatosCondutorId = @C WHERE Id = @Os", "@C", condutor, "@Os", os);
             D.Equipamento(e, os, "EQ-LAU");
@@ -35,6 +38,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(new object[] { "LAU0001", "Rua A, 10 - Centro", "ND", "VW/Constellation", "ND" },
                 new[] { r["OsPlaca"], r["ContratanteEnderecoCompleto"], r["ContratanteCelular"], r["VeiculoMarcaModeloVersao"], r["VeiculoCor"] });
             Assert.AreEqual(new DateTime(2024, 5, 10), laudo.OsDataAbertura, "só a data da abertura");
+            Assert.AreEqual(especie, laudo.VeiculoEspecieVeiculo);
             Assert.AreEqual(new object[] { "Cliente Laudo", "Cliente Laudo", "Motorista Laudo" },
                 new[] { r["ContratanteNomeRazaosocial"], r["ProprietarioNomeRazaosocial"], r["CondutorNomeRazaosocial"] });
             Assert.AreEqual(new object[] { "004321", "Obs 4321", "ND", "008765", "Obs 8765", "EQ-LAU", "Randon" },

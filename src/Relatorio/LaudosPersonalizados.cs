@@ -1904,7 +1904,7 @@ namespace SIVPP.Library.Relatorio
                 ValidateIsEmpty(veiculoSistema.Chassi, ref _veiculoChassi);
                 ValidateIsEmpty(veiculoSistema.CombustivelDescricao, ref _veiculoCombustivel);
                 ValidateIsEmpty(veiculoSistema.CorDescricao, ref _veiculoCor);
-                ValidateIsEmpty(_veiculoEspecieVeiculo, ref _veiculoEspecieVeiculo);
+                ValidateIsEmpty(veiculoSistema.EspecieTipoVeiculo, ref _veiculoEspecieVeiculo);
                 ValidateIsEmpty(veiculoSistema.MarcaModeloVersao, ref _veiculoMarcaModeloVersao);
                 ValidateIsEmpty(veiculoSistema.NotaFiscalVeiculoNumero, ref _veiculoNotaFiscalVeiculoNumero);
                 ValidateIsEmpty(veiculoSistema.NumeroEixosAuxiliar, ref _veiculoNumeroEixosAuxiliar);

@@ -84,6 +84,7 @@ namespace SIVPP.Library.Tests
             var lido = EquipamentoViewListInfo.GetByOrdemServicoId(os1.Id).Single();
             Assert.AreEqual("TAN1000", lido.Placa);
             Assert.AreEqual(os1.Numero, lido.NumeroOs);
+            Assert.AreEqual(new object[] { "03", 2015 }, new object[] { lido.Mes, lido.Ano }, "mês e ano da construção");
             var pesquisa = EquipamentoPesquisa.New();
             pesquisa.Principal_EmpresasId = empresa; pesquisa.NumeroEquipamento = a.NumeroEquipamento;
             Assert.AreEqual(2, EquipamentoViewListInfo.GetCount(pesquisa));

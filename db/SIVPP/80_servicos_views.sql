@@ -158,7 +158,7 @@ SELECT o.Principal_EmpresasId, CAST(MONTH(ins.ConclusaoDataHora) AS INT) AS Mes,
  WHERE ins.ConclusaoDataHora IS NOT NULL
  GROUP BY o.Principal_EmpresasId, YEAR(ins.ConclusaoDataHora), MONTH(ins.ConclusaoDataHora);
 
--- An equipment has no id of its own: Id is its service order.
+-- An equipment has no id of its own: Id is its service order. Mes is the construction month as text ("03").
 CREATE OR REPLACE VIEW SIVPP_Equipamentos_View AS
 SELECT e.Principal_EmpresasId, e.SIVPP_OrdensServicoId, e.NumeroEquipamento, e.SIVPP_FabricantesId, e.Fabricante,
        e.DataConstrucao, e.SIVPP_TiposEquipamentoId, e.SIVPP_AplicadorRevestimentosId, e.SIVPP_RevestimentosId, e.QtdInspecao,
@@ -167,7 +167,7 @@ SELECT e.Principal_EmpresasId, e.SIVPP_OrdensServicoId, e.NumeroEquipamento, e.S
        v.Renavam, o.NumeroSequencialOs, e.EspessuraMinimaNaoAplicavel, o.NumeroOs, e.CodigoNiev, e.QuantidadeCompartimentos,
        a.CpfCnpj AS AplicadorRevestimentoCpfCnpj, e.PossuiCTPP, e.CTPPNumero, e.CTPPOrganismoCertificadorProduto,
        e.CTPPDataVencimento, e.CTPPFamilia, e.CTPPEquipamentoUf, e.CTPPEquipamentoMunicipio, e.Anteparas,
-       MONTH(e.DataConstrucao) AS Mes, YEAR(e.DataConstrucao) AS Ano, a.Descricao AS Revestimento, e.SIVPP_OrdensServicoId AS Id
+       LPAD(MONTH(e.DataConstrucao), 2, '0') AS Mes, YEAR(e.DataConstrucao) AS Ano, a.Descricao AS Revestimento, e.SIVPP_OrdensServicoId AS Id
   FROM SIVPP_Equipamentos e
   JOIN SIVPP_OrdensServico o ON o.Id = e.SIVPP_OrdensServicoId
   LEFT JOIN SIVPP_Veiculos v ON v.SIVPP_OrdensServicoId = e.SIVPP_OrdensServicoId

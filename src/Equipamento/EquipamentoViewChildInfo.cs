@@ -421,6 +421,8 @@ namespace SIVPP.Library.Equipamento
                 _tipoEquipamento = dr.GetString("TipoEquipamento");
                 _aplicadorRevestimento = dr.GetString("AplicadorRevestimento");
                 _renavam = dr.GetString("Renavam");
+                _mes = dr.GetString("Mes");
+                _ano = dr.GetInt32("Ano");
                 _numeroSequencialOs = dr.GetInt32("NumeroSequencialOs");
                 _espessuraMinimaNaoAplicavel = dr.GetBoolean("EspessuraMinimaNaoAplicavel");
                 _numeroOs = dr.GetString("NumeroOs");

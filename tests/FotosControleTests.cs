@@ -173,6 +173,8 @@ namespace SIVPP.Library.Tests
             p.Identificador = objeto;
             p.ObjetoArray = new[] { "Area", "Outro" };
             Assert.AreEqual(new[] { b.Id, a.Id }, HistoricoViewListInfo.Get(p, "RegistroDataHora DESC").Select(h => h.Id).ToArray());
+            // The count and the id read Historico_View where the list does, on the history database: SIVPP has no such view.
+            Assert.AreEqual(HistoricoViewListInfo.Get(p).Count, HistoricoViewListInfo.GetCount(p));
             Assert.AreEqual(2, HistoricoViewListInfo.GetCount(p));
             p.Operacao = "A";
             Assert.AreEqual(b.Id, HistoricoViewListInfo.GetId(p));

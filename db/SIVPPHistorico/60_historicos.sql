@@ -1,6 +1,5 @@
 -- Field-level change history (Historicos module, and every HistoricoBusinessBase of the stubs):
--- table, procedures and Historico_View. HistoricoViewListInfo counts and reads ids of the same view
--- on the SIVPP connection, so the view is also made in SIVPP (loaded before this database).
+-- table, procedures and Historico_View.
 DROP TABLE IF EXISTS Historicos;
 CREATE TABLE Historicos (
   Id CHAR(36) CHARACTER SET ascii NOT NULL PRIMARY KEY,
@@ -40,4 +39,3 @@ CREATE OR REPLACE VIEW Historico_View AS
   SELECT Id, Principal_GruposGerenciais_Id, Objeto, Identificador, RegistroDataHora, Operacao, Usuario, PropriedadeNome,
     CampoNome, ValorAnterior, ValorAtual, VersaoAplicacao
   FROM Historicos;
-CREATE OR REPLACE VIEW SIVPP.Historico_View AS SELECT * FROM SIVPPHistorico.Historico_View;

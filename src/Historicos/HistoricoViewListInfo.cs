@@ -255,7 +255,7 @@ namespace SIVPP.Library.Historicos
             }
             protected override void DataPortal_Execute()
             {
-                using (SqlConnection cn = new SqlConnection(Database.SivppConnection))
+                using (SqlConnection cn = new SqlConnection(Database.SivppHistoricoConnection))
                 {
                     try
                     {
@@ -308,7 +308,7 @@ namespace SIVPP.Library.Historicos
             }
             protected override void DataPortal_Execute()
             {
-                using (SqlConnection cn = new SqlConnection(Database.SivppConnection))
+                using (SqlConnection cn = new SqlConnection(Database.SivppHistoricoConnection))
                 {
                     try
                     {

@@ -176,6 +176,8 @@ namespace SIVPP.Library.Tests
             DataSet ds = Esquema(rel);
             Assert.AreEqual(2, ds.Tables["OrdemServicoItem"].Rows.Count);
             Assert.AreEqual(os.Numero, Linha(ds, "OrdemServicoRel")["OsNumero"]);
+            // The RNC place built from the CIPP: "Li-municipality/UF-date", as a saved RNC holds it.
+            StringAssert.Contains("-São Paulo/SP-", rel.OsDadosRncCippInspecaoLocalidadeData);
         }
     }
 }

@@ -4596,9 +4596,9 @@ namespace SIVPP.Library.Reports
                                 _osDadosRncCippLocalInspecaoNome = empresaInfo.NomeRazaoSocial;
                                 // Li number padded on the left to 4 digits, then municipality,
                                 // state and issue date. Example: "12", "Campinas", "SP",
-                                // "05/03/2015" give "0012-Campinas-SP-05/03/2015".
+                                // "05/03/2015" give "0012-Campinas/SP-05/03/2015".
                                 _osDadosRncCippInspecaoLocalidadeData = empresaInfo.NumeroLi.PadLeft(
-                                    4, '0') + "-" + empresaInfo.Municipio + "-" + empresaInfo.UF + "-" +
+                                    4, '0') + "-" + empresaInfo.Municipio + "/" + empresaInfo.UF + "-" +
                                                 _osDadosRncCippDataEmissaoString;
 
                                 // Every norm in the "/"-separated list gets one "NADA CONSTA" row.

@@ -76,6 +76,13 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual("Vazamento", Antigas.InspecoesReprovadasViewListInfo.Get(p).Single().DescricaoAdicional);
             p.DataEmissaoDe = "31/31/2024"; // not a date: no condition
             Assert.AreEqual(1, Antigas.InspecoesReprovadasViewListInfo.GetCount(p));
+
+            // Switching the date search off announces the two cleared dates, as switching it on does.
+            var ouvidos = new System.Collections.Generic.List<string>();
+            p.PropertyChanged += (o, ev) => ouvidos.Add(ev.PropertyName);
+            p.HabilitarPesquisaData = true; p.HabilitarPesquisaData = false;
+            CollectionAssert.AreEqual(new[] { "DataEmissaoDe", "DataEmissaoAte", "HabilitarPesquisaData", "DataEmissaoDe", "DataEmissaoAte", "HabilitarPesquisaData" }, ouvidos);
+            Assert.AreEqual(new[] { "", "" }, new[] { p.DataEmissaoDe, p.DataEmissaoAte });
         }
 
         [Test]

@@ -96,10 +96,9 @@ namespace SIVPP.Library.Relatorio.InspecoesReprovadas
           }
           else
           {
-            // Writes the fields directly, so no change notification is raised for the two date
-            // properties here. Only HabilitarPesquisaData is notified below.
-            this._dataEmissaoDe = string.Empty;
-            this._dataEmissaoAte = string.Empty;
+            // Cleared through the property setters too, so the two dates announce their change.
+            DataEmissaoDe = string.Empty;
+            DataEmissaoAte = string.Empty;
           }
 
           this._habilitarPesquisaData = value;

@@ -1,13 +1,14 @@
 // Stands in for CSLA .NET 3.x Csla.Core.BusinessBase (customised fork): the non-generic editable
-// base (new/dirty/deleted state, validation rules). Written from the callers in src.
+// base (new/dirty/deleted state, validation rules, PropertyChanged). Written from the callers in src.
 using System;
+using System.ComponentModel;
 using System.Runtime.Serialization;
 using Csla.Validation;
 
 namespace Csla.Core
 {
     [Serializable]
-    public abstract class BusinessBase
+    public abstract class BusinessBase : INotifyPropertyChanged
     {
         private bool _isNew = true;
         private bool _isDirty = true;
@@ -66,10 +67,15 @@ namespace Csla.Core
         // No undo levels are kept (BeginEdit is not called), so applying an edit changes nothing.
         public virtual void ApplyEdit() { }
 
+        // A bound control hears of the change (the handlers are not serialized).
+        [field: NonSerialized] public event PropertyChangedEventHandler PropertyChanged;
+
         protected virtual void PropertyHasChanged(string propertyName)
         {
             ValidationRules.CheckRules(propertyName);
             MarkDirty();
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null) handler(this, new PropertyChangedEventArgs(propertyName));
         }
 
         internal void SetNew() { MarkNew(); }

@@ -107,6 +107,7 @@ namespace SIVPP.Library.Tests
                 DadoRncCiv d = DadoRncCiv.New(Empresa, os, item, p + "000001", inspecao.Id);
                 d.SIVPP_NaoConformidadesId = nc;
                 d.DescricaoAdicional = texto;
+                d.Disposicao = "Trocar";
                 return d;
             };
             DadoRncCiv vazio = DadoRncCiv.New(Empresa, os, item, p + "000001", inspecao.Id);
@@ -118,6 +119,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(string.Format(MensagemRestricao.IX_SIVPP_DadosRNCCIV_Item, p + ".1"), ex.Message);
 
             Assert.AreEqual("Esquerdo", DadoRncCiv.Get(b.Id).DescricaoAdicional);
+            Assert.AreEqual(p + ".2 - Trocar", DadoRncCivViewListInfo.GetById(b.Id).Single().ItemDisposicao);
             Assert.AreEqual(new[] { p + ".1", p + ".2" }, DadoRncCivViewListInfo.GetByOrdemServicoItemId(item).Select(x => x.Item).OrderBy(x => x).ToArray());
             Assert.AreEqual(2, DadoRncCivViewListInfo.GetByNumeroCiv(p + "000001").Count);
             Assert.AreEqual(2, DadoRncCivViewListInfo.GetByOSItemInspecaoId(item, inspecao.Id).Count);

@@ -123,7 +123,7 @@ namespace SIVPP.Library.DadoRNC.DadoRncCiv
         {
             get
             {
-                return String.Format("{0} - {1}", _item, _descricao);
+                return String.Format("{0} - {1}", _item, _disposicao);
             }
         }
 

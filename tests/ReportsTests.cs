@@ -69,6 +69,10 @@ namespace SIVPP.Library.Tests
             p.DataAberturaDe = "não é data"; // the period is then taken as "now" for the totaliser only
             rel = InspecoesRealizadasRel.GetInspecoesRealizadas(p);
             Assert.AreEqual(new object[] { "Todos", 2, 0 }, new object[] { rel.Situacao, rel.QtdTotal, rel.ListaItem.Count(x => os.Servicos.Contains(x.NomeServico)) });
+
+            os.Descontaminacao(); // neither CIPP nor CIV: counted in the totals only
+            rel = InspecoesRealizadasRel.GetInspecoesRealizadas(p);
+            Assert.AreEqual(new object[] { 1, 1, 3, 150m, 500m }, new object[] { rel.QtdCipp, rel.QtdCiv, rel.QtdTotal, rel.ValorCiv, rel.ValorTotal });
         }
 
         [Test]

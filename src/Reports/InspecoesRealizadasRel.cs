@@ -594,9 +594,9 @@ namespace SIVPP.Library.Reports
         }
 
         /// <summary>
-        /// Every row whose TipoServico is not exactly "CIPP" is counted as CIV, including empty or
-        /// other service types. Sums use ValorLiquido, so with rows CIPP 100 and CIV 50 the totals
-        /// are 1/100, 1/50 and 2/150.
+        /// Rows whose TipoServico is exactly "CIPP" or "CIV" are counted as such; every row counts in
+        /// the totals. Sums use ValorLiquido, so with rows CIPP 100, CIV 50 and OUTROS 20 the totals
+        /// are 1/100, 1/50 and 3/170.
         /// </summary>
         private void Totalizador(OrdemServicoItemViewListInfo inspecoes)
         {
@@ -608,7 +608,7 @@ namespace SIVPP.Library.Reports
                     _qtdCipp++;
                     _valorCipp += item.ValorLiquido;
                 }
-                else
+                else if (item.TipoServico.Equals(TipoServicoGarrariaEnum.CIV.ToString()))
                 {
                     _qtdCiv++;
                     _valorCiv += item.ValorLiquido;

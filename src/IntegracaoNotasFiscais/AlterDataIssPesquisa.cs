@@ -2351,8 +2351,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
         public String GenericFilter
         {
             get { return this._genericFilter; }
-            // Holds the free-text term searched across several columns. After GetFilter runs, this
-            // field holds the parsed form of the term.
+            // Holds the free-text term searched across several columns, as entered.
             set
             {
                 if (value == null)

@@ -1117,8 +1117,6 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
                 // without this a null would be treated as a filled-in term.
                 if (value == null)
                     value = string.Empty;
-                // GetFilter writes the parsed term straight into this field. Assigning the same
-                // original text again after a GetFilter call can therefore count as a change.
                 if (!_genericFilter.Equals(value))
                 {
                     _genericFilter = value;

@@ -247,6 +247,8 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(0, qtde.Rtq1cAprovado);
             Assert.AreEqual(1, qtde.TotalAprovadas);
             Assert.AreEqual(1, qtde.TotalReprovadas);
+            // A period across a year: December of last year to January of next year holds this month.
+            Assert.AreEqual(1, RelatorioInspecaoQtdeViewListInfo.GetByPeriodo(empresa, 12, 1, ano - 1, ano + 1).Count);
 
             var consulta = ConsultaOrdemServicoPesquisa.New(ServicoTests.Grupo);
             consulta.Principal_EmpresasId = empresa; consulta.Contratante = "Prazo";

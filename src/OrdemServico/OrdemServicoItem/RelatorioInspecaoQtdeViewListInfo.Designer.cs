@@ -236,8 +236,8 @@ namespace SIVPP.Library.OrdemServico.OrdemServicoItem {
     /// </summary>
     public static RelatorioInspecaoQtdeViewListInfo GetByPeriodo(System.Guid empresaId, int mesInicial, int mesFinal, int anoInicial, int anoFinal)
     {
-      return Get(String.Format("Principal_EmpresasId = '{0}' and Mes >= {1} and Mes <= {2} and Ano >= {3} and Ano <= {4}",
-        empresaId, mesInicial, mesFinal, anoInicial, anoFinal));
+      return Get(String.Format("Principal_EmpresasId = '{0}' and Ano * 100 + Mes between {1} and {2}",
+        empresaId, anoInicial * 100 + mesInicial, anoFinal * 100 + mesFinal));
     }
 
     #endregion

@@ -86,6 +86,7 @@ namespace SIVPP.Library.Tests
             Os a = Os.New(empresa, Usuario, "ABC1234", "9BWABC1234", false);
             Assert.AreEqual(1, a.Prisma);
             StringAssert.Contains("O contratante deve ser selecionado", a.BrokenRulesCollection.ToString());
+            Assert.IsTrue(Os.New(empresa, Usuario, "EQP1234", "9BWEQP1234", true).ApenasEquipamento);
             a.Principal_ContatosContratanteId = contratante;
             Assert.IsTrue(Os.TrySave(ref a).Sucesso);
             Os b = NovaOs(empresa, contratante, "XYZ9876");

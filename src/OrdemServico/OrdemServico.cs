@@ -903,6 +903,7 @@ namespace SIVPP.Library.OrdemServico
 
             this._placa = criteria.Placa;
             this._chassi = criteria.Chassi;
+            this._apenasEquipamento = criteria.ApenasEquipamento;
 
             // This fills the numbering format from company data before the first save, because the
             // insert sends these values.

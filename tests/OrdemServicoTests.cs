@@ -253,6 +253,12 @@ namespace SIVPP.Library.Tests
             consulta.Principal_EmpresasId = empresa; consulta.Contratante = "Prazo";
             CollectionAssert.AreEqual(new[] { vencida.Id, vence.Id }, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter(), "NumeroSequencialOs DESC").Select(x => x.Id));
             Assert.AreEqual(vence.NumeroSequencialOs, ConsultaOrdemServicoViewListInfo.GetById(vence.Id).Single().NumeroSequencialOs);
+            string numeroCiv = Unico("CIV");
+            OsTeste.NovoVeiculo(vence.Id);
+            Inserir("SIVPP_CIV", "Id", Guid.NewGuid(), "Principal_EmpresasId", empresa, "SIVPP_OrdensServicoId", vence.Id, "SIVPP_OrdensServicoItensId", i2.Id,
+                "NumeroCIV", numeroCiv, "SIVPP_ResponsaveisInspecaoInsId", ControleTests.Inspetor, "SIVPP_ResponsaveisInspecaoRTId", ControleTests.Inspetor);
+            consulta.NumeroCIV = numeroCiv;
+            Assert.AreEqual(vence.Id, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter()).Single().Id);
         }
     }
 }

@@ -594,6 +594,11 @@ namespace SIVPP.Library.OrdemServico.ConsultaOrdemServico
                 sb.Append(string.Format("NumeroCIPP LIKE '{0}' AND ", FilterParser.Parse(_numeroCIPP)));
             }
 
+            if (!string.IsNullOrEmpty(_numeroCIV))
+            {
+                sb.Append(string.Format("NumeroCIV LIKE '{0}' AND ", FilterParser.Parse(_numeroCIV)));
+            }
+
             if (!string.IsNullOrEmpty(_proprietarioNome))
             {
                 sb.Append(string.Format("ProprietarioNome LIKE '{0}' AND ", FilterParser.Parse(_proprietarioNome)));

@@ -253,6 +253,9 @@ namespace SIVPP.Library.Tests
             consulta.Principal_EmpresasId = empresa; consulta.Contratante = "Prazo";
             CollectionAssert.AreEqual(new[] { vencida.Id, vence.Id }, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter(), "NumeroSequencialOs DESC").Select(x => x.Id));
             Assert.AreEqual(vence.NumeroSequencialOs, ConsultaOrdemServicoViewListInfo.GetById(vence.Id).Single().NumeroSequencialOs);
+            var pagina = ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter(), "NumeroSequencialOs DESC", 1, 1);
+            Assert.AreEqual(1, pagina.Count);
+            Assert.AreEqual(2, pagina.TotalRowCount);
             string numeroCiv = Unico("CIV");
             OsTeste.NovoVeiculo(vence.Id);
             Inserir("SIVPP_CIV", "Id", Guid.NewGuid(), "Principal_EmpresasId", empresa, "SIVPP_OrdensServicoId", vence.Id, "SIVPP_OrdensServicoItensId", i2.Id,

@@ -176,6 +176,16 @@ namespace SIVPP.Library.OrdemServico.ConsultaOrdemServico
 					}
 				}
 			}
+
+			if (criteria.RowEnd > 0)
+			{
+				if (criteria.RetrieveTotalRowCount)
+					_totalRowCount = GetCount(criteria.Filter);
+			}
+			else
+			{
+				_totalRowCount = this.Count;
+			}
 		}
 
         [Serializable]

@@ -228,6 +228,12 @@ namespace SIVPP.Library.Tests
             Assert.IsTrue(linha.PossuiCiv);
             Assert.AreEqual(2, OrdemServicoAVencerViewListInfo.GetCount(pesquisa.GetFilter()));
             Assert.AreEqual(vence.Numero, OrdemServicoAVencerViewListInfo.GetNumeroOs(pesquisa.GetFilter()));
+            DateTime proximoMes = new DateTime(vence.DataVencimento.Year, vence.DataVencimento.Month, 1).AddMonths(1);
+            Os dia1 = NovaOs(empresa, NovoContato("Cliente Dia 1"), "VEN3000", proximoMes);
+            NovoItem(dia1, cipp, 0m);
+            Assert.AreEqual(2, OrdemServicoAVencerViewListInfo.GetCount(pesquisa.GetFilter()), "vence no dia 1 do mês seguinte");
+            pesquisa.Vencimento = proximoMes.ToString();
+            Assert.AreEqual(dia1.Numero, OrdemServicoAVencerViewListInfo.GetNumeroOs(pesquisa.GetFilter()));
 
             var vencidas = OsVencidaPesquisa.New();
             vencidas.Principal_EmpresasId = empresa;

@@ -220,7 +220,7 @@ namespace SIVPP.Library.OrdemServico.OrdensServicoAVencer
             {
                 DateTime date = DateTime.Parse(_vencimento);
                 int diasDoMes = System.DateTime.DaysInMonth(date.Year, date.Month);
-                builder.Append(string.Format("DataVencimento >= '{0}' AND DataVencimento <= '{1}' AND ", 
+                builder.Append(string.Format("DataVencimento >= '{0}' AND DataVencimento < '{1}' AND ", 
                     DateTime.Parse("01/" + date.Month.ToString() + "/" + date.Year.ToString()).ToString("s"),
                     DateTime.Parse(diasDoMes.ToString() + "/" + date.Month.ToString() + "/" + date.Year.ToString()).AddDays(1).ToString("s")
                     ));

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using NUnit.Framework;
 using SIVPP.Library.Areas;
 using SIVPP.Library.DocumentosAnexos;
+using SIVPP.Library.FotosLocalizacao;
 using SIVPP.Library.Servico;
 using SIVPP_Mensagens.ResourcesFile;
 using Rel = SIVPP.Library.Relatorio.Relatorio;
@@ -56,7 +58,9 @@ namespace SIVPP.Library.Tests
             Assert.IsTrue(a.IsValid);
             Assert.AreEqual(20m, a.DescontoReais);
             a = a.Save();
-            var b = NovoServico(nome + " Outros", "OUTROS").Save();
+            var b = NovoServico(nome + " Outros", "OUTROS");
+            b.Normas.Assign(doc.Nome); b.Grupos.Assign(g2.Nome);
+            b = b.Save();
 
             a = Servico.Servico.Get(a.Id);
             Assert.AreEqual(doc.Nome, a.Normas.Single().Norma);
@@ -79,6 +83,17 @@ namespace SIVPP.Library.Tests
             a.Grupos.Assign(g2.Nome);
             a.AtualizarValidacao();
             Assert.IsFalse(a.IsValid);
+            // Removing the last norm and the last group of a saved service removes their rows.
+            b = Servico.Servico.Get(b.Id);
+            b.Normas.Remove(doc.Nome); b.Grupos.Remove(g2.Nome);
+            ServicoFotoLocalizacao.AtualizarServicoFotoLocalizacaoMerge(new List<FotoLocalizacaoDTO> { new FotoLocalizacaoDTO { SIVPP_ServicoId = b.Id, FotoCodigo = "PLA" } });
+            List<ServicoFotoLocalizacao> fotos;
+            ServicoFotoLocalizacao.TryGetByServicoIdTipo(b.Id, "", out fotos);
+            b.FotosLocalizacao = fotos;
+            b = b.Save();
+            b = Servico.Servico.Get(b.Id);
+            Assert.AreEqual(0, b.Normas.Count);
+            Assert.AreEqual(0, b.Grupos.Count);
 
             var repetido = NovoServico(b.Descricao, "OUTROS");
             StringAssert.Contains(string.Format(MensagemRestricao.IX_SIVPP_Servicos_Descricao, b.Descricao),

@@ -1189,17 +1189,8 @@ namespace SIVPP.Library.Servico
 
       private void UpdateChildren(SqlConnection cn)
       {
-          // An empty list is skipped. Removals are written only when the list still holds at least
-          // one item.
-          if (_normas.Count > 0)
-          {
-              _normas.Update(cn, this);
-          }
-
-          if (_grupos.Count > 0)
-          {
-              _grupos.Update(cn, this);
-          }
+          _normas.Update(cn, this);
+          _grupos.Update(cn, this);
 
           if (_fotosLocalizacao != null && _fotosLocalizacao.Count > 0)
           {

@@ -278,6 +278,18 @@ namespace SIVPP.Library.Tests
             StringAssert.Contains(alerta, depois.AlertaMonitoramento);
             OsTeste.Sql("DELETE FROM SIVPP_Alertas WHERE Descricao = @Descricao", "@Descricao", alerta);
 
+            // Cancellations waiting are those of the company asked for, not of the user's company.
+            Guid outra = OrdemServicoTests.NovaEmpresa(false), vazia = OrdemServicoTests.NovaEmpresa(false), os;
+            var cancelada = InspecoesTests.Concluir(InspecoesTests.NovaInspecao(out os), true);
+            cancelada.DocumentoEmitidoWS = true; cancelada.Situacao = SituacaoInspecaoEnum.Cancelada;
+            cancelada.MotivoCancelamento = "Outra empresa"; cancelada.PendenteCancelamentoWS = true;
+            Assert.IsTrue(Inspecoes.Inspecao.TrySave(ref cancelada).Sucesso);
+            OsTeste.Sql("UPDATE SIVPP_OrdensServico SET Principal_EmpresasId = @Empresa WHERE Id = @Os", "@Empresa", outra, "@Os", os);
+            FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(outra, out depois));
+            Assert.AreEqual(1, depois.LaudosCanceladosPendentesErro);
+            FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(vazia, out depois));
+            Assert.AreEqual(0, depois.LaudosCanceladosPendentesErro);
+
             NotificacaoLaudoFotoPendente nenhuma;
             Assert.IsFalse(NotificacaoLaudoFotoPendente.TryGet(Guid.NewGuid(), out nenhuma).Sucesso);
             Assert.IsNull(nenhuma);

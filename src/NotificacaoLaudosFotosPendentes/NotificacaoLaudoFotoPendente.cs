@@ -196,10 +196,8 @@ namespace SIVPP.Library.NotificacaoLaudosFotosPendentes
 		private void MontarLaudosPendenteCancelamento()
 		{
             Inspecoes.InspecoesViewListInfo inspecoes;
-            // This query uses the logged-in user's company, not _empresaId, so the count matches
-            // the company passed to TryGet only when they are the same. When the call does not
-            // succeed the count stays at zero.
-            if (Inspecoes.InspecoesViewListInfo.TryObterInspecoesPedenteCancelamentoPorEmpresa(Security.SivppPrincipal.UserIdentity.PrincipalEmpresaId,out inspecoes).Sucesso)
+            // When the call does not succeed the count stays at zero.
+            if (Inspecoes.InspecoesViewListInfo.TryObterInspecoesPedenteCancelamentoPorEmpresa(_empresaId,out inspecoes).Sucesso)
             {
                 // Every inspection returned goes to the error counter;
                 // LaudosCanceladosPendentesEnvio and the daily cancelled counters are never filled

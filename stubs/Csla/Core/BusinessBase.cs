@@ -1,13 +1,14 @@
 // Stands in for CSLA .NET 3.x Csla.Core.BusinessBase (customised fork): the non-generic editable
-// base (new/dirty/deleted state, validation rules). Written from the callers in src.
+// base (new/dirty/deleted state, validation rules, PropertyChanged). Written from the callers in src.
 using System;
+using System.ComponentModel;
 using System.Runtime.Serialization;
 using Csla.Validation;
 
 namespace Csla.Core
 {
     [Serializable]
-    public abstract class BusinessBase
+    public abstract class BusinessBase : INotifyPropertyChanged
     {
         private bool _isNew = true;
         private bool _isDirty = true;
@@ -15,6 +16,14 @@ namespace Csla.Core
         private BrokenRulesCollection _brokenRules = new BrokenRulesCollection();
         [NonSerialized] private ValidationRules _validationRules;
         [NonSerialized] private bool _copia;
+        // As CSLA's BindableBase: PropertyHasChanged announces the name it is given; handlers are not serialized.
+        [NonSerialized] private PropertyChangedEventHandler _propertyChanged;
+
+        public event PropertyChangedEventHandler PropertyChanged
+        {
+            add { _propertyChanged += value; }
+            remove { _propertyChanged -= value; }
+        }
 
         public bool IsNew { get { return _isNew; } }
         public virtual bool IsDirty { get { return _isDirty; } }
@@ -70,6 +79,7 @@ namespace Csla.Core
         {
             ValidationRules.CheckRules(propertyName);
             MarkDirty();
+            if (_propertyChanged != null) _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
 
         internal void SetNew() { MarkNew(); }

@@ -116,7 +116,10 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(2, NotaFiscalViewListInfo.GetById(nota1).Count);
             pesquisa.Numero = "502";
             Assert.AreEqual(nota2, NotaFiscalViewListInfo.GetId(pesquisa));
+            string avisada = null;
+            pesquisa.PropertyChanged += (s, e) => avisada = e.PropertyName;
             pesquisa.NotaFiscalAvulsa = true;
+            Assert.AreEqual("NotaFiscalAvulsa", avisada);
             Assert.AreEqual(0, NotaFiscalViewListInfo.GetCount(pesquisa), "nenhuma avulsa");
         }
     }

@@ -268,6 +268,10 @@ namespace SIVPP.Library.Tests
                 "NumeroCIV", numeroCiv, "SIVPP_ResponsaveisInspecaoInsId", ControleTests.Inspetor, "SIVPP_ResponsaveisInspecaoRTId", ControleTests.Inspetor);
             consulta.NumeroCIV = numeroCiv;
             Assert.AreEqual(vence.Id, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter()).Single().Id);
+            string avisada = null;
+            consulta.PropertyChanged += (s, e) => avisada = e.PropertyName;
+            consulta.Numero = vence.Numero;
+            Assert.AreEqual("Numero", avisada);
         }
     }
 }

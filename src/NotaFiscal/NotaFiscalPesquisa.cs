@@ -516,10 +516,7 @@ namespace SIVPP.Library.NotaFiscal
                 if (!_notaFiscalAvulsa.Equals(value))
                 {
                     _notaFiscalAvulsa = value;
-                    // The change notification carries the name "BuscarNotaAvulsa", not this
-                    // property's name. Anything that listens for changes by property name will see
-                    // that string.
-                    PropertyHasChanged("BuscarNotaAvulsa");
+                    PropertyHasChanged("NotaFiscalAvulsa");
                 }
             }
         }

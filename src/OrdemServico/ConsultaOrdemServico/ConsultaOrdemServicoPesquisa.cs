@@ -294,7 +294,7 @@ namespace SIVPP.Library.OrdemServico.ConsultaOrdemServico
                 if (!_numero.Equals(value))
                 {
                     _numero = value;
-                    PropertyHasChanged("NumeroOS");
+                    PropertyHasChanged("Numero");
                 }
             }
         }

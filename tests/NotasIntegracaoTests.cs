@@ -83,6 +83,8 @@ namespace SIVPP.Library.Tests
             StringAssert.Contains(_prefixo.ToUpper() + " INSPECAO A " + _prefixo.ToUpper() + " INSPECAO B", linhas[0]);
             StringAssert.EndsWith(new string('0', 30), linhas[0]);
             StringAssert.EndsWith("1234567".PadLeft(30, '0'), linhas[1]);
+            Assert.IsTrue(lista.ExportarArquivo(arquivo));
+            CollectionAssert.AreEqual(linhas, File.ReadAllLines(arquivo), "o arquivo é refeito, não acrescido");
         }
 
         [Test]

@@ -294,6 +294,9 @@ namespace SIVPP.Library.IntegracaoNotasFiscais {
       {
         if (!string.IsNullOrEmpty(fileName))
         {
+          if (File.Exists(fileName))
+            File.Delete(fileName);
+
           int registroSeqencial = 0;
           foreach (AlterDataIssViewChildInfo child in this)
           {

@@ -318,6 +318,8 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(2, FotoPendenteEnvioViewListInfo.GetCount(pesquisa.GetFilter()));
             pesquisa.FalhaEnvioDataHoraDe = falha.AddSeconds(1).ToString("s");
             Assert.AreEqual(falha.AddMinutes(1), FotoPendenteEnvioViewListInfo.GetFalhaEnvioDataHora(pesquisa.GetFilter()).Date);
+            Assert.IsTrue(FotoPendenteEnvioViewListInfo.TryGetByFalhaEnvioDataHora(new Csla.SmartDate(falha), out lista).Sucesso);
+            Assert.AreEqual(falha, lista.Single().FalhaEnvioDataHora);
 
             OsTeste.Sql("UPDATE SIVPP_Fotos SET Enviada = TRUE WHERE Id = @Id", "@Id", fotos[1]);
             Assert.AreEqual(0, FotoPendenteEnvioViewListInfo.GetCount(pesquisa.GetFilter()));

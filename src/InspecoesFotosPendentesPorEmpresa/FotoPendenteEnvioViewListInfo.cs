@@ -64,7 +64,7 @@ namespace SIVPP.Library.InspecoesFotosPendentesPorEmpresa
         /// <param name="falhaEnvioDataHora">O FalhaEnvioDataHora a ser usado</param>
         public static FotoPendenteEnvioViewListInfo GetByFalhaEnvioDataHora(Csla.SmartDate falhaEnvioDataHora)
         {
-            string filter = OtimizaCsla.FilterParser.Format("[KEY] = [VALUE]", falhaEnvioDataHora);
+            string filter = OtimizaCsla.FilterParser.Format("FalhaEnvioDataHora = '{0}'", falhaEnvioDataHora.Date.ToString("s"));
             return Get(filter);
         }
 

@@ -86,6 +86,7 @@ namespace SIVPP.Library.Tests
             Os a = Os.New(empresa, Usuario, "ABC1234", "9BWABC1234", false);
             Assert.AreEqual(1, a.Prisma);
             StringAssert.Contains("O contratante deve ser selecionado", a.BrokenRulesCollection.ToString());
+            Assert.IsTrue(Os.New(empresa, Usuario, "EQP1234", "9BWEQP1234", true).ApenasEquipamento);
             a.Principal_ContatosContratanteId = contratante;
             Assert.IsTrue(Os.TrySave(ref a).Sucesso);
             Os b = NovaOs(empresa, contratante, "XYZ9876");
@@ -227,6 +228,12 @@ namespace SIVPP.Library.Tests
             Assert.IsTrue(linha.PossuiCiv);
             Assert.AreEqual(2, OrdemServicoAVencerViewListInfo.GetCount(pesquisa.GetFilter()));
             Assert.AreEqual(vence.Numero, OrdemServicoAVencerViewListInfo.GetNumeroOs(pesquisa.GetFilter()));
+            DateTime proximoMes = new DateTime(vence.DataVencimento.Year, vence.DataVencimento.Month, 1).AddMonths(1);
+            Os dia1 = NovaOs(empresa, NovoContato("Cliente Dia 1"), "VEN3000", proximoMes);
+            NovoItem(dia1, cipp, 0m);
+            Assert.AreEqual(2, OrdemServicoAVencerViewListInfo.GetCount(pesquisa.GetFilter()), "vence no dia 1 do mês seguinte");
+            pesquisa.Vencimento = proximoMes.ToString();
+            Assert.AreEqual(dia1.Numero, OrdemServicoAVencerViewListInfo.GetNumeroOs(pesquisa.GetFilter()));
 
             var vencidas = OsVencidaPesquisa.New();
             vencidas.Principal_EmpresasId = empresa;
@@ -254,6 +261,19 @@ namespace SIVPP.Library.Tests
             consulta.Principal_EmpresasId = empresa; consulta.Contratante = "Prazo";
             CollectionAssert.AreEqual(new[] { vencida.Id, vence.Id }, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter(), "NumeroSequencialOs DESC").Select(x => x.Id));
             Assert.AreEqual(vence.NumeroSequencialOs, ConsultaOrdemServicoViewListInfo.GetById(vence.Id).Single().NumeroSequencialOs);
+            var pagina = ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter(), "NumeroSequencialOs DESC", 1, 1);
+            Assert.AreEqual(1, pagina.Count);
+            Assert.AreEqual(2, pagina.TotalRowCount);
+            string numeroCiv = Unico("CIV");
+            OsTeste.NovoVeiculo(vence.Id);
+            Inserir("SIVPP_CIV", "Id", Guid.NewGuid(), "Principal_EmpresasId", empresa, "SIVPP_OrdensServicoId", vence.Id, "SIVPP_OrdensServicoItensId", i2.Id,
+                "NumeroCIV", numeroCiv, "SIVPP_ResponsaveisInspecaoInsId", ControleTests.Inspetor, "SIVPP_ResponsaveisInspecaoRTId", ControleTests.Inspetor);
+            consulta.NumeroCIV = numeroCiv;
+            Assert.AreEqual(vence.Id, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter()).Single().Id);
+            string avisada = null;
+            consulta.PropertyChanged += (s, e) => avisada = e.PropertyName;
+            consulta.Numero = vence.Numero;
+            Assert.AreEqual("Numero", avisada);
         }
     }
 }

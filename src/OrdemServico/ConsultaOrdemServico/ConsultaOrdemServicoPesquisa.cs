@@ -294,7 +294,7 @@ namespace SIVPP.Library.OrdemServico.ConsultaOrdemServico
                 if (!_numero.Equals(value))
                 {
                     _numero = value;
-                    PropertyHasChanged("NumeroOS");
+                    PropertyHasChanged("Numero");
                 }
             }
         }
@@ -592,6 +592,11 @@ namespace SIVPP.Library.OrdemServico.ConsultaOrdemServico
             if (!string.IsNullOrEmpty(_numeroCIPP))
             {
                 sb.Append(string.Format("NumeroCIPP LIKE '{0}' AND ", FilterParser.Parse(_numeroCIPP)));
+            }
+
+            if (!string.IsNullOrEmpty(_numeroCIV))
+            {
+                sb.Append(string.Format("NumeroCIV LIKE '{0}' AND ", FilterParser.Parse(_numeroCIV)));
             }
 
             if (!string.IsNullOrEmpty(_proprietarioNome))

@@ -171,6 +171,8 @@ namespace SIVPP.Library.Tests
                 Assert.AreEqual(4, ControleFilmeViewListInfo.GetByNumeroFilmeDisponivel(filme).Count);
                 ControleFilmePesquisa pesquisa = ControleFilmePesquisa.New();
                 pesquisa.Numero = filme;
+                Assert.AreEqual(new[] { "Disponivel 1-1", "Disponivel 3-5" },
+                    ControleFilmeViewListInfo.GetConsultaProcessada(pesquisa).Select(f => f.EstadoString + " " + f.NumeroPoseInicial + "-" + f.NumeroPoseFinal).ToArray());
                 pesquisa.Estado = string.Empty;
                 Assert.AreEqual(new[] { "Disponivel 1-1", "Utilizado 2-2", "Disponivel 3-5" },
                     ControleFilmeViewListInfo.GetConsultaProcessada(pesquisa).Select(f => f.EstadoString + " " + f.NumeroPoseInicial + "-" + f.NumeroPoseFinal).ToArray());

@@ -343,6 +343,7 @@ namespace SIVPP.Library.Controle.ControleFilme
                     {
                         if (aux.Principal_EmpresasId != controleFilmeViewChildInfoAnterior.Principal_EmpresasId ||
                             aux.Numero != controleFilmeViewChildInfoAnterior.Numero ||
+                            aux.NumeroPoses != controleFilmeViewChildInfoAnterior.NumeroPoses + 1 ||
                             aux.Estado != controleFilmeViewChildInfoAnterior.Estado ||
                             aux.DataEntrada.ToString("dd/MM/yyyy") != controleFilmeViewChildInfoAnterior.DataEntrada.ToString("dd/MM/yyyy")
                             )
@@ -357,6 +358,7 @@ namespace SIVPP.Library.Controle.ControleFilme
                     {
                         if (aux.Principal_EmpresasId != controleFilmeViewChildInfoAnterior.Principal_EmpresasId ||
                             aux.Numero != controleFilmeViewChildInfoAnterior.Numero ||
+                            aux.NumeroPoses != controleFilmeViewChildInfoAnterior.NumeroPoses + 1 ||
                             aux.Estado != controleFilmeViewChildInfoAnterior.Estado ||
                             aux.DataEntrada.ToString("dd/MM/yyyy") != controleFilmeViewChildInfoAnterior.DataEntrada.ToString("dd/MM/yyyy") ||
                             aux.Inspetor != controleFilmeViewChildInfoAnterior.Inspetor ||

@@ -86,6 +86,7 @@ namespace SIVPP.Library.Tests
             DataSet ds = Esquema(rel);
             Assert.AreEqual(2, ds.Tables["OrdemServicoListaItemRel"].Rows.Count);
             Assert.AreEqual(450m, Linha(ds, "OrdemServicoItemRel")["Total"]);
+            Assert.AreEqual(new object[] { "2024-05-10", "2024-05-11" }, new[] { Linha(ds, "OrdemServicoItemRel")["DataAberturaInicial"], Linha(ds, "OrdemServicoItemRel")["DataAberturaFinal"] });
             var meus = rel.ListaItem.Where(x => os.Servicos.Contains(x.NomeServico)).ToList();
             CollectionAssert.AreEquivalent(new[] { 270m, 150m }, meus.Select(x => x.Valor));
 

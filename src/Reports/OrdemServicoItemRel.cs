@@ -154,6 +154,8 @@ namespace SIVPP.Library.Reports
                 { _orgaoLogo = pParam.Logomarca; }
 
                 _orgaoCarimbo = dadosEmpresa.CarimboCIV;
+                _dataAberturaInicial = pesquisar.DataAberturaDe;
+                _dataAberturaFinal = pesquisar.DataAberturaAte;
 
                 if (!pesquisar.Situacao.Equals("T"))
                 { _situacao = pesquisar.Situacao; }

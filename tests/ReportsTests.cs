@@ -56,6 +56,7 @@ namespace SIVPP.Library.Tests
         public void InspecoesRealizadasRel_ItensDaOsComTotais()
         {
             var os = new RelatorioOsCompleta();
+            D.Sql("UPDATE SIVPP_Equipamentos SET Calotas = 4 WHERE SIVPP_OrdensServicoId = @Os", "@Os", os.Os);
             var p = OrdemServicoItemPesquisa.New();
             p.SIVPP_OrdensServicoNumero = os.Numero; p.Situacao = "AP"; p.DataAberturaDe = "2024-05-10"; p.DataAberturaAte = "2024-05-10";
             var rel = InspecoesRealizadasRel.GetInspecoesRealizadas(p);
@@ -64,6 +65,7 @@ namespace SIVPP.Library.Tests
             DataSet ds = Esquema(rel);
             CollectionAssert.AreEquivalent(new[] { os.NumeroCipp, os.NumeroCiv }, ds.Tables["InspecoesItens"].Rows.Cast<DataRow>().Select(r => r["NumeroDocumento"]));
             Assert.AreEqual("Carimbo CIV", Linha(ds, "Inspecoes")["EmpresaCarimbo"]);
+            Assert.AreEqual("Calotas 4 mm", Linha(ds, "InspecoesItens")["EquipamentoEspessuraMinima"]);
 
             p.Situacao = "T"; // all: "Todos" on the header and no condition on the items
             p.DataAberturaDe = "não é data"; // the period is then taken as "now" for the totaliser only

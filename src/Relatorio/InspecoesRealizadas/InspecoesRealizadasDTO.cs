@@ -1159,6 +1159,15 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas
                     // view. The report can use either one.
                     this._equipamentoDataConstrucaoString = equipamento.DataConstrucaoString;
                     this._equipamentoFabricante = equipamento.Fabricante;
+                    // The "not applicable" flag wins over any stored minimum thickness.
+                    if (equipamento.EspessuraMinimaNaoAplicavel)
+                    {
+                        this._equipamentoEspessuraMinima = "NA";
+                    }
+                    else
+                    {
+                        this._equipamentoEspessuraMinima = equipamento.EspessuraMinimaString;
+                    }
 
                     this._equipamentoLocalizarMedidasEspessura = equipamento.LocalizarMedidasEspessura;
                     // When LocalizarMedidasEspessura is false the string stays empty, so the

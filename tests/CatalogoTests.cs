@@ -81,6 +81,9 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(Otimiza.InternalDateTime.Now.ToString("yyyy-MM"), area.VisualizaDescricaoSubPasta);
             area.SubPastaEspecifica = false;
             Assert.AreEqual(string.Empty, area.DescricaoSubPasta);
+            area.NomeDoArquivoPorDataCriacao = null;
+            area.NomeDoArquivoPorDataCriacao = "yyyyMMdd";
+            Assert.IsTrue(area.IsValid);
 
             area.NomeArea = "";
             OtimizaCoreSF.Mensagem m = Area.TrySave(ref area);

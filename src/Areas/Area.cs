@@ -247,8 +247,8 @@ namespace SIVPP.Library.Areas
             get { return _nomeDoArquivoPorDataCriacao; }
             set
             {
-                // Unlike the other string setters, this one neither converts null to empty nor
-                // trims.
+                // Unlike the other string setters, this one does not trim.
+                if (value == null) value = String.Empty;
                 if (!_nomeDoArquivoPorDataCriacao.Equals(value))
                 {
                     _nomeDoArquivoPorDataCriacao = value;

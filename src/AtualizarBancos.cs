@@ -41,6 +41,8 @@ namespace SIVPP.Library
             }
 			
             _atualizacaoEmAndamento = true;
+            try
+            {
 
             string versaoBancoSIVPP = string.Empty;
             string versaoBancoHistorico = string.Empty;
@@ -146,7 +148,11 @@ namespace SIVPP.Library
                 throw new Exception(string.Format(SIVPP_Mensagens.ResourcesFile.MensagemErro.Geral_FalhaNaoEsperada, "Atualizar banco de dados", "A atualização do banco de dados foi interrompida"));
             }
 
-            _atualizacaoEmAndamento = false;
+            }
+            finally
+            {
+                _atualizacaoEmAndamento = false;
+            }
         }
     }
 }

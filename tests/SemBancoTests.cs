@@ -70,6 +70,13 @@ namespace SIVPP.Library.Tests
             // Closing the window without finishing stops the update with the code's message.
             var ex = Assert.Throws<Exception>(() => Fechando(DialogResult.Cancel, () => AtualizarBancos.Atualizar(null, "SIVPP", false)));
             Assert.AreEqual(string.Format(MensagemErro.Geral_FalhaNaoEsperada, "Atualizar banco de dados", "A atualização do banco de dados foi interrompida"), ex.Message);
+
+            // An update that fails before its window opens does not keep the next one from opening it.
+            string historico = Database.HistoricoConnection;
+            Database.HistoricoConnection = "sem servidor";
+            try { Assert.Throws<ArgumentException>(() => AtualizarBancos.Atualizar(null, "SIVPP", false)); }
+            finally { Database.HistoricoConnection = historico; }
+            Assert.AreEqual(1, Fechando(DialogResult.OK, () => AtualizarBancos.Atualizar(null, "SIVPP", false)).Count);
         }
     }
 

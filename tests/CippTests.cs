@@ -72,6 +72,12 @@ namespace SIVPP.Library.Tests
                 lacres.LacreInicial = lacres.LacreFinal = lacre;
                 Assert.IsTrue(lacres.IncluirSequencia(Empresa));
 
+                // An order with no tank: the inspection date still changes, with no expiry to work out.
+                Guid osSem, donoSem, itemSem = OsTeste.NovoItem("CIPP", OsTeste.Placa(), out osSem, out donoSem);
+                CIPP semTanque = CIPP.New(Empresa, Guid.NewGuid(), osSem, itemSem, donoSem, osSem, "1.0");
+                semTanque.DataInspecao = DateTime.Today.AddDays(-1);
+                Assert.AreEqual(0, semTanque.MesesInseridosParaVencimento);
+
                 a = NovoCipp(5, p, out ia);
                 Assert.AreEqual("N-01", a.Normas);
                 Assert.AreEqual(p + "1/" + p + "2", a.Grupos);

@@ -732,7 +732,7 @@ namespace SIVPP.Library.CIPP
             get { return _equipamentoChild; }
             set 
             {
-                if (!_equipamentoChild.Equals(value))
+                if (!object.Equals(_equipamentoChild, value))
                 {
                     _equipamentoChild = value;
                     PropertyHasChanged("EquipamentoChild");
@@ -1764,6 +1764,9 @@ namespace SIVPP.Library.CIPP
 
         private void AtualizarMesesInseridosParaVencimento()
         {
+            if (_equipamentoChild == null)
+                return;
+
             DateTime dataConstrucao = _equipamentoChild.DataConstrucao;
 
             if (OrdemServico.OrdemServicoItem.OrdemServicoItemViewListInfo.GetById(_sIVPP_OrdensServicoItensId).Count > 0)
@@ -1802,6 +1805,9 @@ namespace SIVPP.Library.CIPP
         /// </summary>
         public void CalcularDataVencimento()
         {
+            if (_equipamentoChild == null)
+                return;
+
             DateTime dataConstrucao = _equipamentoChild.DataConstrucao;
             OrdemServico.OrdemServicoItem.OrdemServicoItemViewListInfo ordemServicoItem = OrdemServico.OrdemServicoItem.OrdemServicoItemViewListInfo.GetById(_sIVPP_OrdensServicoItensId);
             DateTime dataVencimento = _dataVencimento.Date;

@@ -59,6 +59,10 @@ namespace SIVPP.Library.Tests
 
                 b = NovoCiv(15, out ib);
                 Assert.AreEqual(b.DataInspecao.AddMonths(6), b.DataVencimento);
+                DateTime inspecaoB = b.DataInspecao;
+                b.DataInspecaoString = inspecaoB.AddYears(-6).ToShortDateString();
+                Assert.AreEqual(inspecaoB.AddYears(-6).Date.AddMonths(12), b.DataVencimento, "veículo de 9 anos na data digitada");
+                b.DataInspecao = inspecaoB;
                 b.NumeroCIV = p + "000001";
                 StringAssert.Contains("não existe ou já foi utilizado", b.BrokenRulesCollection.ToString());
                 Assert.IsFalse(CIV.TrySave(ref b).Sucesso);

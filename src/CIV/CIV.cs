@@ -206,6 +206,7 @@ namespace SIVPP.Library.CIV
                 if (!_dataInspecao.Equals(value))
                 {
                     _dataInspecao.Text = value;
+                    CalcularDataVencimanto();
                     PropertyHasChanged("DataInspecaoString");
                 }
             }

@@ -128,6 +128,8 @@ namespace SIVPP.Library.Tests
 
             CheckList repetido = CheckList.New(Empresa);
             repetido.Nome = nome + "a"; repetido.Descricao = "x";
+            StringAssert.Contains("O campo 'Documento' é obrigatório", repetido.BrokenRulesCollection.ToString());
+            repetido.Documento = new byte[] { 5 };
             var ex = Assert.Throws<Csla.DatabaseValidationException>(() => repetido.Save());
             Assert.AreEqual(string.Format(MensagemRestricao.IX_SIVPP_CheckList_Nome, nome + "a"), ex.Message);
 

@@ -22,7 +22,7 @@ namespace SIVPP.Library.CheckLists
     private Guid _principal_EmpresaId = Guid.Empty;
     private string _nome = string.Empty;
     private string _descricao = string.Empty;
-    private Byte[] _documento = new Byte[10];
+    private Byte[] _documento = null;
     private bool _ativo = false;
     protected CheckList() { }
 

@@ -115,6 +115,7 @@ namespace SIVPP.Library.Tests
             Assert.IsFalse(unico.PermiteAlterarNumero);
             unico.NumeroCompleto = "CD5";
             StringAssert.Contains("O prefixo informado deve ser igual ao prefixo incial: AB.", unico.BrokenRulesCollection.ToString());
+            Assert.AreEqual("CD5", unico.Numero);
 
             ControleMotivo semNumero = ControleMotivo.New(1, 9, "", true);
             semNumero.NumeroCompleto = "abc";

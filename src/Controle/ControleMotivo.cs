@@ -128,8 +128,9 @@ namespace SIVPP.Library.Controle
         {
             // Strips the first occurrence of the prefix from the full number. With prefix "AB" and
             // NumeroCompleto "AB123" the result is "123". With an empty prefix, IndexOf returns 0
-            // and nothing is removed.
-            get { return _numero.Remove(_numero.IndexOf(_prefixo), _prefixo.Length); }
+            // and nothing is removed. A number without the prefix, as the initial "0", is returned
+            // whole.
+            get { int indice = _numero.IndexOf(_prefixo); return indice < 0 ? _numero : _numero.Remove(indice, _prefixo.Length); }
         }
 
         public string Prefixo

@@ -131,6 +131,12 @@ namespace SIVPP.Library.Tests
             pesquisa.Descricao = "Farol " + p;
             Assert.AreEqual(b.Id, DadoRncCivViewListInfo.GetId(pesquisa));
             Assert.AreEqual(1, DadoRncCivViewListInfo.GetCount(pesquisa));
+            // Changing only the inspection is saved.
+            Guid outra = InspecoesTests.NovaInspecao().Id;
+            DadoRncCiv movido = DadoRncCiv.Get(b.Id);
+            movido.InspecaoId = outra;
+            movido.Save();
+            Assert.AreEqual(outra, DadoRncCiv.Get(b.Id).InspecaoId);
 
             DadoRncCiv.Delete(a.Id);
             DadoRncCiv.Delete(b.Id);

@@ -208,6 +208,7 @@ namespace SIVPP.Library.DadoRNC.DadoRncCiv
 				if (!_inspecaoId.Equals(value))
 				{
 					_inspecaoId = value;
+					PropertyHasChanged("InspecaoId");
 				}
 			}
 		}

@@ -73,12 +73,13 @@ namespace SIVPP.Library.Descontaminacoes.Compartimentos
 				DeletedList.Clear();
 
 				// loop through each non-deleted child object and save it
-				foreach (CompartimentoChild child in this)
+				for (int i = 0; i < Count; i++)
 				{
+					CompartimentoChild child = this[i];
 					if (child.IsSavable)
 					{
 						child.ApplyEdit();
-                        child.Save();
+                        Items[i] = child.Save();
 					}
 				}
 			}

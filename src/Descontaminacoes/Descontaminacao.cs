@@ -40,8 +40,8 @@ namespace SIVPP.Library.Descontaminacoes
         private string _observacoes = string.Empty;
 
         /// <summary>
-        /// Both lists stay null until Create or Fetch fills them. IsDirty, IsValid and Save read
-        /// them without a null check.
+        /// Both lists stay null until Create or Fetch fills them. Save reads them without a null
+        /// check.
         /// </summary>
         private CompartimentoList _listaCompartimentos = null;
         private FinalidadeList _listaFinalidades = null;
@@ -175,7 +175,7 @@ namespace SIVPP.Library.Descontaminacoes
         {
             // Only the compartment list counts toward dirtiness. Changes made only to the finding
             // list do not make IsDirty true.
-            get { return base.IsDirty || _listaCompartimentos.IsDirty; }
+            get { return base.IsDirty || (_listaCompartimentos != null && _listaCompartimentos.IsDirty); }
         }
 
         [NotNotifyPropertyChange]
@@ -183,7 +183,7 @@ namespace SIVPP.Library.Descontaminacoes
         {
             // The record is valid only when its own rules and both child lists are valid. TrySave
             // refuses to save otherwise.
-            get { return base.IsValid && _listaFinalidades.IsValid && _listaCompartimentos.IsValid; }
+            get { return base.IsValid && (_listaFinalidades == null || _listaFinalidades.IsValid) && (_listaCompartimentos == null || _listaCompartimentos.IsValid); }
         }
         #endregion
 
@@ -579,18 +579,18 @@ namespace SIVPP.Library.Descontaminacoes
 
         public override Descontaminacao Save()
         {
-            // base.Save can return a new instance. The lists saved below are those of this
-            // instance, not of result.
+            // base.Save can return a new instance. The lists saved below are those of result,
+            // the instance returned to the caller.
             Descontaminacao result = base.Save();
 
-            _listaCompartimentos.ApplyEdit();
-            _listaCompartimentos.Save();
+            result._listaCompartimentos.ApplyEdit();
+            result._listaCompartimentos = result._listaCompartimentos.Save();
 
             // The finding list takes the record Id again before saving, so every finding points to
             // the saved record.
-            _listaFinalidades.DescontaminacaoId = this.Id;
-            _listaFinalidades.ApplyEdit();
-            _listaFinalidades.Save();
+            result._listaFinalidades.DescontaminacaoId = result.Id;
+            result._listaFinalidades.ApplyEdit();
+            result._listaFinalidades = result._listaFinalidades.Save();
 
             return result;
         }

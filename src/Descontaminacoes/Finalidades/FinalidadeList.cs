@@ -100,8 +100,9 @@ namespace SIVPP.Library.Descontaminacoes.Finalidades
 				base.DeletedList.Clear();
 
 
-				foreach (FinalidadeChild item in this)
+				for (int i = 0; i < this.Count; i++)
 				{
+					FinalidadeChild item = this[i];
 					if (!item.Selecionado && !item.IsNew)
 					{
 						item.DeleteChild(cn);
@@ -111,9 +112,11 @@ namespace SIVPP.Library.Descontaminacoes.Finalidades
 					{
 						item.DescontaminacaoId = _descontaminacaoId;
 						item.ApplyEdit();
-						item.Save();
+						this[i] = item.Save();
 					}
 				}
+
+				base.DeletedList.Clear();
 			}
 
 			this.RaiseListChangedEvents = true;

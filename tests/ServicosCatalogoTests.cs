@@ -185,6 +185,8 @@ namespace SIVPP.Library.Tests
                 Assert.IsTrue(DocumentoAnexo.Get(b.Id).TryObterDocumentoAnexo(raiz, out lido));
                 CollectionAssert.AreEqual(new byte[] { 9, 8 }, lido);
                 Assert.IsFalse(DocumentoAnexo.Get(b.Id).TryObterDocumentoAnexo(raiz + "-outra", out lido));
+                using (File.OpenRead(Path.Combine(raiz, DateTime.Now.ToString("yyyyMM"), DateTime.Now.ToString("dd"), b.ArquivoNome)))
+                    Assert.IsTrue(DocumentoAnexo.Get(b.Id).TryObterDocumentoAnexo(raiz, out lido), "another reader has the file open");
 
                 var pesquisa = DocumentoAnexoPesquisa.New();
                 pesquisa.Titulo = titulo;
@@ -196,6 +198,7 @@ namespace SIVPP.Library.Tests
                 var c = DocumentoAnexo.New(ServicoTests.Empresa);
                 c.Tipo = "TXT"; c.Titulo = titulo + " C"; c.IncluidoPor = "admin";
                 StringAssert.Contains("formato inválido", Assert.Throws<Exception>(() => c.AtribuirDocumento(new byte[] { 1 }, "txt", raiz)).Message);
+                Assert.IsEmpty(c.ArquivoNome, "a refused format leaves the file name as it was");
                 var semArquivo = DocumentoAnexo.New(ServicoTests.Empresa);
                 semArquivo.Tipo = "TXT"; semArquivo.Titulo = titulo + " D"; semArquivo.IncluidoPor = "admin";
                 Assert.Throws<Csla.Validation.ValidationException>(() => semArquivo.Save());

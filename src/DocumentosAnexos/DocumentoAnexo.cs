@@ -750,7 +750,7 @@ namespace SIVPP.Library.DocumentosAnexos
             {
                 try
                 {
-                    using (var documentoAnexoStream = new FileStream(documentoAnexoCaminhoEArquivo, FileMode.Open))
+                    using (var documentoAnexoStream = new FileStream(documentoAnexoCaminhoEArquivo, FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
                         documentoAnexoStream.Position = 0;
                         documentoAnexo = new Byte[documentoAnexoStream.Length];
@@ -787,6 +787,12 @@ namespace SIVPP.Library.DocumentosAnexos
             if (!_documentoAnexoModificado || _documentoAnexo == null)
             {
                 return;
+            }
+
+            var extensaoVerificada = (extension.Contains(".") ? extension : "." + extension).ToLower();
+            if (extensaoVerificada != ".jpg" && extensaoVerificada != ".jpeg" && extensaoVerificada != ".pdf")
+            {
+                throw new Exception("Documento anexo em formato inválido");
             }
 
             // Change caminho relativo

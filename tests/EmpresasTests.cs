@@ -227,6 +227,8 @@ namespace SIVPP.Library.Tests
             g1.SufixoOs = "/A";
             g1.NumeroDigitosOs = 0;
             Assert.IsFalse(g1.IsValid, "0 dígitos");
+            g1.NumeroDigitosOs = -1;
+            Assert.IsFalse(g1.IsValid, "-1 dígitos");
             g1.NumeroDigitosOs = 6;
             Assert.AreEqual("OS-000006/A", g1.NumeroOs);
             Assert.IsTrue(EmpresaDadoGarraria.TrySave(ref g1, out m), m == null ? "" : m.Descricao);

@@ -860,7 +860,7 @@ namespace SIVPP.Library.Empresas.EmpresasDadosGarraria
             // The digit count itself is the number being padded. For example, prefix "OS-", 6
             // digits and suffix "/A" give "6".PadLeft(6,'0') = "000006", so the result is
             // "OS-000006/A". If the count is shorter than its own text, no padding is added.
-            _numeroOs = _prefixoOs + _numeroDigitosOs.ToString().PadLeft(_numeroDigitosOs, '0') + _sufixoOs;
+            _numeroOs = _prefixoOs + _numeroDigitosOs.ToString().PadLeft(Math.Max(_numeroDigitosOs, 0), '0') + _sufixoOs;
         }
 
         #region Métodos de Ajuda

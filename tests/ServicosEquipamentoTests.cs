@@ -59,6 +59,9 @@ namespace SIVPP.Library.Tests
             a.RecuperarNumeroEquipamentoDisponivel(empresa);
             Assert.AreEqual(letra + "00001", a.NumeroEquipamento);
             Assert.AreEqual("01", a.QtdInspecaoString);
+            // A cleared field gives 0 inspections for the rules to report, not an exception.
+            a.QtdInspecaoString = "";
+            Assert.AreEqual(0, a.QtdInspecao);
             a.QtdInspecaoString = "03";
             a.QuantidadeCompartimentos = 10;
             StringAssert.Contains("maior que 9", a.BrokenRulesCollection.ToString());
@@ -100,9 +103,13 @@ namespace SIVPP.Library.Tests
             CollectionAssert.AreEqual(new[] { "Inflamáveis", "Corrosivos" }, b.CTPPGruposList.Select(x => x.Grupo));
             Assert.AreEqual("L4BN", b.CTPPFamilia);
             Assert.AreEqual(2, EquipamentoViewListInfo.GetByOrdemServicoId(os2.Id)[0].CTPPGruposList.Count);
-            // Unmarking the certificate deletes its groups at once.
+            // Unmarking the certificate deletes its groups when the equipment is saved, not while it is edited.
             b.PossuiCTPP = false;
-            Assert.AreEqual(0, EquipamentoViewListInfo.GetByOrdemServicoId(os2.Id)[0].CTPPGruposList.Count);
+            Assert.AreEqual(2, EquipamentoViewListInfo.GetByOrdemServicoId(os2.Id)[0].CTPPGruposList.Count);
+            b = b.Save();
+            b = Equipamento.Equipamento.Get(os2.Id);
+            b.PossuiCTPP = true;
+            Assert.AreEqual(0, b.CTPPGruposList.Count);
 
             Equipamento.Equipamento.Delete(os2.Id);
             Assert.AreEqual(0, EquipamentoViewListInfo.GetByOsId(os2.Id).Count);

@@ -237,7 +237,9 @@ namespace SIVPP.Library.Equipamento
                 if (!_qtdInspecaoString.Equals(value))
                 {
                     _qtdInspecaoString = value;
-                    QtdInspecao = Convert.ToInt32(_qtdInspecaoString);
+                    int qtd;
+                    int.TryParse(_qtdInspecaoString, out qtd);
+                    QtdInspecao = qtd;
                     PropertyHasChanged("QtdInspecaoString");
                     PropertyHasChanged("QtdInspecao");
                 }
@@ -492,7 +494,6 @@ namespace SIVPP.Library.Equipamento
                     _cTPPFamilia = string.Empty;
                     _cTPPEquipamentoUf = string.Empty;
                     _cTPPEquipamentoMunicipio = string.Empty;
-                    LimparGruposDeProduto();
 
                     PropertyHasChanged("PossuiCTPP");
                     PropertyHasChanged("CTPPNumero");
@@ -1313,7 +1314,10 @@ namespace SIVPP.Library.Equipamento
         /// </summary>
         private void UpdateChildren(SqlConnection cn)
         {
-
+            if (!_possuiCTPP)
+            {
+                LimparGruposDeProduto();
+            }
         }
 
         #endregion

@@ -135,6 +135,8 @@ namespace SIVPP.Library.Tests
             Evento antigo = Evento.Get(lista[1].Id);
             antigo.DataHoraOcorrencia = new DateTime(2001, 1, 1);
             FotosDados.Ok(Evento.TrySave(ref antigo));
+            // Saved again, an event of no company keeps no company (NULL), as when it was registered.
+            Assert.AreEqual(1, EventoViewListInfo.GetCount(string.Format("Id = '{0}' AND EmpresaId IS NULL", antigo.Id)));
             Assert.AreEqual("SIVPP", EventoViewListInfo.GetById(antigo.Id)[0].NomeAplicacao);
             FotosDados.Ok(Evento.TryDelete(new DateTime(2002, 1, 1)));
             Assert.AreEqual(0, EventoViewListInfo.GetById(antigo.Id).Count);

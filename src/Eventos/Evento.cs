@@ -687,7 +687,10 @@ namespace SIVPP.Library.Eventos
 			// add parameter Id
 			cm.Parameters.AddWithValue("@Id", _id);
 			// add parameter EmpresaId
-			cm.Parameters.AddWithValue("@EmpresaId", _empresaId);
+			if (_empresaId == System.Guid.Empty)
+			{ cm.Parameters.AddWithValue("@EmpresaId", DBNull.Value); }
+			else
+			{ cm.Parameters.AddWithValue("@EmpresaId", _empresaId); }
 			// add parameter ComputadorOrigem
 			cm.Parameters.AddWithValue("@ComputadorOrigem", _computadorOrigem);
 			// add parameter DataHoraOcorrencia

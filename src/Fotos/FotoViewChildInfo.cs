@@ -116,12 +116,12 @@ namespace SIVPP.Library.Fotos
             if (!File.Exists(caminhoArquivo))
                 return null;
 
-            FileStream fs = new FileStream(caminhoArquivo, FileMode.Open, FileAccess.Read);
-            Bitmap img = new Bitmap(fs);
-
-            Byte[] imagem = ImageUtil.GetArrayFrom(img, System.Drawing.Imaging.ImageFormat.Jpeg); ;
-            fs.Close();
-            return imagem;
+            using (FileStream fs = new FileStream(caminhoArquivo, FileMode.Open, FileAccess.Read))
+            using (Bitmap img = new Bitmap(fs))
+            {
+                Byte[] imagem = ImageUtil.GetArrayFrom(img, System.Drawing.Imaging.ImageFormat.Jpeg); ;
+                return imagem;
+            }
         }
 
         private string _incluidoUsuarioNome = string.Empty;
@@ -251,11 +251,11 @@ namespace SIVPP.Library.Fotos
             byte[] imagem = null;
             try
             {
-                FileStream fs = new FileStream(caminhoArquivo, FileMode.Open, FileAccess.Read);
-                Bitmap img = new Bitmap(fs);
-
-                imagem = ImageUtil.GetArrayFrom(img, System.Drawing.Imaging.ImageFormat.Jpeg); ;
-                fs.Close();
+                using (FileStream fs = new FileStream(caminhoArquivo, FileMode.Open, FileAccess.Read))
+                using (Bitmap img = new Bitmap(fs))
+                {
+                    imagem = ImageUtil.GetArrayFrom(img, System.Drawing.Imaging.ImageFormat.Jpeg); ;
+                }
             }
             catch (ArgumentException)
             {

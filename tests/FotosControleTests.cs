@@ -180,6 +180,10 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(2, HistoricoViewListInfo.GetCount(p));
             p.Operacao = "A";
             Assert.AreEqual(b.Id, HistoricoViewListInfo.GetId(p));
+            // Extra identifiers alone make a condition of their own.
+            HistoricoPesquisa extras = HistoricoPesquisa.New(FotosDados.Grupo);
+            extras.ListaIdentificadorExtra = new System.Collections.Generic.List<Guid> { objeto };
+            Assert.AreEqual(2, HistoricoViewListInfo.GetCount(extras));
             var lido = HistoricoViewListInfo.GetByIdentificador(objeto)[0];
             Assert.AreEqual("Alteração", lido.OperacaoValor);
             Assert.AreEqual("Y", lido.ValorAtual);

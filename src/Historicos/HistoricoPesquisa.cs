@@ -268,13 +268,22 @@ namespace SIVPP.Library.Historicos
 
             if (_listaIdentificadorExtra != null && _listaIdentificadorExtra.Count > 0)
             {
+                sb.Append("(");
                 foreach (Guid g in _listaIdentificadorExtra)
                 {
                     sb.Append(string.Format("Identificador = '{0}' OR ", g));
                 }
+                if (_identificador != Guid.Empty)
+                {
+                    sb.Append(string.Format("Identificador = '{0}') AND ", _identificador));
+                }
+                else
+                {
+                    sb.Remove(sb.Length - 4, 4);
+                    sb.Append(") AND ");
+                }
             }
-
-            if (_identificador != Guid.Empty)
+            else if (_identificador != Guid.Empty)
             {
                 sb.Append(string.Format("Identificador = '{0}' AND ", _identificador));
             }

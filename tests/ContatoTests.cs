@@ -242,6 +242,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(a.Nome_RazaoSocial, pagamento.SIVPP_IndicacoesNome);
             pagamento.Situacao = "Pago";
             pagamento = pagamento.Save();
+            Assert.AreEqual(a.Nome_RazaoSocial, IndicacaoPagamento.Get(pagamento.Id).SIVPP_IndicacoesNome);
             IndicacaoPagamento outro = IndicacaoPagamento.New(pagamento.SIVPP_RecebimentosId, b.Id, 7m);
             outro.DataPagamentoString = "";
             Assert.IsFalse(outro.IsValid);

@@ -341,6 +341,8 @@ namespace SIVPP.Library.Indicacao.IndicacaoPagamento
       {
         throw new DataReaderException(ex);
       }
+
+      AtualizaNomeIndicacao();
     }
 
     /// <remarks>Método executado por ExecuteFetch de IndicacaoPagamento</remarks>

@@ -306,7 +306,8 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
 
                 if (this._complemento1.Length > 60)
                 {
-                    this._complemento2 = this._complemento1.Substring(60, 60);
+                    if (this._complemento2.Length == 0)
+                        this._complemento2 = this._complemento1.Substring(60, Math.Min(60, this._complemento1.Length - 60));
                     return this._complemento1.Substring(0, 60);
                 }
                 else
@@ -320,7 +321,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento2.Length > 60)
                 {
-                    this._complemento3 = this._complemento2.Substring(60, 60);
+                    this._complemento3 = this._complemento2.Substring(60, Math.Min(60, this._complemento2.Length - 60));
                     return this._complemento2.Substring(0, 60);
                 }
                 else
@@ -334,7 +335,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento3.Length > 60)
                 {
-                    this._complemento4 = this._complemento3.Substring(60, 60);
+                    this._complemento4 = this._complemento3.Substring(60, Math.Min(60, this._complemento3.Length - 60));
                     return this._complemento3.Substring(0, 60);
                 }
                 else
@@ -348,7 +349,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento4.Length > 60)
                 {
-                    this._complemento5 = this._complemento4.Substring(60, 60);
+                    this._complemento5 = this._complemento4.Substring(60, Math.Min(60, this._complemento4.Length - 60));
                     return this._complemento4.Substring(0, 60);
                 }
                 else
@@ -362,7 +363,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento5.Length > 60)
                 {
-                    this._complemento6 = this._complemento5.Substring(60, 60);
+                    this._complemento6 = this._complemento5.Substring(60, Math.Min(60, this._complemento5.Length - 60));
                     return this._complemento5.Substring(0, 60);
                 }
                 else
@@ -376,7 +377,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento6.Length > 60)
                 {
-                    this._complemento7 = this._complemento6.Substring(60, 60);
+                    this._complemento7 = this._complemento6.Substring(60, Math.Min(60, this._complemento6.Length - 60));
                     return this._complemento6.Substring(0, 60);
                 }
                 else
@@ -390,7 +391,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento7.Length > 60)
                 {
-                    this._complemento8 = this._complemento7.Substring(60, 60);
+                    this._complemento8 = this._complemento7.Substring(60, Math.Min(60, this._complemento7.Length - 60));
                     return this._complemento7.Substring(0, 60);
                 }
                 else
@@ -404,7 +405,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento8.Length > 60)
                 {
-                    this._complemento9 = this._complemento8.Substring(60, 60);
+                    this._complemento9 = this._complemento8.Substring(60, Math.Min(60, this._complemento8.Length - 60));
                     return this._complemento8.Substring(0, 60);
                 }
                 else
@@ -418,7 +419,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento9.Length > 60)
                 {
-                    this._complemento10 = this._complemento9.Substring(60, 60);
+                    this._complemento10 = this._complemento9.Substring(60, Math.Min(60, this._complemento9.Length - 60));
                     return this._complemento9.Substring(0, 60);
                 }
                 else
@@ -432,7 +433,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento10.Length > 60)
                 {
-                    this._complemento11 = this._complemento10.Substring(60, 60);
+                    this._complemento11 = this._complemento10.Substring(60, Math.Min(60, this._complemento10.Length - 60));
                     return this._complemento10.Substring(0, 60);
                 }
                 else
@@ -446,7 +447,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento11.Length > 60)
                 {
-                    this._complemento12 = this._complemento11.Substring(60, 60);
+                    this._complemento12 = this._complemento11.Substring(60, Math.Min(60, this._complemento11.Length - 60));
                     return this._complemento11.Substring(0, 60);
                 }
                 else
@@ -460,7 +461,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento12.Length > 60)
                 {
-                    this._complemento13 = this._complemento12.Substring(60, 60);
+                    this._complemento13 = this._complemento12.Substring(60, Math.Min(60, this._complemento12.Length - 60));
                     return this._complemento12.Substring(0, 60);
                 }
                 else
@@ -474,7 +475,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento13.Length > 60)
                 {
-                    this._complemento14 = this._complemento13.Substring(60, 60);
+                    this._complemento14 = this._complemento13.Substring(60, Math.Min(60, this._complemento13.Length - 60));
                     return this._complemento13.Substring(0, 60);
                 }
                 else
@@ -488,7 +489,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
             {
                 if (this._complemento14.Length > 60)
                 {
-                    this._complemento15 = this._complemento14.Substring(60, 60);
+                    this._complemento15 = this._complemento14.Substring(60, Math.Min(60, this._complemento14.Length - 60));
                     return this._complemento14.Substring(0, 60);
                 }
                 else

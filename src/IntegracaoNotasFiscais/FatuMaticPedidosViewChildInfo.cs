@@ -496,13 +496,14 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
                 if (_observacao1.Length > 60)
                 {
                     // Reading this property has a side effect. When the text is over 60
-                    // characters, it replaces the stored Observacao2 with characters 60 to 119 of
-                    // Observacao1, so the Observacao2 loaded from the database is lost. The order
+                    // characters and no Observacao2 was loaded, it fills Observacao2 with
+                    // characters 60 to 119 of Observacao1. A loaded Observacao2 is kept. The order
                     // of reads matters: read Observacao1 before Observacao2, or the overflow is
                     // missed. Anything past 120 characters is dropped.
-                    _observacao2 = _observacao1.Substring(60, Math.Min(60, _observacao1.Length - 60));
-                    // Only the first 60 characters go in this field. The rest has just been moved
-                    // into Observacao2.
+                    if (_observacao2.Length == 0)
+                        _observacao2 = _observacao1.Substring(60, Math.Min(60, _observacao1.Length - 60));
+                    // Only the first 60 characters go in this field. The rest is moved into
+                    // Observacao2 only when that field was empty.
                     return _observacao1.Substring(0, 60);
                 }
                 

@@ -602,15 +602,15 @@ namespace SIVPP.Library.OrdemServico.OrdemServicoItem
                 {
                     FetchObject(dr);
 
-                    // Rules are checked right after loading so that broken rules from stored data
-                    // show up at once. The discount rules check against limits that are refreshed
-                    // only in the next step.
-                    ValidationRules.CheckRules();
-
                     // This reloads the maximum discount limits from the current service catalogue,
                     // so a loaded item is validated against today's limits rather than the stored
                     // DescontoMaximo.
                     FetchChildren(dr);
+
+                    // Rules are checked right after loading so that broken rules from stored data
+                    // show up at once. The discount rules check against the limits refreshed in
+                    // the previous step.
+                    ValidationRules.CheckRules();
                 }
             }
         }
@@ -701,9 +701,9 @@ namespace SIVPP.Library.OrdemServico.OrdemServicoItem
             cm.Parameters.AddWithValue("@TipoServico", _tipoServico);
             cm.Parameters.AddWithValue("@SIVPP_ServicosId", _sIVPP_ServicosId);
             cm.Parameters.AddWithValue("@Valor", _valor);
-            // Only a positive cash discount triggers the conversion. With zero, the stored
-            // Desconto percentage and the current net value are saved as they are.
-            if (DescontoReais > 0)
+            // Only a positive cash discount on a nonzero price triggers the conversion. Otherwise
+            // the stored Desconto percentage and the current net value are saved as they are.
+            if (DescontoReais > 0 && Valor != 0)
             {
                 // A cash discount takes precedence over the percentage one. It is turned into a
                 // percentage of Valor so that only a percentage is stored. For example,
@@ -782,7 +782,7 @@ namespace SIVPP.Library.OrdemServico.OrdemServicoItem
             cm.Parameters.AddWithValue("@TipoServico", _tipoServico);
             cm.Parameters.AddWithValue("@SIVPP_ServicosId", _sIVPP_ServicosId);
             cm.Parameters.AddWithValue("@Valor", _valor);
-            if (DescontoReais > 0)
+            if (DescontoReais > 0 && Valor != 0)
             {
                 // This repeats the insert rule so that an update stores the same percentage and
                 // net value. For example, R$ 30 on Valor 120 gives 25% and a net value of 90.00.

@@ -98,6 +98,8 @@ namespace SIVPP.Library.Tests
 
             Assert.AreEqual(2, OrdemServicoViewListInfo.GetByEmpresaId(empresa).Count);
             Assert.AreEqual(b.Id, OrdemServicoViewListInfo.GetAbertaByPlacaChassi(empresa, "XYZ9876", "").Single().Id);
+            NovaOs(NovaEmpresa(true), contratante, "OUT1234");
+            Assert.AreEqual(2, OrdemServicoViewListInfo.GetAbertaByPlacaChassi(empresa, "", "").Count, "só as abertas da empresa");
             OrdemServicoViewListInfo lista;
             Assert.IsTrue(OrdemServicoViewListInfo.TryGetPorNumeroOs("OS00001-A", out lista).Sucesso);
             Assert.IsTrue(lista.Any(x => x.Id == a.Id));

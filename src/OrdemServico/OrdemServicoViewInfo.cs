@@ -824,14 +824,14 @@ namespace SIVPP.Library.OrdemServico
 
         public static OrdemServicoViewListInfo GetAbertaByPlacaChassi(Guid empresaId, string placa, string chassi)
         {
-            string filter = "Situacao = 'A' ";
+            string filter = OtimizaCsla.FilterParser.Format("Situacao = 'A' AND Principal_EmpresasId = '{0}' ", empresaId);
             if (!string.IsNullOrEmpty(MaskedString.RemoveMask(placa)))
             {
-                filter += OtimizaCsla.FilterParser.Format("AND Principal_EmpresasId = '{0}' and Placa = '{1}'", empresaId, placa);
+                filter += OtimizaCsla.FilterParser.Format("and Placa = '{0}'", placa);
             }
             else if (!string.IsNullOrEmpty(chassi))
             {
-                filter += OtimizaCsla.FilterParser.Format("AND Principal_EmpresasId = '{0}' and Chassi = '{1}'", empresaId, chassi);
+                filter += OtimizaCsla.FilterParser.Format("and Chassi = '{0}'", chassi);
             }
 
             return Get(filter);

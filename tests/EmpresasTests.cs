@@ -303,6 +303,7 @@ namespace SIVPP.Library.Tests
                 Parametro p1 = Parametro.New(e1), p2 = Parametro.New(e2);
                 StringAssert.StartsWith("01 Inspecao {OSItem.TipoServico}", p1.DescricaoPadraoNfse);
                 p1.NotaFiscalTipoEmissao = ParametroListValue.GetCodigo(ParametrosTipos.NO);
+                p1.AtualizarLogoMarca(null);
                 p1.AtualizarLogoMarca(new byte[] { 1, 2, 3 });
                 p2.FraseCippRetido = "Retido";
                 Ok(Parametro.TrySave(ref p1));
@@ -330,6 +331,7 @@ namespace SIVPP.Library.Tests
 
                 Parametro.Delete(p1.Id);
                 Assert.AreEqual(0, ParametroViewListInfo.GetByEmpresaId(e1).Count);
+                Assert.AreEqual(p2.Id, Parametro.Parametros.Id, "a exclusão não troca a instância");
             }
             finally
             {

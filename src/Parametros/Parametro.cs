@@ -166,7 +166,7 @@ namespace SIVPP.Library.Parametros
                 // For arrays, Equals compares references. Assigning a new array with identical
                 // bytes still marks the object as changed, while changing the current array in
                 // place does not.
-                if (!_logomarca.Equals(value))
+                if (!Equals(_logomarca, value))
                 {
                     _logomarca = value;
                     PropertyHasChanged("Logomarca");
@@ -1235,10 +1235,16 @@ namespace SIVPP.Library.Parametros
         /// <returns>O objeto salvo.</returns>
         public override Parametro Save()
         {
-            // The value returned by the base save replaces the cached company instance, so every
-            // later read of Parametros sees the saved copy rather than the pre-save object.
-            _parametros = base.Save();
-            return _parametros;
+            // Unless the object was deleted, the value returned by the base save replaces the
+            // cached company instance, so every later read of Parametros sees the saved copy
+            // rather than the pre-save object.
+            bool excluido = IsDeleted;
+            var salvo = base.Save();
+            if (!excluido)
+                _parametros = salvo;
+            else if (_parametros != null && _parametros.Id == _id)
+                _parametros = null;
+            return salvo;
         }
         #endregion
 

@@ -174,6 +174,7 @@ using OtimizaCoreSF;
             get { return _notificarOsAVencer; }
             set
             {
+                if (value == null) { value = string.Empty; }
                 if (!_notificarOsAVencer.Equals(value))
                 {
                     _notificarOsAVencer = value;

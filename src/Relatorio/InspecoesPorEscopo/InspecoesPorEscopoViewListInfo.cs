@@ -141,7 +141,7 @@ namespace SIVPP.Library.Relatorio.InspecoesPorEscopo
       if (criteria.RowEnd > 0)
       {
         if (criteria.RetrieveTotalRowCount == true)
-          _totalRowCount = GetCount(criteria.Filter);
+          _totalRowCount = Count;
       }
       else
         _totalRowCount = Count;

@@ -1219,8 +1219,11 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas
                     this._proprietarioMatrizFilial = proprietario.MatrizFilial;
                     this._proprietarioMunicipio = proprietario.Municipio;
                     // The IBGE municipality code comes from the fiscal record, not from the
-                    // contact. It is read whenever the contact was found.
-                    this._proprietarioMunicipioCodigo = proprietarioDadoFiscal.MunicipioCodigoIBGE;
+                    // contact. It is read only when that fiscal record was found.
+                    if (proprietarioDadoFiscal != null)
+                    {
+                        this._proprietarioMunicipioCodigo = proprietarioDadoFiscal.MunicipioCodigoIBGE;
+                    }
                     this._proprietarioNomeFantasia = proprietario.NomeFantasia;
                     this._proprietarioNomeRazaoSocial = proprietario.NomeRazaoSocial;
                     this._proprietarioNomeReferencia = proprietario.NomeReferencia;
@@ -1279,7 +1282,10 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas
                     // The municipality code and the IR, ISS and PCC retention flags are read from
                     // the fiscal record, while every other contratante field comes from the
                     // contact.
-                    this._contratanteMunicipioCodigo = contratanteDadoFiscal.MunicipioCodigoIBGE;
+                    if (contratanteDadoFiscal != null)
+                    {
+                        this._contratanteMunicipioCodigo = contratanteDadoFiscal.MunicipioCodigoIBGE;
+                    }
                     this._contratanteNomeFantasia = contratante.NomeFantasia;
                     this._contratanteNomeRazaoSocial = contratante.NomeRazaoSocial;
                     this._contratanteNomeReferencia = contratante.NomeReferencia;
@@ -1288,9 +1294,12 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas
                     this._contratanteObservacoes = contratante.Observacoes;
                     this._contratanteRadio = contratante.Radio;
                     this._contratanteRadioCobranca = contratante.RadioCobranca;
-                    this._contratanteRetemIR = contratanteDadoFiscal.RetemIR;
-                    this._contratanteRetemISS = contratanteDadoFiscal.RetemISS;
-                    this._contratanteRetemPCC = contratanteDadoFiscal.RetemPCC;
+                    if (contratanteDadoFiscal != null)
+                    {
+                        this._contratanteRetemIR = contratanteDadoFiscal.RetemIR;
+                        this._contratanteRetemISS = contratanteDadoFiscal.RetemISS;
+                        this._contratanteRetemPCC = contratanteDadoFiscal.RetemPCC;
+                    }
                     this._contratanteSite = contratante.Site;
                     this._contratanteSituacao = contratante.Situacao;
                     this._contratanteTelefone1 = contratante.Telefone1;
@@ -1347,7 +1356,10 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas
                     this._condutorMunicipio = condutor.Municipio;
                     // As with the other parties, the municipality code comes from the fiscal
                     // record looked up by the same condutor id.
-                    this._condutorMunicipioCodigo = condutorDadoFiscal.MunicipioCodigoIBGE;
+                    if (condutorDadoFiscal != null)
+                    {
+                        this._condutorMunicipioCodigo = condutorDadoFiscal.MunicipioCodigoIBGE;
+                    }
                     this._condutorNomeFantasia = condutor.NomeFantasia;
                     this._condutorNomeRazaoSocial = condutor.NomeRazaoSocial;
                     this._condutorNomeReferencia = condutor.NomeReferencia;

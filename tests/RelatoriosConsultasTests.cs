@@ -146,8 +146,8 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(tipo, InspecoesVencerViewListInfo.GetTipoServico(p));
             Assert.AreEqual("VEN0002", InspecoesVencerViewListInfo.GetByTipoServico(tipo).Single().Placa);
 
-            p.Vencimento = "março";
-            Assert.Throws<FormatException>(() => InspecoesVencerViewListInfo.Get(p));
+            p.Vencimento = "março"; // not a date: no condition, as with the other dates
+            Assert.AreEqual("VEN0002", InspecoesVencerViewListInfo.Get(p).Single().Placa);
         }
 
         [Test]

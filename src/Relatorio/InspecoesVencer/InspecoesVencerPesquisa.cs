@@ -489,14 +489,15 @@ namespace SIVPP.Library.Relatorio.InspecoesVencer
                     sb.Append(string.Format("VencimentoCIV <= '{0}' AND ", date.ToString("s")));
             }
 
-            if (!string.IsNullOrEmpty(_vencimento))
+            DateTime dataVencimento;
+            if (!string.IsNullOrEmpty(_vencimento) && DateTime.TryParse(_vencimento, out dataVencimento))
             {
-                DateTime date = DateTime.Parse(_vencimento);
+                DateTime date = dataVencimento;
                 int days = DateTime.DaysInMonth(date.Year, date.Month);
 
                 sb.Append(string.Format("((VencimentoCIV >= '{0}' AND VencimentoCIV <= '{1}') OR (VencimentoCIPP >= '{0}' AND VencimentoCIPP <= '{1}')) AND ",
                     new DateTime(date.Year, date.Month, 1).ToString("s"),
-                    new DateTime(date.Year, date.Month, days).ToString("s")));
+                    new DateTime(date.Year, date.Month, days).AddDays(1).AddMilliseconds(-1).ToString("s")));
             }
 
             if (_inspetorId != Guid.Empty)

@@ -53,6 +53,11 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(string.Format(MensagemRestricao.IX_SIVPP_Relatorios_Nome_TipoRelatorio, nome + "a", "CP"), ex.Message);
             Novo(nome + "a", "CV", 9);
 
+            Rel c = Rel.Get(Novo(nome + "c", "CV", null).Id); // saved with no content
+            Assert.IsNull(c.Binario);
+            c.Binario = new byte[] { 5 };
+            Rel.Delete(c.Id);
+
             Rel.Delete(a.Id); Rel.Delete(b.Id);
             pesquisa.Nome = nome;
             Assert.AreEqual(1, RelLista.GetCount(pesquisa));

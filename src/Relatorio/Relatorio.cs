@@ -116,9 +116,8 @@ namespace SIVPP.Library.Relatorio
             set
             {
                 // Equals on an array compares references, so a new array with the same bytes still
-                // marks the object dirty. Assigning null here makes the next set throw a
-                // NullReferenceException.
-                if (!_binario.Equals(value))
+                // marks the object dirty. A null on either side is compared without throwing.
+                if (!object.Equals(_binario, value))
                 {
                     _binario = value;
                     PropertyHasChanged("Binario");
@@ -260,9 +259,8 @@ namespace SIVPP.Library.Relatorio
                 _tipoRelatorio = dr.GetString("TipoRelatorio");
                 _nome = dr.GetString("Nome");
                 _descricao = dr.GetString("Descricao");
-                // This is a plain cast with no null check. A NULL Binario column makes the cast
-                // fail, and the failure is wrapped as DataReaderException.
-                _binario = (Byte[])dr["Binario"];
+                // A NULL Binario column is loaded as a null array.
+                _binario = dr["Binario"] as Byte[];
                 _situacao = dr.GetBoolean("Situacao");
             }
             catch (Exception ex)

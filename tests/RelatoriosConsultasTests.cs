@@ -224,6 +224,8 @@ namespace SIVPP.Library.Tests
             RelatorioQtdMes.Get(new DateTime(2024, 5, 1), new DateTime(2024, 6, 30));
             var meus = RelatorioQtdMes.ListaRelatorioQtdMes.Where(x => x.Descricao == desc).ToList();
             Assert.AreEqual(new[] { "5 Aprovada 2", "6 Reprovada 1" }, meus.Select(x => x.Mes + " " + x.Situacao + " " + x.Total));
+            RelatorioQtdMes.Get(new DateTime(2024, 5, 1), new DateTime(2024, 6, 30)); // a second fetch replaces the rows
+            Assert.AreEqual(2, RelatorioQtdMes.ListaRelatorioQtdMes.Count(x => x.Descricao == desc));
 
             string xsd = Path.Combine(Path.GetTempPath(), D.TesteUnico("mes") + ".xsd");
             var ds = RelatorioQtdMes.SaveXmlSchema(xsd);

@@ -149,11 +149,13 @@ namespace SIVPP.Library.RelatoriosMensal
 
                 using (SafeDataReader dr = new SafeDataReader(cm.ExecuteReader()))
                 {
+                    List<RelatorioQtdMes> lista = new List<RelatorioQtdMes>();
                     while (dr.Read())
                     {
                         FetchObject(dr);
-                        _listaRelatorioQtdMes.Add(New(Mes, Descricao, Total, Situacao));
+                        lista.Add(New(Mes, Descricao, Total, Situacao));
                     }
+                    _listaRelatorioQtdMes = lista;
                     FetchChildren(dr);
                 }
             }

@@ -40,6 +40,9 @@ namespace SIVPP.Library.Tests
 
             // An order that does not exist leaves every field at its default.
             Assert.AreEqual("", Linha(Esquema(CippFrente.GetCippFrente(Guid.NewGuid())), "Cipp")["Campo33NumeroCipp"]);
+            // An order with no CIPP item still gets the Portaria 397 table.
+            Guid semCipp = D.Os(D.Empresa(), D.Numero(), new DateTime(2024, 5, 10), D.Contato("Sem CIPP"), "SCP0001");
+            Assert.AreEqual(1, Esquema(CippFrente.GetCippFrente(semCipp)).Tables["Cipp_Portaria397"].Rows.Count);
         }
 
         [Test]

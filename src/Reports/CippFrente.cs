@@ -984,8 +984,8 @@ namespace SIVPP.Library.Reports
             DataSet ds = new DataSet("CippDataSet");
 
             oda.Fill(ds, "Cipp", this);
-            oda.Fill(ds, "Cipp_Portaria397", _cipp_Portaria397);
-            oda.Fill(ds, "FotosCipp", _fotosGarrariaList);
+            oda.Fill(ds, "Cipp_Portaria397", _cipp_Portaria397 ?? CippFrente_Portaria397.GetCippFrente(Guid.Empty));
+            oda.Fill(ds, "FotosCipp", _fotosGarrariaList ?? FotoViewListInfo.Get("SIVPP_InspecaoId is null"));
 
             return ds;
         }

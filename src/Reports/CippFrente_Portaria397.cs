@@ -1164,12 +1164,12 @@ namespace SIVPP.Library.Reports
 
         /// <summary>
         /// Copies the first p manual photos into the fixed image columns in list order. A count
-        /// above six matches no case, so all six stay null. Counts below six leave the remaining
-        /// columns null.
+        /// above six fills the six columns from the first six photos. Counts below six leave the
+        /// remaining columns null.
         /// </summary>
         private void RecuperarFotos(int p)
         {
-            switch (p)
+            switch (Math.Min(p, 6))
             {
                 case 1:
                     _foto1 = _listaFotosManualCipp[0].Imagem;

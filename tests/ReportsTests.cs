@@ -136,6 +136,10 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(new object[] { os.Numero, "Transportadora Relatório", "VW/Constellation", "Obs " + os.NumeroCiv, "Carimbo CIV", "Carimbo Inspetor Relatório" },
                 new[] { r["OrdemServicoNumero"], r["ProprietarioNomeRazaosocial"], r["CaracteristicaMarcaModeloCRLV"], r["CivObservacao"], r["OrgaoCarimbo"], r["CivInspetorCarimbo"] });
             Assert.AreEqual(1, ds.Tables["FotosCIV"].Rows.Count);
+
+            // An order with no CIV item gives a certificate with no CIV data.
+            Guid semCiv = D.Os(D.Empresa(), D.Numero(), new DateTime(2024, 5, 10), D.Contato("Sem CIV"), "SCV0001");
+            Assert.AreEqual("", Civ.GetCiv(semCiv).OrdemServicoNumero);
         }
 
         [Test]

@@ -271,7 +271,7 @@ namespace SIVPP.Library.Reports
             if (osItemList.Count > 0)
             {
                 // Picks the first item whose type is exactly "CIV"; later CIV items are ignored.
-                // If none matches, osItem stays null and the inspection lookup below throws.
+                // If none matches, osItem stays null and the inspection lookup below is skipped.
                 foreach (OrdemServicoItemViewChildInfo item in osItemList)
                 {
                     if (item.TipoServico == "CIV")
@@ -424,10 +424,20 @@ namespace SIVPP.Library.Reports
             // The latest valid inspection is tried first for the CIV service item; only when that
             // yields nothing is the latest inspection of any state used. Both lookups key on
             // osItem, so the order must have an item whose TipoServico is exactly "CIV".
+            if (osItem == null)
+            {
+                _fotoList = FotoViewListInfo.Get("SIVPP_InspecaoId IS NULL");
+                return;
+            }
             InspecoesViewListInfo.TryObterUltimaInspecaoValida(osItem.Id, osItem.TipoServico, out inspecaoInfoList);
             if (inspecaoInfoList.Count == 0)
             {
                 InspecoesViewListInfo.TryObterUltimaInspecao(osItem.Id, out inspecaoInfoList);
+            }
+            if (inspecaoInfoList == null || inspecaoInfoList.Count == 0)
+            {
+                _fotoList = FotoViewListInfo.Get("SIVPP_InspecaoId IS NULL");
+                return;
             }
             
             // Photos are taken from the chosen inspection's first row, newest display change
@@ -462,8 +472,8 @@ namespace SIVPP.Library.Reports
                     }
                 }
 
-                // Index 0 is read without a count check, so a CIV record whose order has no
-                // vehicle row throws here instead of returning a partial report.
+                // Index 0 is read without a count check: FK_SIVPP_CIV_SIVPP_Veiculos gives every
+                // CIV record's order a vehicle row.
                 VeiculoViewChildInfo veiInfo = VeiculoViewListInfo.GetByOrdemServicoId(civInfo.SIVPP_OrdensServicoId)[0];
 
                 ContatoViewListInfo contatoList = ContatoViewListInfo.GetById(civInfo.Principal_ContatosProprietarioId);

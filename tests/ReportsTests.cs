@@ -95,6 +95,8 @@ namespace SIVPP.Library.Tests
             var meus = rel.ListaItem.Where(x => os.Servicos.Contains(x.NomeServico)).ToList();
             CollectionAssert.AreEquivalent(new[] { 270m, 150m }, meus.Select(x => x.Valor));
 
+            p.DataAberturaAte = ""; // no end date: the totaliser runs from the start date to now
+            Assert.IsTrue(OrdemServicoItemRel.GetOrdemServico(p).ListaItem.Any(x => os.Servicos.Contains(x.NomeServico)));
             p.DataAberturaDe = ""; // no start date: the totaliser covers just the current moment
             Assert.IsFalse(OrdemServicoItemRel.GetOrdemServico(p).ListaItem.Any(x => os.Servicos.Contains(x.NomeServico)));
         }

@@ -134,11 +134,12 @@ namespace SIVPP.Library.Reports
 
                 // The Now defaults are overwritten anyway: TryParse sets the out value to
                 // DateTime.MinValue when parsing fails, which is why the check below compares
-                // against MinValue.
+                // against MinValue. An unparsed end date is set back to the current moment.
                 DateTime data = Otimiza.InternalDateTime.Now, dataTe = Otimiza.InternalDateTime.Now;
 
                 DateTime.TryParse(pesquisar.DataAberturaDe, out data);
-                DateTime.TryParse(pesquisar.DataAberturaAte, out dataTe);
+                if (!DateTime.TryParse(pesquisar.DataAberturaAte, out dataTe))
+                { dataTe = Otimiza.InternalDateTime.Now; }
 
                 // Without an opening start date the totaliser falls back to the current moment for
                 // both ends.

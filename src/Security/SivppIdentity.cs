@@ -33,6 +33,7 @@ namespace SIVPP.Library.Security
         }
         private static string _modulo = string.Empty;
         private static string _empresa = string.Empty;
+        private static readonly object _loginLock = new object();
         
         public string TipoLoginWeb
         {
@@ -85,9 +86,12 @@ namespace SIVPP.Library.Security
         #region Factory Methods
         public static SivppIdentity GetIdentity(string empresa, string username, string password, string modulo)
         {
-            Modulo = modulo;
-            Empresa = empresa;
-            return DataPortal.Fetch<SivppIdentity>(new PrincipalLibrary.Security.PrincipalIdentity.Criteria(username, password, false));
+            lock (_loginLock)
+            {
+                Modulo = modulo;
+                Empresa = empresa;
+                return DataPortal.Fetch<SivppIdentity>(new PrincipalLibrary.Security.PrincipalIdentity.Criteria(username, password, false));
+            }
         }
 
         public static SivppIdentity UnautheticatedIdentity()

@@ -44,6 +44,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(a.Id, AreasViewListInfo.GetByName(nome + " A")[0].Id);
             Assert.AreEqual(b.Id, AreasViewListInfo.GetId(string.Format("NomeArea = '{0} B'", nome)));
             Assert.AreEqual(12.5m, AreasViewListInfo.GetById(b.Id)[0].TamanhoMaximoPastaVideos);
+            Assert.That(AreasViewListInfo.Get(null).Select(x => x.Id), Does.Contain(a.Id).And.Contain(b.Id));
             CollectionAssert.AreEqual(new[] { a.Id, b.Id }, AreasViewListInfo.GetAtivasPorEmpresaId(Empresa).Select(x => x.Id).Where(new[] { a.Id, b.Id }.Contains), "ordenadas pelo nome");
 
             b = Area.Get(b.Id);

@@ -164,7 +164,7 @@ namespace SIVPP.Library.Areas
         private void ExecuteFetch(SqlConnection cn, FilterCriteria criteria)
         {
             string filter = string.Empty;
-            if (criteria.Filter != string.Empty)
+            if (!string.IsNullOrEmpty(criteria.Filter))
             {
                 filter = " WHERE " + criteria.Filter;
             }

@@ -94,6 +94,10 @@ namespace SIVPP.Library.Tests
 
                 b = NovoCipp(12, p, out ib);
                 Assert.AreEqual(b.DataInspecao.AddMonths(6).Date, b.DataVencimento.Date);
+                DateTime inspecaoB = b.DataInspecao;
+                b.DataInspecaoString = inspecaoB.AddYears(-3).ToShortDateString();
+                Assert.AreEqual(inspecaoB.AddYears(-3).AddMonths(12).Date, b.DataVencimento.Date, "tanque de 9 anos na data digitada");
+                b.DataInspecao = inspecaoB;
                 b.NumeroCIPP = p + "1";
                 StringAssert.Contains("não existe ou já foi utilizado", b.BrokenRulesCollection.ToString());
                 b.ObterNumeroCIPPDisponivel();

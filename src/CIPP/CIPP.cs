@@ -336,6 +336,7 @@ namespace SIVPP.Library.CIPP
                 if (!_dataInspecao.Equals(value))
                 {
                     _dataInspecao.Text = value;
+                    CalcularDataVencimento();
                     PropertyHasChanged("DataInspecaoString");
                 }
             }

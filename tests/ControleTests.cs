@@ -176,6 +176,10 @@ namespace SIVPP.Library.Tests
                 pesquisa.Estado = string.Empty;
                 Assert.AreEqual(new[] { "Disponivel 1-1", "Utilizado 2-2", "Disponivel 3-5" },
                     ControleFilmeViewListInfo.GetConsultaProcessada(pesquisa).Select(f => f.EstadoString + " " + f.NumeroPoseInicial + "-" + f.NumeroPoseFinal).ToArray());
+                // A search with no filter at all lists every film.
+                ControleFilmePesquisa semFiltro = ControleFilmePesquisa.New();
+                semFiltro.Estado = string.Empty;
+                Assert.AreEqual(3, ControleFilmeViewListInfo.GetConsultaProcessada(semFiltro).Count(f => f.NumeroInicial == filme));
 
                 seq.NumeroPoses = 32;
                 Assert.AreEqual(string.Format(MensagemErro.ExcessoNumeroFilme, filme, 5, 1),

@@ -320,7 +320,7 @@ namespace SIVPP.Library.Controle.ControleFilme
 
             ControleFilmeViewListInfo lista = null;
 
-            lista = ControleFilmeViewListInfo.Get(filter + " order by Numero, NumeroPoses ASC");
+            lista = ControleFilmeViewListInfo.Get(filter, "Numero, NumeroPoses ASC");
 
 
             //Captura dos Intervalos

@@ -217,6 +217,11 @@ namespace SIVPP.Library.Tests
                 usado.Save();
                 Assert.AreEqual(0, ControleLacreViewListInfo.GetByNumeroLacreDisponivel(inicial.ToString()).Count);
                 Assert.AreEqual((inicial + 1).ToString(), ControleLacreViewListInfo.ObterProximoLacreDisponivel()[0].Numero);
+                // A search with no filter at all lists every seal.
+                ControleLacrePesquisa semFiltro = ControleLacrePesquisa.New();
+                semFiltro.Estado = string.Empty;
+                Assert.AreEqual(new[] { "Utilizado", "Disponivel" },
+                    ControleLacreViewListInfo.GetConsultaProcessada(semFiltro).Where(f => f.NumeroInicial == inicial.ToString() || f.NumeroInicial == (inicial + 1).ToString()).Select(f => f.EstadoString).ToArray());
 
                 seq.LacreInicial = inicial + 2;
                 seq.LacreFinal = inicial + 3;

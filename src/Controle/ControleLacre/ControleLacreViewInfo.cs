@@ -541,7 +541,7 @@ namespace SIVPP.Library.Controle.ControleLacre
 
 			ControleLacreViewListInfo listaLacres = null;
 
-			listaLacres = ControleLacreViewListInfo.Get(filter + " order by NumeroSequencial ASC");
+			listaLacres = ControleLacreViewListInfo.Get(filter, "NumeroSequencial ASC");
 
 			int numeroInicial = 0;
 			ControleLacreViewChildInfo lacreAnterior = null;

@@ -82,6 +82,11 @@ namespace SIVPP.Library.Tests
             pesquisa.Numero = "RNC-" + p;
             Assert.AreEqual(rnc.Id, DadoRncCippViewListInfo.GetId(pesquisa));
             Assert.AreEqual(1, DadoRncCippViewListInfo.GetCount(pesquisa));
+            // Changing only the inspection is saved.
+            Guid outra = InspecoesTests.NovaInspecao().Id;
+            lido.InspecaoId = outra;
+            lido = lido.Save();
+            Assert.AreEqual(outra, DadoRncCipp.Get(rnc.Id).InspecaoId);
 
             // The report cannot go while it has non-conformities; without them it can.
             var ex = Assert.Throws<DatabaseValidationException>(() => DadoRncCipp.Delete(rnc.Id));

@@ -344,10 +344,6 @@ namespace SIVPP.Library.DadoRNC.DadoRncCipp
             }
         }
 
-        /// <summary>
-        /// Changing InspecaoId raises no notification and does not mark the object dirty. On its
-        /// own it does not trigger an update of the row.
-        /// </summary>
         [NotNotifyPropertyChange]
         public Guid InspecaoId
         {
@@ -357,6 +353,7 @@ namespace SIVPP.Library.DadoRNC.DadoRncCipp
                 if (!this._inspecaoId.Equals(value))
                 {
                     this._inspecaoId = value;
+                    this.PropertyHasChanged("InspecaoId");
                 }
             }
         }

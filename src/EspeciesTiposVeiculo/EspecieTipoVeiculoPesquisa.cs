@@ -63,6 +63,7 @@ namespace SIVPP.Library.EspeciesTiposVeiculo
             get { return _ativo; }
             set
             {
+                if (value == null) value = string.Empty;
                 if (!_ativo.Equals(value))
                 {
                     _ativo = value;

@@ -149,7 +149,7 @@ namespace SIVPP.Library.Relatorio.InspecoesVencer
                 else
                 {
                     sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_InspecoesVencer_View WITH (NOLOCK) {1}) " +
-                        "as Result WHERE Row >= {2} AND Row <= {3}",
+                        "as Result WHERE Row >= {2} AND Row <= {3} ORDER BY Row",
                         sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }

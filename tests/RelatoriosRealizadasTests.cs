@@ -45,6 +45,8 @@ namespace SIVPP.Library.Tests
 
             p.Situacao = ""; p.DataAberturaDe = "nunca"; // not a date: no condition
             Assert.AreEqual(3, InspecoesRealizadasListInfo.GetCount(p.GetFilter()));
+            p.VerificadorTela = "S"; p.DataVencimentoDe = "2025-01-01"; // no end date: open at the top
+            Assert.AreEqual(2, InspecoesRealizadasListInfo.GetCount(p.GetFilter()));
         }
     }
 }

@@ -707,7 +707,8 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas {
 
             // This expiry range is used only when VerificadorTela is filled in. Which expiry
             // column it applies to depends on the service type. The condition is added only when
-            // the From date parses; the Ate date supplies the end of day as 23:59:59.
+            // the From date parses; the Ate date supplies the end of day as 23:59:59, and an empty
+            // or unparsable Ate date leaves the range open at the top.
             if (!String.IsNullOrEmpty(_verificadorTela)) {
                 // With no service type chosen, a row matches if either its CIV or its CIPP expiry
                 // falls in the range. The parentheses keep the OR from mixing with the surrounding
@@ -721,7 +722,7 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas {
 
                     if (vDe != DateTime.MinValue) {
                         sb.Append(String.Format("(VencimentoCiv >= '{0}' AND VencimentoCiv <= '{1}' or VencimentoCipp >= '{0}' AND VencimentoCipp <= '{1}') AND ",
-                            vDe.ToString("s"), vAte.AddDays(1).AddSeconds(-1).ToString("s")));
+                            vDe.ToString("s"), (vAte == DateTime.MinValue ? DateTime.MaxValue : vAte.AddDays(1).AddSeconds(-1)).ToString("s")));
                     }
 
                 } else if (_tipoServico.Equals("CIPP")) {
@@ -733,7 +734,7 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas {
 
                     if (vCipDe != DateTime.MinValue) {
                         sb.Append(String.Format("VencimentoCipp >= '{0}' AND VencimentoCipp <= '{1}' AND ",
-                            vCipDe.ToString("s"), vCipAte.AddDays(1).AddSeconds(-1).ToString("s")));
+                            vCipDe.ToString("s"), (vCipAte == DateTime.MinValue ? DateTime.MaxValue : vCipAte.AddDays(1).AddSeconds(-1)).ToString("s")));
                     }
                 } else {
                     DateTime vCivDe = DateTime.MinValue;
@@ -744,7 +745,7 @@ namespace SIVPP.Library.Relatorio.InspecoesRealizadas {
 
                     if (vCivDe != DateTime.MinValue) {
                         sb.Append(String.Format("VencimentoCiv >= '{0}' AND VencimentoCiv <= '{1}' AND ",
-                            vCivDe.ToString("s"), vCivAte.AddDays(1).AddSeconds(-1).ToString("s")));
+                            vCivDe.ToString("s"), (vCivAte == DateTime.MinValue ? DateTime.MaxValue : vCivAte.AddDays(1).AddSeconds(-1)).ToString("s")));
                     }
                 }
             }

@@ -872,10 +872,9 @@ namespace SIVPP.Library.Servico
               using (var dr = new SafeDataReader(cm.ExecuteReader()))
               {
                   FetchObject(dr);
-                  // Rules are checked after the scalar fields are loaded and before the child
-                  // lists are read.
-                  ValidationRules.CheckRules();
+                  // Rules are checked after the scalar fields and the child lists are loaded.
                   FetchChildren(dr);
+                  ValidationRules.CheckRules();
               }
           }
       }

@@ -874,11 +874,11 @@ namespace SIVPP.Library.Reports
 
         /// <summary>
         /// This copies up to the first six manual photos into Foto1 to Foto6 according to the count
-        /// given. Any count outside 0 to 6 leaves all photo slots null.
+        /// given. A count above 6 fills the six slots from the first six photos.
         /// </summary>
         private void RecuperarFotos(int p)
         {
-            switch (p)
+            switch (Math.Min(p, 6))
             {
                 case 0:
                     break;

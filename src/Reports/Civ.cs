@@ -455,9 +455,7 @@ namespace SIVPP.Library.Reports
                 _listaFotosCiv = FotoManualList.Get(civInfo.Id, true);
                 if (_listaFotosCiv.Count > 0)
                 {
-                    // Only the first six manual photos reach the report. Counts above six match no
-                    // case in RecuperarFotos and leave every slot empty, so the default-location
-                    // photo below is then the only one shown.
+                    // Only the first six manual photos reach the report.
                     RecuperarFotos(_listaFotosCiv.Count);
                 }
                 // This runs after RecuperarFotos, so a stored photo tagged with the default CIV
@@ -586,11 +584,11 @@ namespace SIVPP.Library.Reports
 
         /// <summary>
         /// Copies the first p manual photos into Foto1..Foto6 in list order. p must not exceed the
-        /// list's count; values outside 1 to 6 assign nothing, and slots past p stay null.
+        /// list's count; a p above 6 fills the six slots from the first six, and slots past p stay null.
         /// </summary>
         private void RecuperarFotos(int p)
         {
-            switch (p)
+            switch (Math.Min(p, 6))
             {
                 case 1: _foto1 = _listaFotosCiv[0].Imagem;
                     break;

@@ -4976,11 +4976,11 @@ namespace SIVPP.Library.Reports
 
         /// <summary>
         /// Same as the CIV version. The count passed in is the list's own Count, so every index
-        /// read exists. With more than six photos, none of the fixed fields is set.
+        /// read exists. With more than six photos, the fixed fields take the first six.
         /// </summary>
         private void RecuperarFotosCipp(int p)
         {
-            switch (p)
+            switch (Math.Min(p, 6))
             {
                 case 1:
                     _osCippFoto1 = _listaFotosCipp[0].Imagem;

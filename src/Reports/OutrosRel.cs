@@ -4918,12 +4918,12 @@ namespace SIVPP.Library.Reports
         }
 
         /// <summary>
-        /// Copies the first p CIPP photos into the six fixed slots. A count above 6 matches no case
-        /// and leaves every slot null. p is passed as the list's own Count.
+        /// Copies the first p CIPP photos into the six fixed slots. A count above 6 fills the six
+        /// slots from the first six photos. p is passed as the list's own Count.
         /// </summary>
         private void RecuperarFotosCipp(int p)
         {
-            switch (p)
+            switch (Math.Min(p, 6))
             {
                 case(0):
                     break;

@@ -267,6 +267,11 @@ namespace SIVPP.Library.Tests
                 Assert.AreEqual(letra + "00002", ControleNumeroEquipamentoViewListInfo.GetProximoNumeroByEmpresaId(Empresa)
                     .First(x => x.LetraInicial == letra).Numero);
                 Assert.AreEqual(1, ControleNumeroEquipamentoViewListInfo.GetDisponiveisByNumeroSequencial(Empresa, 3).Count(x => x.LetraInicial == letra));
+                // A search with no filter at all lists every number.
+                ControleNumeroEquipamentoPesquisa semFiltro = ControleNumeroEquipamentoPesquisa.New();
+                semFiltro.Estado = string.Empty;
+                Assert.AreEqual(new[] { letra + "00001", letra + "00002" },
+                    ControleNumeroEquipamentoViewListInfo.GetConsultaProcessada(semFiltro).Where(f => f.LetraInicial == letra).Select(f => f.NumeroInicial).ToArray());
 
                 seq.NumeroEquipamentoInicial = 3;
                 seq.NumeroEquipamentoFinal = 4;

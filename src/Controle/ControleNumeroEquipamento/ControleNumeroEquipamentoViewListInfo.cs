@@ -110,7 +110,7 @@ namespace SIVPP.Library.Controle.ControleNumeroEquipamento
 
             ControleNumeroEquipamentoViewListInfo lista = null;
 
-            lista = ControleNumeroEquipamentoViewListInfo.Get(filter + " order by Numero ASC");
+            lista = ControleNumeroEquipamentoViewListInfo.Get(filter, "Numero ASC");
 
             string numeroInicial = string.Empty;
             ControleNumeroEquipamentoViewChildInfo itemAnterior = null;

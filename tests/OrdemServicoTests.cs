@@ -239,6 +239,8 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(2, OrdemServicoAVencerViewListInfo.GetCount(pesquisa.GetFilter()), "vence no dia 1 do mês seguinte");
             pesquisa.Vencimento = proximoMes.ToString();
             Assert.AreEqual(dia1.Numero, OrdemServicoAVencerViewListInfo.GetNumeroOs(pesquisa.GetFilter()));
+            pesquisa.Vencimento = "março"; // not a date: no condition, as with the other dates
+            Assert.AreEqual(3, OrdemServicoAVencerViewListInfo.GetCount(pesquisa.GetFilter()));
 
             var vencidas = OsVencidaPesquisa.New();
             vencidas.Principal_EmpresasId = empresa;

@@ -216,9 +216,9 @@ namespace SIVPP.Library.OrdemServico.OrdensServicoAVencer
 			{
 				builder.Append(string.Format("TipoServico LIKE '%{0}%' AND ", FilterParser.Parse(_tipoServico)));
 			}
-            if (!string.IsNullOrEmpty(_vencimento))
+            DateTime date;
+            if (!string.IsNullOrEmpty(_vencimento) && DateTime.TryParse(_vencimento, out date))
             {
-                DateTime date = DateTime.Parse(_vencimento);
                 int diasDoMes = System.DateTime.DaysInMonth(date.Year, date.Month);
                 builder.Append(string.Format("DataVencimento >= '{0}' AND DataVencimento < '{1}' AND ", 
                     DateTime.Parse("01/" + date.Month.ToString() + "/" + date.Year.ToString()).ToString("s"),

@@ -44,6 +44,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(a.Id, AreasViewListInfo.GetByName(nome + " A")[0].Id);
             Assert.AreEqual(b.Id, AreasViewListInfo.GetId(string.Format("NomeArea = '{0} B'", nome)));
             Assert.AreEqual(12.5m, AreasViewListInfo.GetById(b.Id)[0].TamanhoMaximoPastaVideos);
+            Assert.That(AreasViewListInfo.Get(null).Select(x => x.Id), Does.Contain(a.Id).And.Contain(b.Id));
             CollectionAssert.AreEqual(new[] { a.Id, b.Id }, AreasViewListInfo.GetAtivasPorEmpresaId(Empresa).Select(x => x.Id).Where(new[] { a.Id, b.Id }.Contains), "ordenadas pelo nome");
 
             b = Area.Get(b.Id);
@@ -81,6 +82,9 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(Otimiza.InternalDateTime.Now.ToString("yyyy-MM"), area.VisualizaDescricaoSubPasta);
             area.SubPastaEspecifica = false;
             Assert.AreEqual(string.Empty, area.DescricaoSubPasta);
+            area.NomeDoArquivoPorDataCriacao = null;
+            area.NomeDoArquivoPorDataCriacao = "yyyyMMdd";
+            Assert.IsTrue(area.IsValid);
 
             area.NomeArea = "";
             OtimizaCoreSF.Mensagem m = Area.TrySave(ref area);
@@ -125,6 +129,8 @@ namespace SIVPP.Library.Tests
 
             CheckList repetido = CheckList.New(Empresa);
             repetido.Nome = nome + "a"; repetido.Descricao = "x";
+            StringAssert.Contains("O campo 'Documento' é obrigatório", repetido.BrokenRulesCollection.ToString());
+            repetido.Documento = new byte[] { 5 };
             var ex = Assert.Throws<Csla.DatabaseValidationException>(() => repetido.Save());
             Assert.AreEqual(string.Format(MensagemRestricao.IX_SIVPP_CheckList_Nome, nome + "a"), ex.Message);
 

@@ -176,6 +176,10 @@ namespace SIVPP.Library.Tests
                 pesquisa.Estado = string.Empty;
                 Assert.AreEqual(new[] { "Disponivel 1-1", "Utilizado 2-2", "Disponivel 3-5" },
                     ControleFilmeViewListInfo.GetConsultaProcessada(pesquisa).Select(f => f.EstadoString + " " + f.NumeroPoseInicial + "-" + f.NumeroPoseFinal).ToArray());
+                // A search with no filter at all lists every film.
+                ControleFilmePesquisa semFiltro = ControleFilmePesquisa.New();
+                semFiltro.Estado = string.Empty;
+                Assert.AreEqual(3, ControleFilmeViewListInfo.GetConsultaProcessada(semFiltro).Count(f => f.NumeroInicial == filme));
 
                 seq.NumeroPoses = 32;
                 Assert.AreEqual(string.Format(MensagemErro.ExcessoNumeroFilme, filme, 5, 1),
@@ -213,6 +217,11 @@ namespace SIVPP.Library.Tests
                 usado.Save();
                 Assert.AreEqual(0, ControleLacreViewListInfo.GetByNumeroLacreDisponivel(inicial.ToString()).Count);
                 Assert.AreEqual((inicial + 1).ToString(), ControleLacreViewListInfo.ObterProximoLacreDisponivel()[0].Numero);
+                // A search with no filter at all lists every seal.
+                ControleLacrePesquisa semFiltro = ControleLacrePesquisa.New();
+                semFiltro.Estado = string.Empty;
+                Assert.AreEqual(new[] { "Utilizado", "Disponivel" },
+                    ControleLacreViewListInfo.GetConsultaProcessada(semFiltro).Where(f => f.NumeroInicial == inicial.ToString() || f.NumeroInicial == (inicial + 1).ToString()).Select(f => f.EstadoString).ToArray());
 
                 seq.LacreInicial = inicial + 2;
                 seq.LacreFinal = inicial + 3;
@@ -258,6 +267,11 @@ namespace SIVPP.Library.Tests
                 Assert.AreEqual(letra + "00002", ControleNumeroEquipamentoViewListInfo.GetProximoNumeroByEmpresaId(Empresa)
                     .First(x => x.LetraInicial == letra).Numero);
                 Assert.AreEqual(1, ControleNumeroEquipamentoViewListInfo.GetDisponiveisByNumeroSequencial(Empresa, 3).Count(x => x.LetraInicial == letra));
+                // A search with no filter at all lists every number.
+                ControleNumeroEquipamentoPesquisa semFiltro = ControleNumeroEquipamentoPesquisa.New();
+                semFiltro.Estado = string.Empty;
+                Assert.AreEqual(new[] { letra + "00001", letra + "00002" },
+                    ControleNumeroEquipamentoViewListInfo.GetConsultaProcessada(semFiltro).Where(f => f.LetraInicial == letra).Select(f => f.NumeroInicial).ToArray());
 
                 seq.NumeroEquipamentoInicial = 3;
                 seq.NumeroEquipamentoFinal = 4;

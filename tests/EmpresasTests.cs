@@ -227,6 +227,8 @@ namespace SIVPP.Library.Tests
             g1.SufixoOs = "/A";
             g1.NumeroDigitosOs = 0;
             Assert.IsFalse(g1.IsValid, "0 dígitos");
+            g1.NumeroDigitosOs = -1;
+            Assert.IsFalse(g1.IsValid, "-1 dígitos");
             g1.NumeroDigitosOs = 6;
             Assert.AreEqual("OS-000006/A", g1.NumeroOs);
             Assert.IsTrue(EmpresaDadoGarraria.TrySave(ref g1, out m), m == null ? "" : m.Descricao);
@@ -301,6 +303,7 @@ namespace SIVPP.Library.Tests
                 Parametro p1 = Parametro.New(e1), p2 = Parametro.New(e2);
                 StringAssert.StartsWith("01 Inspecao {OSItem.TipoServico}", p1.DescricaoPadraoNfse);
                 p1.NotaFiscalTipoEmissao = ParametroListValue.GetCodigo(ParametrosTipos.NO);
+                p1.AtualizarLogoMarca(null);
                 p1.AtualizarLogoMarca(new byte[] { 1, 2, 3 });
                 p2.FraseCippRetido = "Retido";
                 Ok(Parametro.TrySave(ref p1));
@@ -328,6 +331,7 @@ namespace SIVPP.Library.Tests
 
                 Parametro.Delete(p1.Id);
                 Assert.AreEqual(0, ParametroViewListInfo.GetByEmpresaId(e1).Count);
+                Assert.AreEqual(p2.Id, Parametro.Parametros.Id, "a exclusão não troca a instância");
             }
             finally
             {

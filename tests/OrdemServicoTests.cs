@@ -98,6 +98,8 @@ namespace SIVPP.Library.Tests
 
             Assert.AreEqual(2, OrdemServicoViewListInfo.GetByEmpresaId(empresa).Count);
             Assert.AreEqual(b.Id, OrdemServicoViewListInfo.GetAbertaByPlacaChassi(empresa, "XYZ9876", "").Single().Id);
+            NovaOs(NovaEmpresa(true), contratante, "OUT1234");
+            Assert.AreEqual(2, OrdemServicoViewListInfo.GetAbertaByPlacaChassi(empresa, "", "").Count, "só as abertas da empresa");
             OrdemServicoViewListInfo lista;
             Assert.IsTrue(OrdemServicoViewListInfo.TryGetPorNumeroOs("OS00001-A", out lista).Sucesso);
             Assert.IsTrue(lista.Any(x => x.Id == a.Id));
@@ -174,6 +176,8 @@ namespace SIVPP.Library.Tests
             var b = NovoItem(os, s2, 0m);
             Assert.AreEqual(180m, a.ValorLiquido);
             Assert.AreEqual(10m, OrdemServicoItem.Get(a.Id).Desconto);
+            OsTeste.Sql("UPDATE SIVPP_Servicos SET DescontoMaximo = 5 WHERE Id = @Id", "@Id", s1.Id);
+            Assert.IsFalse(OrdemServicoItem.Get(a.Id).IsValid, "desconto acima do limite atual do serviço");
             Assert.AreEqual(os.DataAbertura.AddDays(30).Date, a.DataVencimento.Date);
             Assert.AreEqual(os.DataAbertura.AddMonths(1).Date, b.DataVencimento.Date);
 
@@ -196,6 +200,7 @@ namespace SIVPP.Library.Tests
                 Assert.Throws<Csla.DatabaseValidationException>(() => Os.Delete(os.Id)).Message);
 
             b = OrdemServicoItem.Get(b.Id);
+            b.DescontoReais = 10m; b.Valor = 0m;
             b.Situacao = StatusOrdemServicoItemEnum.Cancelada;
             b.Save();
             Assert.AreEqual(180m, OrdemServicoViewListInfo.GetById(os.Id)[0].RecebimentoValor);
@@ -234,6 +239,8 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(2, OrdemServicoAVencerViewListInfo.GetCount(pesquisa.GetFilter()), "vence no dia 1 do mês seguinte");
             pesquisa.Vencimento = proximoMes.ToString();
             Assert.AreEqual(dia1.Numero, OrdemServicoAVencerViewListInfo.GetNumeroOs(pesquisa.GetFilter()));
+            pesquisa.Vencimento = "março"; // not a date: no condition, as with the other dates
+            Assert.AreEqual(3, OrdemServicoAVencerViewListInfo.GetCount(pesquisa.GetFilter()));
 
             var vencidas = OsVencidaPesquisa.New();
             vencidas.Principal_EmpresasId = empresa;

@@ -40,6 +40,9 @@ namespace SIVPP.Library.Tests
 
             // An order that does not exist leaves every field at its default.
             Assert.AreEqual("", Linha(Esquema(CippFrente.GetCippFrente(Guid.NewGuid())), "Cipp")["Campo33NumeroCipp"]);
+            // An order with no CIPP item still gets the Portaria 397 table.
+            Guid semCipp = D.Os(D.Empresa(), D.Numero(), new DateTime(2024, 5, 10), D.Contato("Sem CIPP"), "SCP0001");
+            Assert.AreEqual(1, Esquema(CippFrente.GetCippFrente(semCipp)).Tables["Cipp_Portaria397"].Rows.Count);
         }
 
         [Test]
@@ -92,6 +95,8 @@ namespace SIVPP.Library.Tests
             var meus = rel.ListaItem.Where(x => os.Servicos.Contains(x.NomeServico)).ToList();
             CollectionAssert.AreEquivalent(new[] { 270m, 150m }, meus.Select(x => x.Valor));
 
+            p.DataAberturaAte = ""; // no end date: the totaliser runs from the start date to now
+            Assert.IsTrue(OrdemServicoItemRel.GetOrdemServico(p).ListaItem.Any(x => os.Servicos.Contains(x.NomeServico)));
             p.DataAberturaDe = ""; // no start date: the totaliser covers just the current moment
             Assert.IsFalse(OrdemServicoItemRel.GetOrdemServico(p).ListaItem.Any(x => os.Servicos.Contains(x.NomeServico)));
         }
@@ -133,6 +138,10 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(new object[] { os.Numero, "Transportadora Relatório", "VW/Constellation", "Obs " + os.NumeroCiv, "Carimbo CIV", "Carimbo Inspetor Relatório" },
                 new[] { r["OrdemServicoNumero"], r["ProprietarioNomeRazaosocial"], r["CaracteristicaMarcaModeloCRLV"], r["CivObservacao"], r["OrgaoCarimbo"], r["CivInspetorCarimbo"] });
             Assert.AreEqual(1, ds.Tables["FotosCIV"].Rows.Count);
+
+            // An order with no CIV item gives a certificate with no CIV data.
+            Guid semCiv = D.Os(D.Empresa(), D.Numero(), new DateTime(2024, 5, 10), D.Contato("Sem CIV"), "SCV0001");
+            Assert.AreEqual("", Civ.GetCiv(semCiv).OrdemServicoNumero);
         }
 
         [Test]

@@ -874,11 +874,11 @@ namespace SIVPP.Library.Reports
 
         /// <summary>
         /// This copies up to the first six manual photos into Foto1 to Foto6 according to the count
-        /// given. Any count outside 0 to 6 leaves all photo slots null.
+        /// given. A count above 6 fills the six slots from the first six photos.
         /// </summary>
         private void RecuperarFotos(int p)
         {
-            switch (p)
+            switch (Math.Min(p, 6))
             {
                 case 0:
                     break;
@@ -984,8 +984,8 @@ namespace SIVPP.Library.Reports
             DataSet ds = new DataSet("CippDataSet");
 
             oda.Fill(ds, "Cipp", this);
-            oda.Fill(ds, "Cipp_Portaria397", _cipp_Portaria397);
-            oda.Fill(ds, "FotosCipp", _fotosGarrariaList);
+            oda.Fill(ds, "Cipp_Portaria397", _cipp_Portaria397 ?? CippFrente_Portaria397.GetCippFrente(Guid.Empty));
+            oda.Fill(ds, "FotosCipp", _fotosGarrariaList ?? FotoViewListInfo.Get("SIVPP_InspecaoId is null"));
 
             return ds;
         }

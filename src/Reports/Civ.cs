@@ -271,7 +271,7 @@ namespace SIVPP.Library.Reports
             if (osItemList.Count > 0)
             {
                 // Picks the first item whose type is exactly "CIV"; later CIV items are ignored.
-                // If none matches, osItem stays null and the inspection lookup below throws.
+                // If none matches, osItem stays null and the inspection lookup below is skipped.
                 foreach (OrdemServicoItemViewChildInfo item in osItemList)
                 {
                     if (item.TipoServico == "CIV")
@@ -424,10 +424,20 @@ namespace SIVPP.Library.Reports
             // The latest valid inspection is tried first for the CIV service item; only when that
             // yields nothing is the latest inspection of any state used. Both lookups key on
             // osItem, so the order must have an item whose TipoServico is exactly "CIV".
+            if (osItem == null)
+            {
+                _fotoList = FotoViewListInfo.Get("SIVPP_InspecaoId IS NULL");
+                return;
+            }
             InspecoesViewListInfo.TryObterUltimaInspecaoValida(osItem.Id, osItem.TipoServico, out inspecaoInfoList);
             if (inspecaoInfoList.Count == 0)
             {
                 InspecoesViewListInfo.TryObterUltimaInspecao(osItem.Id, out inspecaoInfoList);
+            }
+            if (inspecaoInfoList == null || inspecaoInfoList.Count == 0)
+            {
+                _fotoList = FotoViewListInfo.Get("SIVPP_InspecaoId IS NULL");
+                return;
             }
             
             // Photos are taken from the chosen inspection's first row, newest display change
@@ -445,9 +455,7 @@ namespace SIVPP.Library.Reports
                 _listaFotosCiv = FotoManualList.Get(civInfo.Id, true);
                 if (_listaFotosCiv.Count > 0)
                 {
-                    // Only the first six manual photos reach the report. Counts above six match no
-                    // case in RecuperarFotos and leave every slot empty, so the default-location
-                    // photo below is then the only one shown.
+                    // Only the first six manual photos reach the report.
                     RecuperarFotos(_listaFotosCiv.Count);
                 }
                 // This runs after RecuperarFotos, so a stored photo tagged with the default CIV
@@ -462,8 +470,8 @@ namespace SIVPP.Library.Reports
                     }
                 }
 
-                // Index 0 is read without a count check, so a CIV record whose order has no
-                // vehicle row throws here instead of returning a partial report.
+                // Index 0 is read without a count check: FK_SIVPP_CIV_SIVPP_Veiculos gives every
+                // CIV record's order a vehicle row.
                 VeiculoViewChildInfo veiInfo = VeiculoViewListInfo.GetByOrdemServicoId(civInfo.SIVPP_OrdensServicoId)[0];
 
                 ContatoViewListInfo contatoList = ContatoViewListInfo.GetById(civInfo.Principal_ContatosProprietarioId);
@@ -576,11 +584,11 @@ namespace SIVPP.Library.Reports
 
         /// <summary>
         /// Copies the first p manual photos into Foto1..Foto6 in list order. p must not exceed the
-        /// list's count; values outside 1 to 6 assign nothing, and slots past p stay null.
+        /// list's count; a p above 6 fills the six slots from the first six, and slots past p stay null.
         /// </summary>
         private void RecuperarFotos(int p)
         {
-            switch (p)
+            switch (Math.Min(p, 6))
             {
                 case 1: _foto1 = _listaFotosCiv[0].Imagem;
                     break;

@@ -423,16 +423,15 @@ namespace SIVPP.Library.Reports
             InspecoesViewListInfo inspecaoInfoList = null;
             // The latest valid inspection is tried first for the CIV service item; only when that
             // yields nothing is the latest inspection of any state used. Both lookups key on
-            // osItem, so the order must have an item whose TipoServico is exactly "CIV".
-            if (osItem == null)
+            // osItem; an order with no item whose TipoServico is exactly "CIV", or with no
+            // inspection, gets an empty photo list.
+            if (osItem != null)
             {
-                _fotoList = FotoViewListInfo.Get("SIVPP_InspecaoId IS NULL");
-                return;
-            }
-            InspecoesViewListInfo.TryObterUltimaInspecaoValida(osItem.Id, osItem.TipoServico, out inspecaoInfoList);
-            if (inspecaoInfoList.Count == 0)
-            {
-                InspecoesViewListInfo.TryObterUltimaInspecao(osItem.Id, out inspecaoInfoList);
+                InspecoesViewListInfo.TryObterUltimaInspecaoValida(osItem.Id, osItem.TipoServico, out inspecaoInfoList);
+                if (inspecaoInfoList.Count == 0)
+                {
+                    InspecoesViewListInfo.TryObterUltimaInspecao(osItem.Id, out inspecaoInfoList);
+                }
             }
             if (inspecaoInfoList == null || inspecaoInfoList.Count == 0)
             {

@@ -23,7 +23,7 @@ namespace SIVPP.Library.Tests
     using TipoIndicacao = SIVPP.Library.TipoIndicacao.TipoIndicacao;
     using TipoServico = SIVPP.Library.TipoServico.TipoServico;
 
-    /// <summary>The simple catalogues (jobs 44, 45, 47, 48, 50, 79, 81, 136, 137, 138, 141).</summary>
+    /// <summary>The simple catalogues.</summary>
     public class CatalogoCadastrosTests : TesteBase
     {
         [Test]

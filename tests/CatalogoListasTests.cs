@@ -9,7 +9,7 @@ using SIVPP.Library.Listas.Municipios;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>The fixed lists of Listas: seed tables (jobs 71-75) and in-memory code lists (job 76).</summary>
+    /// <summary>The fixed lists of Listas: seed tables and in-memory code lists.</summary>
     public class CatalogoListasTests : TesteBase
     {
         [Test]

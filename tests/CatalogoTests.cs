@@ -12,7 +12,7 @@ namespace SIVPP.Library.Tests
 {
     using AplicadorRevestimento = SIVPP.Library.AplicadorRevestimento.AplicadorRevestimento;
 
-    /// <summary>Areas, checklists, job titles and tank-lining applicators (jobs 4, 5, 7, 8, 9).</summary>
+    /// <summary>Areas, checklists, job titles and tank-lining applicators.</summary>
     public class CatalogoTests : TesteBase
     {
         public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");

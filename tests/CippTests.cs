@@ -12,7 +12,7 @@ namespace SIVPP.Library.Tests
 {
     using CIPP = SIVPP.Library.CIPP.CIPP;
 
-    /// <summary>CIPP certificates with their product groups, and their second copies (jobs 10, 11).</summary>
+    /// <summary>CIPP certificates with their product groups, and their second copies.</summary>
     public class CippTests : TesteBase
     {
         static readonly Guid Empresa = OsTeste.Empresa, Inspetor = ControleTests.Inspetor;

@@ -10,7 +10,7 @@ namespace SIVPP.Library.Tests
 {
     using CIV = SIVPP.Library.CIV.CIV;
 
-    /// <summary>CIV certificates and their second copies (jobs 12, 13).</summary>
+    /// <summary>CIV certificates and their second copies.</summary>
     public class CivTests : TesteBase
     {
         static readonly Guid Empresa = OsTeste.Empresa, Inspetor = ControleTests.Inspetor;

@@ -14,7 +14,7 @@ using Tipo = SIVPP.Library.Contato.TipoContato.ContatoTipo;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Contacts in the Financeiro database (job 15).</summary>
+    /// <summary>Contacts in the Financeiro database.</summary>
     public class ContatoTests : EmpresasTesteBase
     {
         public static ContatoSivpp NovoContato(Tipo tipo, string cpf)
@@ -69,7 +69,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Prices of services agreed with a contact (job 16).</summary>
+    /// <summary>Prices of services agreed with a contact.</summary>
     public class ContatoServicosTests : EmpresasTesteBase
     {
         private static Guid NovoServico(Guid empresa, string descricao)
@@ -124,7 +124,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Vehicles of service orders (job 140).</summary>
+    /// <summary>Vehicles of service orders.</summary>
     public class VeiculoTests : EmpresasTesteBase
     {
         private static Guid NovaOs(Guid empresa, Guid contato)
@@ -186,7 +186,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Address by CEP (job 42).</summary>
+    /// <summary>Address by CEP.</summary>
     public class EnderecosTests : EmpresasTesteBase
     {
         [Test]

@@ -13,7 +13,7 @@ using SIVPP_Mensagens.ResourcesFile;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Number stocks: CIPP, CIV, films, seals, equipment numbers, status list (jobs 17-22).</summary>
+    /// <summary>Number stocks: CIPP, CIV, films, seals, equipment numbers, status list.</summary>
     public class ControleTests : TesteBase
     {
         public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");

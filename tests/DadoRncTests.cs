@@ -9,7 +9,7 @@ using SIVPP_Mensagens.ResourcesFile;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Non-conformity reports of CIPP (with their list of non-conformities) and of CIV (jobs 28, 29).</summary>
+    /// <summary>Non-conformity reports of CIPP (with their list of non-conformities) and of CIV.</summary>
     public class DadoRncTests : TesteBase
     {
         static readonly Guid Empresa = OsTeste.Empresa;

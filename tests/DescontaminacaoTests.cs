@@ -10,7 +10,7 @@ using SIVPP_Mensagens.ResourcesFile;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Decontaminating companies (job 32).</summary>
+    /// <summary>Decontaminating companies.</summary>
     public class DescontaminadorTests : TesteBase
     {
         static readonly Random Sorteio = new Random();
@@ -95,7 +95,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Decontaminations of an inspection with compartments and purposes (job 31).</summary>
+    /// <summary>Decontaminations of an inspection with compartments and purposes.</summary>
     public class DescontaminacaoTests : TesteBase
     {
         public static Guid Inspetor { get { return ControleTests.Inspetor; } }

@@ -72,7 +72,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Access points: query (job 1) and reachability (job 2).</summary>
+    /// <summary>Access points: query and reachability.</summary>
     public class AcessosTests : EmpresasTesteBase
     {
         private static Guid NovoAcesso(string endereco, int prioridade, bool ativo, bool webService, bool storage)
@@ -133,7 +133,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Alerts of a company (job 3).</summary>
+    /// <summary>Alerts of a company.</summary>
     public class AlertasTests : EmpresasTesteBase
     {
         private static Alerta Salvar(Guid empresa, string origem, DateTime validade)
@@ -362,7 +362,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Photo/video parameters of a company (job 97).</summary>
+    /// <summary>Photo/video parameters of a company.</summary>
     public class ParametrosFotosTests : EmpresasTesteBase
     {
         [Test]

@@ -20,7 +20,7 @@ namespace SIVPP.Library.Tests
         public static void Ok(TalberiaCoreSF.Mensagem m) { Assert.IsTrue(m.Sucesso, m.Descricao); }
     }
 
-    /// <summary>Master election (job 23).</summary>
+    /// <summary>Master election.</summary>
     public class ControleExecucoesTests : TesteBase
     {
         // The stored row, replaced by one of another machine that last ran "minutos" ago.
@@ -77,7 +77,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Service heartbeat (job 80).</summary>
+    /// <summary>Service heartbeat.</summary>
     public class MonitoramentoServicoTests : TesteBase
     {
         [Test]
@@ -108,7 +108,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Application events (job 46).</summary>
+    /// <summary>Application events.</summary>
     public class EventosTests : TesteBase
     {
         [Test]
@@ -150,7 +150,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Change history in the Historico database (job 57).</summary>
+    /// <summary>Change history in the Historico database.</summary>
     public class HistoricosTests : TesteBase
     {
         [Test]
@@ -199,7 +199,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Camera-area monitoring runs (job 101).</summary>
+    /// <summary>Camera-area monitoring runs.</summary>
     public class RegistroMonitoramentoAreasTests : TesteBase
     {
         [Test]

@@ -18,7 +18,7 @@ using SIVPP.Library.ProcessoFotografico;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Legacy photographic process and manual photos of a CIV/CIPP (jobs 98, 99).</summary>
+    /// <summary>Legacy photographic process and manual photos of a CIV/CIPP.</summary>
     public class ProcessoFotograficoTests : TesteBase
     {
         [Test]
@@ -101,7 +101,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Inspection photos, the photo-position catalog and the photos still to send (jobs 51-53, 84).</summary>
+    /// <summary>Inspection photos, the photo-position catalog and the photos still to send.</summary>
     public class FotosTests : TesteBase
     {
         // A photo of the inspection as the photo application records it.
@@ -296,7 +296,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Documents waiting to be sent to the web service (jobs 37, 38).</summary>
+    /// <summary>Documents waiting to be sent to the web service.</summary>
     public class DocumentosPendenteEnvioTests : TesteBase
     {
         private static DocumentoPendenteEnvio Novo(Guid inspecao, string xml)
@@ -354,7 +354,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Bulk MERGE through a staging table in one transaction (jobs 27, 54).</summary>
+    /// <summary>Bulk MERGE through a staging table in one transaction.</summary>
     public class FotosLocalizacaoTests : TesteBase
     {
         private static FotoLocalizacaoDTO Dto(Guid servico, string codigo, bool obrigatoria)

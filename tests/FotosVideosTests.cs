@@ -12,7 +12,7 @@ using SIVPP.Library.RegistrosExclusaoArquivoDeVideo;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Video copy runs and their per-file history (jobs 102, 103).</summary>
+    /// <summary>Video copy runs and their per-file history.</summary>
     public class RegistrosCopiaArquivosDeVideoTests : TesteBase
     {
         [Test]
@@ -97,7 +97,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Video deletion runs and their per-file history (jobs 104, 105).</summary>
+    /// <summary>Video deletion runs and their per-file history.</summary>
     public class RegistrosExclusaoArquivoDeVideoTests : TesteBase
     {
         [Test]
@@ -175,7 +175,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Inspection videos, the files of camera folders and their selection and copy (jobs 142-144).</summary>
+    /// <summary>Inspection videos, the files of camera folders and their selection and copy.</summary>
     public class VideosTests : TesteBase
     {
         private string _pasta;

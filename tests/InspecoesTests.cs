@@ -92,7 +92,7 @@ namespace SIVPP.Library.Tests
         public static string Placa() { return ControleTests.Letras(3) + ControleTests.Numero(1000, 9999); }
     }
 
-    /// <summary>Inspections, their emission messages and the monitoring lists (jobs 60-64, 66, 67).</summary>
+    /// <summary>Inspections, their emission messages and the monitoring lists.</summary>
     public class InspecoesTests : TesteBase
     {
         static Guid Empresa { get { return OsTeste.Empresa; } }
@@ -246,7 +246,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Emission messages of an inspection: log, list, oldest date, purge (job 67).</summary>
+    /// <summary>Emission messages of an inspection: log, list, oldest date, purge.</summary>
     public class InspecoesMensagensTests : TesteBase
     {
         public static InspecoesMensagem NovaMensagem(Guid inspecao, bool sucesso)
@@ -293,7 +293,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Photos waiting to be sent, with the time of their last failure (job 65).</summary>
+    /// <summary>Photos waiting to be sent, with the time of their last failure.</summary>
     public class InspecoesFotosPendentesTests : TesteBase
     {
         [Test]

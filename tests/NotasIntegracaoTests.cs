@@ -9,7 +9,7 @@ using SIVPP.Library.ParametrosFatuMatic;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Exports to AlterData (job 68) and FatuMatic (jobs 69, 70) of a company's own orders: order 1 (a CIPP and a CIV
+    /// <summary>Exports to AlterData and FatuMatic of a company's own orders: order 1 (a CIPP and a CIV
     /// item, NFS-e "1234"), order 2 (one other item, 50.00 less 5.00, cancelled invoice 1234567); files in a folder of the test's own.</summary>
     public class IntegracaoNotasFiscaisTests : NotasTesteBase
     {

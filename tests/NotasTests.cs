@@ -81,7 +81,7 @@ namespace SIVPP.Library.Tests
         protected static string NumeroNfse() { return "2024" + Digitos(11); }
     }
 
-    /// <summary>Issued invoices by filter, order and customer, model; issued / PCC-withheld report lists (job 82).</summary>
+    /// <summary>Issued invoices by filter, order and customer, model; issued / PCC-withheld report lists.</summary>
     public class NotaFiscalTests : NotasTesteBase
     {
         [Test]
@@ -124,7 +124,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Electronic service invoices: CRUD by number, list and search, status list (job 83).</summary>
+    /// <summary>Electronic service invoices: CRUD by number, list and search, status list.</summary>
     public class NotaFiscalETests : NotasTesteBase
     {
         [Test]
@@ -177,7 +177,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>AlterData parameters of a company: CRUD, search, interval and use of the integration (job 95).</summary>
+    /// <summary>AlterData parameters of a company: CRUD, search, interval and use of the integration.</summary>
     public class ParametrosAlterDataTests : NotasTesteBase
     {
         [Test]
@@ -233,7 +233,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>FatuMatic parameters of a company: CRUD, search (job 96).</summary>
+    /// <summary>FatuMatic parameters of a company: CRUD, search.</summary>
     public class ParametrosFatuMaticTests : NotasTesteBase
     {
         [Test]

@@ -16,7 +16,7 @@ using Os = SIVPP.Library.OrdemServico.OrdemServico;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Service orders, their items, consultations and reports (jobs 87-92).</summary>
+    /// <summary>Service orders, their items, consultations and reports.</summary>
     public class OrdemServicoTests : TesteBase
     {
         internal static readonly Guid Usuario = new Guid("44444444-4444-4444-4444-444444444444");

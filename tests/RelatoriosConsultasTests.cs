@@ -15,7 +15,7 @@ using Novas = SIVPP.Library.Relatorio.InspecoesReprovadasNovo;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Report views and the monthly procedure (jobs 109, 111-115, 117), each on orders of a company of its own.</summary>
+    /// <summary>Report views and the monthly procedure, each on orders of a company of its own.</summary>
     public class RelatoriosConsultasTests : TesteBase
     {
         static readonly DateTime Maio = new DateTime(2024, 5, 10, 9, 0, 0);

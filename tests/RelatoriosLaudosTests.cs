@@ -8,7 +8,7 @@ using Os = SIVPP.Library.OrdemServico.OrdemServico;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Customised certificates of an order, as a DataSet and its schema (job 116).</summary>
+    /// <summary>Customised certificates of an order, as a DataSet and its schema.</summary>
     public class RelatoriosLaudosTests : TesteBase
     {
         [Test]

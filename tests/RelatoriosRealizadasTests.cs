@@ -7,7 +7,7 @@ using D = SIVPP.Library.Tests.RelatorioDados;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Inspections performed: the list and search, and the row with the customers' data (job 110).</summary>
+    /// <summary>Inspections performed: the list and search, and the row with the customers' data.</summary>
     public class RelatoriosRealizadasTests : TesteBase
     {
         [Test]

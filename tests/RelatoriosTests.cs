@@ -14,7 +14,7 @@ using MargemPesquisa = SIVPP.Library.Relatorio.MargemRelatorio.MargemRelatorioPe
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Report templates, their export and margins (jobs 106, 107, 108).</summary>
+    /// <summary>Report templates, their export and margins.</summary>
     public class RelatoriosTests : TesteBase
     {
         public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");

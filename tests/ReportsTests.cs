@@ -9,7 +9,7 @@ using D = SIVPP.Library.Tests.RelatorioDados;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>The Reports DataSet builders on an order of their own (jobs 118-128).</summary>
+    /// <summary>The Reports DataSet builders on an order of their own.</summary>
     public class ReportsTests : TesteBase
     {
         static DataRow Linha(DataSet ds, string tabela) { return ds.Tables[tabela].Rows[0]; }

@@ -18,7 +18,7 @@ using SIVPP_Mensagens.ResourcesFile;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Database update window (job 6), under Xvfb: a timer closes each window once shown.</summary>
+    /// <summary>Database update window, under Xvfb: a timer closes each window once shown.</summary>
     public class AtualizarBancosTests
     {
         private static List<Form> Fechando(DialogResult resposta, TestDelegate acao)
@@ -80,7 +80,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Number-control status list and change reason (job 22).</summary>
+    /// <summary>Number-control status list and change reason.</summary>
     public class StatusControleTests
     {
         [Test]
@@ -123,7 +123,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>MD5 digest (job 24) and public property list (job 26).</summary>
+    /// <summary>MD5 digest and public property list.</summary>
     public class CoreUtilitariosTests
     {
         private class FichaBase { public string Herdada { get; set; } }
@@ -156,7 +156,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Connection strings in the in-memory settings and the SIVPP connector (job 30).</summary>
+    /// <summary>Connection strings in the in-memory settings and the SIVPP connector.</summary>
     public class DatabaseTests
     {
         [Test]
@@ -186,7 +186,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Installed printers (job 77): Mono asks CUPS; none installed gives an empty list.</summary>
+    /// <summary>Installed printers: Mono asks CUPS; none installed gives an empty list.</summary>
     public class ImpressoraListValueTests
     {
         [Test]
@@ -200,7 +200,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Event log and daily log files (job 78); tests/run.sh sends Mono's event log to files in the run folder.</summary>
+    /// <summary>Event log and daily log files; tests/run.sh sends Mono's event log to files in the run folder.</summary>
     public class LogWindowsTests
     {
         [Test]
@@ -235,7 +235,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Report date texts (job 132).</summary>
+    /// <summary>Report date texts.</summary>
     public class FormatadorDataTests
     {
         [Test]
@@ -251,7 +251,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Application settings from App.config (job 134).</summary>
+    /// <summary>Application settings from App.config.</summary>
     public class SIVPPParametrosTests
     {
         [Test]

@@ -12,7 +12,7 @@ using Rel = SIVPP.Library.Relatorio.Relatorio;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>The service catalogue and its camera areas (jobs 130, 131).</summary>
+    /// <summary>The service catalogue and its camera areas.</summary>
     public class ServicoTests : TesteBase
     {
         /// <summary>The seed company and its management group (db/SIVPP/10_login.sql).</summary>
@@ -159,7 +159,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Documents attached to records, kept as files under a root folder (job 35).</summary>
+    /// <summary>Documents attached to records, kept as files under a root folder.</summary>
     public class DocumentoAnexoTests : TesteBase
     {
         [Test]

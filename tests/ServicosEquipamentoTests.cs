@@ -11,7 +11,7 @@ using Os = SIVPP.Library.OrdemServico.OrdemServico;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Equipment (road tanks) of service orders (job 43).</summary>
+    /// <summary>Equipment (road tanks) of service orders.</summary>
     public class EquipamentoTests : TesteBase
     {
         private static Guid _fabricante, _tipo;

@@ -10,7 +10,7 @@ using SIVPP_Mensagens.ResourcesFile;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Inspection documents (jobs 33, 34).</summary>
+    /// <summary>Inspection documents.</summary>
     public class DocumentoInspecaoTests : TesteBase
     {
         internal static DocumentoInspecao.DocumentoInspecao NovoDocumento(string nome, string tipo, int ordem)
@@ -76,7 +76,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Dangerous-product groups and their products (jobs 55, 56).</summary>
+    /// <summary>Dangerous-product groups and their products.</summary>
     public class GrupoProdutoTests : TesteBase
     {
         internal static GrupoProduto.GrupoProduto NovoGrupo(Guid documentoId, string nome, int ordem)
@@ -148,7 +148,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Product-family table read through the CoreLibrary mapping (job 135).</summary>
+    /// <summary>Product-family table read through the CoreLibrary mapping.</summary>
     public class TabelaFamiliasTests : TesteBase
     {
         [Test]

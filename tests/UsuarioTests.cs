@@ -13,7 +13,7 @@ using UsuarioBO = SIVPP.Library.Usuario.Usuario;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Users, their permissions and the permission matrix (job 139).</summary>
+    /// <summary>Users, their permissions and the permission matrix.</summary>
     public class UsuarioTests : EmpresasTesteBase
     {
         public static readonly Guid CargoSeed = new Guid("33333333-3333-3333-3333-333333333333");
@@ -97,7 +97,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Password-recovery requests (job 100).</summary>
+    /// <summary>Password-recovery requests.</summary>
     public class RecuperarSenhasTests : EmpresasTesteBase
     {
         [Test]
@@ -133,7 +133,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>SMTP notification settings (job 85).</summary>
+    /// <summary>SMTP notification settings.</summary>
     public class NotificacoesSmtpTests : EmpresasTesteBase
     {
         [Test]
@@ -173,7 +173,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Standard documents of a management group (job 36).</summary>
+    /// <summary>Standard documents of a management group.</summary>
     public class DocumentosPadroesTests : EmpresasTesteBase
     {
         [Test]

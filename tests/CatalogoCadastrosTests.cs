@@ -185,16 +185,16 @@ namespace SIVPP.Library.Tests
         public void TiposIndicacao_CadastroPesquisaListaENomeRepetido()
         {
             string nome = Unico("Ind");
-            TipoIndicacao a = TipoIndicacao.New(CatalogoTests.Empresa), b = TipoIndicacao.New(CatalogoTests.Empresa);
+            TipoIndicacao a = TipoIndicacao.New(Empresa), b = TipoIndicacao.New(Empresa);
             a.Nome = nome + " A"; b.Nome = nome + " B"; b.Situacao = false;
             a.Save(); b.Save();
             TipoIndicacaoPesquisa p = TipoIndicacaoPesquisa.New();
             p.Nome = nome;
             Assert.AreEqual(2, TipoIndicacaoViewListInfo.GetCount(p));
             Assert.IsFalse(TipoIndicacaoViewListInfo.GetById(b.Id)[0].Situacao);
-            var lista = TipoIndicacaoTipoListValue.Get(CatalogoTests.Empresa);
+            var lista = TipoIndicacaoTipoListValue.Get(Empresa);
             Assert.IsTrue(lista.Any(x => x.Key == a.Id) && !lista.Any(x => x.Key == b.Id));
-            TipoIndicacao c = TipoIndicacao.New(CatalogoTests.Empresa);
+            TipoIndicacao c = TipoIndicacao.New(Empresa);
             c.Nome = nome + " A";
             Assert.AreEqual(string.Format(MensagemRestricao.IX_SIVPP_TiposIndicacao_Nome, nome + " A"),
                 Assert.Throws<DatabaseValidationException>(() => c.Save()).Message);
@@ -261,7 +261,7 @@ namespace SIVPP.Library.Tests
             foreach (Versao v in new[] { a, b })
             {
                 v.AtualizadoNomeMaquina = "PC-TESTE"; v.LinkDownloadAplicacao = "http://sivpp.local/setup";
-                v.SIVPP_PrincipalEmpresaId = CatalogoTests.Empresa;
+                v.SIVPP_PrincipalEmpresaId = Empresa;
             }
             a.VersaoAplicacao = "7.1.0"; a.AtualizadoDataHora = new DateTime(2024, 1, 10, 8, 0, 0);
             b.VersaoAplicacao = "8.2.0"; b.AtualizadoDataHora = new DateTime(2024, 3, 20, 9, 30, 0);

@@ -15,9 +15,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Areas, checklists, job titles and tank-lining applicators.</summary>
     public class CatalogoTests : TesteBase
     {
-        public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");
-        public static readonly Guid Grupo = new Guid("11111111-1111-1111-1111-111111111111");
-
         private static Area NovaArea(string nome, string pasta)
         {
             Area area = Area.New(Empresa);

@@ -13,7 +13,7 @@ namespace SIVPP.Library.Tests
     /// <summary>CIV certificates and their second copies.</summary>
     public class CivTests : TesteBase
     {
-        static readonly Guid Empresa = OsTeste.Empresa, Inspetor = ControleTests.Inspetor;
+        static readonly Guid Inspetor = ControleTests.Inspetor;
         static readonly Guid Responsavel = new Guid("55555555-5555-5555-5555-555555555552");
 
         /// <summary>A CIV for a new order whose vehicle was made anosVeiculo years ago, with its open inspection.</summary>

@@ -19,7 +19,7 @@ namespace SIVPP.Library.Tests
     {
         public static ContatoSivpp NovoContato(Tipo tipo, string cpf)
         {
-            ContatoSivpp contato = ContatoSivpp.New(GrupoSeed, tipo);
+            ContatoSivpp contato = ContatoSivpp.New(Grupo, tipo);
             contato.CpfCnpj = cpf;
             contato.NomeRazaoSocial = Unico("Contato");
             Ok(ContatoSivpp.TrySave(ref contato));
@@ -32,7 +32,7 @@ namespace SIVPP.Library.Tests
             string cpf = NovoCpf();
             ContatoSivpp condutor = NovoContato(Tipo.Condutor, cpf.Replace(".", "").Replace("-", ""));
             Assert.AreEqual(cpf, condutor.CpfCnpj);
-            ContatoSivpp contratante = ContatoSivpp.New(GrupoSeed, Tipo.Contratante);
+            ContatoSivpp contratante = ContatoSivpp.New(Grupo, Tipo.Contratante);
             contratante.CpfCnpj = NovoCpf();
             contratante.NomeRazaoSocial = Unico("Contratante");
             Assert.IsFalse(contratante.IsValid, "contratante sem endereço");
@@ -57,7 +57,7 @@ namespace SIVPP.Library.Tests
             Ok(ContatoSivpp.TrySave(ref contratante));
             Assert.AreEqual("(11) 91234-5678", ContatoSivpp.Get(contratante.Id, Tipo.Contratante).TelefoneCompleto1);
 
-            ContatoSivpp repetido = ContatoSivpp.New(GrupoSeed, Tipo.Condutor);
+            ContatoSivpp repetido = ContatoSivpp.New(Grupo, Tipo.Condutor);
             repetido.CpfCnpj = cpf;
             repetido.NomeRazaoSocial = "Outro";
             var m = ContatoSivpp.TrySave(ref repetido);
@@ -207,11 +207,11 @@ namespace SIVPP.Library.Tests
         [Test]
         public void Indicacao_CadastroCepBuscaPagamentosEExclusaoBloqueada()
         {
-            TipoIndicacao.TipoIndicacao tipo = TipoIndicacao.TipoIndicacao.New(EmpresaSeed);
+            TipoIndicacao.TipoIndicacao tipo = TipoIndicacao.TipoIndicacao.New(Empresa);
             tipo.Nome = Unico("Tipo");
             tipo = tipo.Save();
             string nome = Unico("Indicador");
-            Indicacao.Indicacao a = Indicacao.Indicacao.New(EmpresaSeed), b = Indicacao.Indicacao.New(EmpresaSeed);
+            Indicacao.Indicacao a = Indicacao.Indicacao.New(Empresa), b = Indicacao.Indicacao.New(Empresa);
             foreach (var i in new[] { a, b })
             {
                 i.SIVPP_TiposIndicacaoId = tipo.Id;
@@ -226,13 +226,13 @@ namespace SIVPP.Library.Tests
             a = a.Save();
             b = b.Save();
 
-            var lista = IndicacaoViewListInfo.GetByCpfCnpjNomeRazaoSocial(GrupoSeed, nome, "Nome_RazaoSocial", 0, 0);
+            var lista = IndicacaoViewListInfo.GetByCpfCnpjNomeRazaoSocial(Grupo, nome, "Nome_RazaoSocial", 0, 0);
             CollectionAssert.AreEqual(new[] { a.Id, b.Id }, lista.Select(x => x.Id));
             Assert.AreEqual(tipo.Nome, lista[0].TipoIndicacao);
-            Assert.AreEqual(b.Id, IndicacaoListValueViewListInfo.GetByCpfCnpjNomeRazaoSocial(GrupoSeed, b.CPF_CNPJ).Single().Id);
+            Assert.AreEqual(b.Id, IndicacaoListValueViewListInfo.GetByCpfCnpjNomeRazaoSocial(Grupo, b.CPF_CNPJ).Single().Id);
             Assert.AreEqual("São Paulo", IndicacaoViewListInfo.GetById(a.Id).Single().Municipio);
 
-            Indicacao.Indicacao repetida = Indicacao.Indicacao.New(EmpresaSeed);
+            Indicacao.Indicacao repetida = Indicacao.Indicacao.New(Empresa);
             repetida.SIVPP_TiposIndicacaoId = tipo.Id;
             repetida.CPF_CNPJ = a.CPF_CNPJ;
             repetida.Nome_RazaoSocial = "Repetida";

@@ -16,7 +16,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Number stocks: CIPP, CIV, films, seals, equipment numbers, status list.</summary>
     public class ControleTests : TesteBase
     {
-        public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");
         public static readonly Guid Inspetor = new Guid("55555555-5555-5555-5555-555555555551");
         static readonly Random Sorteio = new Random();
 

@@ -12,8 +12,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Non-conformity reports of CIPP (with their list of non-conformities) and of CIV.</summary>
     public class DadoRncTests : TesteBase
     {
-        static readonly Guid Empresa = OsTeste.Empresa;
-
         /// <summary>A non-conformity of the catalogue (norm N-01), item and text given.</summary>
         static Guid NovaNaoConformidade(string item, string descricao)
         {

@@ -19,8 +19,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Base of the company fixtures: companies of their own, CPFs, SQL for rows the library does not write.</summary>
     public abstract class EmpresasTesteBase : TesteBase
     {
-        public static readonly Guid EmpresaSeed = new Guid("22222222-2222-2222-2222-222222222222");
-        public static readonly Guid GrupoSeed = new Guid("11111111-1111-1111-1111-111111111111");
         private static readonly Random Sorteio = new Random();
 
         protected static void Executar(string sql, params object[] parametros)
@@ -52,7 +50,7 @@ namespace SIVPP.Library.Tests
             Guid id = Guid.NewGuid();
             cnpj = Digitos(2) + "." + Digitos(3) + "." + Digitos(3) + "/0001-" + Digitos(2);
             Executar("INSERT INTO Principal_Empresas (Id, Principal_GruposGerenciaisId, NomeIdentificacaoRapida, NomeRazaoSocial, CpfCnpj, DataCadastro) " +
-                "VALUES (@Id, @Grupo, @Nome, @Nome, @Cnpj, @Data)", "@Id", id, "@Grupo", GrupoSeed, "@Nome", Unico("Empresa"), "@Cnpj", cnpj, "@Data", DateTime.Now);
+                "VALUES (@Id, @Grupo, @Nome, @Nome, @Cnpj, @Data)", "@Id", id, "@Grupo", Grupo, "@Nome", Unico("Empresa"), "@Cnpj", cnpj, "@Data", DateTime.Now);
             return id;
         }
 
@@ -398,7 +396,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(2880, ParametrosFotosViewListInfo.GetById(f1.Id).Single().MinutosAposAbertura);
 
             ParametrosFoto.RenovarInstancia();
-            Assert.AreEqual(EmpresaSeed, ParametrosFoto.Instance.Principal_EmpresaId);
+            Assert.AreEqual(Empresa, ParametrosFoto.Instance.Principal_EmpresaId);
             Ok(ParametrosFoto.TryDelete(f2.Id));
             Assert.AreEqual(0, ParametrosFotosViewListInfo.GetByEmpresaId(e2).Count);
         }

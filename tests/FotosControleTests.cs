@@ -13,8 +13,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Seed rows of db/SIVPP/10_login.sql the photo/video tests use.</summary>
     public static class FotosDados
     {
-        public static readonly Guid Grupo = new Guid("11111111-1111-1111-1111-111111111111");
-        public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");
         public static readonly Guid Usuario = new Guid("44444444-4444-4444-4444-444444444444");
 
         public static void Ok(TalberiaCoreSF.Mensagem m) { Assert.IsTrue(m.Sucesso, m.Descricao); }
@@ -115,13 +113,13 @@ namespace SIVPP.Library.Tests
         public void Eventos_RegistrarPesquisarEExcluirAntigos()
         {
             string metodo = Unico("Metodo");
-            Evento.RegistrarEvento(new OtimizaCoreSF.Mensagem("falhou", new InvalidOperationException("x")), FotosDados.Empresa,
+            Evento.RegistrarEvento(new OtimizaCoreSF.Mensagem("falhou", new InvalidOperationException("x")), Empresa,
                 OperacaoEventoEnum.CopiarVideos, metodo, "SIVPP", "Tela", "admin", "1.0", "2.0", "3.0");
             Evento.RegistrarEvento(new OtimizaCoreSF.Mensagem(), Guid.Empty, OperacaoEventoEnum.EnviarFoto, metodo, "SIVPP", "", "", "", "", "");
 
             EventoPesquisa p = EventoPesquisa.New();
             p.Metodo = metodo;
-            p.EmpresaId = FotosDados.Empresa;
+            p.EmpresaId = Empresa;
             EventoViewListInfo lista = EventoViewListInfo.Get(p.GetFilter(), "Operacao");
             Assert.AreEqual(new[] { "CopiarVideos", "EnviarFoto" }, lista.Select(e => e.Operacao).ToArray());
             Assert.AreEqual(new[] { "Defeito", "Sucesso" }, lista.Select(e => e.Tipo).ToArray());
@@ -157,7 +155,7 @@ namespace SIVPP.Library.Tests
         public void Historicos_GravarPesquisarEExcluir()
         {
             Guid objeto = Guid.NewGuid();
-            Historico a = Historico.New(FotosDados.Grupo), b = Historico.New(FotosDados.Grupo);
+            Historico a = Historico.New(Grupo), b = Historico.New(Grupo);
             foreach (Historico h in new[] { a, b })
             {
                 h.Objeto = "Area"; h.Identificador = objeto; h.Usuario = "admin"; h.VersaoAplicacao = "1.0";
@@ -167,11 +165,11 @@ namespace SIVPP.Library.Tests
             b.RegistroDataHora = a.RegistroDataHora.AddSeconds(5);
             a = a.Save(); b = b.Save();
             Historico relido = Historico.Get(b.Id);
-            Assert.AreEqual(new object[] { b.Id, FotosDados.Grupo, "Area", objeto, b.RegistroDataHora.ToString("s"), "A", "admin", "NomeArea", "Nome", "X", "Y", "1.0", false },
+            Assert.AreEqual(new object[] { b.Id, Grupo, "Area", objeto, b.RegistroDataHora.ToString("s"), "A", "admin", "NomeArea", "Nome", "X", "Y", "1.0", false },
                 new object[] { relido.Id, relido.Principal_GruposGerenciais_Id, relido.Objeto, relido.Identificador, relido.RegistroDataHora.ToString("s"), relido.OperacaoCodigo,
                     relido.Usuario, relido.PropriedadeNome, relido.CampoNome, relido.ValorAnterior, relido.ValorAtual, relido.VersaoAplicacao, relido.IsNew });
 
-            HistoricoPesquisa p = HistoricoPesquisa.New(FotosDados.Grupo);
+            HistoricoPesquisa p = HistoricoPesquisa.New(Grupo);
             p.Identificador = objeto;
             p.ObjetoArray = new[] { "Area", "Outro" };
             Assert.AreEqual(new[] { b.Id, a.Id }, HistoricoViewListInfo.Get(p, "RegistroDataHora DESC").Select(h => h.Id).ToArray());
@@ -181,7 +179,7 @@ namespace SIVPP.Library.Tests
             p.Operacao = "A";
             Assert.AreEqual(b.Id, HistoricoViewListInfo.GetId(p));
             // Extra identifiers alone make a condition of their own.
-            HistoricoPesquisa extras = HistoricoPesquisa.New(FotosDados.Grupo);
+            HistoricoPesquisa extras = HistoricoPesquisa.New(Grupo);
             extras.ListaIdentificadorExtra = new System.Collections.Generic.List<Guid> { objeto };
             Assert.AreEqual(2, HistoricoViewListInfo.GetCount(extras));
             var lido = HistoricoViewListInfo.GetByIdentificador(objeto)[0];
@@ -210,7 +208,7 @@ namespace SIVPP.Library.Tests
             RegistroMonitoramentoArea.TryNew(out b);
             foreach (var r in new[] { a, b })
             {
-                r.EmpresaId = FotosDados.Empresa; r.NomeMaquinaExecucao = "PC1"; r.VersaoAplicacaoExecucao = "1.2";
+                r.EmpresaId = Empresa; r.NomeMaquinaExecucao = "PC1"; r.VersaoAplicacaoExecucao = "1.2";
                 r.VersaoModuloSIVPPExecucao = "3.4"; r.TempoGastoVerificacao = "00:01:02";
             }
             b.DataHoraInicio = new DateTime(2024, 1, 2, 3, 4, 5);

@@ -69,7 +69,7 @@ namespace SIVPP.Library.Tests
             foreach (string nome in nomes)
             {
                 FotoManualChild f = lista.AddNew();
-                f.Principal_EmpresasId = FotosDados.Empresa; f.SIVPP_OrdensServicoId = os;
+                f.Principal_EmpresasId = Empresa; f.SIVPP_OrdensServicoId = os;
                 f.Nome = nome; f.Descricao = "Foto " + nome; f.Imagem = new byte[] { 1, 2, (byte)nome.Length };
                 if (nome == "Tanque") f.SIVPP_CIPPId = cipp; else f.SIVPP_CIVId = civ;
                 f.Exibir = nome != "Lateral";
@@ -248,7 +248,7 @@ namespace SIVPP.Library.Tests
         public void NotificacaoLaudosFotosPendentes_ContagensDaEmpresa()
         {
             NotificacaoLaudoFotoPendente antes, depois;
-            FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(FotosDados.Empresa, out antes));
+            FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(Empresa, out antes));
             Guid inspecao = InspecoesTests.NovaInspecao().Id;
             NovaFoto(inspecao, "FRE", 1, false, false, "a.jpg", DateTime.Now);
             NovaFoto(inspecao, "TRA", 2, false, false, "b.jpg", DateTime.Now, "Tempo esgotado");
@@ -261,10 +261,10 @@ namespace SIVPP.Library.Tests
                 InspecoesMensagensTests.NovaMensagem(InspecoesTests.Concluir(InspecoesTests.NovaInspecao(), true).Id, false);
             string alerta = Unico("Câmera parada");
             OsTeste.Sql("INSERT INTO SIVPP_Alertas (Id, EmpresaId, Reconhecido, Descricao, CriadoNomeMaquina, CriadoDataHora, ValidadeDataHora, Origem) " +
-                "VALUES (UUID(), @Empresa, FALSE, @Descricao, 'PC', NOW(3), @Validade, 'MV')", "@Empresa", FotosDados.Empresa,
+                "VALUES (UUID(), @Empresa, FALSE, @Descricao, 'PC', NOW(3), @Validade, 'MV')", "@Empresa", Empresa,
                 "@Descricao", alerta, "@Validade", DateTime.Now.AddDays(1));
 
-            FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(FotosDados.Empresa, out depois));
+            FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(Empresa, out depois));
             Assert.AreEqual(1, depois.LaudosPendentesEnvio - antes.LaudosPendentesEnvio);
             Assert.AreEqual(2, depois.LaudosPendentesErro - antes.LaudosPendentesErro);
             Assert.AreEqual(2, depois.LaudosPendentesErroDia - antes.LaudosPendentesErroDia);
@@ -303,7 +303,7 @@ namespace SIVPP.Library.Tests
         {
             DocumentoPendenteEnvio d;
             FotosDados.Ok(DocumentoPendenteEnvio.TryNew(out d));
-            d.EmpresaId = FotosDados.Empresa; d.InspecaoId = inspecao; d.XmlSolicitacao = xml;
+            d.EmpresaId = Empresa; d.InspecaoId = inspecao; d.XmlSolicitacao = xml;
             return d;
         }
 

@@ -24,7 +24,7 @@ namespace SIVPP.Library.Tests
             FotosDados.Ok(RegistroCopiaArquivosDeVideo.TryNew(out b));
             foreach (var r in new[] { a, b })
             {
-                r.EmpresaId = FotosDados.Empresa; r.UsuarioId = FotosDados.Usuario; r.NomeComputador = maquina;
+                r.EmpresaId = Empresa; r.UsuarioId = FotosDados.Usuario; r.NomeComputador = maquina;
                 r.HoraInicial = "08:00"; r.HoraFinal = "09:30"; r.TempoGasto = "00:05:00";
             }
             a.RegistroDataHora = DateTime.Now.AddMinutes(-5);
@@ -43,7 +43,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(b.Id, RegistroCopiaArquivosDeVideoViewListInfo.GetId(p.GetFilter()));
 
             RegistroCopiaArquivosDeVideoViewListInfo ultimo;
-            FotosDados.Ok(RegistroCopiaArquivosDeVideoViewListInfo.TryGetUltimoRegistro(FotosDados.Empresa, out ultimo));
+            FotosDados.Ok(RegistroCopiaArquivosDeVideoViewListInfo.TryGetUltimoRegistro(Empresa, out ultimo));
             Assert.AreEqual(a.Id, ultimo.Single().Id, "o último registro que não copiou só os vinculados");
 
             b = RegistroCopiaArquivosDeVideo.Get(b.Id);
@@ -67,7 +67,7 @@ namespace SIVPP.Library.Tests
         {
             string pasta = "/videos/" + Unico("copia");
             RegistroCopiaArquivosDeVideoHistorico a = RegistroCopiaArquivosDeVideoHistorico.New(), b = RegistroCopiaArquivosDeVideoHistorico.New();
-            a.EmpresaId = b.EmpresaId = FotosDados.Empresa;
+            a.EmpresaId = b.EmpresaId = Empresa;
             a.CaminhoArquivo = b.CaminhoArquivo = pasta;
             a.NomeArquivo = "cam1.avi"; b.NomeArquivo = "cam2.avi";
             b.DataCopia = new DateTime(2024, 6, 1, 10, 0, 0);
@@ -107,7 +107,7 @@ namespace SIVPP.Library.Tests
             RegistroExclusaoArquivosDeVideo a = RegistroExclusaoArquivosDeVideo.New(), b = RegistroExclusaoArquivosDeVideo.New();
             foreach (var r in new[] { a, b })
             {
-                r.EmpresaId = FotosDados.Empresa; r.UsuarioId = FotosDados.Usuario; r.NomeComputador = maquina; r.TempoGasto = "00:01:00";
+                r.EmpresaId = Empresa; r.UsuarioId = FotosDados.Usuario; r.NomeComputador = maquina; r.TempoGasto = "00:01:00";
             }
             a.RegistroDataHora = DateTime.Now.AddDays(1);
             b.HoraInicialUltimaExclusao = "07:00"; b.TodosVideosExcluidos = true;
@@ -125,7 +125,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(b.Id, RegistroExclusaoArquivosDeVideoViewListInfo.GetId(p.GetFilter()));
 
             RegistroExclusaoArquivosDeVideoViewListInfo ultimo;
-            FotosDados.Ok(RegistroExclusaoArquivosDeVideoViewListInfo.TryGetUltimoRegistro(FotosDados.Empresa, out ultimo));
+            FotosDados.Ok(RegistroExclusaoArquivosDeVideoViewListInfo.TryGetUltimoRegistro(Empresa, out ultimo));
             Assert.AreEqual(a.Id, ultimo[0].Id);
 
             a = RegistroExclusaoArquivosDeVideo.Get(a.Id);
@@ -147,7 +147,7 @@ namespace SIVPP.Library.Tests
         {
             string pasta = "/videos/" + Unico("exclusao");
             RegistroExclusaoArquivosDeVideoHistorico a = RegistroExclusaoArquivosDeVideoHistorico.New(), b = RegistroExclusaoArquivosDeVideoHistorico.New();
-            a.EmpresaId = b.EmpresaId = FotosDados.Empresa;
+            a.EmpresaId = b.EmpresaId = Empresa;
             a.CaminhoArquivo = b.CaminhoArquivo = pasta;
             a.NomeArquivo = "cam1.avi"; b.NomeArquivo = "cam2.avi";
             FotosDados.Ok(RegistroExclusaoArquivosDeVideoHistorico.TrySave(ref a));
@@ -202,7 +202,7 @@ namespace SIVPP.Library.Tests
         [Test]
         public void Videos_CadastroPesquisaHashECaminho()
         {
-            Area area = Area.New(FotosDados.Empresa);
+            Area area = Area.New(Empresa);
             area.NomeArea = Unico("Cam");
             area.PastaVideos = _pasta;
             FotosDados.Ok(Area.TrySave(ref area));

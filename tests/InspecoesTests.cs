@@ -18,9 +18,7 @@ namespace SIVPP.Library.Tests
     /// </summary>
     public static class OsTeste
     {
-        public static readonly Guid Empresa = ControleTests.Empresa;
         public static readonly Guid Usuario = new Guid("44444444-4444-4444-4444-444444444444");
-        public static readonly Guid Grupo = new Guid("11111111-1111-1111-1111-111111111111");
 
         public static void Sql(string sql, params object[] parametros)
         {
@@ -39,7 +37,7 @@ namespace SIVPP.Library.Tests
         {
             Guid id = Guid.NewGuid();
             Sql("INSERT INTO Principal_Contatos (Id, Principal_GrupoGerencialId, Nome_RazaoSocial) VALUES (@Id, @Grupo, @Nome)",
-                "@Id", id, "@Grupo", Grupo, "@Nome", nome);
+                "@Id", id, "@Grupo", TesteBase.Grupo, "@Nome", nome);
             return id;
         }
 
@@ -50,14 +48,14 @@ namespace SIVPP.Library.Tests
             os = Guid.NewGuid();
             proprietario = NovoContato("Proprietário " + placa);
             Sql("INSERT INTO SIVPP_Servicos (Id, Principal_EmpresasId, TipoServico, Descricao, Procedimentos) VALUES (@Id, @Empresa, @Tipo, @Descricao, '')",
-                "@Id", servico, "@Empresa", Empresa, "@Tipo", tipoServico, "@Descricao", tipoServico + " " + servico.ToString("N"));
+                "@Id", servico, "@Empresa", TesteBase.Empresa, "@Tipo", tipoServico, "@Descricao", tipoServico + " " + servico.ToString("N"));
             Sql("INSERT INTO SIVPP_ServicosDocumentosInspecoes (Id, SIVPP_ServicosId, Norma) VALUES (@Id, @Servico, 'N-01')",
                 "@Id", Guid.NewGuid(), "@Servico", servico);
             Sql("INSERT INTO SIVPP_OrdensServico (Id, Principal_EmpresasId, SIVPP_UsuariosId, Principal_ContatosContratanteId, " +
                 "Principal_ContatosProprietarioId, Placa, DataAbertura, Situacao, NumeroSequencialOs, NumeroOs) " +
                 "SELECT @Id, @Empresa, @Usuario, @Contato, @Contato, @Placa, NOW(3), 'A', IFNULL(MAX(NumeroSequencialOs), 0) + 1, " +
                 "IFNULL(MAX(NumeroSequencialOs), 0) + 1 FROM SIVPP_OrdensServico WHERE Principal_EmpresasId = @Empresa",
-                "@Id", os, "@Empresa", Empresa, "@Usuario", Usuario, "@Contato", proprietario, "@Placa", placa);
+                "@Id", os, "@Empresa", TesteBase.Empresa, "@Usuario", Usuario, "@Contato", proprietario, "@Placa", placa);
             Sql("INSERT INTO SIVPP_OrdensServicoItens (Id, SIVPP_OrdensServicoId, SIVPP_OrdensServicoNumero, TipoServico, SIVPP_ServicosId, Situacao) " +
                 "VALUES (@Id, @Os, '1', @Tipo, @Servico, 'A')", "@Id", item, "@Os", os, "@Tipo", tipoServico, "@Servico", servico);
             return item;
@@ -86,7 +84,7 @@ namespace SIVPP.Library.Tests
             Sql("INSERT INTO SIVPP_TiposEquipamento (Id, Nome) VALUES (@Id, @Nome)", "@Id", tipo, "@Nome", "Tipo " + tipo.ToString("N").Substring(0, 20));
             Sql("INSERT INTO SIVPP_Equipamentos (SIVPP_OrdensServicoId, Principal_EmpresasId, NumeroEquipamento, SIVPP_FabricantesId, " +
                 "DataConstrucao, SIVPP_TiposEquipamentoId, CriadoDataHora, AtualizadoDataHora) VALUES (@Os, @Empresa, @Numero, @Fab, @Data, @Tipo, NOW(3), NOW(3))",
-                "@Os", os, "@Empresa", Empresa, "@Numero", numero, "@Fab", fabricante, "@Data", construcao, "@Tipo", tipo);
+                "@Os", os, "@Empresa", TesteBase.Empresa, "@Numero", numero, "@Fab", fabricante, "@Data", construcao, "@Tipo", tipo);
         }
 
         public static string Placa() { return ControleTests.Letras(3) + ControleTests.Numero(1000, 9999); }
@@ -95,8 +93,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Inspections, their emission messages and the monitoring lists.</summary>
     public class InspecoesTests : TesteBase
     {
-        static Guid Empresa { get { return OsTeste.Empresa; } }
-
         /// <summary>A saved open inspection of a new CIPP order item.</summary>
         public static Inspecao NovaInspecao()
         {
@@ -310,11 +306,11 @@ namespace SIVPP.Library.Tests
 
             FotoPendenteEnvioPesquisa pesquisa = FotoPendenteEnvioPesquisa.New();
             pesquisa.MensagemEmissaoFotoWS = mensagem;
-            pesquisa.EmpresaId = OsTeste.Empresa;
+            pesquisa.EmpresaId = Empresa;
             FotoPendenteEnvioViewListInfo lista;
             Assert.IsTrue(FotoPendenteEnvioViewListInfo.TryGet(pesquisa.GetFilter(), "FalhaEnvioDataHora DESC", out lista).Sucesso);
             Assert.AreEqual(new[] { falha.AddMinutes(1), falha }, lista.Select(x => x.FalhaEnvioDataHora).ToArray());
-            Assert.AreEqual(OsTeste.Empresa, lista[0].EmpresaId);
+            Assert.AreEqual(Empresa, lista[0].EmpresaId);
             Assert.AreEqual(2, FotoPendenteEnvioViewListInfo.GetCount(pesquisa.GetFilter()));
             pesquisa.FalhaEnvioDataHoraDe = falha.AddSeconds(1).ToString("s");
             Assert.AreEqual(falha.AddMinutes(1), FotoPendenteEnvioViewListInfo.GetFalhaEnvioDataHora(pesquisa.GetFilter()).Date);

@@ -19,7 +19,7 @@ namespace SIVPP.Library.Tests
             Guid id = Guid.NewGuid();
             Executar("INSERT INTO Principal_Contatos (Id, Principal_GrupoGerencialId, CPF_CNPJ, Nome_RazaoSocial, Logradouro, Numero, Bairro, " +
                 "Municipio, UF, CEP, Telefone1DDD, Telefone1, Email, InscricaoEstadual) VALUES (@Id, @Grupo, @Cpf, @Nome, 'Rua Sé', '12', 'Centro', " +
-                "'Santos', 'SP', '11010-000', '13', '32221111', 'c@x.com', 'ISENTO')", "@Id", id, "@Grupo", GrupoSeed, "@Cpf", NovoCpf(), "@Nome", nome);
+                "'Santos', 'SP', '11010-000', '13', '32221111', 'c@x.com', 'ISENTO')", "@Id", id, "@Grupo", Grupo, "@Cpf", NovoCpf(), "@Nome", nome);
             return id;
         }
 

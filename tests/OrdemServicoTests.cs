@@ -39,7 +39,7 @@ namespace SIVPP.Library.Tests
         /// <summary>A company of its own, numbering its orders as "OS" + 5 digits + "-A" when numerada.</summary>
         internal static Guid NovaEmpresa(bool numerada)
         {
-            Guid id = Inserir("Principal_Empresas", "Id", Guid.NewGuid(), "Principal_GruposGerenciaisId", ServicoTests.Grupo,
+            Guid id = Inserir("Principal_Empresas", "Id", Guid.NewGuid(), "Principal_GruposGerenciaisId", Grupo,
                 "NomeIdentificacaoRapida", Unico("E"), "NomeRazaoSocial", "Empresa de teste");
             if (numerada)
             {
@@ -52,7 +52,7 @@ namespace SIVPP.Library.Tests
 
         internal static Guid NovoContato(string nome)
         {
-            return Inserir("Principal_Contatos", "Id", Guid.NewGuid(), "Principal_GrupoGerencialId", ServicoTests.Grupo,
+            return Inserir("Principal_Contatos", "Id", Guid.NewGuid(), "Principal_GrupoGerencialId", Grupo,
                 "CPF_CNPJ", new Random().Next(100000000, 999999999) + "-00", "Nome_RazaoSocial", nome);
         }
 
@@ -103,7 +103,7 @@ namespace SIVPP.Library.Tests
             OrdemServicoViewListInfo lista;
             Assert.IsTrue(OrdemServicoViewListInfo.TryGetPorNumeroOs("OS00001-A", out lista).Sucesso);
             Assert.IsTrue(lista.Any(x => x.Id == a.Id));
-            var pesquisa = OrdemServicoPesquisa.New(ServicoTests.Grupo);
+            var pesquisa = OrdemServicoPesquisa.New(Grupo);
             pesquisa.Principal_EmpresasId = empresa; pesquisa.Contratante = "Alfa";
             Assert.AreEqual(2, OrdemServicoViewListInfo.GetCount(pesquisa));
             Assert.AreEqual("Transportes Alfa", OrdemServicoViewListInfo.GetById(a.Id)[0].Contratante);
@@ -135,7 +135,7 @@ namespace SIVPP.Library.Tests
                     "INSERT INTO Financeiro_Lancamentos (Id, Principal_EmpresasId, Sequencia, ContaControleId) VALUES (@L1, @E, 7, @C), (@L2, @E, 8, @D); " +
                     "INSERT INTO Financeiro_LancamentosBoletos (Id, LancamentoId) VALUES (@B, @L1)";
                 foreach (var p in new[] { Tuple.Create("@C", capital), Tuple.Create("@D", corrente), Tuple.Create("@L1", l1),
-                    Tuple.Create("@L2", l2), Tuple.Create("@E", ServicoTests.Empresa), Tuple.Create("@B", Guid.NewGuid()) })
+                    Tuple.Create("@L2", l2), Tuple.Create("@E", Empresa), Tuple.Create("@B", Guid.NewGuid()) })
                     cm.Parameters.AddWithValue(p.Item1, p.Item2);
                 cn.Open();
                 cm.ExecuteNonQuery();
@@ -264,7 +264,7 @@ namespace SIVPP.Library.Tests
             // A period across a year: December of last year to January of next year holds this month.
             Assert.AreEqual(1, RelatorioInspecaoQtdeViewListInfo.GetByPeriodo(empresa, 12, 1, ano - 1, ano + 1).Count);
 
-            var consulta = ConsultaOrdemServicoPesquisa.New(ServicoTests.Grupo);
+            var consulta = ConsultaOrdemServicoPesquisa.New(Grupo);
             consulta.Principal_EmpresasId = empresa; consulta.Contratante = "Prazo";
             CollectionAssert.AreEqual(new[] { vencida.Id, vence.Id }, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter(), "NumeroSequencialOs DESC").Select(x => x.Id));
             Assert.AreEqual(vence.NumeroSequencialOs, ConsultaOrdemServicoViewListInfo.GetById(vence.Id).Single().NumeroSequencialOs);

@@ -12,7 +12,6 @@ namespace SIVPP.Library.Tests
     /// </summary>
     public static class RelatorioDados
     {
-        public static readonly Guid Grupo = new Guid("11111111-1111-1111-1111-111111111111");
         public static readonly Guid Usuario = new Guid("44444444-4444-4444-4444-444444444444");
 
         /// <summary>Runs SQL with @-parameters given as name/value pairs.</summary>
@@ -42,7 +41,7 @@ namespace SIVPP.Library.Tests
 
         public static Guid Empresa()
         {
-            return (Guid)Ins("Principal_Empresas", "Id", Guid.NewGuid(), "Principal_GruposGerenciaisId", Grupo,
+            return (Guid)Ins("Principal_Empresas", "Id", Guid.NewGuid(), "Principal_GruposGerenciaisId", TesteBase.Grupo,
                 "NomeIdentificacaoRapida", TesteUnico("E"), "NomeRazaoSocial", "Empresa de relatório", "CpfCnpj", "99.888.777/0001-66");
         }
 
@@ -57,7 +56,7 @@ namespace SIVPP.Library.Tests
         public static Guid Contato(string nome)
         {
             string cpf = Sorteio.Next(100000000, 999999999) + "-" + Sorteio.Next(10, 99);
-            return (Guid)Ins("Principal_Contatos", "Id", Guid.NewGuid(), "Principal_GrupoGerencialId", Grupo, "CPF_CNPJ", cpf,
+            return (Guid)Ins("Principal_Contatos", "Id", Guid.NewGuid(), "Principal_GrupoGerencialId", TesteBase.Grupo, "CPF_CNPJ", cpf,
                 "Nome_RazaoSocial", nome, "Telefone1DDD", "11", "Telefone1", "5555-0000", "Telefone2", "", "Email", "contato@teste",
                 "Logradouro", "Rua A", "Numero", "10", "Complemento", "", "Bairro", "Centro", "Municipio", "Campinas", "UF", "SP",
                 "RegistroVersao", new byte[] { 0, 0, 0, 0, 0, 0, 0, 1 });
@@ -144,7 +143,6 @@ namespace SIVPP.Library.Tests
     /// </summary>
     public class RelatorioOsCompleta
     {
-        public static readonly Guid EmpresaDoLogin = new Guid("22222222-2222-2222-2222-222222222222");
         public string[] Servicos = { RelatorioDados.TesteUnico("Tanque "), RelatorioDados.TesteUnico("Veículo ") };
         public Guid Contato, Inspetor, Os, ItemCipp, ItemCiv, InspecaoCipp, InspecaoCiv, Cipp, Civ;
         public string Numero = RelatorioDados.Numero(), Placa = "RL" + Guid.NewGuid().ToString("N").Substring(0, 5).ToUpper();
@@ -156,7 +154,7 @@ namespace SIVPP.Library.Tests
         public RelatorioOsCompleta(DateTime abertura)
         {
             Abertura = abertura;
-            Guid e = EmpresaDoLogin;
+            Guid e = TesteBase.Empresa;
             RelatorioDados.Sql("INSERT INTO SIVPP_EmpresasDadosGarraria (Id, Principal_EmpresasId, NumeroLi, CarimboCIV, CarimboCIPP) " +
                 "SELECT @Id, @E, '12', 'Carimbo CIV', 'Carimbo CIPP' FROM DUAL WHERE NOT EXISTS " +
                 "(SELECT 1 FROM SIVPP_EmpresasDadosGarraria WHERE Principal_EmpresasId = @E)", "@Id", Guid.NewGuid(), "@E", e);
@@ -186,7 +184,7 @@ namespace SIVPP.Library.Tests
         /// <summary>A decontamination item with its inspection, certificate, two compartments and one purpose.</summary>
         public int Descontaminacao()
         {
-            Guid item = RelatorioDados.Item(Os, Numero, RelatorioDados.Servico(EmpresaDoLogin, "Descontaminacao", RelatorioDados.TesteUnico("Descont ")),
+            Guid item = RelatorioDados.Item(Os, Numero, RelatorioDados.Servico(TesteBase.Empresa, "Descontaminacao", RelatorioDados.TesteUnico("Descont ")),
                 "Descontaminacao", 80, 0, "AP");
             Guid inspecao = RelatorioDados.Inspecao(item, true, Abertura.AddHours(1));
             Guid tipo = (Guid)RelatorioDados.Ins("SIVPP_TipoDescontaminacao", "Id", Guid.NewGuid(), "Descricao", RelatorioDados.TesteUnico("Vapor "));

@@ -17,8 +17,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Report templates, their export and margins.</summary>
     public class RelatoriosTests : TesteBase
     {
-        public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");
-
         private static Rel Novo(string nome, string tipo, params byte[] binario)
         {
             Rel r = Rel.New(Empresa);

@@ -127,7 +127,7 @@ namespace SIVPP.Library.Tests
             D.Ins("SIVPP_DocumentosInspecoes", "Id", Guid.NewGuid(), "Norma", "Portaria CIV", "Nome", DocumentoInspecaoTests.Curto("C"),
                 "Descricao", "Portaria CIV", "TipoServico", "CIV");
             D.Sql("UPDATE SIVPP_Servicos SET Procedimentos = 'P1' WHERE Id = (SELECT SIVPP_ServicosId FROM SIVPP_OrdensServicoItens WHERE Id = @Id)", "@Id", os.ItemCiv);
-            Guid nota = (Guid)D.Ins("SIVPP_NotasFiscais", "Id", Guid.NewGuid(), "Principal_EmpresasId", RelatorioOsCompleta.EmpresaDoLogin,
+            Guid nota = (Guid)D.Ins("SIVPP_NotasFiscais", "Id", Guid.NewGuid(), "Principal_EmpresasId", Empresa,
                 "Principal_ContatosContratanteId", os.Contato, "Numero", 4321);
             D.Sql("UPDATE SIVPP_OrdensServico SET SIVPP_NotasFiscaisId = @N WHERE Id = @Id", "@N", nota, "@Id", os.Os);
             Civ civ = Civ.GetCiv(os.Os);

@@ -15,9 +15,6 @@ namespace SIVPP.Library.Tests
     /// <summary>The service catalogue and its camera areas.</summary>
     public class ServicoTests : TesteBase
     {
-        /// <summary>The seed company and its management group (db/SIVPP/10_login.sql).</summary>
-        internal static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");
-        internal static readonly Guid Grupo = new Guid("11111111-1111-1111-1111-111111111111");
         private static Guid _relatorio, _os, _recibo, _rnc;
 
         private static Guid NovoRelatorio(string tipo)
@@ -169,7 +166,7 @@ namespace SIVPP.Library.Tests
             string titulo = Unico("Alvara");
             try
             {
-                DocumentoAnexo a = DocumentoAnexo.New(ServicoTests.Empresa), b = DocumentoAnexo.New(ServicoTests.Empresa);
+                DocumentoAnexo a = DocumentoAnexo.New(Empresa), b = DocumentoAnexo.New(Empresa);
                 a.Tipo = "ALV"; a.Titulo = titulo + " A"; a.IncluidoPor = "admin";
                 b.Tipo = "LIC"; b.Titulo = titulo + " B"; b.IncluidoPor = "admin";
                 b.PossuiVencimento = true; b.VencimentoData = new DateTime(2030, 1, 31);
@@ -195,11 +192,11 @@ namespace SIVPP.Library.Tests
                 Assert.AreEqual(new DateTime(2030, 1, 31), lidoB.VencimentoData);
                 Assert.IsNotEmpty(lidoB.Principal_EmpresaNome);
 
-                var c = DocumentoAnexo.New(ServicoTests.Empresa);
+                var c = DocumentoAnexo.New(Empresa);
                 c.Tipo = "TXT"; c.Titulo = titulo + " C"; c.IncluidoPor = "admin";
                 StringAssert.Contains("formato inválido", Assert.Throws<Exception>(() => c.AtribuirDocumento(new byte[] { 1 }, "txt", raiz)).Message);
                 Assert.IsEmpty(c.ArquivoNome, "a refused format leaves the file name as it was");
-                var semArquivo = DocumentoAnexo.New(ServicoTests.Empresa);
+                var semArquivo = DocumentoAnexo.New(Empresa);
                 semArquivo.Tipo = "TXT"; semArquivo.Titulo = titulo + " D"; semArquivo.IncluidoPor = "admin";
                 Assert.Throws<Csla.Validation.ValidationException>(() => semArquivo.Save());
 

@@ -14,6 +14,10 @@ namespace SIVPP.Library.Tests
         public const string Senha = "admin";
         public const string Modulo = "SIVPP";
 
+        /// <summary>Grupo gerencial e empresa da carga inicial (db/SIVPP/10_login.sql).</summary>
+        public static readonly Guid Grupo = new Guid("11111111-1111-1111-1111-111111111111");
+        public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");
+
         [SetUp]
         public void Entrar()
         {

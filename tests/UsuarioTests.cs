@@ -20,7 +20,7 @@ namespace SIVPP.Library.Tests
 
         private static UsuarioBO NovoUsuario(string nome, string senha)
         {
-            UsuarioBO u = UsuarioBO.New(EmpresaSeed);
+            UsuarioBO u = UsuarioBO.New(Empresa);
             u.CargoId = CargoSeed;
             u.Cpf = NovoCpf();
             u.Nome = nome;
@@ -53,7 +53,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(b.Id, UsuarioViewListInfo.GetByLogin(b.Login).Single().Id);
             Assert.AreEqual(a.Id, UsuarioViewListInfo.GetByCpf(a.Cpf).Single().Id);
             Assert.AreEqual("Administrador", UsuarioViewListInfo.GetByEmail(a.Email).Single().CargoNome);
-            Assert.AreEqual(nome + " B", UsuarioTipoListValue.Get(EmpresaSeed).Single(x => x.Key == b.Id).Value);
+            Assert.AreEqual(nome + " B", UsuarioTipoListValue.Get(Empresa).Single(x => x.Key == b.Id).Value);
 
             ModuloPermissaoList matriz = new ModuloPermissaoList(UsuarioBO.Get(a.Id).Permissoes, a.Id);
             ModuloPermissao areas = matriz.Single(x => x.VisualizarPermissaoNome == "AreaViewGroup");
@@ -180,7 +180,7 @@ namespace SIVPP.Library.Tests
         public void DocumentosPadroes_CadastroPesquisaETipoLongo()
         {
             string titulo = Unico("Documento");
-            DocumentoPadrao a = DocumentoPadrao.New(GrupoSeed), b = DocumentoPadrao.New(GrupoSeed);
+            DocumentoPadrao a = DocumentoPadrao.New(Grupo), b = DocumentoPadrao.New(Grupo);
             a.Tipo = "CNH";
             a.Titulo = titulo + " A";
             a.PossuiVencimento = true;

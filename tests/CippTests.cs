@@ -36,7 +36,7 @@ namespace SIVPP.Library.Tests
         {
             Guid os, proprietario, item = OsTeste.NovoItem("CIPP", OsTeste.Placa(), out os, out proprietario);
             OsTeste.NovoEquipamento(os, "EQ" + p + anos, DateTime.Today.AddYears(-anos));
-            inspecao = Inspecao.New(item, OsTeste.Usuario, "1.0");
+            inspecao = Inspecao.New(item, UsuarioId, "1.0");
             Assert.IsTrue(Inspecao.TrySave(ref inspecao).Sucesso);
             CIPP cipp = CIPP.New(Empresa, inspecao.Id, os, item, proprietario, os, "1.0");
             cipp.GruposList.Assign(p + "2");
@@ -142,7 +142,7 @@ namespace SIVPP.Library.Tests
         {
             Inspecao inspecao = InspecoesTests.NovaInspecao();
             Guid item = inspecao.SIVPP_OrdemServicoItemId;
-            CIPPSegundaVia a = CIPPSegundaVia.New(Empresa, inspecao.Id, item, OsTeste.Usuario);
+            CIPPSegundaVia a = CIPPSegundaVia.New(Empresa, inspecao.Id, item, UsuarioId);
             a.CIPPNumeroAntigo = "AB000010";
             a.CIPPNovoNumero = "AB000011";
             StringAssert.Contains("O campo 'Motivo Reemissão' é obrigatório", a.BrokenRulesCollection.ToString());
@@ -150,7 +150,7 @@ namespace SIVPP.Library.Tests
             a.DataAlteracao = DateTime.Today.AddDays(-1);
             Assert.AreEqual("AB", a.CIPPNovoNumeroPrefixo);
             a = a.Save();
-            CIPPSegundaVia b = CIPPSegundaVia.New(Empresa, inspecao.Id, item, OsTeste.Usuario);
+            CIPPSegundaVia b = CIPPSegundaVia.New(Empresa, inspecao.Id, item, UsuarioId);
             b.CIPPNovoNumero = "12345678901";
             StringAssert.Contains("não pode ser maior de 10 caracteres", b.BrokenRulesCollection.ToString());
             b.SegundaViaLacre = true;

@@ -23,7 +23,7 @@ namespace SIVPP.Library.Tests
             OsTeste.Sql("INSERT INTO SIVPP_Veiculos (SIVPP_OrdensServicoId, Principal_EmpresasId, Principal_ContatosProprietarioId, Chassi, AnoFabricacao) " +
                 "VALUES (@Os, @Empresa, @Proprietario, '9BW', @Ano)", "@Os", os, "@Empresa", Empresa, "@Proprietario", proprietario,
                 "@Ano", DateTime.Today.Year - anosVeiculo);
-            inspecao = Inspecao.New(item, OsTeste.Usuario, "1.0");
+            inspecao = Inspecao.New(item, UsuarioId, "1.0");
             Assert.IsTrue(Inspecao.TrySave(ref inspecao).Sucesso);
             CIV civ = CIV.New(Empresa, inspecao.Id, os, item, proprietario, "1.0");
             civ.SIVPP_ResponsaveisInspecaoInsId = Inspetor;
@@ -104,14 +104,14 @@ namespace SIVPP.Library.Tests
         {
             Inspecao inspecao = InspecoesTests.NovaInspecao();
             Guid item = inspecao.SIVPP_OrdemServicoItemId;
-            CIVSegundaVia a = CIVSegundaVia.New(Empresa, inspecao.Id, item, OsTeste.Usuario);
+            CIVSegundaVia a = CIVSegundaVia.New(Empresa, inspecao.Id, item, UsuarioId);
             a.CIVNumeroAntigo = "000010";
             a.CIVNovoNumero = "000011";
             StringAssert.Contains("O campo 'Motivo da Reemissão' é obrigatório", a.BrokenRulesCollection.ToString());
             a.MotivoReemissao = "Rasura";
             a.DataAlteracao = DateTime.Today.AddDays(-1);
             a = a.Save();
-            CIVSegundaVia b = CIVSegundaVia.New(Empresa, inspecao.Id, item, OsTeste.Usuario);
+            CIVSegundaVia b = CIVSegundaVia.New(Empresa, inspecao.Id, item, UsuarioId);
             b.CIVNumeroAntigo = "000011";
             b.CIVNovoNumero = "000012";
             b.MotivoReemissao = "Extravio";

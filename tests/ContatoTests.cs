@@ -132,7 +132,7 @@ namespace SIVPP.Library.Tests
             Guid id = Guid.NewGuid();
             Executar("INSERT INTO SIVPP_OrdensServico (Id, Principal_EmpresasId, SIVPP_UsuariosId, Principal_ContatosContratanteId, Situacao, NumeroSequencialOs, NumeroOs) " +
                 "VALUES (@Id, @Empresa, @Usuario, @Contato, 'AB', @Numero, @Numero)", "@Id", id, "@Empresa", empresa,
-                "@Usuario", new Guid("44444444-4444-4444-4444-444444444444"), "@Contato", contato, "@Numero", int.Parse(Digitos(8)));
+                "@Usuario", UsuarioId, "@Contato", contato, "@Numero", int.Parse(Digitos(8)));
             return id;
         }
 

@@ -13,8 +13,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Seed rows of db/SIVPP/10_login.sql the photo/video tests use.</summary>
     public static class FotosDados
     {
-        public static readonly Guid Usuario = new Guid("44444444-4444-4444-4444-444444444444");
-
         public static void Ok(TalberiaCoreSF.Mensagem m) { Assert.IsTrue(m.Sucesso, m.Descricao); }
     }
 

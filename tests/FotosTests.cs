@@ -112,7 +112,7 @@ namespace SIVPP.Library.Tests
             OsTeste.Sql("INSERT INTO SIVPP_Fotos (Id, SIVPP_InspecaoId, SIVPP_IncluidoUsuarioId, LocalizacaoCodigo, ImagemNome, Hash, " +
                 "IncluidoDataHora, Corrigida, Enviada, SubPasta, NomeArquivo, NumeroFoto, MensagemEmissaoFotoWS, FalhaEnvioDataHora) " +
                 "VALUES (@Id, @Inspecao, @Usuario, @Local, @Arquivo, @Hash, @Incluida, @Corrigida, @Enviada, @SubPasta, @Arquivo, @Numero, @Falha, @FalhaData)",
-                "@Id", id, "@SubPasta", "ins\\", "@Inspecao", inspecao, "@Usuario", FotosDados.Usuario, "@Local", local, "@Arquivo", arquivo, "@Hash", "h" + id.ToString("N"),
+                "@Id", id, "@SubPasta", "ins\\", "@Inspecao", inspecao, "@Usuario", UsuarioId, "@Local", local, "@Arquivo", arquivo, "@Hash", "h" + id.ToString("N"),
                 "@Incluida", incluida, "@Corrigida", corrigida, "@Enviada", enviada, "@Numero", numero,
                 "@Falha", (object)falha ?? DBNull.Value, "@FalhaData", falha == null ? (object)DBNull.Value : DateTime.Now);
             return id;

@@ -24,7 +24,7 @@ namespace SIVPP.Library.Tests
             FotosDados.Ok(RegistroCopiaArquivosDeVideo.TryNew(out b));
             foreach (var r in new[] { a, b })
             {
-                r.EmpresaId = Empresa; r.UsuarioId = FotosDados.Usuario; r.NomeComputador = maquina;
+                r.EmpresaId = Empresa; r.UsuarioId = UsuarioId; r.NomeComputador = maquina;
                 r.HoraInicial = "08:00"; r.HoraFinal = "09:30"; r.TempoGasto = "00:05:00";
             }
             a.RegistroDataHora = DateTime.Now.AddMinutes(-5);
@@ -107,7 +107,7 @@ namespace SIVPP.Library.Tests
             RegistroExclusaoArquivosDeVideo a = RegistroExclusaoArquivosDeVideo.New(), b = RegistroExclusaoArquivosDeVideo.New();
             foreach (var r in new[] { a, b })
             {
-                r.EmpresaId = Empresa; r.UsuarioId = FotosDados.Usuario; r.NomeComputador = maquina; r.TempoGasto = "00:01:00";
+                r.EmpresaId = Empresa; r.UsuarioId = UsuarioId; r.NomeComputador = maquina; r.TempoGasto = "00:01:00";
             }
             a.RegistroDataHora = DateTime.Now.AddDays(1);
             b.HoraInicialUltimaExclusao = "07:00"; b.TodosVideosExcluidos = true;
@@ -212,8 +212,8 @@ namespace SIVPP.Library.Tests
             DateTime inicio = new DateTime(2024, 5, 7, 10, 0, 0);
 
             Video a, b;
-            FotosDados.Ok(Video.TryNew(inspecao, FotosDados.Usuario, area.Id, out a));
-            FotosDados.Ok(Video.TryNew(inspecao, FotosDados.Usuario, area.Id, out b));
+            FotosDados.Ok(Video.TryNew(inspecao, UsuarioId, area.Id, out a));
+            FotosDados.Ok(Video.TryNew(inspecao, UsuarioId, area.Id, out b));
             a.VideoNome = prefixo + "cam1.avi"; a.Hash = Video.CalcularHash(origem); a.ArquivoCaminhoOrigem = origem;
             a.DataHoraInicio = inicio; a.DataHoraTermino = inicio.AddMinutes(15); a.TamanhoArquivo = 3000;
             b.VideoNome = prefixo + "cam2.avi"; b.SubPasta = Video.ObterCaminhoSubPasta(inicio, area.NomeArea);
@@ -256,7 +256,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(2, lista.Count);
 
             Video repetido;
-            Video.TryNew(inspecao, FotosDados.Usuario, area.Id, out repetido);
+            Video.TryNew(inspecao, UsuarioId, area.Id, out repetido);
             repetido.VideoNome = a.VideoNome;
             repetido.DataHoraInicio = repetido.DataHoraTermino = inicio;
             var m = Video.TrySave(ref repetido);

@@ -18,8 +18,6 @@ namespace SIVPP.Library.Tests
     /// </summary>
     public static class OsTeste
     {
-        public static readonly Guid Usuario = new Guid("44444444-4444-4444-4444-444444444444");
-
         public static void Sql(string sql, params object[] parametros)
         {
             using (var cn = new SqlConnection(ConfigurationManager.AppSettings["SIVPP2ConnectionString"]))
@@ -55,7 +53,7 @@ namespace SIVPP.Library.Tests
                 "Principal_ContatosProprietarioId, Placa, DataAbertura, Situacao, NumeroSequencialOs, NumeroOs) " +
                 "SELECT @Id, @Empresa, @Usuario, @Contato, @Contato, @Placa, NOW(3), 'A', IFNULL(MAX(NumeroSequencialOs), 0) + 1, " +
                 "IFNULL(MAX(NumeroSequencialOs), 0) + 1 FROM SIVPP_OrdensServico WHERE Principal_EmpresasId = @Empresa",
-                "@Id", os, "@Empresa", TesteBase.Empresa, "@Usuario", Usuario, "@Contato", proprietario, "@Placa", placa);
+                "@Id", os, "@Empresa", TesteBase.Empresa, "@Usuario", TesteBase.UsuarioId, "@Contato", proprietario, "@Placa", placa);
             Sql("INSERT INTO SIVPP_OrdensServicoItens (Id, SIVPP_OrdensServicoId, SIVPP_OrdensServicoNumero, TipoServico, SIVPP_ServicosId, Situacao) " +
                 "VALUES (@Id, @Os, '1', @Tipo, @Servico, 'A')", "@Id", item, "@Os", os, "@Tipo", tipoServico, "@Servico", servico);
             return item;
@@ -107,7 +105,7 @@ namespace SIVPP.Library.Tests
 
         static Inspecao Abrir(Guid item)
         {
-            Inspecao inspecao = Inspecao.New(item, OsTeste.Usuario, "1.0");
+            Inspecao inspecao = Inspecao.New(item, UsuarioId, "1.0");
             Assert.IsTrue(Inspecao.TrySave(ref inspecao).Sucesso);
             return inspecao;
         }
@@ -117,7 +115,7 @@ namespace SIVPP.Library.Tests
             inspecao.Situacao = SituacaoInspecaoEnum.Finalizada;
             inspecao.Aprovado = aprovado;
             inspecao.ConclusaoDataHora = DateTime.Now;
-            inspecao.SIVPP_UsuarioConclusaoId = OsTeste.Usuario;
+            inspecao.SIVPP_UsuarioConclusaoId = UsuarioId;
             Assert.IsTrue(Inspecao.TrySave(ref inspecao).Sucesso);
             return inspecao;
         }
@@ -302,7 +300,7 @@ namespace SIVPP.Library.Tests
             for (int i = 0; i < 2; i++)
                 OsTeste.Sql("INSERT INTO SIVPP_Fotos (Id, SIVPP_InspecaoId, SIVPP_IncluidoUsuarioId, LocalizacaoCodigo, IncluidoDataHora, " +
                     "MensagemEmissaoFotoWS, FalhaEnvioDataHora) VALUES (@Id, @Inspecao, @Usuario, 'F1', NOW(3), @Mensagem, @Falha)",
-                    "@Id", fotos[i], "@Inspecao", inspecao, "@Usuario", OsTeste.Usuario, "@Mensagem", mensagem, "@Falha", falha.AddMinutes(i));
+                    "@Id", fotos[i], "@Inspecao", inspecao, "@Usuario", UsuarioId, "@Mensagem", mensagem, "@Falha", falha.AddMinutes(i));
 
             FotoPendenteEnvioPesquisa pesquisa = FotoPendenteEnvioPesquisa.New();
             pesquisa.MensagemEmissaoFotoWS = mensagem;

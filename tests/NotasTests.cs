@@ -37,8 +37,8 @@ namespace SIVPP.Library.Tests
             Guid id = Guid.NewGuid();
             Executar("INSERT INTO SIVPP_OrdensServico (Id, Principal_EmpresasId, SIVPP_UsuariosId, Principal_ContatosContratanteId, SIVPP_NotasFiscaisId, " +
                 "Fiscal_NfseNumero, Placa, DataAbertura, DataVencimento, Situacao, NumeroSequencialOs, NumeroOs, Observacao) VALUES (@Id, @Empresa, " +
-                "'44444444-4444-4444-4444-444444444444', @Contato, @Nota, @Nfse, 'ABC1234', '2024-03-05', '2024-04-05', 'AB', @N, @Numero, 'Obs')",
-                "@Id", id, "@Empresa", empresa, "@Contato", contato, "@Nota", nota ?? DBNull.Value, "@Nfse", (object)nfse ?? DBNull.Value,
+                "@Usuario, @Contato, @Nota, @Nfse, 'ABC1234', '2024-03-05', '2024-04-05', 'AB', @N, @Numero, 'Obs')",
+                "@Id", id, "@Empresa", empresa, "@Usuario", UsuarioId, "@Contato", contato, "@Nota", nota ?? DBNull.Value, "@Nfse", (object)nfse ?? DBNull.Value,
                 "@N", n, "@Numero", "OS-" + n);
             return id;
         }

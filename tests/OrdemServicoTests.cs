@@ -19,8 +19,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Service orders, their items, consultations and reports.</summary>
     public class OrdemServicoTests : TesteBase
     {
-        internal static readonly Guid Usuario = new Guid("44444444-4444-4444-4444-444444444444");
-
         /// <summary>Companies and contacts belong to PrincipalLibrary: a test inserts its own rows.</summary>
         internal static Guid Inserir(string tabela, params object[] pares)
         {
@@ -58,7 +56,7 @@ namespace SIVPP.Library.Tests
 
         internal static Os NovaOs(Guid empresa, Guid contratante, string placa, DateTime? vencimento = null)
         {
-            Os os = Os.New(empresa, Usuario, placa, "9BW" + placa, false);
+            Os os = Os.New(empresa, UsuarioId, placa, "9BW" + placa, false);
             os.Principal_ContatosContratanteId = contratante;
             os.Principal_ContatosProprietarioId = contratante;
             if (vencimento.HasValue) os.DataVencimento = vencimento.Value;
@@ -83,10 +81,10 @@ namespace SIVPP.Library.Tests
             Assert.IsTrue(Os.ValidaNumeroGigitosOs(empresa));
             Assert.IsFalse(Os.ValidaNumeroGigitosOs(NovaEmpresa(false)));
 
-            Os a = Os.New(empresa, Usuario, "ABC1234", "9BWABC1234", false);
+            Os a = Os.New(empresa, UsuarioId, "ABC1234", "9BWABC1234", false);
             Assert.AreEqual(1, a.Prisma);
             StringAssert.Contains("O contratante deve ser selecionado", a.BrokenRulesCollection.ToString());
-            Assert.IsTrue(Os.New(empresa, Usuario, "EQP1234", "9BWEQP1234", true).ApenasEquipamento);
+            Assert.IsTrue(Os.New(empresa, UsuarioId, "EQP1234", "9BWEQP1234", true).ApenasEquipamento);
             a.Principal_ContatosContratanteId = contratante;
             Assert.IsTrue(Os.TrySave(ref a).Sucesso);
             Os b = NovaOs(empresa, contratante, "XYZ9876");
@@ -249,9 +247,9 @@ namespace SIVPP.Library.Tests
 
             foreach (var par in new[] { Tuple.Create(i1, true), Tuple.Create(i2, false) })
             {
-                Inspecao ins = Inspecao.New(par.Item1.Id, Usuario, "1.0");
+                Inspecao ins = Inspecao.New(par.Item1.Id, UsuarioId, "1.0");
                 ins.Situacao = SituacaoInspecaoEnum.Finalizada; ins.Aprovado = par.Item2;
-                ins.ConclusaoDataHora = DateTime.Now; ins.SIVPP_UsuarioConclusaoId = Usuario;
+                ins.ConclusaoDataHora = DateTime.Now; ins.SIVPP_UsuarioConclusaoId = UsuarioId;
                 Assert.IsTrue(Inspecao.TrySave(ref ins).Sucesso);
             }
             int mes = DateTime.Now.Month, ano = DateTime.Now.Year;

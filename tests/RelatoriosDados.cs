@@ -12,8 +12,6 @@ namespace SIVPP.Library.Tests
     /// </summary>
     public static class RelatorioDados
     {
-        public static readonly Guid Usuario = new Guid("44444444-4444-4444-4444-444444444444");
-
         /// <summary>Runs SQL with @-parameters given as name/value pairs.</summary>
         public static void Sql(string sql, params object[] pares)
         {
@@ -76,7 +74,7 @@ namespace SIVPP.Library.Tests
 
         public static Guid Os(Guid empresa, string numero, DateTime abertura, Guid contratante, string placa, Guid? indicacao = null, Guid? nota = null)
         {
-            return (Guid)Ins("SIVPP_OrdensServico", "Id", Guid.NewGuid(), "Principal_EmpresasId", empresa, "SIVPP_UsuariosId", Usuario,
+            return (Guid)Ins("SIVPP_OrdensServico", "Id", Guid.NewGuid(), "Principal_EmpresasId", empresa, "SIVPP_UsuariosId", TesteBase.UsuarioId,
                 "Principal_ContatosContratanteId", contratante, "Principal_ContatosProprietarioId", contratante,
                 "SIVPP_IndicacoesId", indicacao, "SIVPP_NotasFiscaisId", nota, "Placa", placa, "Chassi", "9BW" + placa,
                 "DataAbertura", abertura, "DataVencimento", abertura.AddYears(1), "Situacao", "A",
@@ -99,7 +97,7 @@ namespace SIVPP.Library.Tests
 
         public static Guid Inspecao(Guid item, bool aprovado, DateTime? conclusao)
         {
-            return (Guid)Ins("SIVPP_Inspecoes", "Id", Guid.NewGuid(), "SIVPP_OrdemServicoItemId", item, "SIVPP_UsuarioAberturaId", Usuario,
+            return (Guid)Ins("SIVPP_Inspecoes", "Id", Guid.NewGuid(), "SIVPP_OrdemServicoItemId", item, "SIVPP_UsuarioAberturaId", TesteBase.UsuarioId,
                 "AberturaDataHora", new DateTime(2024, 5, 10, 8, 0, 0), "ConclusaoDataHora", conclusao,
                 "Situacao", conclusao.HasValue ? "FI" : "A", "Aprovado", aprovado);
         }
@@ -177,7 +175,7 @@ namespace SIVPP.Library.Tests
         public Guid Foto(Guid inspecao, string localizacao)
         {
             return (Guid)RelatorioDados.Ins("SIVPP_Fotos", "Id", Guid.NewGuid(), "SIVPP_InspecaoId", inspecao, "SIVPP_IncluidoUsuarioId",
-                RelatorioDados.Usuario, "LocalizacaoCodigo", localizacao, "ImagemNome", localizacao + ".jpg", "IncluidoDataHora", Abertura,
+                TesteBase.UsuarioId, "LocalizacaoCodigo", localizacao, "ImagemNome", localizacao + ".jpg", "IncluidoDataHora", Abertura,
                 "Imagem", new byte[] { 1, 2, 3 }, "AlteracaoExibicaoRelatorioDataHora", Abertura);
         }
 

@@ -26,7 +26,7 @@ namespace SIVPP.Library.Tests
             tipo.Descricao = Unico("Tipo");
             tipo = tipo.Save();
             OsTeste.Sql("INSERT INTO SIVPP_Descontaminacao (Id, InspecaoId, TipoDescontaminacaoId, UsuarioId, NumeroDescontaminacao) " +
-                "VALUES (@Id, @Inspecao, @Tipo, @Usuario, 1)", "@Id", Guid.NewGuid(), "@Inspecao", inspecao, "@Tipo", tipo.Id, "@Usuario", OsTeste.Usuario);
+                "VALUES (@Id, @Inspecao, @Tipo, @Usuario, 1)", "@Id", Guid.NewGuid(), "@Inspecao", inspecao, "@Tipo", tipo.Id, "@Usuario", UsuarioId);
             ex = Assert.Throws<DatabaseValidationException>(() => TipoDescontaminacao.Delete(tipo.Id));
             Assert.AreEqual(M.FK_SIVPP_Descontaminacao_SIVPP_TipoDescontaminacao, ex.Message);
         }

@@ -14,9 +14,10 @@ namespace SIVPP.Library.Tests
         public const string Senha = "admin";
         public const string Modulo = "SIVPP";
 
-        /// <summary>Grupo gerencial e empresa da carga inicial (db/SIVPP/10_login.sql).</summary>
+        /// <summary>Grupo gerencial, empresa e id do administrador da carga inicial (db/SIVPP/10_login.sql).</summary>
         public static readonly Guid Grupo = new Guid("11111111-1111-1111-1111-111111111111");
         public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");
+        public static readonly Guid UsuarioId = new Guid("44444444-4444-4444-4444-444444444444");
 
         [SetUp]
         public void Entrar()

@@ -15,9 +15,6 @@ namespace SIVPP.Library.Tests
     /// <summary>CIPP certificates with their product groups, and their second copies.</summary>
     public class CippTests : TesteBase
     {
-        static readonly Guid Inspetor = ControleTests.Inspetor;
-        static readonly Guid Responsavel = new Guid("55555555-5555-5555-5555-555555555552");
-
         /// <summary>Two product groups of a new norm: "{p}1" (seal, 24 months up to 10 years, 18 up to 15)
         /// and "{p}2" (12 and 6 months).</summary>
         static void NovosGrupos(string p)

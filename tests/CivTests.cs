@@ -13,9 +13,6 @@ namespace SIVPP.Library.Tests
     /// <summary>CIV certificates and their second copies.</summary>
     public class CivTests : TesteBase
     {
-        static readonly Guid Inspetor = ControleTests.Inspetor;
-        static readonly Guid Responsavel = new Guid("55555555-5555-5555-5555-555555555552");
-
         /// <summary>A CIV for a new order whose vehicle was made anosVeiculo years ago, with its open inspection.</summary>
         static CIV NovoCiv(int anosVeiculo, out Inspecao inspecao)
         {

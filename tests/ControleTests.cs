@@ -16,7 +16,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Number stocks: CIPP, CIV, films, seals, equipment numbers, status list.</summary>
     public class ControleTests : TesteBase
     {
-        public static readonly Guid Inspetor = new Guid("55555555-5555-5555-5555-555555555551");
         static readonly Random Sorteio = new Random();
 
         /// <summary>n letters (no digits: the number's prefix ends at the first digit).</summary>

@@ -43,7 +43,7 @@ namespace SIVPP.Library.Tests
             // The item's CIPP, by the seed inspector and technical responsible.
             OsTeste.Sql("INSERT INTO SIVPP_CIPP (Id, Principal_EmpresasLlId, SIVPP_OrdensServicoId, SIVPP_OrdensServicoItensId, " +
                 "SIVPP_ResponsaveisInspecaoInsId, SIVPP_ResponsaveisInspecaoRTId) VALUES (UUID(), @E, @Os, @I, @Ins, @Rt)", "@E", Empresa,
-                "@Os", os, "@I", item, "@Ins", ControleTests.Inspetor, "@Rt", new Guid("55555555-5555-5555-5555-555555555552"));
+                "@Os", os, "@I", item, "@Ins", Inspetor, "@Rt", Responsavel);
 
             DadoRncCipp rnc = DadoRncCipp.New(Empresa, os, item, "Carimbo Inspetor", "Carimbo RT", os, p + "000001", "RNC-" + p, inspecao.Id);
             Assert.AreEqual(new[] { "Carimbo Inspetor", "Carimbo RT" }, new[] { rnc.CarimboInspetor, rnc.CarimboResponsavelTecnico });

@@ -98,8 +98,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Decontaminations of an inspection with compartments and purposes.</summary>
     public class DescontaminacaoTests : TesteBase
     {
-        public static Guid Inspetor { get { return ControleTests.Inspetor; } }
-
         [Test]
         public void Descontaminacao_CompartimentosFinalidadesENumeroSeguinte()
         {

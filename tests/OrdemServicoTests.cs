@@ -272,7 +272,7 @@ namespace SIVPP.Library.Tests
             string numeroCiv = Unico("CIV");
             OsTeste.NovoVeiculo(vence.Id);
             Inserir("SIVPP_CIV", "Id", Guid.NewGuid(), "Principal_EmpresasId", empresa, "SIVPP_OrdensServicoId", vence.Id, "SIVPP_OrdensServicoItensId", i2.Id,
-                "NumeroCIV", numeroCiv, "SIVPP_ResponsaveisInspecaoInsId", ControleTests.Inspetor, "SIVPP_ResponsaveisInspecaoRTId", ControleTests.Inspetor);
+                "NumeroCIV", numeroCiv, "SIVPP_ResponsaveisInspecaoInsId", Inspetor, "SIVPP_ResponsaveisInspecaoRTId", Inspetor);
             consulta.NumeroCIV = numeroCiv;
             Assert.AreEqual(vence.Id, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter()).Single().Id);
             string avisada = null;

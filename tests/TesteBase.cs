@@ -19,6 +19,10 @@ namespace SIVPP.Library.Tests
         public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");
         public static readonly Guid UsuarioId = new Guid("44444444-4444-4444-4444-444444444444");
 
+        /// <summary>Inspetor e responsável técnico da carga inicial (db/SIVPP/50_inspecoes.sql).</summary>
+        public static readonly Guid Inspetor = new Guid("55555555-5555-5555-5555-555555555551");
+        public static readonly Guid Responsavel = new Guid("55555555-5555-5555-5555-555555555552");
+
         [SetUp]
         public void Entrar()
         {

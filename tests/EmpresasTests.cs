@@ -34,11 +34,6 @@ namespace SIVPP.Library.Tests
             }
         }
 
-        protected static void Ok(TalberiaCoreSF.Mensagem m)
-        {
-            Assert.IsTrue(m.Sucesso, m.Descricao);
-        }
-
         protected static string Digitos(int n)
         {
             return string.Concat(Enumerable.Range(0, n).Select(i => Sorteio.Next(10)));

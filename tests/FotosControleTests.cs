@@ -10,12 +10,6 @@ using SIVPP.Library.RegistroMonitoramentoAreas;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Seed rows of db/SIVPP/10_login.sql the photo/video tests use.</summary>
-    public static class FotosDados
-    {
-        public static void Ok(TalberiaCoreSF.Mensagem m) { Assert.IsTrue(m.Sucesso, m.Descricao); }
-    }
-
     /// <summary>Master election.</summary>
     public class ControleExecucoesTests : TesteBase
     {
@@ -35,29 +29,29 @@ namespace SIVPP.Library.Tests
         public void ControleExecucoes_EleicaoLiberacaoEVersao()
         {
             OutroMaster(3);
-            FotosDados.Ok(ControleExecucao.VerificarMaster());
+            Ok(ControleExecucao.VerificarMaster());
             Assert.IsFalse(ControleExecucao.IsMaster, "outro computador executou há 3 minutos");
             Assert.AreEqual("OUTRA", ControleExecucao.IdentificadorInstanciaMaster);
 
             OutroMaster(11);
-            FotosDados.Ok(ControleExecucao.VerificarMaster());
+            Ok(ControleExecucao.VerificarMaster());
             Assert.IsTrue(ControleExecucao.IsMaster, "o master parou há 11 minutos");
             Assert.AreEqual(Environment.MachineName, ControleExecucao.IdentificadorInstanciaMaster);
             ControleExecucao lido = ControleExecucao.Get();
             Assert.AreEqual(ControleExecucao.IdentificadorExecucao, lido.IdentificacaoExecucaoComputadorMaster);
             Assert.AreEqual(0, lido.MinutosUltimaExecucao);
-            FotosDados.Ok(ControleExecucao.VerificarMaster());
+            Ok(ControleExecucao.VerificarMaster());
             Assert.IsTrue(ControleExecucao.IsMaster, "a mesma execução continua master");
 
             Guid execucao = ControleExecucao.IdentificadorExecucao;
             ControleExecucao.LiberarMaster();
             Assert.IsFalse(ControleExecucao.IsMaster);
             Assert.AreNotEqual(execucao, ControleExecucao.IdentificadorExecucao);
-            FotosDados.Ok(ControleExecucao.VerificarMaster());
+            Ok(ControleExecucao.VerificarMaster());
             Assert.IsFalse(ControleExecucao.IsMaster, "a execução anterior gravou há menos de 10 minutos");
 
             OutroMaster(-5);
-            FotosDados.Ok(ControleExecucao.VerificarMaster());
+            Ok(ControleExecucao.VerificarMaster());
             Assert.IsTrue(ControleExecucao.IsMaster, "data futura");
 
             ControleExecucao a = ControleExecucao.Get(), b = ControleExecucao.Get();
@@ -79,21 +73,21 @@ namespace SIVPP.Library.Tests
         [Test]
         public void MonitoramentoServico_NotificarFuncionamentoEAtualizar()
         {
-            FotosDados.Ok(ServicoTempoExecucao.TryNotificarFuncionamento(30));
+            Ok(ServicoTempoExecucao.TryNotificarFuncionamento(30));
             ServicoTempoExecucao s;
-            FotosDados.Ok(ServicoTempoExecucao.TryGet(out s));
+            Ok(ServicoTempoExecucao.TryGet(out s));
             Assert.AreEqual(30, s.IntervaloExecucaoServico);
             Assert.IsFalse(s.NotificacaoServicoParadoEnviada);
             Assert.That(s.DataHoraUltimaAtualizacao, Is.EqualTo(DateTime.Now).Within(1).Minutes);
 
             s.NotificacaoServicoParadoEnviada = true;
             s.NotificacaoEnviadaDataHora = new DateTime(2024, 3, 4, 5, 6, 7);
-            FotosDados.Ok(ServicoTempoExecucao.TrySave(ref s));
+            Ok(ServicoTempoExecucao.TrySave(ref s));
             ServicoTempoExecucao.TryGet(out s);
             Assert.IsTrue(s.NotificacaoServicoParadoEnviada);
             Assert.AreEqual(new DateTime(2024, 3, 4, 5, 6, 7), s.NotificacaoEnviadaDataHora);
 
-            FotosDados.Ok(ServicoTempoExecucao.TryNotificarFuncionamento(45));
+            Ok(ServicoTempoExecucao.TryNotificarFuncionamento(45));
             ServicoTempoExecucao.TryGet(out s);
             Assert.AreEqual(45, s.IntervaloExecucaoServico);
             Assert.IsFalse(s.NotificacaoServicoParadoEnviada, "o serviço voltou a funcionar");
@@ -130,11 +124,11 @@ namespace SIVPP.Library.Tests
 
             Evento antigo = Evento.Get(lista[1].Id);
             antigo.DataHoraOcorrencia = new DateTime(2001, 1, 1);
-            FotosDados.Ok(Evento.TrySave(ref antigo));
+            Ok(Evento.TrySave(ref antigo));
             // Saved again, an event of no company keeps no company (NULL), as when it was registered.
             Assert.AreEqual(1, EventoViewListInfo.GetCount(string.Format("Id = '{0}' AND EmpresaId IS NULL", antigo.Id)));
             Assert.AreEqual("SIVPP", EventoViewListInfo.GetById(antigo.Id)[0].NomeAplicacao);
-            FotosDados.Ok(Evento.TryDelete(new DateTime(2002, 1, 1)));
+            Ok(Evento.TryDelete(new DateTime(2002, 1, 1)));
             Assert.AreEqual(0, EventoViewListInfo.GetById(antigo.Id).Count);
             Assert.AreEqual(1, EventoViewListInfo.GetById(lista[0].Id).Count);
 
@@ -210,18 +204,18 @@ namespace SIVPP.Library.Tests
                 r.VersaoModuloSIVPPExecucao = "3.4"; r.TempoGastoVerificacao = "00:01:02";
             }
             b.DataHoraInicio = new DateTime(2024, 1, 2, 3, 4, 5);
-            FotosDados.Ok(RegistroMonitoramentoArea.TrySave(ref a));
-            FotosDados.Ok(RegistroMonitoramentoArea.TrySave(ref b));
+            Ok(RegistroMonitoramentoArea.TrySave(ref a));
+            Ok(RegistroMonitoramentoArea.TrySave(ref b));
 
             RegistroMonitoramentoArea lido;
-            FotosDados.Ok(RegistroMonitoramentoArea.TryGet(b.Id, out lido));
+            Ok(RegistroMonitoramentoArea.TryGet(b.Id, out lido));
             Assert.AreEqual(new DateTime(2024, 1, 2, 3, 4, 5), lido.DataHoraInicio);
             lido.TempoGastoVerificacao = "00:09:09";
-            FotosDados.Ok(RegistroMonitoramentoArea.TrySave(ref lido));
+            Ok(RegistroMonitoramentoArea.TrySave(ref lido));
             Assert.AreEqual("00:09:09", RegistroMonitoramentoArea.Get(b.Id).TempoGastoVerificacao);
             Assert.AreEqual("PC1", RegistroMonitoramentoArea.Get(a.Id).NomeMaquinaExecucao);
 
-            FotosDados.Ok(RegistroMonitoramentoArea.TryDelete(b.Id));
+            Ok(RegistroMonitoramentoArea.TryDelete(b.Id));
             Assert.IsFalse(RegistroMonitoramentoArea.TryGet(b.Id, out lido).Sucesso);
 
             a.NomeMaquinaExecucao = new string('x', 51);

@@ -140,7 +140,7 @@ namespace SIVPP.Library.Tests
             try
             {
                 FotoViewListInfo fotos;
-                FotosDados.Ok(FotoViewListInfo.TryGetByInspecaoId(inspecao, out fotos));
+                Ok(FotoViewListInfo.TryGetByInspecaoId(inspecao, out fotos));
                 Assert.AreEqual(new[] { extra, frente }, fotos.Select(f => f.Id).OrderBy(f => f == frente).ToArray(), "sem a corrigida");
                 FotoViewChildInfo foto = fotos.Single(f => f.Id == frente);
                 Assert.AreEqual("Administrador", foto.IncluidoUsuarioNome);
@@ -151,15 +151,15 @@ namespace SIVPP.Library.Tests
                 CollectionAssert.AreEqual(foto.ObterImagem(), foto.Imagem);
                 Assert.IsNull(fotos.Single(f => f.Id == extra).ObterImagem(), "arquivo ausente");
 
-                FotosDados.Ok(FotoViewListInfo.TryGetByLocalizacaoId(inspecao, "FRE", out fotos));
+                Ok(FotoViewListInfo.TryGetByLocalizacaoId(inspecao, "FRE", out fotos));
                 Assert.AreEqual(frente, fotos.Single().Id);
-                FotosDados.Ok(FotoViewListInfo.TryGetFotosExtra(inspecao, out fotos));
+                Ok(FotoViewListInfo.TryGetFotosExtra(inspecao, out fotos));
                 Assert.AreEqual(extra, fotos.Single().Id);
-                FotosDados.Ok(FotoViewListInfo.TryGetFotosParaEnvio(inspecao, out fotos));
+                Ok(FotoViewListInfo.TryGetFotosParaEnvio(inspecao, out fotos));
                 Assert.AreEqual(new[] { antiga, frente }, fotos.Select(f => f.Id).OrderBy(f => f == frente).ToArray());
-                FotosDados.Ok(FotoViewListInfo.TryGetFotosNaoEnviadasDaInspecao(inspecao, out fotos));
+                Ok(FotoViewListInfo.TryGetFotosNaoEnviadasDaInspecao(inspecao, out fotos));
                 Assert.AreEqual(frente, fotos.Single().Id);
-                FotosDados.Ok(FotoViewListInfo.TryGetByNomeArquivo("fex.png", out fotos));
+                Ok(FotoViewListInfo.TryGetByNomeArquivo("fex.png", out fotos));
                 Assert.AreEqual(extra, fotos[0].Id);
                 Assert.AreEqual(antiga, FotoViewListInfo.GetByHash("h" + antiga.ToString("N")).Single().Id);
                 FotoPesquisa p = FotoPesquisa.New();
@@ -184,35 +184,35 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual("Foto extra", civ.GetDescricao("FEX"));
             Assert.AreEqual(string.Empty, civ.GetDescricao("TAN"));
             FotoLocalizacaoListValue cipp;
-            FotosDados.Ok(FotoLocalizacaoListValue.TryGet("(todas)", TipoServicoGarrariaEnum.CIPP, out cipp));
+            Ok(FotoLocalizacaoListValue.TryGet("(todas)", TipoServicoGarrariaEnum.CIPP, out cipp));
             Assert.AreEqual(string.Empty, cipp[0].Key);
             Assert.IsTrue(cipp.Any(x => x.Key == "TAN"));
             Assert.AreEqual(new[] { "DES", "FEX", "FRE", "TRA" }, FotoLocalizacaoListValue.Get(TipoServicoGarrariaEnum.Descontaminacao).Select(x => x.Key).OrderBy(k => k).ToArray());
             Assert.AreEqual(8, FotoLocalizacaoListValue.Get(TipoServicoGarrariaEnum.OUTROS).Count);
 
             FotosLocalizacoesViewListInfo lista;
-            FotosDados.Ok(FotosLocalizacoesViewListInfo.TryGetCIV(out lista));
+            Ok(FotosLocalizacoesViewListInfo.TryGetCIV(out lista));
             Assert.AreEqual(new[] { "FRE", "LDI", "LES", "PLA", "TRA" }, lista.Select(l => l.Codigo).OrderBy(c => c).ToArray());
-            FotosDados.Ok(FotosLocalizacoesViewListInfo.TryGetPorTipoServico(TipoServicoGarrariaEnum.CIPP, new List<string> { "6", "7c" }, out lista));
+            Ok(FotosLocalizacoesViewListInfo.TryGetPorTipoServico(TipoServicoGarrariaEnum.CIPP, new List<string> { "6", "7c" }, out lista));
             Assert.AreEqual(new[] { "FRE", "LDI", "LES", "TAN", "TRA" }, lista.Select(l => l.Codigo).OrderBy(c => c).ToArray());
             Assert.AreEqual(1080, lista.FindBy("TRA").AlturaMaxima);
-            FotosDados.Ok(FotosLocalizacoesViewListInfo.TryGetPorTipoServicoComExtra(TipoServicoGarrariaEnum.CIPP, new List<string> { "7c" }, out lista));
+            Ok(FotosLocalizacoesViewListInfo.TryGetPorTipoServicoComExtra(TipoServicoGarrariaEnum.CIPP, new List<string> { "7c" }, out lista));
             Assert.AreEqual(new[] { "FEX", "TAN" }, lista.Select(l => l.Codigo).OrderBy(c => c).ToArray());
             Assert.IsTrue(lista.FindBy("FEX").RepeteFoto);
-            FotosDados.Ok(FotosLocalizacoesViewListInfo.TryGetCIPP(out lista));
+            Ok(FotosLocalizacoesViewListInfo.TryGetCIPP(out lista));
             Assert.AreEqual(6, lista.Count);
             Assert.AreEqual("TAN", FotosLocalizacoesViewListInfo.GetByCodigo("TAN").Single().Codigo);
             Assert.AreEqual("PLA", FotosLocalizacoesViewListInfo.GetCodigo("Descricao = 'Placa'"));
             Assert.Throws<ArgumentException>(() => lista.FindBy("XYZ"));
 
             Guid servico = Guid.NewGuid();
-            FotosDados.Ok(ServicoFotoLocalizacao.AtualizarServicoFotoLocalizacaoMerge(new List<FotoLocalizacaoDTO> {
+            Ok(ServicoFotoLocalizacao.AtualizarServicoFotoLocalizacaoMerge(new List<FotoLocalizacaoDTO> {
                 new FotoLocalizacaoDTO { SIVPP_ServicoId = servico, FotoCodigo = "PLA", FotoObrigatoria = false },
                 new FotoLocalizacaoDTO { SIVPP_ServicoId = servico, FotoCodigo = "TAN", FotoObrigatoria = true } }));
-            FotosDados.Ok(FotosLocalizacoesViewListInfo.TryGetByServicoId(servico, TipoServicoGarrariaEnum.CIV, out lista));
+            Ok(FotosLocalizacoesViewListInfo.TryGetByServicoId(servico, TipoServicoGarrariaEnum.CIV, out lista));
             Assert.AreEqual("PLA", lista.Single().Codigo);
             Assert.IsFalse(lista.Single().FotoObrigatoria, "the service's flag, not the catalogue's");
-            FotosDados.Ok(FotosLocalizacoesViewListInfo.TryGetByServicoId(servico, TipoServicoGarrariaEnum.Descontaminacao, out lista));
+            Ok(FotosLocalizacoesViewListInfo.TryGetByServicoId(servico, TipoServicoGarrariaEnum.Descontaminacao, out lista));
             Assert.AreEqual(2, lista.Count);
         }
 
@@ -220,7 +220,7 @@ namespace SIVPP.Library.Tests
         public void Fotos_PendentesDeEnvioEContadores()
         {
             FotosNaoEmitidasContadorListInfo antes;
-            FotosDados.Ok(FotosNaoEmitidasContadorListInfo.TryGet(out antes));
+            Ok(FotosNaoEmitidasContadorListInfo.TryGet(out antes));
             var inspecao = InspecoesTests.NovaInspecao();
             OsTeste.Sql("UPDATE SIVPP_Inspecoes SET LaudoNumero = '123', LaudoDigitoVerificador = '4' WHERE Id = @Id", "@Id", inspecao.Id);
             Guid pendente = NovaFoto(inspecao.Id, "FRE", 1, false, false, "a.jpg", DateTime.Now);
@@ -228,7 +228,7 @@ namespace SIVPP.Library.Tests
             NovaFoto(inspecao.Id, "TRA", 2, false, true, "c.jpg", DateTime.Now);
 
             FotosNaoEmitidasListInfo fotos;
-            FotosDados.Ok(FotosNaoEmitidasListInfo.TryGet(out fotos));
+            Ok(FotosNaoEmitidasListInfo.TryGet(out fotos));
             FotosNaoEmitidasChildInfo foto = fotos.Single(f => f.SIVPP_InspecaoId == inspecao.Id);
             Assert.AreEqual(pendente, foto.Id);
             Assert.AreEqual("11.222.333/0001-81", foto.EmpresaCnpj);
@@ -238,7 +238,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(ParametrosFoto.Instance.PastaFotos + "\\ins\\\\a.jpg", foto.CaminhoArquivoCompleto);
 
             FotosNaoEmitidasContadorListInfo depois;
-            FotosDados.Ok(FotosNaoEmitidasContadorListInfo.TryGet(out depois));
+            Ok(FotosNaoEmitidasContadorListInfo.TryGet(out depois));
             Assert.AreEqual(antes.QuantidadeTotal + 1, depois.QuantidadeTotal);
             Assert.AreEqual(1, depois.Single(c => c.EmpresaCnpj == "11.222.333/0001-81").Quantidade
                 - antes.Where(c => c.EmpresaCnpj == "11.222.333/0001-81").Sum(c => c.Quantidade));
@@ -248,7 +248,7 @@ namespace SIVPP.Library.Tests
         public void NotificacaoLaudosFotosPendentes_ContagensDaEmpresa()
         {
             NotificacaoLaudoFotoPendente antes, depois;
-            FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(Empresa, out antes));
+            Ok(NotificacaoLaudoFotoPendente.TryGet(Empresa, out antes));
             Guid inspecao = InspecoesTests.NovaInspecao().Id;
             NovaFoto(inspecao, "FRE", 1, false, false, "a.jpg", DateTime.Now);
             NovaFoto(inspecao, "TRA", 2, false, false, "b.jpg", DateTime.Now, "Tempo esgotado");
@@ -264,7 +264,7 @@ namespace SIVPP.Library.Tests
                 "VALUES (UUID(), @Empresa, FALSE, @Descricao, 'PC', NOW(3), @Validade, 'MV')", "@Empresa", Empresa,
                 "@Descricao", alerta, "@Validade", DateTime.Now.AddDays(1));
 
-            FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(Empresa, out depois));
+            Ok(NotificacaoLaudoFotoPendente.TryGet(Empresa, out depois));
             Assert.AreEqual(1, depois.LaudosPendentesEnvio - antes.LaudosPendentesEnvio);
             Assert.AreEqual(2, depois.LaudosPendentesErro - antes.LaudosPendentesErro);
             Assert.AreEqual(2, depois.LaudosPendentesErroDia - antes.LaudosPendentesErroDia);
@@ -285,9 +285,9 @@ namespace SIVPP.Library.Tests
             cancelada.MotivoCancelamento = "Outra empresa"; cancelada.PendenteCancelamentoWS = true;
             Assert.IsTrue(Inspecoes.Inspecao.TrySave(ref cancelada).Sucesso);
             OsTeste.Sql("UPDATE SIVPP_OrdensServico SET Principal_EmpresasId = @Empresa WHERE Id = @Os", "@Empresa", outra, "@Os", os);
-            FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(outra, out depois));
+            Ok(NotificacaoLaudoFotoPendente.TryGet(outra, out depois));
             Assert.AreEqual(1, depois.LaudosCanceladosPendentesErro);
-            FotosDados.Ok(NotificacaoLaudoFotoPendente.TryGet(vazia, out depois));
+            Ok(NotificacaoLaudoFotoPendente.TryGet(vazia, out depois));
             Assert.AreEqual(0, depois.LaudosCanceladosPendentesErro);
 
             NotificacaoLaudoFotoPendente nenhuma;
@@ -302,7 +302,7 @@ namespace SIVPP.Library.Tests
         private static DocumentoPendenteEnvio Novo(Guid inspecao, string xml)
         {
             DocumentoPendenteEnvio d;
-            FotosDados.Ok(DocumentoPendenteEnvio.TryNew(out d));
+            Ok(DocumentoPendenteEnvio.TryNew(out d));
             d.EmpresaId = Empresa; d.InspecaoId = inspecao; d.XmlSolicitacao = xml;
             return d;
         }
@@ -311,36 +311,36 @@ namespace SIVPP.Library.Tests
         public void DocumentosPendenteEnvio_FilaPrioridadeEContadores()
         {
             DocumentoPendenteEnvioContadorListInfo contagem;
-            FotosDados.Ok(DocumentoPendenteEnvioContadorListInfo.TryGet(out contagem));
+            Ok(DocumentoPendenteEnvioContadorListInfo.TryGet(out contagem));
             int antes = contagem.QuantidadeTotal;
             Guid i1 = InspecoesTests.NovaInspecao().Id, i2 = InspecoesTests.NovaInspecao().Id;
             OsTeste.Sql("UPDATE SIVPP_Inspecoes SET LaudoNumero = '77', LaudoDigitoVerificador = '1' WHERE Id = @Id", "@Id", i1);
             DocumentoPendenteEnvio a = Novo(i1, "<a/>"), b = Novo(i2, "<b/>");
-            FotosDados.Ok(DocumentoPendenteEnvio.TrySave(ref a));
-            FotosDados.Ok(DocumentoPendenteEnvio.TrySave(ref b));
+            Ok(DocumentoPendenteEnvio.TrySave(ref a));
+            Ok(DocumentoPendenteEnvio.TrySave(ref b));
             Assert.AreEqual(a.OrdemEnvio + 1, b.OrdemEnvio);
 
             DocumentoPendenteEnvioViewListInfo doA;
-            FotosDados.Ok(DocumentoPendenteEnvioViewListInfo.TryGetByInspecaoId(i1, out doA));
+            Ok(DocumentoPendenteEnvioViewListInfo.TryGetByInspecaoId(i1, out doA));
             Assert.AreEqual("000000077-01", doA.Single().LaudoNumeroFormatado);
             Assert.AreEqual("CIPP", doA[0].TipoServico);
             Assert.Greater(doA[0].NumeroSequencialOs, 0);
             Assert.AreEqual(b.Id, DocumentoPendenteEnvioViewListInfo.GetId(string.Format("InspecaoId = '{0}'", i2)));
 
-            FotosDados.Ok(DocumentoPendenteEnvio.TryDiminuirPrioridade(a.Id));
+            Ok(DocumentoPendenteEnvio.TryDiminuirPrioridade(a.Id));
             Assert.Greater(DocumentoPendenteEnvio.Get(a.Id).OrdemEnvio, b.OrdemEnvio);
             DocumentoPendenteEnvioList fila;
-            FotosDados.Ok(DocumentoPendenteEnvioList.TryGet(out fila));
+            Ok(DocumentoPendenteEnvioList.TryGet(out fila));
             Assert.AreEqual(new[] { b.Id, a.Id }, fila.Where(d => d.Id == a.Id || d.Id == b.Id).Select(d => d.Id).ToArray());
             DocumentoPendenteEnvioChild item = fila.Single(d => d.Id == a.Id);
             Assert.AreEqual("77", item.LaudoNumero);
             Assert.AreEqual("Empresa Matriz Ltda", item.EmpresaNomeRazaoSocial);
-            FotosDados.Ok(DocumentoPendenteEnvioContadorListInfo.TryGet(out contagem));
+            Ok(DocumentoPendenteEnvioContadorListInfo.TryGet(out contagem));
             Assert.AreEqual(antes + 2, contagem.QuantidadeTotal);
 
             b = DocumentoPendenteEnvio.Get(b.Id);
             b.ServicoRealizandoProcessamento = true;
-            FotosDados.Ok(DocumentoPendenteEnvio.TrySave(ref b));
+            Ok(DocumentoPendenteEnvio.TrySave(ref b));
             DocumentoPendenteEnvioList.TryGet(out fila);
             Assert.IsFalse(fila.Any(d => d.Id == b.Id), "já em processamento");
             DocumentoPendenteEnvio outro = Novo(i1, "<c/>");
@@ -348,7 +348,7 @@ namespace SIVPP.Library.Tests
             Assert.IsFalse(m.Sucesso);
             StringAssert.Contains(SIVPP_Mensagens.ResourcesFile.MensagemRestricao.IX_SIVPP_DocumentosPendenteEnvio_InspecaoId_ServicoProcessando, m.Descricao);
 
-            FotosDados.Ok(DocumentoPendenteEnvio.TryDelete(a.Id));
+            Ok(DocumentoPendenteEnvio.TryDelete(a.Id));
             DocumentoPendenteEnvio.Delete(b.Id);
             Assert.AreEqual(0, DocumentoPendenteEnvioViewListInfo.GetCount(string.Format("InspecaoId IN ('{0}', '{1}')", i1, i2)));
         }
@@ -366,32 +366,32 @@ namespace SIVPP.Library.Tests
         public void FotosLocalizacao_ConfigurarPorServicoComMerge()
         {
             Guid servico = Guid.NewGuid();
-            FotosDados.Ok(ServicoFotoLocalizacao.AtualizarServicoFotoLocalizacaoMerge(new List<FotoLocalizacaoDTO> {
+            Ok(ServicoFotoLocalizacao.AtualizarServicoFotoLocalizacaoMerge(new List<FotoLocalizacaoDTO> {
                 Dto(servico, "FRE", true), Dto(servico, "PLA", false), Dto(servico, "TAN", true) }));
             List<ServicoFotoLocalizacao> lista;
-            FotosDados.Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "CIV", out lista));
+            Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "CIV", out lista));
             Assert.AreEqual(new[] { "FRE", "PLA" }, lista.Select(f => f.FotoCodigo).OrderBy(c => c).ToArray());
-            FotosDados.Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "Descontaminacao", out lista));
+            Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "Descontaminacao", out lista));
             Assert.AreEqual(3, lista.Count);
             Assert.AreEqual("Placa", lista.Single(f => f.FotoCodigo == "PLA").FotoNome);
 
-            FotosDados.Ok(ServicoFotoLocalizacao.AtualizarServicoFotoLocalizacaoMerge(new List<FotoLocalizacaoDTO> {
+            Ok(ServicoFotoLocalizacao.AtualizarServicoFotoLocalizacaoMerge(new List<FotoLocalizacaoDTO> {
                 Dto(servico, "FRE", false), Dto(servico, "LES", true) }));
-            FotosDados.Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "", out lista));
+            Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "", out lista));
             Assert.AreEqual(new[] { "FRE:False", "LES:True", "PLA:False", "TAN:True" },
                 lista.Select(f => f.FotoCodigo + ":" + f.FotoObrigatoria).OrderBy(c => c).ToArray());
 
             ServicoFotoLocalizacao placa = lista.Single(f => f.FotoCodigo == "PLA");
             placa.FotoObrigatoria = true;
             placa = placa.Save();
-            FotosDados.Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "CIV", out lista));
+            Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "CIV", out lista));
             Assert.IsTrue(lista.Single(f => f.FotoCodigo == "PLA").FotoObrigatoria);
             Assert.AreEqual("True", HistoricoViewListInfo.GetByIdentificador(placa.Id).Single(h => h.PropriedadeNome == "FotoObrigatoria").ValorAtual);
 
             var m = ServicoFotoLocalizacao.AtualizarServicoFotoLocalizacaoMerge(new List<FotoLocalizacaoDTO> {
                 Dto(servico, "DES", true), Dto(servico, "FEXX", true) });
             Assert.IsFalse(m.Sucesso, "código maior que a coluna");
-            FotosDados.Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "", out lista));
+            Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "", out lista));
             Assert.AreEqual(4, lista.Count, "nada aplicado do lote com erro");
         }
 
@@ -412,12 +412,12 @@ namespace SIVPP.Library.Tests
                 "SELECT Action, COUNT(Action) AS Qty FROM @R GROUP BY Action";
             var config = new MergeTableConfig { TableName = "SIVPP_ServicosFotosLocalizacoes", Table = tabela, MergeSql = merge };
             int inseridos, alterados, excluidos;
-            FotosDados.Ok(ProcessamentoLotes.TryApplyTargetInsertUpdateDelete(config, out inseridos, out alterados, out excluidos));
+            Ok(ProcessamentoLotes.TryApplyTargetInsertUpdateDelete(config, out inseridos, out alterados, out excluidos));
             Assert.AreEqual(new[] { 3, 0, 0 }, new[] { inseridos, alterados, excluidos });
 
             tabela.Rows[2]["FotoObrigatoria"] = true;
             tabela.Rows.Add(servico, "LES", false);
-            FotosDados.Ok(ProcessamentoLotes.TryApplyTargetInsertUpdateDelete(config, out inseridos, out alterados, out excluidos));
+            Ok(ProcessamentoLotes.TryApplyTargetInsertUpdateDelete(config, out inseridos, out alterados, out excluidos));
             Assert.AreEqual(new[] { 1, 3, 0 }, new[] { inseridos, alterados, excluidos });
 
             DataTable outra = tabela.Clone();
@@ -428,12 +428,12 @@ namespace SIVPP.Library.Tests
             Assert.IsFalse(m.Sucesso);
             StringAssert.Contains("SIVPP_ServicosFotosLocalizacoes", m.Descricao);
             List<ServicoFotoLocalizacao> lista;
-            FotosDados.Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo((Guid)outra.Rows[0][0], "", out lista));
+            Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo((Guid)outra.Rows[0][0], "", out lista));
             Assert.AreEqual(0, lista.Count, "a primeira tabela do lote também é desfeita");
-            FotosDados.Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "", out lista));
+            Ok(ServicoFotoLocalizacao.TryGetByServicoIdTipo(servico, "", out lista));
             Assert.AreEqual("FRE:True LDI:True LES:False TRA:True", string.Join(" ", lista.Select(f => f.FotoCodigo + ":" + f.FotoObrigatoria).OrderBy(c => c)));
 
-            FotosDados.Ok(ProcessamentoLotes.TryApplyTargetInsertUpdateDelete(new List<MergeTableConfig> {
+            Ok(ProcessamentoLotes.TryApplyTargetInsertUpdateDelete(new List<MergeTableConfig> {
                 config, new MergeTableConfig { TableName = config.TableName, Table = outra, MergeSql = merge } }, out inseridos, out alterados, out excluidos));
             Assert.AreEqual(new[] { 1, 4, 0 }, new[] { inseridos, alterados, excluidos }, "somadas as tabelas do lote");
         }

@@ -20,8 +20,8 @@ namespace SIVPP.Library.Tests
         {
             string maquina = Unico("PC");
             RegistroCopiaArquivosDeVideo a, b;
-            FotosDados.Ok(RegistroCopiaArquivosDeVideo.TryNew(out a));
-            FotosDados.Ok(RegistroCopiaArquivosDeVideo.TryNew(out b));
+            Ok(RegistroCopiaArquivosDeVideo.TryNew(out a));
+            Ok(RegistroCopiaArquivosDeVideo.TryNew(out b));
             foreach (var r in new[] { a, b })
             {
                 r.EmpresaId = Empresa; r.UsuarioId = UsuarioId; r.NomeComputador = maquina;
@@ -29,8 +29,8 @@ namespace SIVPP.Library.Tests
             }
             a.RegistroDataHora = DateTime.Now.AddMinutes(-5);
             b.CopiarApenasVideosVinculados = true;
-            FotosDados.Ok(RegistroCopiaArquivosDeVideo.TrySave(ref a));
-            FotosDados.Ok(RegistroCopiaArquivosDeVideo.TrySave(ref b));
+            Ok(RegistroCopiaArquivosDeVideo.TrySave(ref a));
+            Ok(RegistroCopiaArquivosDeVideo.TrySave(ref b));
 
             RegistroCopiaArquivosDeVideoPesquisa p = RegistroCopiaArquivosDeVideoPesquisa.New();
             p.NomeComputador = maquina;
@@ -43,14 +43,14 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(b.Id, RegistroCopiaArquivosDeVideoViewListInfo.GetId(p.GetFilter()));
 
             RegistroCopiaArquivosDeVideoViewListInfo ultimo;
-            FotosDados.Ok(RegistroCopiaArquivosDeVideoViewListInfo.TryGetUltimoRegistro(Empresa, out ultimo));
+            Ok(RegistroCopiaArquivosDeVideoViewListInfo.TryGetUltimoRegistro(Empresa, out ultimo));
             Assert.AreEqual(a.Id, ultimo.Single().Id, "o último registro que não copiou só os vinculados");
 
             b = RegistroCopiaArquivosDeVideo.Get(b.Id);
             b.TodosArquivosCopiados = true;
-            FotosDados.Ok(RegistroCopiaArquivosDeVideo.TrySave(ref b));
+            Ok(RegistroCopiaArquivosDeVideo.TrySave(ref b));
             Assert.IsTrue(RegistroCopiaArquivosDeVideoViewListInfo.GetById(b.Id)[0].TodosArquivosCopiados);
-            FotosDados.Ok(RegistroCopiaArquivosDeVideo.TryDelete(b.Id));
+            Ok(RegistroCopiaArquivosDeVideo.TryDelete(b.Id));
             RegistroCopiaArquivosDeVideo.Delete(a.Id);
             Assert.AreEqual(0, RegistroCopiaArquivosDeVideoViewListInfo.GetCount(string.Format("NomeComputador = '{0}'", maquina)));
 
@@ -71,8 +71,8 @@ namespace SIVPP.Library.Tests
             a.CaminhoArquivo = b.CaminhoArquivo = pasta;
             a.NomeArquivo = "cam1.avi"; b.NomeArquivo = "cam2.avi";
             b.DataCopia = new DateTime(2024, 6, 1, 10, 0, 0);
-            FotosDados.Ok(RegistroCopiaArquivosDeVideoHistorico.TrySave(ref a));
-            FotosDados.Ok(RegistroCopiaArquivosDeVideoHistorico.TrySave(ref b));
+            Ok(RegistroCopiaArquivosDeVideoHistorico.TrySave(ref a));
+            Ok(RegistroCopiaArquivosDeVideoHistorico.TrySave(ref b));
 
             RegistroCopiaArquivosDeVideoHistoricoPesquisa p = RegistroCopiaArquivosDeVideoHistoricoPesquisa.New();
             p.CaminhoArquivo = pasta;
@@ -84,10 +84,10 @@ namespace SIVPP.Library.Tests
 
             a = RegistroCopiaArquivosDeVideoHistorico.Get(a.Id);
             a.NomeArquivo = "cam1b.avi";
-            FotosDados.Ok(RegistroCopiaArquivosDeVideoHistorico.TrySave(ref a));
+            Ok(RegistroCopiaArquivosDeVideoHistorico.TrySave(ref a));
             Assert.AreEqual("cam1b.avi", RegistroCopiaArquivosDeVideoHistoricoViewListInfo.GetById(a.Id)[0].NomeArquivo);
-            FotosDados.Ok(RegistroCopiaArquivosDeVideoHistorico.TryDelete(a.Id));
-            FotosDados.Ok(RegistroCopiaArquivosDeVideoHistorico.TryDelete(b.Id));
+            Ok(RegistroCopiaArquivosDeVideoHistorico.TryDelete(a.Id));
+            Ok(RegistroCopiaArquivosDeVideoHistorico.TryDelete(b.Id));
             RegistroCopiaArquivosDeVideoHistorico lido;
             Assert.IsFalse(RegistroCopiaArquivosDeVideoHistorico.TryGet(a.Id, out lido).Sucesso);
 
@@ -111,8 +111,8 @@ namespace SIVPP.Library.Tests
             }
             a.RegistroDataHora = DateTime.Now.AddDays(1);
             b.HoraInicialUltimaExclusao = "07:00"; b.TodosVideosExcluidos = true;
-            FotosDados.Ok(RegistroExclusaoArquivosDeVideo.TrySave(ref a));
-            FotosDados.Ok(RegistroExclusaoArquivosDeVideo.TrySave(ref b));
+            Ok(RegistroExclusaoArquivosDeVideo.TrySave(ref a));
+            Ok(RegistroExclusaoArquivosDeVideo.TrySave(ref b));
 
             RegistroExclusaoArquivosDeVideoPesquisa p = RegistroExclusaoArquivosDeVideoPesquisa.New();
             p.NomeComputador = maquina;
@@ -125,14 +125,14 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(b.Id, RegistroExclusaoArquivosDeVideoViewListInfo.GetId(p.GetFilter()));
 
             RegistroExclusaoArquivosDeVideoViewListInfo ultimo;
-            FotosDados.Ok(RegistroExclusaoArquivosDeVideoViewListInfo.TryGetUltimoRegistro(Empresa, out ultimo));
+            Ok(RegistroExclusaoArquivosDeVideoViewListInfo.TryGetUltimoRegistro(Empresa, out ultimo));
             Assert.AreEqual(a.Id, ultimo[0].Id);
 
             a = RegistroExclusaoArquivosDeVideo.Get(a.Id);
             a.ExcluirSomenteVideosCopiados = true;
-            FotosDados.Ok(RegistroExclusaoArquivosDeVideo.TrySave(ref a));
+            Ok(RegistroExclusaoArquivosDeVideo.TrySave(ref a));
             Assert.IsTrue(RegistroExclusaoArquivosDeVideoViewListInfo.GetById(a.Id)[0].ExcluirSomenteVideosCopiados);
-            FotosDados.Ok(RegistroExclusaoArquivosDeVideo.TryDelete(a.Id));
+            Ok(RegistroExclusaoArquivosDeVideo.TryDelete(a.Id));
             RegistroExclusaoArquivosDeVideo.Delete(b.Id);
             Assert.AreEqual(0, RegistroExclusaoArquivosDeVideoViewListInfo.GetCount(string.Format("NomeComputador = '{0}'", maquina)));
 
@@ -150,8 +150,8 @@ namespace SIVPP.Library.Tests
             a.EmpresaId = b.EmpresaId = Empresa;
             a.CaminhoArquivo = b.CaminhoArquivo = pasta;
             a.NomeArquivo = "cam1.avi"; b.NomeArquivo = "cam2.avi";
-            FotosDados.Ok(RegistroExclusaoArquivosDeVideoHistorico.TrySave(ref a));
-            FotosDados.Ok(RegistroExclusaoArquivosDeVideoHistorico.TrySave(ref b));
+            Ok(RegistroExclusaoArquivosDeVideoHistorico.TrySave(ref a));
+            Ok(RegistroExclusaoArquivosDeVideoHistorico.TrySave(ref b));
 
             RegistroExclusaoArquivosDeVideoHistoricoPesquisa p = RegistroExclusaoArquivosDeVideoHistoricoPesquisa.New();
             p.CaminhoArquivo = pasta;
@@ -162,9 +162,9 @@ namespace SIVPP.Library.Tests
 
             b = RegistroExclusaoArquivosDeVideoHistorico.Get(b.Id);
             b.DataExclusao = new DateTime(2023, 2, 3);
-            FotosDados.Ok(RegistroExclusaoArquivosDeVideoHistorico.TrySave(ref b));
+            Ok(RegistroExclusaoArquivosDeVideoHistorico.TrySave(ref b));
             Assert.AreEqual(new DateTime(2023, 2, 3), RegistroExclusaoArquivosDeVideoHistoricoViewListInfo.GetById(b.Id)[0].DataExclusao);
-            FotosDados.Ok(RegistroExclusaoArquivosDeVideoHistorico.TryDelete(a.Id));
+            Ok(RegistroExclusaoArquivosDeVideoHistorico.TryDelete(a.Id));
             RegistroExclusaoArquivosDeVideoHistorico.Delete(b.Id);
             Assert.AreEqual(0, RegistroExclusaoArquivosDeVideoHistoricoViewListInfo.GetCount(string.Format("CaminhoArquivo = '{0}'", pasta)));
 
@@ -205,26 +205,26 @@ namespace SIVPP.Library.Tests
             Area area = Area.New(Empresa);
             area.NomeArea = Unico("Cam");
             area.PastaVideos = _pasta;
-            FotosDados.Ok(Area.TrySave(ref area));
+            Ok(Area.TrySave(ref area));
             Guid inspecao = InspecoesTests.NovaInspecao().Id;
             string prefixo = area.Id.ToString().Split('-')[0];
             string origem = Arquivo("cam1.avi", 3000);
             DateTime inicio = new DateTime(2024, 5, 7, 10, 0, 0);
 
             Video a, b;
-            FotosDados.Ok(Video.TryNew(inspecao, UsuarioId, area.Id, out a));
-            FotosDados.Ok(Video.TryNew(inspecao, UsuarioId, area.Id, out b));
+            Ok(Video.TryNew(inspecao, UsuarioId, area.Id, out a));
+            Ok(Video.TryNew(inspecao, UsuarioId, area.Id, out b));
             a.VideoNome = prefixo + "cam1.avi"; a.Hash = Video.CalcularHash(origem); a.ArquivoCaminhoOrigem = origem;
             a.DataHoraInicio = inicio; a.DataHoraTermino = inicio.AddMinutes(15); a.TamanhoArquivo = 3000;
             b.VideoNome = prefixo + "cam2.avi"; b.SubPasta = Video.ObterCaminhoSubPasta(inicio, area.NomeArea);
             b.DataHoraInicio = inicio.AddMinutes(15); b.DataHoraTermino = inicio.AddMinutes(30); b.SegundosGastosCopia = 1.5;
-            FotosDados.Ok(Video.TrySave(ref a));
-            FotosDados.Ok(Video.TrySave(ref b));
+            Ok(Video.TrySave(ref a));
+            Ok(Video.TrySave(ref b));
             Assert.AreEqual(Md5(origem), a.Hash);
             Assert.AreEqual("\\2024\\05\\07\\" + area.NomeArea + "\\", b.SubPasta);
 
             VideosViewListInfo lista, naoCopiados;
-            FotosDados.Ok(VideosViewListInfo.TryGetByInspecaoId(inspecao, out lista));
+            Ok(VideosViewListInfo.TryGetByInspecaoId(inspecao, out lista));
             Assert.AreEqual(new[] { a.Id, b.Id }, lista.Select(v => v.Id).ToArray());
             Assert.AreEqual(area.NomeArea, lista[0].NomeArea);
             Assert.AreEqual(1.5, lista[1].SegundosGastosCopia);
@@ -237,11 +237,11 @@ namespace SIVPP.Library.Tests
             Assert.IsTrue(lista.ObterChildPorNome("cam2.avi", area.Id, out achado));
             Assert.AreEqual(b.Id, achado.Id);
             Assert.AreEqual(2, lista.ObterListaPorCameraId(area.Id).Count);
-            FotosDados.Ok(VideosViewListInfo.TryGetByInspecaoArea(inspecao, area.Id, out naoCopiados));
+            Ok(VideosViewListInfo.TryGetByInspecaoArea(inspecao, area.Id, out naoCopiados));
             Assert.AreEqual(2, naoCopiados.Count);
             Assert.AreEqual(origem, lista[0].ObterCaminhoArquivo(), "sem cópia, o arquivo de origem");
 
-            FotosDados.Ok(VideosViewListInfo.TryGetNaoCopiados(out naoCopiados));
+            Ok(VideosViewListInfo.TryGetNaoCopiados(out naoCopiados));
             Assert.That(naoCopiados.Select(v => v.Id), Does.Contain(a.Id).And.Not.Contain(b.Id));
             VideoPesquisa p = VideoPesquisa.New();
             p.NumeroOs = numeroOs;
@@ -252,7 +252,7 @@ namespace SIVPP.Library.Tests
             p.GenericFilter = "cam2'";
             Assert.AreEqual(p.GetFilter(), p.GetFilter(), "o texto não é escapado de novo");
             Assert.AreEqual("cam2'", p.GenericFilter);
-            FotosDados.Ok(VideosViewListInfo.TryGetOrderByNumeroOs(string.Format("SIVPP_InspecaoId = '{0}'", inspecao), out lista));
+            Ok(VideosViewListInfo.TryGetOrderByNumeroOs(string.Format("SIVPP_InspecaoId = '{0}'", inspecao), out lista));
             Assert.AreEqual(2, lista.Count);
 
             Video repetido;
@@ -266,11 +266,11 @@ namespace SIVPP.Library.Tests
 
             b = Video.Get(b.Id);
             b.Hash = "abc";
-            FotosDados.Ok(Video.TrySave(ref b));
+            Ok(Video.TrySave(ref b));
             Assert.AreEqual("abc", VideosViewListInfo.GetById(b.Id)[0].Hash);
-            FotosDados.Ok(Video.TryDelete(a.Id));
+            Ok(Video.TryDelete(a.Id));
             Video.Delete(b.Id);
-            FotosDados.Ok(Area.TryDelete(area.Id));
+            Ok(Area.TryDelete(area.Id));
         }
 
         [Test]
@@ -345,7 +345,7 @@ namespace SIVPP.Library.Tests
 
             VideoSelecionadoChild v0, v1;
             Assert.IsTrue(lista.ObterChildPorNome("v0.avi", out v0));
-            FotosDados.Ok(v0.MoverArquivoParaDestino());
+            Ok(v0.MoverArquivoParaDestino());
             Assert.AreEqual(Md5(origem + "\\v0.avi"), Md5(v0.CaminhoDestinoCompleto));
             Assert.IsFalse(v0.MoverArquivoParaDestino().Sucesso, "o destino já existe");
             lista.ObterChildPorNome("v1.avi", out v1);

@@ -29,6 +29,11 @@ namespace SIVPP.Library.Tests
             Assert.IsTrue(SivppPrincipal.Login(Usuario, Senha, Modulo), "login do administrador da carga inicial");
         }
 
+        protected static void Ok(TalberiaCoreSF.Mensagem m)
+        {
+            Assert.IsTrue(m.Sucesso, m.Descricao);
+        }
+
         /// <summary>Texto único por execução, para nomes que o banco exige únicos.</summary>
         protected static string Unico(string prefixo)
         {

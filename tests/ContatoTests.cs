@@ -201,7 +201,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Referrers (58) and their commission payments (59).</summary>
+    /// <summary>Referrers and their commission payments.</summary>
     public class IndicacaoTests : EmpresasTesteBase
     {
         [Test]

@@ -172,7 +172,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Company extra data (39), accreditation data (40) and web-service login (41).</summary>
+    /// <summary>Company extra data, accreditation data and web-service login.</summary>
     public class EmpresasTests : EmpresasTesteBase
     {
         [Test]
@@ -283,7 +283,7 @@ namespace SIVPP.Library.Tests
         }
     }
 
-    /// <summary>Operating parameters (93) and access-point parameters (94).</summary>
+    /// <summary>Operating parameters and access-point parameters.</summary>
     public class ParametrosTests : EmpresasTesteBase
     {
         [Test]

@@ -15,9 +15,6 @@ namespace SIVPP.Library.Tests
     /// <summary>CIPP certificates with their product groups, and their second copies.</summary>
     public class CippTests : TesteBase
     {
-        static readonly Guid Empresa = OsTeste.Empresa, Inspetor = ControleTests.Inspetor;
-        static readonly Guid Responsavel = new Guid("55555555-5555-5555-5555-555555555552");
-
         /// <summary>Two product groups of a new norm: "{p}1" (seal, 24 months up to 10 years, 18 up to 15)
         /// and "{p}2" (12 and 6 months).</summary>
         static void NovosGrupos(string p)
@@ -36,7 +33,7 @@ namespace SIVPP.Library.Tests
         {
             Guid os, proprietario, item = OsTeste.NovoItem("CIPP", OsTeste.Placa(), out os, out proprietario);
             OsTeste.NovoEquipamento(os, "EQ" + p + anos, DateTime.Today.AddYears(-anos));
-            inspecao = Inspecao.New(item, OsTeste.Usuario, "1.0");
+            inspecao = Inspecao.New(item, UsuarioId, "1.0");
             Assert.IsTrue(Inspecao.TrySave(ref inspecao).Sucesso);
             CIPP cipp = CIPP.New(Empresa, inspecao.Id, os, item, proprietario, os, "1.0");
             cipp.GruposList.Assign(p + "2");
@@ -142,7 +139,7 @@ namespace SIVPP.Library.Tests
         {
             Inspecao inspecao = InspecoesTests.NovaInspecao();
             Guid item = inspecao.SIVPP_OrdemServicoItemId;
-            CIPPSegundaVia a = CIPPSegundaVia.New(Empresa, inspecao.Id, item, OsTeste.Usuario);
+            CIPPSegundaVia a = CIPPSegundaVia.New(Empresa, inspecao.Id, item, UsuarioId);
             a.CIPPNumeroAntigo = "AB000010";
             a.CIPPNovoNumero = "AB000011";
             StringAssert.Contains("O campo 'Motivo Reemissão' é obrigatório", a.BrokenRulesCollection.ToString());
@@ -150,7 +147,7 @@ namespace SIVPP.Library.Tests
             a.DataAlteracao = DateTime.Today.AddDays(-1);
             Assert.AreEqual("AB", a.CIPPNovoNumeroPrefixo);
             a = a.Save();
-            CIPPSegundaVia b = CIPPSegundaVia.New(Empresa, inspecao.Id, item, OsTeste.Usuario);
+            CIPPSegundaVia b = CIPPSegundaVia.New(Empresa, inspecao.Id, item, UsuarioId);
             b.CIPPNovoNumero = "12345678901";
             StringAssert.Contains("não pode ser maior de 10 caracteres", b.BrokenRulesCollection.ToString());
             b.SegundaViaLacre = true;

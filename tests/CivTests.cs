@@ -13,9 +13,6 @@ namespace SIVPP.Library.Tests
     /// <summary>CIV certificates and their second copies.</summary>
     public class CivTests : TesteBase
     {
-        static readonly Guid Empresa = OsTeste.Empresa, Inspetor = ControleTests.Inspetor;
-        static readonly Guid Responsavel = new Guid("55555555-5555-5555-5555-555555555552");
-
         /// <summary>A CIV for a new order whose vehicle was made anosVeiculo years ago, with its open inspection.</summary>
         static CIV NovoCiv(int anosVeiculo, out Inspecao inspecao)
         {
@@ -23,7 +20,7 @@ namespace SIVPP.Library.Tests
             OsTeste.Sql("INSERT INTO SIVPP_Veiculos (SIVPP_OrdensServicoId, Principal_EmpresasId, Principal_ContatosProprietarioId, Chassi, AnoFabricacao) " +
                 "VALUES (@Os, @Empresa, @Proprietario, '9BW', @Ano)", "@Os", os, "@Empresa", Empresa, "@Proprietario", proprietario,
                 "@Ano", DateTime.Today.Year - anosVeiculo);
-            inspecao = Inspecao.New(item, OsTeste.Usuario, "1.0");
+            inspecao = Inspecao.New(item, UsuarioId, "1.0");
             Assert.IsTrue(Inspecao.TrySave(ref inspecao).Sucesso);
             CIV civ = CIV.New(Empresa, inspecao.Id, os, item, proprietario, "1.0");
             civ.SIVPP_ResponsaveisInspecaoInsId = Inspetor;
@@ -104,14 +101,14 @@ namespace SIVPP.Library.Tests
         {
             Inspecao inspecao = InspecoesTests.NovaInspecao();
             Guid item = inspecao.SIVPP_OrdemServicoItemId;
-            CIVSegundaVia a = CIVSegundaVia.New(Empresa, inspecao.Id, item, OsTeste.Usuario);
+            CIVSegundaVia a = CIVSegundaVia.New(Empresa, inspecao.Id, item, UsuarioId);
             a.CIVNumeroAntigo = "000010";
             a.CIVNovoNumero = "000011";
             StringAssert.Contains("O campo 'Motivo da Reemissão' é obrigatório", a.BrokenRulesCollection.ToString());
             a.MotivoReemissao = "Rasura";
             a.DataAlteracao = DateTime.Today.AddDays(-1);
             a = a.Save();
-            CIVSegundaVia b = CIVSegundaVia.New(Empresa, inspecao.Id, item, OsTeste.Usuario);
+            CIVSegundaVia b = CIVSegundaVia.New(Empresa, inspecao.Id, item, UsuarioId);
             b.CIVNumeroAntigo = "000011";
             b.CIVNovoNumero = "000012";
             b.MotivoReemissao = "Extravio";

@@ -12,8 +12,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Non-conformity reports of CIPP (with their list of non-conformities) and of CIV.</summary>
     public class DadoRncTests : TesteBase
     {
-        static readonly Guid Empresa = OsTeste.Empresa;
-
         /// <summary>A non-conformity of the catalogue (norm N-01), item and text given.</summary>
         static Guid NovaNaoConformidade(string item, string descricao)
         {
@@ -45,7 +43,7 @@ namespace SIVPP.Library.Tests
             // The item's CIPP, by the seed inspector and technical responsible.
             OsTeste.Sql("INSERT INTO SIVPP_CIPP (Id, Principal_EmpresasLlId, SIVPP_OrdensServicoId, SIVPP_OrdensServicoItensId, " +
                 "SIVPP_ResponsaveisInspecaoInsId, SIVPP_ResponsaveisInspecaoRTId) VALUES (UUID(), @E, @Os, @I, @Ins, @Rt)", "@E", Empresa,
-                "@Os", os, "@I", item, "@Ins", ControleTests.Inspetor, "@Rt", new Guid("55555555-5555-5555-5555-555555555552"));
+                "@Os", os, "@I", item, "@Ins", Inspetor, "@Rt", Responsavel);
 
             DadoRncCipp rnc = DadoRncCipp.New(Empresa, os, item, "Carimbo Inspetor", "Carimbo RT", os, p + "000001", "RNC-" + p, inspecao.Id);
             Assert.AreEqual(new[] { "Carimbo Inspetor", "Carimbo RT" }, new[] { rnc.CarimboInspetor, rnc.CarimboResponsavelTecnico });

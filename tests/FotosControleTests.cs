@@ -10,16 +10,6 @@ using SIVPP.Library.RegistroMonitoramentoAreas;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Seed rows of db/SIVPP/10_login.sql the photo/video tests use.</summary>
-    public static class FotosDados
-    {
-        public static readonly Guid Grupo = new Guid("11111111-1111-1111-1111-111111111111");
-        public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");
-        public static readonly Guid Usuario = new Guid("44444444-4444-4444-4444-444444444444");
-
-        public static void Ok(TalberiaCoreSF.Mensagem m) { Assert.IsTrue(m.Sucesso, m.Descricao); }
-    }
-
     /// <summary>Master election.</summary>
     public class ControleExecucoesTests : TesteBase
     {
@@ -39,29 +29,29 @@ namespace SIVPP.Library.Tests
         public void ControleExecucoes_EleicaoLiberacaoEVersao()
         {
             OutroMaster(3);
-            FotosDados.Ok(ControleExecucao.VerificarMaster());
+            Ok(ControleExecucao.VerificarMaster());
             Assert.IsFalse(ControleExecucao.IsMaster, "outro computador executou há 3 minutos");
             Assert.AreEqual("OUTRA", ControleExecucao.IdentificadorInstanciaMaster);
 
             OutroMaster(11);
-            FotosDados.Ok(ControleExecucao.VerificarMaster());
+            Ok(ControleExecucao.VerificarMaster());
             Assert.IsTrue(ControleExecucao.IsMaster, "o master parou há 11 minutos");
             Assert.AreEqual(Environment.MachineName, ControleExecucao.IdentificadorInstanciaMaster);
             ControleExecucao lido = ControleExecucao.Get();
             Assert.AreEqual(ControleExecucao.IdentificadorExecucao, lido.IdentificacaoExecucaoComputadorMaster);
             Assert.AreEqual(0, lido.MinutosUltimaExecucao);
-            FotosDados.Ok(ControleExecucao.VerificarMaster());
+            Ok(ControleExecucao.VerificarMaster());
             Assert.IsTrue(ControleExecucao.IsMaster, "a mesma execução continua master");
 
             Guid execucao = ControleExecucao.IdentificadorExecucao;
             ControleExecucao.LiberarMaster();
             Assert.IsFalse(ControleExecucao.IsMaster);
             Assert.AreNotEqual(execucao, ControleExecucao.IdentificadorExecucao);
-            FotosDados.Ok(ControleExecucao.VerificarMaster());
+            Ok(ControleExecucao.VerificarMaster());
             Assert.IsFalse(ControleExecucao.IsMaster, "a execução anterior gravou há menos de 10 minutos");
 
             OutroMaster(-5);
-            FotosDados.Ok(ControleExecucao.VerificarMaster());
+            Ok(ControleExecucao.VerificarMaster());
             Assert.IsTrue(ControleExecucao.IsMaster, "data futura");
 
             ControleExecucao a = ControleExecucao.Get(), b = ControleExecucao.Get();
@@ -83,21 +73,21 @@ namespace SIVPP.Library.Tests
         [Test]
         public void MonitoramentoServico_NotificarFuncionamentoEAtualizar()
         {
-            FotosDados.Ok(ServicoTempoExecucao.TryNotificarFuncionamento(30));
+            Ok(ServicoTempoExecucao.TryNotificarFuncionamento(30));
             ServicoTempoExecucao s;
-            FotosDados.Ok(ServicoTempoExecucao.TryGet(out s));
+            Ok(ServicoTempoExecucao.TryGet(out s));
             Assert.AreEqual(30, s.IntervaloExecucaoServico);
             Assert.IsFalse(s.NotificacaoServicoParadoEnviada);
             Assert.That(s.DataHoraUltimaAtualizacao, Is.EqualTo(DateTime.Now).Within(1).Minutes);
 
             s.NotificacaoServicoParadoEnviada = true;
             s.NotificacaoEnviadaDataHora = new DateTime(2024, 3, 4, 5, 6, 7);
-            FotosDados.Ok(ServicoTempoExecucao.TrySave(ref s));
+            Ok(ServicoTempoExecucao.TrySave(ref s));
             ServicoTempoExecucao.TryGet(out s);
             Assert.IsTrue(s.NotificacaoServicoParadoEnviada);
             Assert.AreEqual(new DateTime(2024, 3, 4, 5, 6, 7), s.NotificacaoEnviadaDataHora);
 
-            FotosDados.Ok(ServicoTempoExecucao.TryNotificarFuncionamento(45));
+            Ok(ServicoTempoExecucao.TryNotificarFuncionamento(45));
             ServicoTempoExecucao.TryGet(out s);
             Assert.AreEqual(45, s.IntervaloExecucaoServico);
             Assert.IsFalse(s.NotificacaoServicoParadoEnviada, "o serviço voltou a funcionar");
@@ -115,13 +105,13 @@ namespace SIVPP.Library.Tests
         public void Eventos_RegistrarPesquisarEExcluirAntigos()
         {
             string metodo = Unico("Metodo");
-            Evento.RegistrarEvento(new OtimizaCoreSF.Mensagem("falhou", new InvalidOperationException("x")), FotosDados.Empresa,
+            Evento.RegistrarEvento(new OtimizaCoreSF.Mensagem("falhou", new InvalidOperationException("x")), Empresa,
                 OperacaoEventoEnum.CopiarVideos, metodo, "SIVPP", "Tela", "admin", "1.0", "2.0", "3.0");
             Evento.RegistrarEvento(new OtimizaCoreSF.Mensagem(), Guid.Empty, OperacaoEventoEnum.EnviarFoto, metodo, "SIVPP", "", "", "", "", "");
 
             EventoPesquisa p = EventoPesquisa.New();
             p.Metodo = metodo;
-            p.EmpresaId = FotosDados.Empresa;
+            p.EmpresaId = Empresa;
             EventoViewListInfo lista = EventoViewListInfo.Get(p.GetFilter(), "Operacao");
             Assert.AreEqual(new[] { "CopiarVideos", "EnviarFoto" }, lista.Select(e => e.Operacao).ToArray());
             Assert.AreEqual(new[] { "Defeito", "Sucesso" }, lista.Select(e => e.Tipo).ToArray());
@@ -134,11 +124,11 @@ namespace SIVPP.Library.Tests
 
             Evento antigo = Evento.Get(lista[1].Id);
             antigo.DataHoraOcorrencia = new DateTime(2001, 1, 1);
-            FotosDados.Ok(Evento.TrySave(ref antigo));
+            Ok(Evento.TrySave(ref antigo));
             // Saved again, an event of no company keeps no company (NULL), as when it was registered.
             Assert.AreEqual(1, EventoViewListInfo.GetCount(string.Format("Id = '{0}' AND EmpresaId IS NULL", antigo.Id)));
             Assert.AreEqual("SIVPP", EventoViewListInfo.GetById(antigo.Id)[0].NomeAplicacao);
-            FotosDados.Ok(Evento.TryDelete(new DateTime(2002, 1, 1)));
+            Ok(Evento.TryDelete(new DateTime(2002, 1, 1)));
             Assert.AreEqual(0, EventoViewListInfo.GetById(antigo.Id).Count);
             Assert.AreEqual(1, EventoViewListInfo.GetById(lista[0].Id).Count);
 
@@ -157,7 +147,7 @@ namespace SIVPP.Library.Tests
         public void Historicos_GravarPesquisarEExcluir()
         {
             Guid objeto = Guid.NewGuid();
-            Historico a = Historico.New(FotosDados.Grupo), b = Historico.New(FotosDados.Grupo);
+            Historico a = Historico.New(Grupo), b = Historico.New(Grupo);
             foreach (Historico h in new[] { a, b })
             {
                 h.Objeto = "Area"; h.Identificador = objeto; h.Usuario = "admin"; h.VersaoAplicacao = "1.0";
@@ -167,11 +157,11 @@ namespace SIVPP.Library.Tests
             b.RegistroDataHora = a.RegistroDataHora.AddSeconds(5);
             a = a.Save(); b = b.Save();
             Historico relido = Historico.Get(b.Id);
-            Assert.AreEqual(new object[] { b.Id, FotosDados.Grupo, "Area", objeto, b.RegistroDataHora.ToString("s"), "A", "admin", "NomeArea", "Nome", "X", "Y", "1.0", false },
+            Assert.AreEqual(new object[] { b.Id, Grupo, "Area", objeto, b.RegistroDataHora.ToString("s"), "A", "admin", "NomeArea", "Nome", "X", "Y", "1.0", false },
                 new object[] { relido.Id, relido.Principal_GruposGerenciais_Id, relido.Objeto, relido.Identificador, relido.RegistroDataHora.ToString("s"), relido.OperacaoCodigo,
                     relido.Usuario, relido.PropriedadeNome, relido.CampoNome, relido.ValorAnterior, relido.ValorAtual, relido.VersaoAplicacao, relido.IsNew });
 
-            HistoricoPesquisa p = HistoricoPesquisa.New(FotosDados.Grupo);
+            HistoricoPesquisa p = HistoricoPesquisa.New(Grupo);
             p.Identificador = objeto;
             p.ObjetoArray = new[] { "Area", "Outro" };
             Assert.AreEqual(new[] { b.Id, a.Id }, HistoricoViewListInfo.Get(p, "RegistroDataHora DESC").Select(h => h.Id).ToArray());
@@ -181,7 +171,7 @@ namespace SIVPP.Library.Tests
             p.Operacao = "A";
             Assert.AreEqual(b.Id, HistoricoViewListInfo.GetId(p));
             // Extra identifiers alone make a condition of their own.
-            HistoricoPesquisa extras = HistoricoPesquisa.New(FotosDados.Grupo);
+            HistoricoPesquisa extras = HistoricoPesquisa.New(Grupo);
             extras.ListaIdentificadorExtra = new System.Collections.Generic.List<Guid> { objeto };
             Assert.AreEqual(2, HistoricoViewListInfo.GetCount(extras));
             var lido = HistoricoViewListInfo.GetByIdentificador(objeto)[0];
@@ -210,22 +200,22 @@ namespace SIVPP.Library.Tests
             RegistroMonitoramentoArea.TryNew(out b);
             foreach (var r in new[] { a, b })
             {
-                r.EmpresaId = FotosDados.Empresa; r.NomeMaquinaExecucao = "PC1"; r.VersaoAplicacaoExecucao = "1.2";
+                r.EmpresaId = Empresa; r.NomeMaquinaExecucao = "PC1"; r.VersaoAplicacaoExecucao = "1.2";
                 r.VersaoModuloSIVPPExecucao = "3.4"; r.TempoGastoVerificacao = "00:01:02";
             }
             b.DataHoraInicio = new DateTime(2024, 1, 2, 3, 4, 5);
-            FotosDados.Ok(RegistroMonitoramentoArea.TrySave(ref a));
-            FotosDados.Ok(RegistroMonitoramentoArea.TrySave(ref b));
+            Ok(RegistroMonitoramentoArea.TrySave(ref a));
+            Ok(RegistroMonitoramentoArea.TrySave(ref b));
 
             RegistroMonitoramentoArea lido;
-            FotosDados.Ok(RegistroMonitoramentoArea.TryGet(b.Id, out lido));
+            Ok(RegistroMonitoramentoArea.TryGet(b.Id, out lido));
             Assert.AreEqual(new DateTime(2024, 1, 2, 3, 4, 5), lido.DataHoraInicio);
             lido.TempoGastoVerificacao = "00:09:09";
-            FotosDados.Ok(RegistroMonitoramentoArea.TrySave(ref lido));
+            Ok(RegistroMonitoramentoArea.TrySave(ref lido));
             Assert.AreEqual("00:09:09", RegistroMonitoramentoArea.Get(b.Id).TempoGastoVerificacao);
             Assert.AreEqual("PC1", RegistroMonitoramentoArea.Get(a.Id).NomeMaquinaExecucao);
 
-            FotosDados.Ok(RegistroMonitoramentoArea.TryDelete(b.Id));
+            Ok(RegistroMonitoramentoArea.TryDelete(b.Id));
             Assert.IsFalse(RegistroMonitoramentoArea.TryGet(b.Id, out lido).Sucesso);
 
             a.NomeMaquinaExecucao = new string('x', 51);

@@ -19,8 +19,6 @@ namespace SIVPP.Library.Tests
     /// <summary>Service orders, their items, consultations and reports.</summary>
     public class OrdemServicoTests : TesteBase
     {
-        internal static readonly Guid Usuario = new Guid("44444444-4444-4444-4444-444444444444");
-
         /// <summary>Companies and contacts belong to PrincipalLibrary: a test inserts its own rows.</summary>
         internal static Guid Inserir(string tabela, params object[] pares)
         {
@@ -39,7 +37,7 @@ namespace SIVPP.Library.Tests
         /// <summary>A company of its own, numbering its orders as "OS" + 5 digits + "-A" when numerada.</summary>
         internal static Guid NovaEmpresa(bool numerada)
         {
-            Guid id = Inserir("Principal_Empresas", "Id", Guid.NewGuid(), "Principal_GruposGerenciaisId", ServicoTests.Grupo,
+            Guid id = Inserir("Principal_Empresas", "Id", Guid.NewGuid(), "Principal_GruposGerenciaisId", Grupo,
                 "NomeIdentificacaoRapida", Unico("E"), "NomeRazaoSocial", "Empresa de teste");
             if (numerada)
             {
@@ -52,13 +50,13 @@ namespace SIVPP.Library.Tests
 
         internal static Guid NovoContato(string nome)
         {
-            return Inserir("Principal_Contatos", "Id", Guid.NewGuid(), "Principal_GrupoGerencialId", ServicoTests.Grupo,
+            return Inserir("Principal_Contatos", "Id", Guid.NewGuid(), "Principal_GrupoGerencialId", Grupo,
                 "CPF_CNPJ", new Random().Next(100000000, 999999999) + "-00", "Nome_RazaoSocial", nome);
         }
 
         internal static Os NovaOs(Guid empresa, Guid contratante, string placa, DateTime? vencimento = null)
         {
-            Os os = Os.New(empresa, Usuario, placa, "9BW" + placa, false);
+            Os os = Os.New(empresa, UsuarioId, placa, "9BW" + placa, false);
             os.Principal_ContatosContratanteId = contratante;
             os.Principal_ContatosProprietarioId = contratante;
             if (vencimento.HasValue) os.DataVencimento = vencimento.Value;
@@ -83,10 +81,10 @@ namespace SIVPP.Library.Tests
             Assert.IsTrue(Os.ValidaNumeroGigitosOs(empresa));
             Assert.IsFalse(Os.ValidaNumeroGigitosOs(NovaEmpresa(false)));
 
-            Os a = Os.New(empresa, Usuario, "ABC1234", "9BWABC1234", false);
+            Os a = Os.New(empresa, UsuarioId, "ABC1234", "9BWABC1234", false);
             Assert.AreEqual(1, a.Prisma);
             StringAssert.Contains("O contratante deve ser selecionado", a.BrokenRulesCollection.ToString());
-            Assert.IsTrue(Os.New(empresa, Usuario, "EQP1234", "9BWEQP1234", true).ApenasEquipamento);
+            Assert.IsTrue(Os.New(empresa, UsuarioId, "EQP1234", "9BWEQP1234", true).ApenasEquipamento);
             a.Principal_ContatosContratanteId = contratante;
             Assert.IsTrue(Os.TrySave(ref a).Sucesso);
             Os b = NovaOs(empresa, contratante, "XYZ9876");
@@ -103,7 +101,7 @@ namespace SIVPP.Library.Tests
             OrdemServicoViewListInfo lista;
             Assert.IsTrue(OrdemServicoViewListInfo.TryGetPorNumeroOs("OS00001-A", out lista).Sucesso);
             Assert.IsTrue(lista.Any(x => x.Id == a.Id));
-            var pesquisa = OrdemServicoPesquisa.New(ServicoTests.Grupo);
+            var pesquisa = OrdemServicoPesquisa.New(Grupo);
             pesquisa.Principal_EmpresasId = empresa; pesquisa.Contratante = "Alfa";
             Assert.AreEqual(2, OrdemServicoViewListInfo.GetCount(pesquisa));
             Assert.AreEqual("Transportes Alfa", OrdemServicoViewListInfo.GetById(a.Id)[0].Contratante);
@@ -135,7 +133,7 @@ namespace SIVPP.Library.Tests
                     "INSERT INTO Financeiro_Lancamentos (Id, Principal_EmpresasId, Sequencia, ContaControleId) VALUES (@L1, @E, 7, @C), (@L2, @E, 8, @D); " +
                     "INSERT INTO Financeiro_LancamentosBoletos (Id, LancamentoId) VALUES (@B, @L1)";
                 foreach (var p in new[] { Tuple.Create("@C", capital), Tuple.Create("@D", corrente), Tuple.Create("@L1", l1),
-                    Tuple.Create("@L2", l2), Tuple.Create("@E", ServicoTests.Empresa), Tuple.Create("@B", Guid.NewGuid()) })
+                    Tuple.Create("@L2", l2), Tuple.Create("@E", Empresa), Tuple.Create("@B", Guid.NewGuid()) })
                     cm.Parameters.AddWithValue(p.Item1, p.Item2);
                 cn.Open();
                 cm.ExecuteNonQuery();
@@ -249,9 +247,9 @@ namespace SIVPP.Library.Tests
 
             foreach (var par in new[] { Tuple.Create(i1, true), Tuple.Create(i2, false) })
             {
-                Inspecao ins = Inspecao.New(par.Item1.Id, Usuario, "1.0");
+                Inspecao ins = Inspecao.New(par.Item1.Id, UsuarioId, "1.0");
                 ins.Situacao = SituacaoInspecaoEnum.Finalizada; ins.Aprovado = par.Item2;
-                ins.ConclusaoDataHora = DateTime.Now; ins.SIVPP_UsuarioConclusaoId = Usuario;
+                ins.ConclusaoDataHora = DateTime.Now; ins.SIVPP_UsuarioConclusaoId = UsuarioId;
                 Assert.IsTrue(Inspecao.TrySave(ref ins).Sucesso);
             }
             int mes = DateTime.Now.Month, ano = DateTime.Now.Year;
@@ -264,7 +262,7 @@ namespace SIVPP.Library.Tests
             // A period across a year: December of last year to January of next year holds this month.
             Assert.AreEqual(1, RelatorioInspecaoQtdeViewListInfo.GetByPeriodo(empresa, 12, 1, ano - 1, ano + 1).Count);
 
-            var consulta = ConsultaOrdemServicoPesquisa.New(ServicoTests.Grupo);
+            var consulta = ConsultaOrdemServicoPesquisa.New(Grupo);
             consulta.Principal_EmpresasId = empresa; consulta.Contratante = "Prazo";
             CollectionAssert.AreEqual(new[] { vencida.Id, vence.Id }, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter(), "NumeroSequencialOs DESC").Select(x => x.Id));
             Assert.AreEqual(vence.NumeroSequencialOs, ConsultaOrdemServicoViewListInfo.GetById(vence.Id).Single().NumeroSequencialOs);
@@ -274,7 +272,7 @@ namespace SIVPP.Library.Tests
             string numeroCiv = Unico("CIV");
             OsTeste.NovoVeiculo(vence.Id);
             Inserir("SIVPP_CIV", "Id", Guid.NewGuid(), "Principal_EmpresasId", empresa, "SIVPP_OrdensServicoId", vence.Id, "SIVPP_OrdensServicoItensId", i2.Id,
-                "NumeroCIV", numeroCiv, "SIVPP_ResponsaveisInspecaoInsId", ControleTests.Inspetor, "SIVPP_ResponsaveisInspecaoRTId", ControleTests.Inspetor);
+                "NumeroCIV", numeroCiv, "SIVPP_ResponsaveisInspecaoInsId", Inspetor, "SIVPP_ResponsaveisInspecaoRTId", Inspetor);
             consulta.NumeroCIV = numeroCiv;
             Assert.AreEqual(vence.Id, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter()).Single().Id);
             string avisada = null;

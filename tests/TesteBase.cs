@@ -14,10 +14,24 @@ namespace SIVPP.Library.Tests
         public const string Senha = "admin";
         public const string Modulo = "SIVPP";
 
+        /// <summary>Grupo gerencial, empresa e id do administrador da carga inicial (db/SIVPP/10_login.sql).</summary>
+        public static readonly Guid Grupo = new Guid("11111111-1111-1111-1111-111111111111");
+        public static readonly Guid Empresa = new Guid("22222222-2222-2222-2222-222222222222");
+        public static readonly Guid UsuarioId = new Guid("44444444-4444-4444-4444-444444444444");
+
+        /// <summary>Inspetor e responsável técnico da carga inicial (db/SIVPP/50_inspecoes.sql).</summary>
+        public static readonly Guid Inspetor = new Guid("55555555-5555-5555-5555-555555555551");
+        public static readonly Guid Responsavel = new Guid("55555555-5555-5555-5555-555555555552");
+
         [SetUp]
         public void Entrar()
         {
             Assert.IsTrue(SivppPrincipal.Login(Usuario, Senha, Modulo), "login do administrador da carga inicial");
+        }
+
+        protected static void Ok(TalberiaCoreSF.Mensagem m)
+        {
+            Assert.IsTrue(m.Sucesso, m.Descricao);
         }
 
         /// <summary>Texto único por execução, para nomes que o banco exige únicos.</summary>

@@ -129,7 +129,7 @@ namespace PrincipalLibrary.Historicos
                 "@Id", Guid.NewGuid(),
                 "@Principal_GruposGerenciais_Id", principal != null && principal.GrupoGerencialId != Guid.Empty ? (object)principal.GrupoGerencialId : null,
                 "@Objeto", objeto,
-                "@Identificador", id is Guid ? id : (object)Guid.Empty,
+                "@Identificador", id is Guid ? id : Guid.Empty,
                 "@RegistroDataHora", DateTime.Now,
                 "@Operacao", OperationTypeListValue.GetKey(operacao),
                 "@Usuario", identidade == null ? string.Empty : identidade.Name,

@@ -152,8 +152,7 @@ namespace CoreLibrary.Business
             var mensagem = new Mensagem();
             try
             {
-                T item = Novo();
-                item.Executar(Atributo<ProceduresAttribute>().Delete, new[] { new KeyValuePair<string, object>("@" + Mapeadas().First(Chave).Name, id) });
+                Novo().Executar(Atributo<ProceduresAttribute>().Delete, new[] { new KeyValuePair<string, object>("@" + Mapeadas().First(Chave).Name, id) });
             }
             catch (Exception ex)
             {

@@ -1,4 +1,4 @@
--- Foreign keys and unique keys the classes' CheckDataBaseRules look for (sql.md §6) that no module
+-- Foreign keys and unique keys the classes' CheckDataBaseRules look for that no module
 -- file creates, between tables of different files; loaded after the 90_*_fk.sql files. Re-runnable.
 ALTER TABLE SIVPP_CIPP DROP FOREIGN KEY IF EXISTS FK_SIVPP_CIPP_SIVPP_Equipamentos;
 ALTER TABLE SIVPP_CIPP ADD CONSTRAINT FK_SIVPP_CIPP_SIVPP_Equipamentos

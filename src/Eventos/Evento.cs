@@ -415,7 +415,7 @@ namespace SIVPP.Library.Eventos
 		{
 			// ExecuteDelete's row count is the number of events removed for the reference date; it
 			// is 0 when none matched.
-			return (int)DataPortal_Delete(new Criteria(dataReferencia));
+			return DataPortal_Delete(new Criteria(dataReferencia));
 		}
 
 		#endregion

@@ -871,8 +871,7 @@ namespace SIVPP.Library.Eventos
             // returned, filled with defaults.
             if (verificarHasData && !businessObject.HasData)
             {
-                string string_format1 = TalberiaCoreSF.MensagemErroSF.RegistroNaoEncontrado;
-                mensagem = new TalberiaCoreSF.Mensagem(string.Format(string_format1, businessObject.GetType().Name));
+                mensagem = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
                 return mensagem;
             }
 

@@ -1726,18 +1726,18 @@ namespace SIVPP.Library.CIPP
 
             if (!string.IsNullOrEmpty(stringGrupo))
             {
-                string[] teste = Array.ConvertAll<string, string>(stringGrupo.Split('/'),
+                string[] grupos = Array.ConvertAll<string, string>(stringGrupo.Split('/'),
                     delegate(string s)
                     {
                         return Convert.ToString(s);
                     });
 
                 StringComparer comparer = StringComparer.InvariantCultureIgnoreCase;
-                Array.Sort<string>(teste, comparer);
+                Array.Sort<string>(grupos, comparer);
                 stringGrupo = "";
                 string stringTemp = "";
 
-                foreach (string str in teste)
+                foreach (string str in grupos)
                 {
                     if (str.Length > 2)
                         stringTemp += string.Format("{0}/", str);

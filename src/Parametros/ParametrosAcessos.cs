@@ -429,7 +429,7 @@ namespace SIVPP.Library.Parametros
         private void CheckDataBaseRules(SqlException ex)
         {
             if (ex.Number == 50000)
-                throw new Csla.DatabaseValidationException((string)ex.Message);
+                throw new Csla.DatabaseValidationException(ex.Message);
             else
                 throw ex;
         }

@@ -522,21 +522,18 @@ namespace SIVPP.Library.IntegracaoNotasFiscais
 
     public static FatuMaticProdutosViewListInfo Get(string filter, string sortOrder, int rowStart, int rowEnd)
     {
-      string auxFilter = filter;
-      return DataPortal.Fetch<FatuMaticProdutosViewListInfo>(new FilterCriteria(auxFilter, FilterParser.Parse(sortOrder), rowStart, rowEnd, true));
+      return DataPortal.Fetch<FatuMaticProdutosViewListInfo>(new FilterCriteria(filter, FilterParser.Parse(sortOrder), rowStart, rowEnd, true));
     }
 
     public static string GetInforme(string filter)
     {
-      string auxFilter = filter;
-      GetInformeCommand cmd = DataPortal.Execute<GetInformeCommand>(new GetInformeCommand(auxFilter));
+      GetInformeCommand cmd = DataPortal.Execute<GetInformeCommand>(new GetInformeCommand(filter));
       return cmd.Informe;
     }
 
     public static int GetCount(string filter)
     {
-      string auxFilter = filter;
-      GetCountCommand cmd = DataPortal.Execute<GetCountCommand>(new GetCountCommand(auxFilter));
+      GetCountCommand cmd = DataPortal.Execute<GetCountCommand>(new GetCountCommand(filter));
       return cmd.Count;
     }
 

@@ -364,9 +364,9 @@ namespace SIVPP.Library.ParametrosFotos
             cm.CommandType = CommandType.Text;
             cm.CommandText = sqlCommand;
 
-            object count = cm.ExecuteScalar();
-            if (count != null)
-              _id = (Guid)count;
+            object id = cm.ExecuteScalar();
+            if (id != null)
+              _id = (Guid)id;
           }
         }
       }

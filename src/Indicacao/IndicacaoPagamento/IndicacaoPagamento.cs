@@ -528,8 +528,8 @@ namespace SIVPP.Library.Indicacao.IndicacaoPagamento
     {
       if (ex.Message.Contains("FK_SIVPP_IndicacoesPagamentos_SIVPP_Indicacoes"))
       {
-          string desenteder = string.Format(SIVPP_Mensagens.ResourcesFile.MensagemRestricao.FK_SIVPP_IndicacoesPagamentos_SIVPP_Indicacoes_Cadastro);
-          throw new DatabaseValidationException(desenteder);
+          string mensagem = string.Format(SIVPP_Mensagens.ResourcesFile.MensagemRestricao.FK_SIVPP_IndicacoesPagamentos_SIVPP_Indicacoes_Cadastro);
+          throw new DatabaseValidationException(mensagem);
       }
       else if (ex.Number == 50000)
       {

@@ -120,7 +120,7 @@ namespace SIVPP.Library.InspecoesFotosPendentesPorEmpresa
 
 		public string GetFilter()
 		{
-			CultureInfo pt = new CultureInfo("en-US");
+			CultureInfo enUS = new CultureInfo("en-US");
 		 
 			StringBuilder servico = new StringBuilder();
 

@@ -87,19 +87,16 @@ namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao
             {
                 if (criteria.RowStart == 1)
                 {
-                    object[] args = new object[] { criteria.RowEnd, str, str2 };
-                    cmdText = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {1}{2}", args);
+                    cmdText = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, str, str2);
                 }
                 else
                 {
-                    object[] objArray2 = new object[] { str2 != string.Empty ? str2 : " ORDER BY (SELECT NULL)", str, criteria.RowStart, criteria.RowEnd };
-                    cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", objArray2);
+                    cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", str2 != string.Empty ? str2 : " ORDER BY (SELECT NULL)", str, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
             {
-                object[] objArray3 = new object[] { str, str2 };
-                cmdText = string.Format("SELECT * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {0}{1}", objArray3);
+                cmdText = string.Format("SELECT * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {0}{1}", str, str2);
             }
             using (SqlCommand command = cn.CreateCommand())
             {

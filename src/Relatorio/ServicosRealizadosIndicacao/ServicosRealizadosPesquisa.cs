@@ -55,83 +55,62 @@ namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao
             StringBuilder builder = new StringBuilder();
             if (this._sIVPP_IndicacoesId != Guid.Empty)
             {
-                object[] args = new object[] { this._sIVPP_IndicacoesId };
-                builder.Append(string.Format("SIVPP_IndicacoesId = '{0}' AND ", args));
+                builder.Append(string.Format("SIVPP_IndicacoesId = '{0}' AND ", this._sIVPP_IndicacoesId));
             }
             if (!string.IsNullOrEmpty(this._nomeIndicacao))
             {
-                object[] objArray2 = new object[] { FilterParser.Parse(this._nomeIndicacao) };
-                builder.Append(string.Format("NomeIndicacao LIKE '%{0}%' AND ", objArray2));
+                builder.Append(string.Format("NomeIndicacao LIKE '%{0}%' AND ", FilterParser.Parse(this._nomeIndicacao)));
             }
             if (!string.IsNullOrEmpty(this._valorServico))
             {
-                object[] objArray3 = new object[] { FilterParser.Parse(this._valorServico) };
-                builder.Append(string.Format("ValorServico LIKE '{0}' AND ", objArray3));
+                builder.Append(string.Format("ValorServico LIKE '{0}' AND ", FilterParser.Parse(this._valorServico)));
             }
             if (!string.IsNullOrEmpty(this._numeroOs))
             {
-                object[] objArray4 = new object[] { FilterParser.Parse(this._numeroOs) };
-                builder.Append(string.Format("NumeroOs LIKE '%{0}%' AND ", objArray4));
+                builder.Append(string.Format("NumeroOs LIKE '%{0}%' AND ", FilterParser.Parse(this._numeroOs)));
             }
             if (!string.IsNullOrEmpty(this._numeroNF))
             {
-                object[] objArray5 = new object[] { FilterParser.Parse(this._numeroNF) };
-                builder.Append(string.Format("NumeroNF LIKE '{0}' AND ", objArray5));
+                builder.Append(string.Format("NumeroNF LIKE '{0}' AND ", FilterParser.Parse(this._numeroNF)));
             }
             if (!string.IsNullOrEmpty(this._placa))
             {
-                object[] objArray6 = new object[] { FilterParser.Parse(this._placa) };
-                builder.Append(string.Format("Placa LIKE '%{0}%' AND ", objArray6));
+                builder.Append(string.Format("Placa LIKE '%{0}%' AND ", FilterParser.Parse(this._placa)));
             }
             if (!string.IsNullOrEmpty(this._valorComissao))
             {
-                object[] objArray7 = new object[] { FilterParser.Parse(this._valorComissao) };
-                builder.Append(string.Format("ValorComissao LIKE '{0}' AND ", objArray7));
+                builder.Append(string.Format("ValorComissao LIKE '{0}' AND ", FilterParser.Parse(this._valorComissao)));
             }
             if (!string.IsNullOrEmpty(this._tipoIndicacao))
             {
-                object[] objArray8 = new object[] { FilterParser.Parse(this._tipoIndicacao) };
-                builder.Append(string.Format("TipoIndicacao LIKE '%{0}%' AND ", objArray8));
+                builder.Append(string.Format("TipoIndicacao LIKE '%{0}%' AND ", FilterParser.Parse(this._tipoIndicacao)));
             }
             if (!string.IsNullOrEmpty(this._pagamentoFatura))
             {
-                object[] objArray9 = new object[] { FilterParser.Parse(this._pagamentoFatura) };
-                builder.Append(string.Format("PagamentoFatura LIKE '{0}' AND ", objArray9));
+                builder.Append(string.Format("PagamentoFatura LIKE '{0}' AND ", FilterParser.Parse(this._pagamentoFatura)));
             }
             if (!string.IsNullOrEmpty(this._tipoServico))
             {
-                object[] objArray10 = new object[] { FilterParser.Parse(this._tipoServico) };
-                builder.Append(string.Format("TipoServico LIKE '%{0}%' AND ", objArray10));
+                builder.Append(string.Format("TipoServico LIKE '%{0}%' AND ", FilterParser.Parse(this._tipoServico)));
             }
             if (!string.IsNullOrEmpty(this._cPF_CNPJ))
             {
-                object[] objArray11 = new object[] { FilterParser.Parse(this._cPF_CNPJ) };
-                builder.Append(string.Format("CPF_CNPJ LIKE '%{0}%' AND ", objArray11));
+                builder.Append(string.Format("CPF_CNPJ LIKE '%{0}%' AND ", FilterParser.Parse(this._cPF_CNPJ)));
             }
             if (this._genericFilter != string.Empty)
             {
                 string genericFilter = FilterParser.Parse(this._genericFilter);
                 builder.Append("(");
-                object[] objArray12 = new object[] { genericFilter };
-                builder.Append(string.Format("NomeIndicacao LIKE '%{0}%' OR ", objArray12));
-                object[] objArray13 = new object[] { genericFilter };
-                builder.Append(string.Format("ValorServico LIKE '{0}' OR ", objArray13));
-                object[] objArray14 = new object[] { genericFilter };
-                builder.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", objArray14));
-                object[] objArray15 = new object[] { genericFilter };
-                builder.Append(string.Format("NumeroNF LIKE '{0}' OR ", objArray15));
-                object[] objArray16 = new object[] { genericFilter };
-                builder.Append(string.Format("Placa LIKE '%{0}%' OR ", objArray16));
-                object[] objArray17 = new object[] { genericFilter };
-                builder.Append(string.Format("ValorComissao LIKE '{0}' OR ", objArray17));
-                object[] objArray18 = new object[] { genericFilter };
-                builder.Append(string.Format("TipoIndicacao LIKE '%{0}%' OR ", objArray18));
-                object[] objArray19 = new object[] { genericFilter };
-                builder.Append(string.Format("PagamentoFatura LIKE '{0}' OR ", objArray19));
-                object[] objArray20 = new object[] { genericFilter };
-                builder.Append(string.Format("TipoServico LIKE '%{0}%' OR ", objArray20));
-                object[] objArray21 = new object[] { genericFilter };
-                builder.Append(string.Format("CPF_CNPJ LIKE '%{0}%' OR ", objArray21));
+                builder.Append(string.Format("NomeIndicacao LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("ValorServico LIKE '{0}' OR ", genericFilter));
+                builder.Append(string.Format("NumeroOs LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("NumeroNF LIKE '{0}' OR ", genericFilter));
+                builder.Append(string.Format("Placa LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("ValorComissao LIKE '{0}' OR ", genericFilter));
+                builder.Append(string.Format("TipoIndicacao LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("PagamentoFatura LIKE '{0}' OR ", genericFilter));
+                builder.Append(string.Format("TipoServico LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("CPF_CNPJ LIKE '%{0}%' OR ", genericFilter));
                 builder.Length -= 4;
                 builder.Append(") AND ");
             }
@@ -141,8 +120,7 @@ namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao
                 DateTime.TryParse(this._dataAberturaDe, out time);
                 if (time != DateTime.MinValue)
                 {
-                    object[] objArray22 = new object[] { time.ToString("s") };
-                    builder.Append(string.Format("DataAbertura >= '{0}' AND ", objArray22));
+                    builder.Append(string.Format("DataAbertura >= '{0}' AND ", time.ToString("s")));
                 }
             }
             if (this._dataAberturaAte != string.Empty)

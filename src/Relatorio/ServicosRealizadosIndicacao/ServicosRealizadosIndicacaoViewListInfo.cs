@@ -72,31 +72,31 @@ namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao
 
         private void ExecuteFetch(System.Data.SqlClient.SqlConnection cn, FilterCriteria criteria)
         {
-            string str = string.Empty;
+            string filter = string.Empty;
             if (criteria.Filter != string.Empty)
             {
-                str = " WHERE " + criteria.Filter;
+                filter = " WHERE " + criteria.Filter;
             }
-            string str2 = string.Empty;
+            string sortOrder = string.Empty;
             if (criteria.SortOrder != string.Empty)
             {
-                str2 = " ORDER BY " + criteria.SortOrder;
+                sortOrder = " ORDER BY " + criteria.SortOrder;
             }
             string cmdText = string.Empty;
             if (criteria.RowEnd > 0)
             {
                 if (criteria.RowStart == 1)
                 {
-                    cmdText = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, str, str2);
+                    cmdText = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, filter, sortOrder);
                 }
                 else
                 {
-                    cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", str2 != string.Empty ? str2 : " ORDER BY (SELECT NULL)", str, criteria.RowStart, criteria.RowEnd);
+                    cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
             {
-                cmdText = string.Format("SELECT * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {0}{1}", str, str2);
+                cmdText = string.Format("SELECT * FROM dbo.SIVPP_ServicosRealizadosIndicacao_View WITH (NOLOCK) {0}{1}", filter, sortOrder);
             }
             using (SqlCommand command = cn.CreateCommand())
             {
@@ -200,10 +200,10 @@ namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao
                         }
                         command.CommandType = CommandType.Text;
                         command.CommandText = cmdText;
-                        object obj2 = command.ExecuteScalar();
-                        if (obj2 != null)
+                        object result = command.ExecuteScalar();
+                        if (result != null)
                         {
-                            this._count = (int) obj2;
+                            this._count = (int) result;
                         }
                     }
                 }
@@ -253,10 +253,10 @@ namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao
                         }
                         command.CommandType = CommandType.Text;
                         command.CommandText = cmdText;
-                        object obj2 = command.ExecuteScalar();
-                        if (obj2 != null)
+                        object result = command.ExecuteScalar();
+                        if (result != null)
                         {
-                            this._nomeIndicacao = (string) obj2;
+                            this._nomeIndicacao = (string) result;
                         }
                     }
                 }

@@ -116,32 +116,32 @@ namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao
             }
             if (this._dataAberturaDe != string.Empty)
             {
-                DateTime time = DateTime.MinValue;
-                DateTime.TryParse(this._dataAberturaDe, out time);
-                if (time != DateTime.MinValue)
+                DateTime dataDe = DateTime.MinValue;
+                DateTime.TryParse(this._dataAberturaDe, out dataDe);
+                if (dataDe != DateTime.MinValue)
                 {
-                    builder.Append(string.Format("DataAbertura >= '{0}' AND ", time.ToString("s")));
+                    builder.Append(string.Format("DataAbertura >= '{0}' AND ", dataDe.ToString("s")));
                 }
             }
             if (this._dataAberturaAte != string.Empty)
             {
-                DateTime time2 = DateTime.MinValue;
-                DateTime.TryParse(this._dataAberturaAte, out time2);
-                if (time2 != DateTime.MinValue)
+                DateTime dataAte = DateTime.MinValue;
+                DateTime.TryParse(this._dataAberturaAte, out dataAte);
+                if (dataAte != DateTime.MinValue)
                 {
-                    builder.Append(string.Format("DataAbertura <= '{0}' AND ", time2.AddDays(1.0).AddSeconds(-1.0).ToString("s")));
+                    builder.Append(string.Format("DataAbertura <= '{0}' AND ", dataAte.AddDays(1.0).AddSeconds(-1.0).ToString("s")));
                 }
             }
-            string str = builder.ToString();
-            if ((str != string.Empty) && (str.Substring(str.Length - 5, 5) == " AND "))
+            string filter = builder.ToString();
+            if ((filter != string.Empty) && (filter.Substring(filter.Length - 5, 5) == " AND "))
             {
-                str = str.Remove(str.Length - 5, 5);
+                filter = filter.Remove(filter.Length - 5, 5);
             }
-            if ((str != string.Empty) && (str.Substring(str.Length - 5, 5) == " OR )"))
+            if ((filter != string.Empty) && (filter.Substring(filter.Length - 5, 5) == " OR )"))
             {
-                str = str.Remove(str.Length - 5, 4);
+                filter = filter.Remove(filter.Length - 5, 4);
             }
-            this._filter = str;
+            this._filter = filter;
             return this._filter;
         }
 

@@ -710,7 +710,7 @@ namespace SIVPP.Library.Relatorio.InspecoesReprovadas
     {
       // This culture object is never used below. Dates are parsed with the current thread culture
       // and written in the sortable "s" pattern.
-      CultureInfo _culturaBrasil = new CultureInfo("en-US");
+      CultureInfo cultura = new CultureInfo("en-US");
 
       StringBuilder fb = new StringBuilder();
 

@@ -199,19 +199,19 @@ namespace SIVPP.Library.Relatorio
                 filterBuilder.Append(")");
             }
 
-            String escape = filterBuilder.ToString();
+            String filter = filterBuilder.ToString();
 
             // A generic filter ends the text with ")" rather than " AND ", so this trim applies
             // only when there is no generic group.
-            if (escape != String.Empty && escape.Substring(escape.Length - 5, 5) == " AND ")
-                escape = escape.Remove(escape.Length - 5, 5);
+            if (filter != String.Empty && filter.Substring(filter.Length - 5, 5) == " AND ")
+                filter = filter.Remove(filter.Length - 5, 5);
 
             // Removing 4 characters from Length-5 deletes " OR " and keeps ")". For example,
             // "(Nome LIKE 'x' OR )" becomes "(Nome LIKE 'x')".
-            if (escape != String.Empty && escape.Substring(escape.Length - 5, 5) == " OR )")
-                escape = escape.Remove(escape.Length - 5, 4);
+            if (filter != String.Empty && filter.Substring(filter.Length - 5, 5) == " OR )")
+                filter = filter.Remove(filter.Length - 5, 4);
 
-            _filter = escape;
+            _filter = filter;
 
             return _filter;
        }

@@ -23,7 +23,7 @@ namespace SIVPP.Library.RecuperarSenhas
             {
                 if (!_id.Equals(value))
                 {
-                    _id = (Guid)value;
+                    _id = value;
                     PropertyHasChanged("Id");
                 }
             }
@@ -38,7 +38,7 @@ namespace SIVPP.Library.RecuperarSenhas
             {
                 if (!_sIVPP_UsuarioId.Equals(value))
                 {
-                    _sIVPP_UsuarioId = (Guid)value;
+                    _sIVPP_UsuarioId = value;
                     PropertyHasChanged("SIVPP_UsuarioId");
                 }
             }

@@ -491,7 +491,7 @@ namespace SIVPP.Library.Servico
             {
                 if (!businessObject.IsValid)
                 {
-                    message = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.ObjetoNaoValido, (object)businessObject.BrokenRulesCollection.ToString()));
+                    message = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.ObjetoNaoValido, businessObject.BrokenRulesCollection.ToString()));
                     return message;
                 }
                 businessObject.ApplyEdit();

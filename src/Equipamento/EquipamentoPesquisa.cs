@@ -586,7 +586,7 @@ namespace SIVPP.Library.Equipamento
         /// </summary>
         public string GetFilter()
         {
-            CultureInfo ptBr = new System.Globalization.CultureInfo("en-US");
+            CultureInfo enUS = new System.Globalization.CultureInfo("en-US");
 
             StringBuilder filter = new StringBuilder();
 

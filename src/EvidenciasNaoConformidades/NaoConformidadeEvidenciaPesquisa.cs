@@ -151,7 +151,7 @@ namespace SIVPP.Library.EvidenciasNaoConformidades
         {
             #region Configura
 
-            CultureInfo pt = new CultureInfo("en-US");
+            CultureInfo enUS = new CultureInfo("en-US");
             StringBuilder f = new StringBuilder();
 
             #endregion

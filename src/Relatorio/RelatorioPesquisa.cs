@@ -161,7 +161,7 @@ namespace SIVPP.Library.Relatorio
         public String GetFilter()
         {
             // This culture object is created but never used in building the filter.
-            CultureInfo culture = new CultureInfo("en-US");
+            CultureInfo enUS = new CultureInfo("en-US");
             StringBuilder filterBuilder = new StringBuilder();
 
             if (_id != Guid.Empty)

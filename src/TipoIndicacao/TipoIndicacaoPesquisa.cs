@@ -87,7 +87,7 @@ namespace SIVPP.Library.TipoIndicacao
 
         public string GetFilter()
         {
-            System.Globalization.CultureInfo _resources = new System.Globalization.CultureInfo("en-US");
+            System.Globalization.CultureInfo enUS = new System.Globalization.CultureInfo("en-US");
             System.Text.StringBuilder strFilter = new System.Text.StringBuilder();
             if (_id != Guid.Empty) strFilter.Append(String.Format("Id = '{0}' AND ", _id));
             if (_principal_EmpresasId != Guid.Empty) strFilter.Append(String.Format("Principal_EmpresasId = '{0}' AND ", _principal_EmpresasId));

@@ -710,7 +710,7 @@ namespace SIVPP.Library.Relatorio.InspecoesReprovadas
     {
       // This culture object is never used below. Dates are parsed with the current thread culture
       // and written in the sortable "s" pattern.
-      CultureInfo cultura = new CultureInfo("en-US");
+      CultureInfo enUS = new CultureInfo("en-US");
 
       StringBuilder fb = new StringBuilder();
 

@@ -48,7 +48,7 @@ namespace SIVPP.Library.DocumentosAnexos
 
         public static DocumentoAnexoViewListInfo GetById(Guid id)
         {
-            return Get(TalberiaCsla.FilterParser.Format("Id = '{0}'", new object[] { id.ToString() }));
+            return Get(TalberiaCsla.FilterParser.Format("Id = '{0}'", id.ToString()));
         }
 
         public static Guid GetId(string filter)

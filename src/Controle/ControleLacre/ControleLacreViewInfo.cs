@@ -502,7 +502,7 @@ namespace SIVPP.Library.Controle.ControleLacre
 
 		public static ControleLacreViewListInfo GetById(System.Guid id)
 		{
-			return Get(FilterParser.Format("Id = '{0}'", new object[] { id.ToString() }));
+			return Get(FilterParser.Format("Id = '{0}'", id.ToString()));
 		}
 
 		public static ControleLacreViewListInfo ObterProximoLacreDisponivel()

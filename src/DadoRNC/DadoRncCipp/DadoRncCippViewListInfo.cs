@@ -187,11 +187,11 @@ namespace SIVPP.Library.DadoRNC.DadoRncCipp {
                     sql = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_DadosRNCCIPP_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, filter, sortOrder);
                 }
                 else {
-                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_DadosRNCCIPP_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", new object[] {
+                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_DadosRNCCIPP_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
                                 sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)",
                                 filter,
                                 criteria.RowStart,
-                                criteria.RowEnd});
+                                criteria.RowEnd);
                 }
             }
             else {

@@ -274,7 +274,7 @@ namespace SIVPP.Library.Controle.ControleLacre
         /// <summary>Filtro da tabela SIVPP_ControlesLacreBusinessBase </summary>
         public string GetFilter()
         {
-            CultureInfo ci2 = new CultureInfo("en-US");
+            CultureInfo enUS = new CultureInfo("en-US");
             StringBuilder strBuilder = new StringBuilder();
 		    // Each filter present adds a clause ending in " AND ". The trailing separator is
 		    // removed at the end.
@@ -294,7 +294,7 @@ namespace SIVPP.Library.Controle.ControleLacre
                 {
                     DateTime dataTime = DateTime.MinValue;
                     // Text that does not parse leaves MinValue, and the bound is skipped. Parsing
-                    // uses the current culture, not ci2.
+                    // uses the current culture, not enUS.
                     DateTime.TryParse(_dataEntradaDe, out dataTime);
                     if (dataTime != DateTime.MinValue)
                         strBuilder.Append(string.Format("DataEntrada >= '{0}' AND ", dataTime.ToString("s")));

@@ -701,7 +701,7 @@ namespace SIVPP.Library.DadoRNC.DadoRncCipp
         /// </summary>
         public string GetFilter()
         {
-            var miCulture = new CultureInfo("en-US");
+            var enUS = new CultureInfo("en-US");
 
             var filter = new StringBuilder();
 

@@ -160,8 +160,8 @@ namespace SIVPP.Library.Controle.ControleNumeroEquipamento
 			get { return StatusControleListValue.GetCodigo(_estado); }
 			set
 			{
-				var automatico = StatusControleListValue.GetEnum(value);
-				if (!_estado.Equals(automatico))
+				var estado = StatusControleListValue.GetEnum(value);
+				if (!_estado.Equals(estado))
 				{
 					// The code is mapped to the enum and stored as the enum; only the code form is
 					// raised as changed, and the rule dependency on Estado keeps both validated

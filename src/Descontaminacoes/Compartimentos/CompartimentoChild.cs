@@ -300,8 +300,7 @@ namespace SIVPP.Library.Descontaminacoes.Compartimentos
         {
             // This overload is used by the list while it reads rows from a reader it already
             // holds, so no new connection is opened.
-            CompartimentoChild child = DataPortal.Fetch<CompartimentoChild>(dr);
-            return child;
+            return DataPortal.Fetch<CompartimentoChild>(dr);
         }
 
         public static CompartimentoChild Get(Guid id)

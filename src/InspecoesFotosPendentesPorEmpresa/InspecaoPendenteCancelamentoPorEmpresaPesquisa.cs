@@ -140,21 +140,21 @@ namespace SIVPP.Library.InspecoesFotosPendentesPorEmpresa
 		{
 			CultureInfo enUS = new CultureInfo("en-US");
 		 
-			StringBuilder servico = new StringBuilder();
+			StringBuilder filterBuilder = new StringBuilder();
 
 			if (_empresaId != Guid.Empty)
-				servico.Append(string.Format("EmpresaId = '{0}' AND ", _empresaId));
+				filterBuilder.Append(string.Format("EmpresaId = '{0}' AND ", _empresaId));
 
 			
 			if (!string.IsNullOrEmpty(_quantidade))
-				servico.Append(string.Format("Quantidade LIKE '{0}' AND ", FilterParser.Parse(_quantidade)));
+				filterBuilder.Append(string.Format("Quantidade LIKE '{0}' AND ", FilterParser.Parse(_quantidade)));
 
 			if (!string.IsNullOrEmpty(_registroDataHoraDe))
 			{
 				DateTime registroDataHoraDe = DateTime.MinValue;
 				DateTime.TryParse(_registroDataHoraDe, out registroDataHoraDe);
 				if (registroDataHoraDe != DateTime.MinValue)
-					servico.Append(string.Format("RegistroDataHora >= '{0}' AND ", registroDataHoraDe.ToString("s")));
+					filterBuilder.Append(string.Format("RegistroDataHora >= '{0}' AND ", registroDataHoraDe.ToString("s")));
 			}
 			
 			if (!string.IsNullOrEmpty(_registroDataHoraAte))
@@ -164,33 +164,33 @@ namespace SIVPP.Library.InspecoesFotosPendentesPorEmpresa
 					registroDataHoraAte = registroDataHoraAte.AddDays(1).AddMilliseconds(-1);
 
 				if (registroDataHoraAte != DateTime.MinValue)
-					servico.Append(string.Format("RegistroDataHora <= '{0}' AND ", registroDataHoraAte.ToString("s")));
+					filterBuilder.Append(string.Format("RegistroDataHora <= '{0}' AND ", registroDataHoraAte.ToString("s")));
 			}
 			
 			if (!string.IsNullOrEmpty(_codigo))
-				servico.Append(string.Format("Codigo LIKE '{0}' AND ", FilterParser.Parse(_codigo)));
+				filterBuilder.Append(string.Format("Codigo LIKE '{0}' AND ", FilterParser.Parse(_codigo)));
 
 			if (_genericFilter != string.Empty)
 			{
-				string service = FilterParser.Parse(_genericFilter);
+				string genericFilter = FilterParser.Parse(_genericFilter);
 				
-				servico.Append("(");
+				filterBuilder.Append("(");
 
-				servico.Append(string.Format("Quantidade LIKE '{0}' OR ", service));
-				servico.Append(string.Format("Codigo LIKE '{0}' OR ", service));
+				filterBuilder.Append(string.Format("Quantidade LIKE '{0}' OR ", genericFilter));
+				filterBuilder.Append(string.Format("Codigo LIKE '{0}' OR ", genericFilter));
 
-				servico.Append(")");
+				filterBuilder.Append(")");
 			}
 
-			string servicosInternos = servico.ToString();
+			string filter = filterBuilder.ToString();
 
-			if (servicosInternos != string.Empty && servicosInternos.Substring(servicosInternos.Length - 5, 5) == " AND ")
-				servicosInternos = servicosInternos.Remove(servicosInternos.Length - 5, 5);
+			if (filter != string.Empty && filter.Substring(filter.Length - 5, 5) == " AND ")
+				filter = filter.Remove(filter.Length - 5, 5);
 
-			if (servicosInternos != string.Empty && servicosInternos.Substring(servicosInternos.Length - 5, 5) == " OR )")
-				servicosInternos = servicosInternos.Remove(servicosInternos.Length - 5, 4);
+			if (filter != string.Empty && filter.Substring(filter.Length - 5, 5) == " OR )")
+				filter = filter.Remove(filter.Length - 5, 4);
 
-			_filter = servicosInternos;
+			_filter = filter;
 
 			return _filter;
 		}

@@ -122,21 +122,21 @@ namespace SIVPP.Library.InspecoesFotosPendentesPorEmpresa
 		{
 			CultureInfo enUS = new CultureInfo("en-US");
 		 
-			StringBuilder servico = new StringBuilder();
+			StringBuilder filterBuilder = new StringBuilder();
 
 			if (_empresaId != Guid.Empty)
-				servico.Append(string.Format("EmpresaId = '{0}' AND ", _empresaId));
+				filterBuilder.Append(string.Format("EmpresaId = '{0}' AND ", _empresaId));
 
 			
 			if (!string.IsNullOrEmpty(_codigoFalha))
-				servico.Append(string.Format("CodigoFalha LIKE '{0}' AND ", FilterParser.Parse(_codigoFalha)));
+				filterBuilder.Append(string.Format("CodigoFalha LIKE '{0}' AND ", FilterParser.Parse(_codigoFalha)));
 
 			if (!string.IsNullOrEmpty(_dataFalhaDe))
 			{
 				DateTime dataFalhaDe = DateTime.MinValue;
 				DateTime.TryParse(_dataFalhaDe, out dataFalhaDe);
 				if (dataFalhaDe != DateTime.MinValue)
-					servico.Append(string.Format("DataFalha >= '{0}' AND ", dataFalhaDe.ToString("s")));
+					filterBuilder.Append(string.Format("DataFalha >= '{0}' AND ", dataFalhaDe.ToString("s")));
 			}
 			
 			if (!string.IsNullOrEmpty(_dataFalhaAte))
@@ -146,30 +146,30 @@ namespace SIVPP.Library.InspecoesFotosPendentesPorEmpresa
 					dataFalhaAte = dataFalhaAte.AddDays(1).AddMilliseconds(-1);
 
 				if (dataFalhaAte != DateTime.MinValue)
-					servico.Append(string.Format("DataFalha <= '{0}' AND ", dataFalhaAte.ToString("s")));
+					filterBuilder.Append(string.Format("DataFalha <= '{0}' AND ", dataFalhaAte.ToString("s")));
 			}
 			
 
 			if (_genericFilter != string.Empty)
 			{
-				string service = FilterParser.Parse(_genericFilter);
+				string genericFilter = FilterParser.Parse(_genericFilter);
 				
-				servico.Append("(");
+				filterBuilder.Append("(");
 
-				servico.Append(string.Format("CodigoFalha LIKE '{0}' OR ", service));
+				filterBuilder.Append(string.Format("CodigoFalha LIKE '{0}' OR ", genericFilter));
 
-				servico.Append(")");
+				filterBuilder.Append(")");
 			}
 
-			string servicosInternos = servico.ToString();
+			string filter = filterBuilder.ToString();
 
-			if (servicosInternos != string.Empty && servicosInternos.Substring(servicosInternos.Length - 5, 5) == " AND ")
-				servicosInternos = servicosInternos.Remove(servicosInternos.Length - 5, 5);
+			if (filter != string.Empty && filter.Substring(filter.Length - 5, 5) == " AND ")
+				filter = filter.Remove(filter.Length - 5, 5);
 
-			if (servicosInternos != string.Empty && servicosInternos.Substring(servicosInternos.Length - 5, 5) == " OR )")
-				servicosInternos = servicosInternos.Remove(servicosInternos.Length - 5, 4);
+			if (filter != string.Empty && filter.Substring(filter.Length - 5, 5) == " OR )")
+				filter = filter.Remove(filter.Length - 5, 4);
 
-			_filter = servicosInternos;
+			_filter = filter;
 
 			return _filter;
 		}

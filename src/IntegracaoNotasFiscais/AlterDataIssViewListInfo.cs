@@ -215,7 +215,7 @@ namespace SIVPP.Library.IntegracaoNotasFiscais {
             #region Rotina para verificar se a nota que será agora inserida no List já existe,
             // caso exista a discriminação do serviço é acrescentada à existente e a nota não é inserida novamente na lista.
 
-            Boolean inserir = false;
+            Boolean notaExistente = false;
             foreach (AlterDataIssViewChildInfo item in this)
             {
               if (item.NumeroNota == child.NumeroNota)
@@ -224,10 +224,10 @@ namespace SIVPP.Library.IntegracaoNotasFiscais {
                 {
                   item.AlteraDiscriminacaoServico(child.DiscriminacaoServico.Trim());
                 }
-                inserir = true;
+                notaExistente = true;
               }
             }
-            if (!inserir)
+            if (!notaExistente)
               this.Add(child);
             #endregion
           }

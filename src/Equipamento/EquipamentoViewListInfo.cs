@@ -225,14 +225,14 @@ namespace SIVPP.Library.Equipamento
 
                     using (var cm = cn.CreateCommand())
                     {
-                        string whereClause = "SELECT count(*) FROM dbo.SIVPP_Equipamentos_View WITH (NOLOCK)";
+                        string commandText = "SELECT count(*) FROM dbo.SIVPP_Equipamentos_View WITH (NOLOCK)";
                         if (_filter != string.Empty)
                         {
-                            whereClause = whereClause + " WHERE " + _filter;
+                            commandText = commandText + " WHERE " + _filter;
                         }
 
                         cm.CommandType = System.Data.CommandType.Text;
-                        cm.CommandText = whereClause;
+                        cm.CommandText = commandText;
                         var result = cm.ExecuteScalar();
                         if (result != null)
                             _count = (int)result;
@@ -276,12 +276,12 @@ namespace SIVPP.Library.Equipamento
 
                     using (var cm = cn.CreateCommand())
                     {
-                        var whereClause = "SELECT Id FROM dbo.SIVPP_Equipamentos_View WITH (NOLOCK)";
+                        var commandText = "SELECT Id FROM dbo.SIVPP_Equipamentos_View WITH (NOLOCK)";
                         if (_filter != string.Empty)
-                            whereClause = whereClause + " WHERE " + _filter;
+                            commandText = commandText + " WHERE " + _filter;
 
                         cm.CommandType = System.Data.CommandType.Text;
-                        cm.CommandText = whereClause;
+                        cm.CommandText = commandText;
                         var result = cm.ExecuteScalar();
                         if (result != null)
                             _id = (Guid)result;

@@ -745,25 +745,25 @@ namespace SIVPP.Library.Equipamento
 
         private bool QtdInspecaoStringRule(object target, RuleArgs e)
         {
-            int a = 0;
-            int.TryParse(_qtdInspecaoString, out a);
+            int qtd = 0;
+            int.TryParse(_qtdInspecaoString, out qtd);
 
             // RTQCAR é Construção porém não numera sequencialmente inspeções por período
             if (_isRTQCAR) return true;
 
-            if (_normasDeContrucao && a != 1 && _numeroEquipamentoObrigatorio)
+            if (_normasDeContrucao && qtd != 1 && _numeroEquipamentoObrigatorio)
             {
                 e.Description = String.Format("Para Serviços de Construção, a Inspeção tem que ser igual a 01");
                 return false;
             }
-            if (!_normasDeContrucao && a <= 1 && _numeroEquipamentoObrigatorio)
+            if (!_normasDeContrucao && qtd <= 1 && _numeroEquipamentoObrigatorio)
             {
                 if (!_permitePrimeiraInspecao)
                 {
                     e.Description = String.Format("Para Serviços de Inspeção Periódica, o número de Inspeções tem que ser maior que 1");
                     return false;
                 }
-                else if(a == 0)
+                else if(qtd == 0)
                 {
                     e.Description = String.Format("Para Serviços de Inspeção Periódica do tipo Limpa Fossa, o número de Inspeções tem que ser maior que 0");
                     return false;
@@ -1382,15 +1382,15 @@ namespace SIVPP.Library.Equipamento
 
         public override Equipamento Save()
         {
-            var a = base.Save();
+            var equipamento = base.Save();
 
             // Se foi deletado com sucesso
-            if (!a.IsSavable) 
+            if (!equipamento.IsSavable) 
             {
-                AtualizarControlesUtilizados(a);
+                AtualizarControlesUtilizados(equipamento);
             }
 
-            return a;
+            return equipamento;
         }
         #endregion
 

@@ -489,21 +489,21 @@ namespace SIVPP.Library.Eventos
 
             if (_genericFilter != string.Empty)
             {
-                var d = FilterParser.Parse(_genericFilter);
+                var genericFilter = FilterParser.Parse(_genericFilter);
                 sb.Append("(");
-                sb.Append(string.Format("ComputadorOrigem LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("Descricao LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("Exception LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("Metodo LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("Operacao LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("StackTrace LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("Tela LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("Tipo LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("UsuarioLogado LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("NomeAplicacao LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("VersaoAplicacao LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("VersaoBanco LIKE '%{0}%' OR ", d));
-                sb.Append(string.Format("VersaoBancoHistoricos LIKE '%{0}%' OR ", d));
+                sb.Append(string.Format("ComputadorOrigem LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Exception LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Metodo LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Operacao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("StackTrace LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Tela LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("Tipo LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("UsuarioLogado LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("NomeAplicacao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("VersaoAplicacao LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("VersaoBanco LIKE '%{0}%' OR ", genericFilter));
+                sb.Append(string.Format("VersaoBancoHistoricos LIKE '%{0}%' OR ", genericFilter));
                 sb.Append(")");
             }
 

@@ -487,18 +487,18 @@ String.Format(
             Mensagem msg = new Mensagem ();
             fotoList = null;
 
-            FotoPesquisa foto = FotoPesquisa.New();
+            FotoPesquisa pesquisa = FotoPesquisa.New();
 
-            foto.SIVPP_InspecaoId = inspecaoId;
-            foto.LocalizacaoCodigo = localizacaoCodigo;            
-			foto.Corrigida = "0";
+            pesquisa.SIVPP_InspecaoId = inspecaoId;
+            pesquisa.LocalizacaoCodigo = localizacaoCodigo;            
+			pesquisa.Corrigida = "0";
 			            
             // Carrega foto        
             try
             {
                 fotoList =
                 Get(
-                    foto.GetFilter(),
+                    pesquisa.GetFilter(),
                     "NumeroFoto ASC, IncluidoDataHora DESC"
                     );
             }
@@ -515,16 +515,16 @@ String.Format(
             Mensagem msg = new Mensagem ();
             fotoList = null;
 
-            FotoPesquisa foto = FotoPesquisa.New();
+            FotoPesquisa pesquisa = FotoPesquisa.New();
 
-            foto.SIVPP_InspecaoId = inspecaoId;
-            foto.LocalizacaoCodigo = "FEX";
-            foto.Corrigida = "0";
+            pesquisa.SIVPP_InspecaoId = inspecaoId;
+            pesquisa.LocalizacaoCodigo = "FEX";
+            pesquisa.Corrigida = "0";
 
             // Carrega foto        
             try
             {
-                fotoList = Get(foto.GetFilter());
+                fotoList = Get(pesquisa.GetFilter());
             }
             catch (Exception ex)
             {
@@ -541,10 +541,10 @@ String.Format(
             Mensagem msg = new Mensagem ();
             fotoList = null;
 
-            FotoPesquisa foto = FotoPesquisa.New();
+            FotoPesquisa pesquisa = FotoPesquisa.New();
 
-            foto.SIVPP_InspecaoId = inspecaoId;
-            foto.Corrigida = "0";
+            pesquisa.SIVPP_InspecaoId = inspecaoId;
+            pesquisa.Corrigida = "0";
 
             // Carrega foto        
             try
@@ -552,7 +552,7 @@ String.Format(
                 fotoList =
                 Get
                 (
-                foto.GetFilter()
+                pesquisa.GetFilter()
                 );
             }
             catch (Exception ex)

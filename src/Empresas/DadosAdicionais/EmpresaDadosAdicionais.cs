@@ -695,9 +695,9 @@ namespace SIVPP.Library.Empresas.DadosAdicionais
                 // ref and replaced.
                 businessObject = businessObject.Save();
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ExceptionHandlerBlock.CatchSaveBlock(ex1, ref mensagem);
+                ExceptionHandlerBlock.CatchSaveBlock(ex, ref mensagem);
             }
             return mensagem;
         } 

@@ -295,7 +295,7 @@ namespace SIVPP.Library.Indicacao
 
         public static IndicacaoListValueViewListInfo GetById(Guid id)
         {
-            return Get(FilterParser.Format("Id = '{0}'", new object[] { id.ToString() }));
+            return Get(FilterParser.Format("Id = '{0}'", id.ToString()));
         }
 
         public static IndicacaoListValueViewListInfo GetByCpfCnpjNomeRazaoSocial(Guid gruposGerenciaisId, string filtro)

@@ -43,7 +43,7 @@ namespace SIVPP.Library.Empresas.DadosAdicionais
 
 		public static EmpresaDadosAdicionaisViewListInfo GetByUnidadeOrganizacionalId(Guid unidadeOrganizacionalId)
 		{
-			return Get(FilterParser.Format("UnidadeOrganizacionalId = '{0}'", new object[]{ unidadeOrganizacionalId.ToString() }));
+			return Get(FilterParser.Format("UnidadeOrganizacionalId = '{0}'", unidadeOrganizacionalId.ToString()));
 		}
 
 		public static Guid GetUnidadeOrganizacionalId(string filter)

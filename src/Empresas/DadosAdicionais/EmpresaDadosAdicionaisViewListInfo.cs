@@ -48,12 +48,12 @@ namespace SIVPP.Library.Empresas.DadosAdicionais
 
 		public static Guid GetUnidadeOrganizacionalId(string filter)
 		{
-			return ((GetUnidadeOrganizacionalIdCommand) DataPortal.Execute(new GetUnidadeOrganizacionalIdCommand(filter))).UnidadeOrganizacionalId;
+			return DataPortal.Execute(new GetUnidadeOrganizacionalIdCommand(filter)).UnidadeOrganizacionalId;
 		}
 
 		public static int GetCount(string filter)
 		{
-			return ((GetCountCommand) DataPortal.Execute(new GetCountCommand(filter))).Count;
+			return DataPortal.Execute(new GetCountCommand(filter)).Count;
 		}
 
 		public SortedBindingList<EmpresaDadosAdicionaisViewChildInfo> GetSortedList()

@@ -953,12 +953,12 @@ namespace SIVPP.Library.Empresas.EmpresasDadosGarraria
 
                 // Saves a clone, so that if the save fails, the caller's instance keeps its edit
                 // state and values.
-                EmpresaDadoGarraria objeto = businessObject.Clone() as EmpresaDadoGarraria;
+                EmpresaDadoGarraria objeto = businessObject.Clone();
                 objeto.ApplyEdit();
 
                 // Save returns a new instance. The ref parameter hands it back, and callers must
                 // use it instead of the old reference.
-                businessObject = objeto.Save() as EmpresaDadoGarraria;
+                businessObject = objeto.Save();
 
                 return true;
             }

@@ -43,17 +43,17 @@ namespace SIVPP.Library.Empresas.DadosAdicionais
 
 		public static EmpresaDadosAdicionaisViewListInfo GetByUnidadeOrganizacionalId(Guid unidadeOrganizacionalId)
 		{
-			return Get(FilterParser.Format("UnidadeOrganizacionalId = '{0}'", new object[]{ unidadeOrganizacionalId.ToString() }));
+			return Get(FilterParser.Format("UnidadeOrganizacionalId = '{0}'", unidadeOrganizacionalId.ToString()));
 		}
 
 		public static Guid GetUnidadeOrganizacionalId(string filter)
 		{
-			return ((GetUnidadeOrganizacionalIdCommand) DataPortal.Execute(new GetUnidadeOrganizacionalIdCommand(filter))).UnidadeOrganizacionalId;
+			return DataPortal.Execute(new GetUnidadeOrganizacionalIdCommand(filter)).UnidadeOrganizacionalId;
 		}
 
 		public static int GetCount(string filter)
 		{
-			return ((GetCountCommand) DataPortal.Execute(new GetCountCommand(filter))).Count;
+			return DataPortal.Execute(new GetCountCommand(filter)).Count;
 		}
 
 		public SortedBindingList<EmpresaDadosAdicionaisViewChildInfo> GetSortedList()

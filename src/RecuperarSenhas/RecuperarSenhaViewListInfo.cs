@@ -82,7 +82,7 @@ namespace SIVPP.Library.RecuperarSenhas
 
         public static RecuperarSenhaViewListInfo GetById(System.Guid id)
         {
-            return RecuperarSenhaViewListInfo.Get(FilterParser.Format("Id = '{0}'", new object[] { id.ToString() }));
+            return RecuperarSenhaViewListInfo.Get(FilterParser.Format("Id = '{0}'", id.ToString()));
         }
 
         #endregion

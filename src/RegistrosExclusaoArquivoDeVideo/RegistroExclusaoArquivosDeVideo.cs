@@ -381,7 +381,7 @@ namespace SIVPP.Library.RegistrosExclusaoArquivoDeVideo
                 cm.CommandType = CommandType.StoredProcedure;
                 cm.CommandText = "SIVPP_RegistroExclusaoArquivoDeVideo_Get";
                 cm.Parameters.AddWithValue("@Id", criteria.Id);
-                using (SafeDataReader dr = new SafeDataReader((SqlDataReader)cm.ExecuteReader()))
+                using (SafeDataReader dr = new SafeDataReader(cm.ExecuteReader()))
                 {
                     // When ReadData returns false, FetchObject and FetchChildren are skipped. The
                     // object keeps its initial field values, including a fresh Id, and only its

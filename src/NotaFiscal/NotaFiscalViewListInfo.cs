@@ -87,13 +87,13 @@ namespace SIVPP.Library.NotaFiscal
 
       using (SqlCommand cm = cn.CreateCommand())
       {
-        string filtro = "SELECT count(*) FROM dbo.SIVPP_NotasFiscais_View WITH (NOLOCK)";
+        string query = "SELECT count(*) FROM dbo.SIVPP_NotasFiscais_View WITH (NOLOCK)";
 
         if (_filter != string.Empty)
-          filtro += " WHERE " + _filter;
+          query += " WHERE " + _filter;
 
         cm.CommandType = System.Data.CommandType.Text;
-        cm.CommandText = filtro;
+        cm.CommandText = query;
 
         object retVal = cm.ExecuteScalar();
 
@@ -135,13 +135,13 @@ namespace SIVPP.Library.NotaFiscal
 
       using (SqlCommand cm = cn.CreateCommand())
       {
-        string filtro = "SELECT Id FROM dbo.SIVPP_NotasFiscais_View WITH (NOLOCK)";
+        string query = "SELECT Id FROM dbo.SIVPP_NotasFiscais_View WITH (NOLOCK)";
 
         if (_filter != string.Empty)
-          filtro += " WHERE " + _filter;
+          query += " WHERE " + _filter;
 
         cm.CommandType = System.Data.CommandType.Text;
-        cm.CommandText = filtro;
+        cm.CommandText = query;
 
         object retVal = cm.ExecuteScalar();
 

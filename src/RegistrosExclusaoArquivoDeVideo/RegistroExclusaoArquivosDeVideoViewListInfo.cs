@@ -214,13 +214,13 @@ namespace SIVPP.Library.RegistrosExclusaoArquivoDeVideo
     				}
     				using (SqlCommand cm = cn.CreateCommand())
     				{
-                        string filter = "SELECT count(*) FROM dbo.SIVPP_RegistroExclusaoArquivoDeVideo_View WITH (NOLOCK)";
+                        string commandText = "SELECT count(*) FROM dbo.SIVPP_RegistroExclusaoArquivoDeVideo_View WITH (NOLOCK)";
                         if (_filter != string.Empty)
                         {
-                            filter = filter + " WHERE " + _filter;
+                            commandText = commandText + " WHERE " + _filter;
                         }
     					cm.CommandType = CommandType.Text;
-                        cm.CommandText = filter;
+                        cm.CommandText = commandText;
                         object _countObject = cm.ExecuteScalar();
     					if (_countObject != null)
     					{
@@ -272,13 +272,13 @@ namespace SIVPP.Library.RegistrosExclusaoArquivoDeVideo
     				}
     				using (SqlCommand cm = cn.CreateCommand())
     				{
-                        string filter = "SELECT Id FROM dbo.SIVPP_RegistroExclusaoArquivoDeVideo_View WITH (NOLOCK)";
+                        string commandText = "SELECT Id FROM dbo.SIVPP_RegistroExclusaoArquivoDeVideo_View WITH (NOLOCK)";
                         if (_filter != string.Empty)
                         {
-                            filter = filter + " WHERE " + _filter;
+                            commandText = commandText + " WHERE " + _filter;
                         }
     					cm.CommandType = CommandType.Text;
-                        cm.CommandText = filter;
+                        cm.CommandText = commandText;
                         object _idObject = cm.ExecuteScalar();
     					if (_idObject != null)
     					{

@@ -56,7 +56,7 @@ namespace SIVPP.Library.Servico
 
         public static ServicoViewListInfo GetById(Guid id)
         {
-            return Get(FilterParser.Format("Id = '{0}'", new object[] { id.ToString() }));
+            return Get(FilterParser.Format("Id = '{0}'", id.ToString()));
         }
 
         public static Mensagem TryGetByEmpresaId(Guid empresaId, out ServicoViewListInfo businessObject)

@@ -32,7 +32,7 @@ namespace SIVPP.Library.Relatorio.ServicosRealizadosIndicacao
 
         public static ServicosRealizadosIndicacaoViewListInfo GetByNomeIndicacao(string nomeIndicacao)
         {
-            return Get(OtimizaCsla.FilterParser.Format("NomeIndicacao = '{0}'", new object[] { nomeIndicacao }));
+            return Get(OtimizaCsla.FilterParser.Format("NomeIndicacao = '{0}'", nomeIndicacao));
         }
 
         public static int GetCount(string filter)

@@ -3711,24 +3711,24 @@ namespace SIVPP.Library.Reports
                 // Reloads the same list that the start of the constructor already fetched.
                 _osItemList = OrdemServicoItemViewListInfo.GetByOrdemServicoId(osId);
 
-                Servico.Servico sList = null;
+                Servico.Servico servico = null;
                 DocumentoInspecaoListValueViewListInfo documentoInspecaoListValueList = null;
 
                 // Item loop. Builds the service-type and service-name lists, the per-type flags
                 // and values, and the procedure, instruction and norm texts.
                 foreach (OrdemServicoItemViewChildInfo item in _osItemList)
                 {
-                    // If the service lookup throws, sList is null and the item is handled as an
-                    // "outros" service at the bottom of the loop: only its name is appended. sList
+                    // If the service lookup throws, servico is null and the item is handled as an
+                    // "outros" service at the bottom of the loop: only its name is appended. servico
                     // is reassigned on every pass, so a failure never reuses the previous item's
                     // service.
                     try
                     {
-                        sList = Servico.Servico.Get(item.SIVPP_ServicosId);
+                        servico = Servico.Servico.Get(item.SIVPP_ServicosId);
                     }
                     catch
                     {
-                        sList = null;
+                        servico = null;
                     }
 
                     // Each entry ends with ", "; the trailing separator is removed after the loop.
@@ -3766,13 +3766,13 @@ namespace SIVPP.Library.Reports
                         _osItemOutrosReinspecao = item.Inspecao ? false : true;
                     }
 
-                    if (sList != null)
+                    if (servico != null)
                     {
                         // Procedures are comma-separated. A token is added only if "token," does
                         // not already occur in the accumulated text, which removes duplicates
                         // across items. Example: "P1,P2" followed by "P2,P3" builds "P1, P2, P3,
                         // ". The same text is trimmed later to "P1, P2, P3".
-                        string[] _proced = sList.Procedimentos.Split(',');
+                        string[] _proced = servico.Procedimentos.Split(',');
                         foreach (string s in _proced)
                         {
                             // The accumulated text is trimmed before the check so the last entry,
@@ -3783,16 +3783,16 @@ namespace SIVPP.Library.Reports
                         }
 
                         // Same de-duplication rule as procedures, applied to work instructions.
-                        string[] _instrucoesTrabalho = sList.InstrucoesTrabalho.Split(',');
+                        string[] _instrucoesTrabalho = servico.InstrucoesTrabalho.Split(',');
                         foreach (string s in _instrucoesTrabalho)
                         {
                             if (s != "," && !_osInstrucoesTrabalhoServico.Trim().Contains(s.Trim() + ","))
                                 _osInstrucoesTrabalhoServico += string.Format("{0}, ", s);
                         }
 
-                        if ((sList.Normas).Count > 0)
+                        if ((servico.Normas).Count > 0)
                         {
-                            foreach (ServicoDocumentoInspecaoChild sdi in sList.Normas)
+                            foreach (ServicoDocumentoInspecaoChild sdi in servico.Normas)
                             {
                                 // Each norm name is resolved to an inspection document; only the
                                 // first match's description is used, and norms with no match are
@@ -3822,10 +3822,10 @@ namespace SIVPP.Library.Reports
                                                                                     (Environment.NewLine +
                                                                                      documentoInspecaoListValueList[0].
                                                                                          Descricao),
-                                                                                    sList.Procedimentos);
+                                                                                    servico.Procedimentos);
 
-                                        _osCIPPProcedimentos = sList.Procedimentos;
-                                        _osCIPPInstrucoesTrabalho =  sList.InstrucoesTrabalho;
+                                        _osCIPPProcedimentos = servico.Procedimentos;
+                                        _osCIPPInstrucoesTrabalho =  servico.InstrucoesTrabalho;
                                         // Taken from the item that owns the last matched CIPP
                                         // norm.
                                         _emitiuSegundaViaCIPP = item.EmitiuSegundaVia;
@@ -3836,9 +3836,9 @@ namespace SIVPP.Library.Reports
                                         // shown is the last CIV norm found.
                                         _osServicoCIV = documentoInspecaoListValueList[0].Descricao;
                                         _osServicoCIVProcedimento = string.Format("{0} - {1}", _osServicoCIV,
-                                                                                  sList.Procedimentos);
-                                        _osCIVProcedimentos = sList.Procedimentos;
-                                        _osCIVInstrucoesTrabalho =  sList.InstrucoesTrabalho;
+                                                                                  servico.Procedimentos);
+                                        _osCIVProcedimentos = servico.Procedimentos;
+                                        _osCIVInstrucoesTrabalho =  servico.InstrucoesTrabalho;
                                         _emitiuSegundaViaCIV = item.EmitiuSegundaVia;
                                     }
                                 }

@@ -3983,9 +3983,9 @@ namespace SIVPP.Library.Reports
                         // The number may be an NFS-e number, an RPS number or the order's stored
                         // value (see ObtemNumeroNFSe). If it is not a valid integer, TryParse
                         // leaves 0.
-                        int osNum = 0;
-                        int.TryParse(ObtemNumeroNFSe(osInfo), out osNum);
-                        _osNotaFiscalNumero = osNum;
+                        int numeroNfse = 0;
+                        int.TryParse(ObtemNumeroNFSe(osInfo), out numeroNfse);
+                        _osNotaFiscalNumero = numeroNfse;
                         _osNotaFiscalNumeroOs = osInfo.Numero;
                         _osNotaFiscalNumeroOsRelacionadas = string.Empty;
                         _osNotaFiscalRetencaoCOFINS = nfse.ValorCofins;

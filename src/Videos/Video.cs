@@ -873,9 +873,9 @@ namespace SIVPP.Library.Videos
             }
 
             string hashString = string.Empty;
-            foreach (byte bString in hash)
+            foreach (byte hashByte in hash)
             {
-                hashString += String.Format("{0:x2}", bString);
+                hashString += String.Format("{0:x2}", hashByte);
             }
 
             return hashString;

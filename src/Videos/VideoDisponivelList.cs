@@ -94,10 +94,10 @@ namespace SIVPP.Library.Videos
             {
                 // Start and end are taken as raw ticks, so an end earlier than the start gives a
                 // negative span.
-                TimeSpan dateAhora = new TimeSpan(_horaInicio.Ticks);
+                TimeSpan dateInicio = new TimeSpan(_horaInicio.Ticks);
                 TimeSpan dateFinal = new TimeSpan(_horaFim.Ticks); ;
 
-                return dateFinal.Subtract(dateAhora);
+                return dateFinal.Subtract(dateInicio);
             }
         }
 

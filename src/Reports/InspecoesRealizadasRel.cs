@@ -572,12 +572,12 @@ namespace SIVPP.Library.Reports
         {
             // Table names must match the report layout: "Inspecoes" gets one row from this
             // object's properties, then the item DTOs and the totaliser.
-            ObjectAdapter _status = new ObjectAdapter();
+            ObjectAdapter _adapter = new ObjectAdapter();
             DataSet _ds = new DataSet("InspecoesRealizadasDataSet");
 
-            _status.Fill(_ds, "Inspecoes", this);
-            _status.Fill(_ds, "InspecoesItens", _listaRetorno);
-            _status.Fill(_ds, "ItemTotalizador", _listaItem);
+            _adapter.Fill(_ds, "Inspecoes", this);
+            _adapter.Fill(_ds, "InspecoesItens", _listaRetorno);
+            _adapter.Fill(_ds, "ItemTotalizador", _listaItem);
 
             return _ds;
         }

@@ -177,12 +177,12 @@ namespace SIVPP.Library.Reports
         {
             // Table names must match the report layout; the header row comes from this object's
             // properties.
-            ObjectAdapter _status = new ObjectAdapter();
+            ObjectAdapter _adapter = new ObjectAdapter();
             DataSet _ds = new DataSet("OrdemServicoItemRel");
 
-            _status.Fill(_ds, "OrdemServicoItemRel", this);
-            _status.Fill(_ds, "OrdemServicoListaItemRel", _ordemServicoList);
-            _status.Fill(_ds, "ItemTotalizador", _listaItem);
+            _adapter.Fill(_ds, "OrdemServicoItemRel", this);
+            _adapter.Fill(_ds, "OrdemServicoListaItemRel", _ordemServicoList);
+            _adapter.Fill(_ds, "ItemTotalizador", _listaItem);
 
             return _ds;
         }

@@ -2039,11 +2039,11 @@ namespace SIVPP.Library.Relatorio
         {
             // ObjectAdapter builds the table from this object, so adding or renaming a public
             // property changes the columns in the dataset and in any saved schema.
-            OtimizaCsla.Data.ObjectAdapter a = new OtimizaCsla.Data.ObjectAdapter();
+            OtimizaCsla.Data.ObjectAdapter adapter = new OtimizaCsla.Data.ObjectAdapter();
             // The dataset name and the "OrdemServico" table name below appear in the written
             // schema. Reports bound to that schema expect these exact names.
             System.Data.DataSet ds = new System.Data.DataSet("LaudoPersonalizadoDataSet");
-            a.Fill(ds, "OrdemServico", this);
+            adapter.Fill(ds, "OrdemServico", this);
             return ds;
         }
 

@@ -1946,7 +1946,7 @@ namespace SIVPP.Library.Relatorio
                 // The payment entry is looked up by order number, company and the order system.
                 // The list comes back through the out parameter, and the returned value is not
                 // used.
-                var s = FinanceiroLibrary.Lancamentos.Lancamento.TryGetByOsEmpresaSistema(os.Numero, os.Principal_EmpresasId, 
+                var mensagem = FinanceiroLibrary.Lancamentos.Lancamento.TryGetByOsEmpresaSistema(os.Numero, os.Principal_EmpresasId, 
                     FinanceiroLibrary.Lancamentos.LancamentoSistemasEnum.Os, true, out listaLancamento);
 
                 // A blank entry stands in when no payment exists, so the fields below are read

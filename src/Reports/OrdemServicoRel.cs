@@ -3997,10 +3997,10 @@ namespace SIVPP.Library.Reports
                     }
 
                     Nfse notaFiscalViewListResult;
-                    var get = Nfse.TryGet(nfseId, out notaFiscalViewListResult);
+                    var mensagem = Nfse.TryGet(nfseId, out notaFiscalViewListResult);
                     // If the NFSe cannot be loaded, every invoice field keeps its default (empty,
                     // zero, MinValue).
-                    if (get.Sucesso)
+                    if (mensagem.Sucesso)
                     {
                         Nfse nfse = notaFiscalViewListResult;
                         // The NFSe has no payment terms, bank-data flag, printed flag or

@@ -778,18 +778,18 @@ namespace SIVPP.Library.Reports
                     // Every order item is visited, not only CIPP ones. The loop collects
                     // procedures and instructions for the whole order and separately for CIPP
                     // items, each followed by ", " that is trimmed after the loop.
-                    foreach (OrdemServicoItemViewChildInfo shp in osItemList)
+                    foreach (OrdemServicoItemViewChildInfo item in osItemList)
                     {
                         // A service that fails to load is skipped for procedures and standards,
                         // but its type and name are still listed below.
-                        try { servico = Servico.Servico.Get(shp.SIVPP_ServicosId); } catch (Exception) { servico = null; }
+                        try { servico = Servico.Servico.Get(item.SIVPP_ServicosId); } catch (Exception) { servico = null; }
 
                         if (servico != null)
                         {
                             _osProcedimentosServico += String.Format("{0}, ", servico.Procedimentos);
                             _osInstrucoesTrabalhoServico += String.Format("{0}, ", servico.InstrucoesTrabalho);
 
-                            if (shp.TipoServico == "CIPP")
+                            if (item.TipoServico == "CIPP")
                             {
                                 _cippProcedimentos += String.Format("{0}, ", servico.Procedimentos);
                                 _cippInstrucoesTrabalho += String.Format("{0}, ", servico.InstrucoesTrabalho);
@@ -805,7 +805,7 @@ namespace SIVPP.Library.Reports
 
                                     if (documentoInspecaoList.Count > 0)
                                     {
-                                        if (shp.TipoServico.Equals(TipoServicoGarrariaEnum.CIPP.ToString()))
+                                        if (item.TipoServico.Equals(TipoServicoGarrariaEnum.CIPP.ToString()))
                                         {
                                             // Descriptions of matching inspection documents are
                                             // joined one per line. Only the first document found
@@ -824,8 +824,8 @@ namespace SIVPP.Library.Reports
                             }
                         }
 
-                        _osItemTipoServico += String.Format("{0}, ", shp.TipoServico);
-                        _osItemNomeServico += String.Format("{0}, ", shp.NomeServico);
+                        _osItemTipoServico += String.Format("{0}, ", item.TipoServico);
+                        _osItemNomeServico += String.Format("{0}, ", item.NomeServico);
                     }
 
                     // This must run after fields 01 to 31 are final, because it copies their

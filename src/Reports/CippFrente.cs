@@ -876,9 +876,9 @@ namespace SIVPP.Library.Reports
         /// This copies up to the first six manual photos into Foto1 to Foto6 according to the count
         /// given. A count above 6 fills the six slots from the first six photos.
         /// </summary>
-        private void RecuperarFotos(int p)
+        private void RecuperarFotos(int quantidade)
         {
-            switch (Math.Min(p, 6))
+            switch (Math.Min(quantidade, 6))
             {
                 case 0:
                     break;

@@ -1163,13 +1163,13 @@ namespace SIVPP.Library.Reports
         }
 
         /// <summary>
-        /// Copies the first p manual photos into the fixed image columns in list order. A count
+        /// Copies the first quantidade manual photos into the fixed image columns in list order. A count
         /// above six fills the six columns from the first six photos. Counts below six leave the
         /// remaining columns null.
         /// </summary>
-        private void RecuperarFotos(int p)
+        private void RecuperarFotos(int quantidade)
         {
-            switch (Math.Min(p, 6))
+            switch (Math.Min(quantidade, 6))
             {
                 case 1:
                     _foto1 = _listaFotosManualCipp[0].Imagem;

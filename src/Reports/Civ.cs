@@ -582,12 +582,12 @@ namespace SIVPP.Library.Reports
         }
 
         /// <summary>
-        /// Copies the first p manual photos into Foto1..Foto6 in list order. p must not exceed the
-        /// list's count; a p above 6 fills the six slots from the first six, and slots past p stay null.
+        /// Copies the first quantidade manual photos into Foto1..Foto6 in list order. quantidade must not exceed the
+        /// list's count; a quantidade above 6 fills the six slots from the first six, and slots past quantidade stay null.
         /// </summary>
-        private void RecuperarFotos(int p)
+        private void RecuperarFotos(int quantidade)
         {
-            switch (Math.Min(p, 6))
+            switch (Math.Min(quantidade, 6))
             {
                 case 1: _foto1 = _listaFotosCiv[0].Imagem;
                     break;

@@ -4929,13 +4929,13 @@ namespace SIVPP.Library.Reports
         }
 
         /// <summary>
-        /// Copies the first p images into the fixed photo fields, filling them in order. With p of
+        /// Copies the first quantidade images into the fixed photo fields, filling them in order. With quantidade of
         /// 0 or above 6, no field is set, and any photo beyond the sixth is ignored. Each case
-        /// reads only indexes below p, so p must not exceed the list's count.
+        /// reads only indexes below quantidade, so quantidade must not exceed the list's count.
         /// </summary>
-        private void RecuperarFotosCiv(int p)
+        private void RecuperarFotosCiv(int quantidade)
         {
-            switch (p)
+            switch (quantidade)
             {
                 case 1:
                     _osCivFoto1 = _listaFotosCiv[0].Imagem;
@@ -4978,9 +4978,9 @@ namespace SIVPP.Library.Reports
         /// Same as the CIV version. The count passed in is the list's own Count, so every index
         /// read exists. With more than six photos, the fixed fields take the first six.
         /// </summary>
-        private void RecuperarFotosCipp(int p)
+        private void RecuperarFotosCipp(int quantidade)
         {
-            switch (Math.Min(p, 6))
+            switch (Math.Min(quantidade, 6))
             {
                 case 1:
                     _osCippFoto1 = _listaFotosCipp[0].Imagem;

@@ -4872,12 +4872,12 @@ namespace SIVPP.Library.Reports
         }
 
         /// <summary>
-        /// Copies the first p CIV photos into the six fixed slots. Only counts 1 to 6 match a case,
-        /// so a count above 6 fills no slot at all. p must not be larger than the list size.
+        /// Copies the first quantidade CIV photos into the six fixed slots. Only counts 1 to 6 match a case,
+        /// so a count above 6 fills no slot at all. quantidade must not be larger than the list size.
         /// </summary>
-        private void RecuperarFotosCiv(int p)
+        private void RecuperarFotosCiv(int quantidade)
         {
-            switch (p)
+            switch (quantidade)
             {
                 case (0):
                     break;
@@ -4918,12 +4918,12 @@ namespace SIVPP.Library.Reports
         }
 
         /// <summary>
-        /// Copies the first p CIPP photos into the six fixed slots. A count above 6 fills the six
-        /// slots from the first six photos. p is passed as the list's own Count.
+        /// Copies the first quantidade CIPP photos into the six fixed slots. A count above 6 fills the six
+        /// slots from the first six photos. quantidade is passed as the list's own Count.
         /// </summary>
-        private void RecuperarFotosCipp(int p)
+        private void RecuperarFotosCipp(int quantidade)
         {
-            switch (Math.Min(p, 6))
+            switch (Math.Min(quantidade, 6))
             {
                 case(0):
                     break;

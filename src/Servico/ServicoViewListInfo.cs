@@ -147,10 +147,10 @@ namespace SIVPP.Library.Servico
 
         private void ExecuteFetch(SqlConnection cn, FilterCriteria criteria)
         {
-			string filterOrder = string.Empty;
+			string filter = string.Empty;
 			if (criteria.Filter != string.Empty)
 			{
-                filterOrder = " WHERE " + criteria.Filter;
+                filter = " WHERE " + criteria.Filter;
 			}
 
             string sortOrder = string.Empty;
@@ -164,16 +164,16 @@ namespace SIVPP.Library.Servico
             {
                 if (criteria.RowStart == 1)
                 {
-                    sql = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_Servicos_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, filterOrder, sortOrder);                    
+                    sql = string.Format("SELECT TOP {0} * FROM dbo.SIVPP_Servicos_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, filter, sortOrder);                    
                 }
                 else
                 {
-                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Servicos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filterOrder, criteria.RowStart, criteria.RowEnd);;
+                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SIVPP_Servicos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);;
                 }                
             }
             else
             {
-                sql = string.Format("SELECT * FROM dbo.SIVPP_Servicos_View WITH (NOLOCK) {0}{1}", filterOrder, sortOrder);
+                sql = string.Format("SELECT * FROM dbo.SIVPP_Servicos_View WITH (NOLOCK) {0}{1}", filter, sortOrder);
             }
 
 			using (SqlCommand command = cn.CreateCommand())

@@ -31,8 +31,8 @@ namespace SisPP.Library.Reports.Core
             }
             else if (datas.Length == 2)
             {
-                int mesAbreviado = Convert.ToInt32(datas[0]) - 1;
-                mes = _meses[mesAbreviado];
+                int mesNumerico = Convert.ToInt32(datas[0]) - 1;
+                mes = _meses[mesNumerico];
                 ano = datas[1];
             }
 

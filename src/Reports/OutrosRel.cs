@@ -3711,24 +3711,24 @@ namespace SIVPP.Library.Reports
                 // Reloads the same list that the start of the constructor already fetched.
                 _osItemList = OrdemServicoItemViewListInfo.GetByOrdemServicoId(osId);
 
-                Servico.Servico sList = null;
+                Servico.Servico servico = null;
                 DocumentoInspecaoListValueViewListInfo documentoInspecaoListValueList = null;
 
                 // Item loop. Builds the service-type and service-name lists, the per-type flags
                 // and values, and the procedure, instruction and norm texts.
                 foreach (OrdemServicoItemViewChildInfo item in _osItemList)
                 {
-                    // If the service lookup throws, sList is null and the item is handled as an
-                    // "outros" service at the bottom of the loop: only its name is appended. sList
+                    // If the service lookup throws, servico is null and the item is handled as an
+                    // "outros" service at the bottom of the loop: only its name is appended. servico
                     // is reassigned on every pass, so a failure never reuses the previous item's
                     // service.
                     try
                     {
-                        sList = Servico.Servico.Get(item.SIVPP_ServicosId);
+                        servico = Servico.Servico.Get(item.SIVPP_ServicosId);
                     }
                     catch
                     {
-                        sList = null;
+                        servico = null;
                     }
 
                     // Each entry ends with ", "; the trailing separator is removed after the loop.
@@ -3766,13 +3766,13 @@ namespace SIVPP.Library.Reports
                         _osItemOutrosReinspecao = item.Inspecao ? false : true;
                     }
 
-                    if (sList != null)
+                    if (servico != null)
                     {
                         // Procedures are comma-separated. A token is added only if "token," does
                         // not already occur in the accumulated text, which removes duplicates
                         // across items. Example: "P1,P2" followed by "P2,P3" builds "P1, P2, P3,
                         // ". The same text is trimmed later to "P1, P2, P3".
-                        string[] _proced = sList.Procedimentos.Split(',');
+                        string[] _proced = servico.Procedimentos.Split(',');
                         foreach (string s in _proced)
                         {
                             // The accumulated text is trimmed before the check so the last entry,
@@ -3783,16 +3783,16 @@ namespace SIVPP.Library.Reports
                         }
 
                         // Same de-duplication rule as procedures, applied to work instructions.
-                        string[] _instrucoesTrabalho = sList.InstrucoesTrabalho.Split(',');
+                        string[] _instrucoesTrabalho = servico.InstrucoesTrabalho.Split(',');
                         foreach (string s in _instrucoesTrabalho)
                         {
                             if (s != "," && !_osInstrucoesTrabalhoServico.Trim().Contains(s.Trim() + ","))
                                 _osInstrucoesTrabalhoServico += string.Format("{0}, ", s);
                         }
 
-                        if ((sList.Normas).Count > 0)
+                        if ((servico.Normas).Count > 0)
                         {
-                            foreach (ServicoDocumentoInspecaoChild sdi in sList.Normas)
+                            foreach (ServicoDocumentoInspecaoChild sdi in servico.Normas)
                             {
                                 // Each norm name is resolved to an inspection document; only the
                                 // first match's description is used, and norms with no match are
@@ -3822,10 +3822,10 @@ namespace SIVPP.Library.Reports
                                                                                     (Environment.NewLine +
                                                                                      documentoInspecaoListValueList[0].
                                                                                          Descricao),
-                                                                                    sList.Procedimentos);
+                                                                                    servico.Procedimentos);
 
-                                        _osCIPPProcedimentos = sList.Procedimentos;
-                                        _osCIPPInstrucoesTrabalho =  sList.InstrucoesTrabalho;
+                                        _osCIPPProcedimentos = servico.Procedimentos;
+                                        _osCIPPInstrucoesTrabalho =  servico.InstrucoesTrabalho;
                                         // Taken from the item that owns the last matched CIPP
                                         // norm.
                                         _emitiuSegundaViaCIPP = item.EmitiuSegundaVia;
@@ -3836,9 +3836,9 @@ namespace SIVPP.Library.Reports
                                         // shown is the last CIV norm found.
                                         _osServicoCIV = documentoInspecaoListValueList[0].Descricao;
                                         _osServicoCIVProcedimento = string.Format("{0} - {1}", _osServicoCIV,
-                                                                                  sList.Procedimentos);
-                                        _osCIVProcedimentos = sList.Procedimentos;
-                                        _osCIVInstrucoesTrabalho =  sList.InstrucoesTrabalho;
+                                                                                  servico.Procedimentos);
+                                        _osCIVProcedimentos = servico.Procedimentos;
+                                        _osCIVInstrucoesTrabalho =  servico.InstrucoesTrabalho;
                                         _emitiuSegundaViaCIV = item.EmitiuSegundaVia;
                                     }
                                 }
@@ -3983,9 +3983,9 @@ namespace SIVPP.Library.Reports
                         // The number may be an NFS-e number, an RPS number or the order's stored
                         // value (see ObtemNumeroNFSe). If it is not a valid integer, TryParse
                         // leaves 0.
-                        int osNum = 0;
-                        int.TryParse(ObtemNumeroNFSe(osInfo), out osNum);
-                        _osNotaFiscalNumero = osNum;
+                        int numeroNfse = 0;
+                        int.TryParse(ObtemNumeroNFSe(osInfo), out numeroNfse);
+                        _osNotaFiscalNumero = numeroNfse;
                         _osNotaFiscalNumeroOs = osInfo.Numero;
                         _osNotaFiscalNumeroOsRelacionadas = string.Empty;
                         _osNotaFiscalRetencaoCOFINS = nfse.ValorCofins;
@@ -4872,12 +4872,12 @@ namespace SIVPP.Library.Reports
         }
 
         /// <summary>
-        /// Copies the first p CIV photos into the six fixed slots. Only counts 1 to 6 match a case,
-        /// so a count above 6 fills no slot at all. p must not be larger than the list size.
+        /// Copies the first quantidade CIV photos into the six fixed slots. Only counts 1 to 6 match a case,
+        /// so a count above 6 fills no slot at all. quantidade must not be larger than the list size.
         /// </summary>
-        private void RecuperarFotosCiv(int p)
+        private void RecuperarFotosCiv(int quantidade)
         {
-            switch (p)
+            switch (quantidade)
             {
                 case (0):
                     break;
@@ -4918,12 +4918,12 @@ namespace SIVPP.Library.Reports
         }
 
         /// <summary>
-        /// Copies the first p CIPP photos into the six fixed slots. A count above 6 fills the six
-        /// slots from the first six photos. p is passed as the list's own Count.
+        /// Copies the first quantidade CIPP photos into the six fixed slots. A count above 6 fills the six
+        /// slots from the first six photos. quantidade is passed as the list's own Count.
         /// </summary>
-        private void RecuperarFotosCipp(int p)
+        private void RecuperarFotosCipp(int quantidade)
         {
-            switch (Math.Min(p, 6))
+            switch (Math.Min(quantidade, 6))
             {
                 case(0):
                     break;

@@ -20,10 +20,10 @@ namespace SIVPP.Library.Tests
         static void NovosGrupos(string p)
         {
             Guid doc = Guid.NewGuid();
-            OsTeste.Sql("INSERT INTO SIVPP_DocumentosInspecoes (Id, Norma, Nome, Descricao) VALUES (@Id, @Nome, @Nome, 'Norma de teste')",
+            Sql("INSERT INTO SIVPP_DocumentosInspecoes (Id, Norma, Nome, Descricao) VALUES (@Id, @Nome, @Nome, 'Norma de teste')",
                 "@Id", doc, "@Nome", p);
             foreach (var g in new[] { new { Nome = p + "1", T10 = 24, T15 = 18, Lacre = true }, new { Nome = p + "2", T10 = 12, T15 = 6, Lacre = false } })
-                OsTeste.Sql("INSERT INTO SIVPP_GruposProdutosPerigosos (Id, SIVPP_DocumentosInspecoesId, Nome, T10, T10A15, T15A20, T20, UtilizaLacre) " +
+                Sql("INSERT INTO SIVPP_GruposProdutosPerigosos (Id, SIVPP_DocumentosInspecoesId, Nome, T10, T10A15, T15A20, T20, UtilizaLacre) " +
                     "VALUES (@Id, @Doc, @Nome, @T10, @T15, 3, 3, @Lacre)", "@Id", Guid.NewGuid(), "@Doc", doc, "@Nome", g.Nome,
                     "@T10", g.T10, "@T15", g.T15, "@Lacre", g.Lacre);
         }

@@ -17,7 +17,7 @@ namespace SIVPP.Library.Tests
         static CIV NovoCiv(int anosVeiculo, out Inspecao inspecao)
         {
             Guid os, proprietario, item = OsTeste.NovoItem("CIV", OsTeste.Placa(), out os, out proprietario);
-            OsTeste.Sql("INSERT INTO SIVPP_Veiculos (SIVPP_OrdensServicoId, Principal_EmpresasId, Principal_ContatosProprietarioId, Chassi, AnoFabricacao) " +
+            Sql("INSERT INTO SIVPP_Veiculos (SIVPP_OrdensServicoId, Principal_EmpresasId, Principal_ContatosProprietarioId, Chassi, AnoFabricacao) " +
                 "VALUES (@Os, @Empresa, @Proprietario, '9BW', @Ano)", "@Os", os, "@Empresa", Empresa, "@Proprietario", proprietario,
                 "@Ano", DateTime.Today.Year - anosVeiculo);
             inspecao = Inspecao.New(item, UsuarioId, "1.0");

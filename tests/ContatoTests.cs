@@ -75,7 +75,7 @@ namespace SIVPP.Library.Tests
         private static Guid NovoServico(Guid empresa, string descricao)
         {
             Guid id = Guid.NewGuid();
-            Executar("INSERT INTO SIVPP_Servicos (Id, Principal_EmpresasId, TipoServico, Descricao, Procedimentos, Valor, DescontoMaximo) " +
+            Sql("INSERT INTO SIVPP_Servicos (Id, Principal_EmpresasId, TipoServico, Descricao, Procedimentos, Valor, DescontoMaximo) " +
                 "VALUES (@Id, @Empresa, 'CIV', @Descricao, '-', 150, 10)", "@Id", id, "@Empresa", empresa, "@Descricao", descricao);
             return id;
         }
@@ -130,7 +130,7 @@ namespace SIVPP.Library.Tests
         private static Guid NovaOs(Guid empresa, Guid contato)
         {
             Guid id = Guid.NewGuid();
-            Executar("INSERT INTO SIVPP_OrdensServico (Id, Principal_EmpresasId, SIVPP_UsuariosId, Principal_ContatosContratanteId, Situacao, NumeroSequencialOs, NumeroOs) " +
+            Sql("INSERT INTO SIVPP_OrdensServico (Id, Principal_EmpresasId, SIVPP_UsuariosId, Principal_ContatosContratanteId, Situacao, NumeroSequencialOs, NumeroOs) " +
                 "VALUES (@Id, @Empresa, @Usuario, @Contato, 'AB', @Numero, @Numero)", "@Id", id, "@Empresa", empresa,
                 "@Usuario", UsuarioId, "@Contato", contato, "@Numero", int.Parse(Digitos(8)));
             return id;

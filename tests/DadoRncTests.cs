@@ -16,7 +16,7 @@ namespace SIVPP.Library.Tests
         static Guid NovaNaoConformidade(string item, string descricao)
         {
             Guid id = Guid.NewGuid();
-            OsTeste.Sql("INSERT INTO SIVPP_NaoConformidades (Id, Norma, Item, Descricao) VALUES (@Id, 'N-01', @Item, @Descricao)",
+            Sql("INSERT INTO SIVPP_NaoConformidades (Id, Norma, Item, Descricao) VALUES (@Id, 'N-01', @Item, @Descricao)",
                 "@Id", id, "@Item", item, "@Descricao", descricao);
             return id;
         }
@@ -41,7 +41,7 @@ namespace SIVPP.Library.Tests
             Guid item = inspecao.SIVPP_OrdemServicoItemId;
             OsTeste.NovoEquipamento(os, "EQ" + p, DateTime.Today.AddYears(-3));
             // The item's CIPP, by the seed inspector and technical responsible.
-            OsTeste.Sql("INSERT INTO SIVPP_CIPP (Id, Principal_EmpresasLlId, SIVPP_OrdensServicoId, SIVPP_OrdensServicoItensId, " +
+            Sql("INSERT INTO SIVPP_CIPP (Id, Principal_EmpresasLlId, SIVPP_OrdensServicoId, SIVPP_OrdensServicoItensId, " +
                 "SIVPP_ResponsaveisInspecaoInsId, SIVPP_ResponsaveisInspecaoRTId) VALUES (UUID(), @E, @Os, @I, @Ins, @Rt)", "@E", Empresa,
                 "@Os", os, "@I", item, "@Ins", Inspetor, "@Rt", Responsavel);
 
@@ -58,7 +58,7 @@ namespace SIVPP.Library.Tests
             rnc = rnc.Save();
 
             // The order's driver is only the default of a new report: a read keeps the saved name.
-            OsTeste.Sql("UPDATE SIVPP_OrdensServico SET Principal_ContatosCondutorId = @C WHERE Id = @Os", "@C", OsTeste.NovoContato("Condutor " + p), "@Os", os);
+            Sql("UPDATE SIVPP_OrdensServico SET Principal_ContatosCondutorId = @C WHERE Id = @Os", "@C", OsTeste.NovoContato("Condutor " + p), "@Os", os);
             DadoRncCipp lido = DadoRncCipp.Get(rnc.Id);
             Assert.AreEqual("Motorista", lido.InspecaoRepresentanteNome);
             Assert.AreEqual(new[] { p + ".1", p + ".2" }, lido.DadosNaoConforme.Select(x => x.Item).ToArray());

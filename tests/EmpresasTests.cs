@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -16,23 +15,10 @@ using SIVPP_Mensagens.ResourcesFile;
 
 namespace SIVPP.Library.Tests
 {
-    /// <summary>Base of the company fixtures: companies of their own, CPFs, SQL for rows the library does not write.</summary>
+    /// <summary>Base of the company fixtures: companies of their own and CPFs.</summary>
     public abstract class EmpresasTesteBase : TesteBase
     {
         private static readonly Random Sorteio = new Random();
-
-        protected static void Executar(string sql, params object[] parametros)
-        {
-            using (var cn = new SqlConnection(Database.SivppConnection))
-            using (SqlCommand cm = cn.CreateCommand())
-            {
-                cn.Open();
-                cm.CommandText = sql;
-                for (int i = 0; i < parametros.Length; i += 2)
-                    cm.Parameters.AddWithValue((string)parametros[i], parametros[i + 1]);
-                cm.ExecuteNonQuery();
-            }
-        }
 
         protected static string Digitos(int n)
         {
@@ -44,7 +30,7 @@ namespace SIVPP.Library.Tests
         {
             Guid id = Guid.NewGuid();
             cnpj = Digitos(2) + "." + Digitos(3) + "." + Digitos(3) + "/0001-" + Digitos(2);
-            Executar("INSERT INTO Principal_Empresas (Id, Principal_GruposGerenciaisId, NomeIdentificacaoRapida, NomeRazaoSocial, CpfCnpj, DataCadastro) " +
+            Sql("INSERT INTO Principal_Empresas (Id, Principal_GruposGerenciaisId, NomeIdentificacaoRapida, NomeRazaoSocial, CpfCnpj, DataCadastro) " +
                 "VALUES (@Id, @Grupo, @Nome, @Nome, @Cnpj, @Data)", "@Id", id, "@Grupo", Grupo, "@Nome", Unico("Empresa"), "@Cnpj", cnpj, "@Data", DateTime.Now);
             return id;
         }
@@ -71,7 +57,7 @@ namespace SIVPP.Library.Tests
         private static Guid NovoAcesso(string endereco, int prioridade, bool ativo, bool webService, bool storage)
         {
             Guid id = Guid.NewGuid();
-            Executar("INSERT INTO SIVPP_Acessos (AcessoId, Regiao, Nome, Protocolo, Endereco, Prioridade, Situacao, WSStorage, SIVPPWebService, AcessoSIVPPNews) " +
+            Sql("INSERT INTO SIVPP_Acessos (AcessoId, Regiao, Nome, Protocolo, Endereco, Prioridade, Situacao, WSStorage, SIVPPWebService, AcessoSIVPPNews) " +
                 "VALUES (@Id, @Regiao, @Nome, 'http', @Endereco, @Prioridade, @Ativo, @Storage, @Web, @News)", "@Id", id, "@Regiao", "Regiao " + prioridade,
                 "@Nome", Unico("Acesso"), "@Endereco", endereco, "@Prioridade", prioridade, "@Ativo", ativo, "@Storage", storage, "@Web", webService, "@News", !ativo);
             return id;
@@ -120,7 +106,7 @@ namespace SIVPP.Library.Tests
             finally
             {
                 Parametro.RenovarInstancia();
-                Executar("DELETE FROM SIVPP_Acessos WHERE AcessoId IN (@A, @B, @C)", "@A", a, "@B", b, "@C", inativo);
+                Sql("DELETE FROM SIVPP_Acessos WHERE AcessoId IN (@A, @B, @C)", "@A", a, "@B", b, "@C", inativo);
                 aberta.Stop();
             }
         }

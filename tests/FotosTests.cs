@@ -109,7 +109,7 @@ namespace SIVPP.Library.Tests
             DateTime incluida, string falha = null)
         {
             Guid id = Guid.NewGuid();
-            OsTeste.Sql("INSERT INTO SIVPP_Fotos (Id, SIVPP_InspecaoId, SIVPP_IncluidoUsuarioId, LocalizacaoCodigo, ImagemNome, Hash, " +
+            Sql("INSERT INTO SIVPP_Fotos (Id, SIVPP_InspecaoId, SIVPP_IncluidoUsuarioId, LocalizacaoCodigo, ImagemNome, Hash, " +
                 "IncluidoDataHora, Corrigida, Enviada, SubPasta, NomeArquivo, NumeroFoto, MensagemEmissaoFotoWS, FalhaEnvioDataHora) " +
                 "VALUES (@Id, @Inspecao, @Usuario, @Local, @Arquivo, @Hash, @Incluida, @Corrigida, @Enviada, @SubPasta, @Arquivo, @Numero, @Falha, @FalhaData)",
                 "@Id", id, "@SubPasta", "ins\\", "@Inspecao", inspecao, "@Usuario", UsuarioId, "@Local", local, "@Arquivo", arquivo, "@Hash", "h" + id.ToString("N"),
@@ -222,7 +222,7 @@ namespace SIVPP.Library.Tests
             FotosNaoEmitidasContadorListInfo antes;
             Ok(FotosNaoEmitidasContadorListInfo.TryGet(out antes));
             var inspecao = InspecoesTests.NovaInspecao();
-            OsTeste.Sql("UPDATE SIVPP_Inspecoes SET LaudoNumero = '123', LaudoDigitoVerificador = '4' WHERE Id = @Id", "@Id", inspecao.Id);
+            Sql("UPDATE SIVPP_Inspecoes SET LaudoNumero = '123', LaudoDigitoVerificador = '4' WHERE Id = @Id", "@Id", inspecao.Id);
             Guid pendente = NovaFoto(inspecao.Id, "FRE", 1, false, false, "a.jpg", DateTime.Now);
             NovaFoto(inspecao.Id, "FRE", 1, true, false, "b.jpg", DateTime.Now);
             NovaFoto(inspecao.Id, "TRA", 2, false, true, "c.jpg", DateTime.Now);
@@ -260,7 +260,7 @@ namespace SIVPP.Library.Tests
             for (int i = 0; i < 2; i++)
                 InspecoesMensagensTests.NovaMensagem(InspecoesTests.Concluir(InspecoesTests.NovaInspecao(), true).Id, false);
             string alerta = Unico("Câmera parada");
-            OsTeste.Sql("INSERT INTO SIVPP_Alertas (Id, EmpresaId, Reconhecido, Descricao, CriadoNomeMaquina, CriadoDataHora, ValidadeDataHora, Origem) " +
+            Sql("INSERT INTO SIVPP_Alertas (Id, EmpresaId, Reconhecido, Descricao, CriadoNomeMaquina, CriadoDataHora, ValidadeDataHora, Origem) " +
                 "VALUES (UUID(), @Empresa, FALSE, @Descricao, 'PC', NOW(3), @Validade, 'MV')", "@Empresa", Empresa,
                 "@Descricao", alerta, "@Validade", DateTime.Now.AddDays(1));
 
@@ -276,7 +276,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(1, depois.FotosPendentesEnvioSivppService - antes.FotosPendentesEnvioSivppService, "incluída antes da versão 9.0.0");
             Assert.AreEqual("11.222.333/0001-81 - Empresa Matriz", depois.EmpresaNomeFormatado);
             StringAssert.Contains(alerta, depois.AlertaMonitoramento);
-            OsTeste.Sql("DELETE FROM SIVPP_Alertas WHERE Descricao = @Descricao", "@Descricao", alerta);
+            Sql("DELETE FROM SIVPP_Alertas WHERE Descricao = @Descricao", "@Descricao", alerta);
 
             // Cancellations waiting are those of the company asked for, not of the user's company.
             Guid outra = OrdemServicoTests.NovaEmpresa(false), vazia = OrdemServicoTests.NovaEmpresa(false), os;
@@ -284,7 +284,7 @@ namespace SIVPP.Library.Tests
             cancelada.DocumentoEmitidoWS = true; cancelada.Situacao = SituacaoInspecaoEnum.Cancelada;
             cancelada.MotivoCancelamento = "Outra empresa"; cancelada.PendenteCancelamentoWS = true;
             Assert.IsTrue(Inspecoes.Inspecao.TrySave(ref cancelada).Sucesso);
-            OsTeste.Sql("UPDATE SIVPP_OrdensServico SET Principal_EmpresasId = @Empresa WHERE Id = @Os", "@Empresa", outra, "@Os", os);
+            Sql("UPDATE SIVPP_OrdensServico SET Principal_EmpresasId = @Empresa WHERE Id = @Os", "@Empresa", outra, "@Os", os);
             Ok(NotificacaoLaudoFotoPendente.TryGet(outra, out depois));
             Assert.AreEqual(1, depois.LaudosCanceladosPendentesErro);
             Ok(NotificacaoLaudoFotoPendente.TryGet(vazia, out depois));
@@ -314,7 +314,7 @@ namespace SIVPP.Library.Tests
             Ok(DocumentoPendenteEnvioContadorListInfo.TryGet(out contagem));
             int antes = contagem.QuantidadeTotal;
             Guid i1 = InspecoesTests.NovaInspecao().Id, i2 = InspecoesTests.NovaInspecao().Id;
-            OsTeste.Sql("UPDATE SIVPP_Inspecoes SET LaudoNumero = '77', LaudoDigitoVerificador = '1' WHERE Id = @Id", "@Id", i1);
+            Sql("UPDATE SIVPP_Inspecoes SET LaudoNumero = '77', LaudoDigitoVerificador = '1' WHERE Id = @Id", "@Id", i1);
             DocumentoPendenteEnvio a = Novo(i1, "<a/>"), b = Novo(i2, "<b/>");
             Ok(DocumentoPendenteEnvio.TrySave(ref a));
             Ok(DocumentoPendenteEnvio.TrySave(ref b));

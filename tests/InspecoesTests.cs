@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
-using System.Data.SqlClient;
 using System.Linq;
 using NUnit.Framework;
 using SIVPP.Library.Inspecoes;
@@ -18,23 +16,10 @@ namespace SIVPP.Library.Tests
     /// </summary>
     public static class OsTeste
     {
-        public static void Sql(string sql, params object[] parametros)
-        {
-            using (var cn = new SqlConnection(ConfigurationManager.AppSettings["SIVPP2ConnectionString"]))
-            using (SqlCommand cm = cn.CreateCommand())
-            {
-                cm.CommandText = sql;
-                for (int i = 0; i < parametros.Length; i += 2)
-                    cm.Parameters.AddWithValue((string)parametros[i], parametros[i + 1]);
-                cn.Open();
-                cm.ExecuteNonQuery();
-            }
-        }
-
         public static Guid NovoContato(string nome)
         {
             Guid id = Guid.NewGuid();
-            Sql("INSERT INTO Principal_Contatos (Id, Principal_GrupoGerencialId, Nome_RazaoSocial) VALUES (@Id, @Grupo, @Nome)",
+            TesteBase.Sql("INSERT INTO Principal_Contatos (Id, Principal_GrupoGerencialId, Nome_RazaoSocial) VALUES (@Id, @Grupo, @Nome)",
                 "@Id", id, "@Grupo", TesteBase.Grupo, "@Nome", nome);
             return id;
         }
@@ -45,16 +30,16 @@ namespace SIVPP.Library.Tests
             Guid servico = Guid.NewGuid(), item = Guid.NewGuid();
             os = Guid.NewGuid();
             proprietario = NovoContato("Proprietário " + placa);
-            Sql("INSERT INTO SIVPP_Servicos (Id, Principal_EmpresasId, TipoServico, Descricao, Procedimentos) VALUES (@Id, @Empresa, @Tipo, @Descricao, '')",
+            TesteBase.Sql("INSERT INTO SIVPP_Servicos (Id, Principal_EmpresasId, TipoServico, Descricao, Procedimentos) VALUES (@Id, @Empresa, @Tipo, @Descricao, '')",
                 "@Id", servico, "@Empresa", TesteBase.Empresa, "@Tipo", tipoServico, "@Descricao", tipoServico + " " + servico.ToString("N"));
-            Sql("INSERT INTO SIVPP_ServicosDocumentosInspecoes (Id, SIVPP_ServicosId, Norma) VALUES (@Id, @Servico, 'N-01')",
+            TesteBase.Sql("INSERT INTO SIVPP_ServicosDocumentosInspecoes (Id, SIVPP_ServicosId, Norma) VALUES (@Id, @Servico, 'N-01')",
                 "@Id", Guid.NewGuid(), "@Servico", servico);
-            Sql("INSERT INTO SIVPP_OrdensServico (Id, Principal_EmpresasId, SIVPP_UsuariosId, Principal_ContatosContratanteId, " +
+            TesteBase.Sql("INSERT INTO SIVPP_OrdensServico (Id, Principal_EmpresasId, SIVPP_UsuariosId, Principal_ContatosContratanteId, " +
                 "Principal_ContatosProprietarioId, Placa, DataAbertura, Situacao, NumeroSequencialOs, NumeroOs) " +
                 "SELECT @Id, @Empresa, @Usuario, @Contato, @Contato, @Placa, NOW(3), 'A', IFNULL(MAX(NumeroSequencialOs), 0) + 1, " +
                 "IFNULL(MAX(NumeroSequencialOs), 0) + 1 FROM SIVPP_OrdensServico WHERE Principal_EmpresasId = @Empresa",
                 "@Id", os, "@Empresa", TesteBase.Empresa, "@Usuario", TesteBase.UsuarioId, "@Contato", proprietario, "@Placa", placa);
-            Sql("INSERT INTO SIVPP_OrdensServicoItens (Id, SIVPP_OrdensServicoId, SIVPP_OrdensServicoNumero, TipoServico, SIVPP_ServicosId, Situacao) " +
+            TesteBase.Sql("INSERT INTO SIVPP_OrdensServicoItens (Id, SIVPP_OrdensServicoId, SIVPP_OrdensServicoNumero, TipoServico, SIVPP_ServicosId, Situacao) " +
                 "VALUES (@Id, @Os, '1', @Tipo, @Servico, 'A')", "@Id", item, "@Os", os, "@Tipo", tipoServico, "@Servico", servico);
             return item;
         }
@@ -68,7 +53,7 @@ namespace SIVPP.Library.Tests
         /// <summary>The order's vehicle (its plate and owner), unless it has one: tanks and CIVs refer to it.</summary>
         public static void NovoVeiculo(Guid os)
         {
-            Sql("INSERT INTO SIVPP_Veiculos (SIVPP_OrdensServicoId, Principal_EmpresasId, Principal_ContatosProprietarioId, Placa, Chassi) " +
+            TesteBase.Sql("INSERT INTO SIVPP_Veiculos (SIVPP_OrdensServicoId, Principal_EmpresasId, Principal_ContatosProprietarioId, Placa, Chassi) " +
                 "SELECT Id, Principal_EmpresasId, COALESCE(Principal_ContatosProprietarioId, Principal_ContatosContratanteId), Placa, '' " +
                 "FROM SIVPP_OrdensServico WHERE Id = @Os AND NOT EXISTS (SELECT 1 FROM SIVPP_Veiculos WHERE SIVPP_OrdensServicoId = @Os)", "@Os", os);
         }
@@ -78,9 +63,9 @@ namespace SIVPP.Library.Tests
         {
             Guid fabricante = Guid.NewGuid(), tipo = Guid.NewGuid();
             NovoVeiculo(os);
-            Sql("INSERT INTO SIVPP_Fabricantes (Id, Nome) VALUES (@Id, @Nome)", "@Id", fabricante, "@Nome", "Fab " + fabricante);
-            Sql("INSERT INTO SIVPP_TiposEquipamento (Id, Nome) VALUES (@Id, @Nome)", "@Id", tipo, "@Nome", "Tipo " + tipo.ToString("N").Substring(0, 20));
-            Sql("INSERT INTO SIVPP_Equipamentos (SIVPP_OrdensServicoId, Principal_EmpresasId, NumeroEquipamento, SIVPP_FabricantesId, " +
+            TesteBase.Sql("INSERT INTO SIVPP_Fabricantes (Id, Nome) VALUES (@Id, @Nome)", "@Id", fabricante, "@Nome", "Fab " + fabricante);
+            TesteBase.Sql("INSERT INTO SIVPP_TiposEquipamento (Id, Nome) VALUES (@Id, @Nome)", "@Id", tipo, "@Nome", "Tipo " + tipo.ToString("N").Substring(0, 20));
+            TesteBase.Sql("INSERT INTO SIVPP_Equipamentos (SIVPP_OrdensServicoId, Principal_EmpresasId, NumeroEquipamento, SIVPP_FabricantesId, " +
                 "DataConstrucao, SIVPP_TiposEquipamentoId, CriadoDataHora, AtualizadoDataHora) VALUES (@Os, @Empresa, @Numero, @Fab, @Data, @Tipo, NOW(3), NOW(3))",
                 "@Os", os, "@Empresa", TesteBase.Empresa, "@Numero", numero, "@Fab", fabricante, "@Data", construcao, "@Tipo", tipo);
         }
@@ -298,7 +283,7 @@ namespace SIVPP.Library.Tests
             DateTime falha = new DateTime(2020, 5, 6, 7, 8, ControleTests.Numero(0, 59));
             Guid[] fotos = { Guid.NewGuid(), Guid.NewGuid() };
             for (int i = 0; i < 2; i++)
-                OsTeste.Sql("INSERT INTO SIVPP_Fotos (Id, SIVPP_InspecaoId, SIVPP_IncluidoUsuarioId, LocalizacaoCodigo, IncluidoDataHora, " +
+                Sql("INSERT INTO SIVPP_Fotos (Id, SIVPP_InspecaoId, SIVPP_IncluidoUsuarioId, LocalizacaoCodigo, IncluidoDataHora, " +
                     "MensagemEmissaoFotoWS, FalhaEnvioDataHora) VALUES (@Id, @Inspecao, @Usuario, 'F1', NOW(3), @Mensagem, @Falha)",
                     "@Id", fotos[i], "@Inspecao", inspecao, "@Usuario", UsuarioId, "@Mensagem", mensagem, "@Falha", falha.AddMinutes(i));
 
@@ -315,9 +300,9 @@ namespace SIVPP.Library.Tests
             Assert.IsTrue(FotoPendenteEnvioViewListInfo.TryGetByFalhaEnvioDataHora(new Csla.SmartDate(falha), out lista).Sucesso);
             Assert.AreEqual(falha, lista.Single().FalhaEnvioDataHora);
 
-            OsTeste.Sql("UPDATE SIVPP_Fotos SET Enviada = TRUE WHERE Id = @Id", "@Id", fotos[1]);
+            Sql("UPDATE SIVPP_Fotos SET Enviada = TRUE WHERE Id = @Id", "@Id", fotos[1]);
             Assert.AreEqual(0, FotoPendenteEnvioViewListInfo.GetCount(pesquisa.GetFilter()));
-            OsTeste.Sql("DELETE FROM SIVPP_Fotos WHERE SIVPP_InspecaoId = @Inspecao", "@Inspecao", inspecao);
+            Sql("DELETE FROM SIVPP_Fotos WHERE SIVPP_InspecaoId = @Inspecao", "@Inspecao", inspecao);
         }
     }
 }

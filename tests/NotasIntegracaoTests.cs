@@ -33,11 +33,11 @@ namespace SIVPP.Library.Tests
             Guid i1 = NovoItem(os1, s1, "CIPP", 150m, 150m), i2 = NovoItem(os1, s2, "CIV", 80m, 80m);
             NovoItem(NovaOs(_empresa, _contato, 2, null, NovaNota(_empresa, _contato, Guid.NewGuid(), 1234567, 0, true)), s3, "OUTROS", 50m, 45m);
             Guid r = Guid.NewGuid();
-            Executar("INSERT INTO SIVPP_ResponsaveisInspecao (Id, Nome) VALUES (@R, 'Responsável')", "@R", r);
+            Sql("INSERT INTO SIVPP_ResponsaveisInspecao (Id, Nome) VALUES (@R, 'Responsável')", "@R", r);
             OsTeste.NovoEquipamento(os1, "EQ1", DateTime.Today);
-            Executar("INSERT INTO SIVPP_CIPP (Id, Principal_EmpresasLlId, SIVPP_OrdensServicoId, SIVPP_OrdensServicoItensId, NumeroCIPP, " +
+            Sql("INSERT INTO SIVPP_CIPP (Id, Principal_EmpresasLlId, SIVPP_OrdensServicoId, SIVPP_OrdensServicoItensId, NumeroCIPP, " +
                 "SIVPP_ResponsaveisInspecaoRTId, SIVPP_ResponsaveisInspecaoInsId) VALUES (UUID(), @E, @Os, @I, '777', @R, @R)", "@E", _empresa, "@Os", os1, "@I", i1, "@R", r);
-            Executar("INSERT INTO SIVPP_CIV (Id, Principal_EmpresasId, SIVPP_OrdensServicoId, SIVPP_OrdensServicoItensId, NumeroCIV, " +
+            Sql("INSERT INTO SIVPP_CIV (Id, Principal_EmpresasId, SIVPP_OrdensServicoId, SIVPP_OrdensServicoItensId, NumeroCIV, " +
                 "SIVPP_ResponsaveisInspecaoRTId, SIVPP_ResponsaveisInspecaoInsId) VALUES (UUID(), @E, @Os, @I, '456', @R, @R)", "@E", _empresa, "@Os", os1, "@I", i2, "@R", r);
             _pasta = Path.Combine(Path.GetTempPath(), "sivpp-notas-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(_pasta);

@@ -17,7 +17,7 @@ namespace SIVPP.Library.Tests
         protected static Guid NovoContato(string nome)
         {
             Guid id = Guid.NewGuid();
-            Executar("INSERT INTO Principal_Contatos (Id, Principal_GrupoGerencialId, CPF_CNPJ, Nome_RazaoSocial, Logradouro, Numero, Bairro, " +
+            Sql("INSERT INTO Principal_Contatos (Id, Principal_GrupoGerencialId, CPF_CNPJ, Nome_RazaoSocial, Logradouro, Numero, Bairro, " +
                 "Municipio, UF, CEP, Telefone1DDD, Telefone1, Email, InscricaoEstadual) VALUES (@Id, @Grupo, @Cpf, @Nome, 'Rua Sé', '12', 'Centro', " +
                 "'Santos', 'SP', '11010-000', '13', '32221111', 'c@x.com', 'ISENTO')", "@Id", id, "@Grupo", Grupo, "@Cpf", NovoCpf(), "@Nome", nome);
             return id;
@@ -26,7 +26,7 @@ namespace SIVPP.Library.Tests
         protected static Guid NovoServico(Guid empresa, string tipo, string descricao, decimal valor)
         {
             Guid id = Guid.NewGuid();
-            Executar("INSERT INTO SIVPP_Servicos (Id, Principal_EmpresasId, TipoServico, Descricao, Procedimentos, Valor) " +
+            Sql("INSERT INTO SIVPP_Servicos (Id, Principal_EmpresasId, TipoServico, Descricao, Procedimentos, Valor) " +
                 "VALUES (@Id, @Empresa, @Tipo, @Descricao, '', @Valor)", "@Id", id, "@Empresa", empresa, "@Tipo", tipo, "@Descricao", descricao, "@Valor", valor);
             return id;
         }
@@ -35,7 +35,7 @@ namespace SIVPP.Library.Tests
         protected static Guid NovaOs(Guid empresa, Guid contato, int n, string nfse, object nota)
         {
             Guid id = Guid.NewGuid();
-            Executar("INSERT INTO SIVPP_OrdensServico (Id, Principal_EmpresasId, SIVPP_UsuariosId, Principal_ContatosContratanteId, SIVPP_NotasFiscaisId, " +
+            Sql("INSERT INTO SIVPP_OrdensServico (Id, Principal_EmpresasId, SIVPP_UsuariosId, Principal_ContatosContratanteId, SIVPP_NotasFiscaisId, " +
                 "Fiscal_NfseNumero, Placa, DataAbertura, DataVencimento, Situacao, NumeroSequencialOs, NumeroOs, Observacao) VALUES (@Id, @Empresa, " +
                 "@Usuario, @Contato, @Nota, @Nfse, 'ABC1234', '2024-03-05', '2024-04-05', 'AB', @N, @Numero, 'Obs')",
                 "@Id", id, "@Empresa", empresa, "@Usuario", UsuarioId, "@Contato", contato, "@Nota", nota ?? DBNull.Value, "@Nfse", (object)nfse ?? DBNull.Value,
@@ -46,7 +46,7 @@ namespace SIVPP.Library.Tests
         protected static Guid NovoItem(Guid os, Guid servico, string tipo, decimal valor, decimal liquido)
         {
             Guid id = Guid.NewGuid();
-            Executar("INSERT INTO SIVPP_OrdensServicoItens (Id, SIVPP_OrdensServicoId, SIVPP_OrdensServicoNumero, TipoServico, SIVPP_ServicosId, " +
+            Sql("INSERT INTO SIVPP_OrdensServicoItens (Id, SIVPP_OrdensServicoId, SIVPP_OrdensServicoNumero, TipoServico, SIVPP_ServicosId, " +
                 "Valor, ValorLiquido, Situacao) VALUES (@Id, @Os, '', @Tipo, @Servico, @Valor, @Liquido, 'AB')",
                 "@Id", id, "@Os", os, "@Tipo", tipo, "@Servico", servico, "@Valor", valor, "@Liquido", liquido);
             return id;
@@ -55,7 +55,7 @@ namespace SIVPP.Library.Tests
         protected static Guid NovaNota(Guid empresa, Guid contato, Guid modelo, int numero, decimal pis, bool cancelada)
         {
             Guid id = Guid.NewGuid();
-            Executar("INSERT INTO SIVPP_NotasFiscais (Id, Principal_EmpresasId, SIVPP_ModelosNotasFiscaisId, Principal_ContatosContratanteId, Serie, " +
+            Sql("INSERT INTO SIVPP_NotasFiscais (Id, Principal_EmpresasId, SIVPP_ModelosNotasFiscaisId, Principal_ContatosContratanteId, Serie, " +
                 "Numero, DataEmissao, DataVencimento, ValorServicos, ValorISS, RetencaoPIS, ValorTotal, NotaFiscalCancelada) VALUES (@Id, @Empresa, " +
                 "@Modelo, @Contato, 'U', @Numero, '2024-03-10', '2024-04-10', 150, 7.5, @Pis, 150, @Cancelada)", "@Id", id, "@Empresa", empresa,
                 "@Modelo", modelo, "@Contato", contato, "@Numero", numero, "@Pis", pis, "@Cancelada", cancelada);

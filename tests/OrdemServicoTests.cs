@@ -174,7 +174,7 @@ namespace SIVPP.Library.Tests
             var b = NovoItem(os, s2, 0m);
             Assert.AreEqual(180m, a.ValorLiquido);
             Assert.AreEqual(10m, OrdemServicoItem.Get(a.Id).Desconto);
-            OsTeste.Sql("UPDATE SIVPP_Servicos SET DescontoMaximo = 5 WHERE Id = @Id", "@Id", s1.Id);
+            Sql("UPDATE SIVPP_Servicos SET DescontoMaximo = 5 WHERE Id = @Id", "@Id", s1.Id);
             Assert.IsFalse(OrdemServicoItem.Get(a.Id).IsValid, "desconto acima do limite atual do serviço");
             Assert.AreEqual(os.DataAbertura.AddDays(30).Date, a.DataVencimento.Date);
             Assert.AreEqual(os.DataAbertura.AddMonths(1).Date, b.DataVencimento.Date);

@@ -1,6 +1,4 @@
 using System;
-using System.Configuration;
-using System.Data.SqlClient;
 using System.Linq;
 
 namespace SIVPP.Library.Tests
@@ -12,25 +10,11 @@ namespace SIVPP.Library.Tests
     /// </summary>
     public static class RelatorioDados
     {
-        /// <summary>Runs SQL with @-parameters given as name/value pairs.</summary>
-        public static void Sql(string sql, params object[] pares)
-        {
-            using (var cn = new SqlConnection(ConfigurationManager.AppSettings["SIVPP2ConnectionString"]))
-            using (SqlCommand cm = cn.CreateCommand())
-            {
-                cm.CommandText = sql;
-                for (int i = 0; i < pares.Length; i += 2)
-                    cm.Parameters.AddWithValue((string)pares[i], pares[i + 1] ?? DBNull.Value);
-                cn.Open();
-                cm.ExecuteNonQuery();
-            }
-        }
-
         /// <summary>Inserts one row: column/value pairs. Returns the first value.</summary>
         public static object Ins(string tabela, params object[] pares)
         {
             var nomes = Enumerable.Range(0, pares.Length / 2).Select(i => (string)pares[2 * i]).ToArray();
-            Sql(string.Format("INSERT INTO {0} ({1}) VALUES ({2})", tabela, string.Join(", ", nomes), string.Join(", ", nomes.Select(n => "@" + n))),
+            TesteBase.Sql(string.Format("INSERT INTO {0} ({1}) VALUES ({2})", tabela, string.Join(", ", nomes), string.Join(", ", nomes.Select(n => "@" + n))),
                 pares.Select((v, i) => i % 2 == 0 ? "@" + v : v).ToArray());
             return pares[1];
         }
@@ -153,7 +137,7 @@ namespace SIVPP.Library.Tests
         {
             Abertura = abertura;
             Guid e = TesteBase.Empresa;
-            RelatorioDados.Sql("INSERT INTO SIVPP_EmpresasDadosGarraria (Id, Principal_EmpresasId, NumeroLi, CarimboCIV, CarimboCIPP) " +
+            TesteBase.Sql("INSERT INTO SIVPP_EmpresasDadosGarraria (Id, Principal_EmpresasId, NumeroLi, CarimboCIV, CarimboCIPP) " +
                 "SELECT @Id, @E, '12', 'Carimbo CIV', 'Carimbo CIPP' FROM DUAL WHERE NOT EXISTS " +
                 "(SELECT 1 FROM SIVPP_EmpresasDadosGarraria WHERE Principal_EmpresasId = @E)", "@Id", Guid.NewGuid(), "@E", e);
             Contato = RelatorioDados.Contato("Transportadora Relatório");
@@ -167,7 +151,7 @@ namespace SIVPP.Library.Tests
             InspecaoCiv = RelatorioDados.Inspecao(ItemCiv, true, Abertura.AddHours(3));
             Cipp = RelatorioDados.Certificado("CP", e, Os, ItemCipp, InspecaoCipp, Inspetor, NumeroCipp, new DateTime(2025, 5, 10), Contato);
             Civ = RelatorioDados.Certificado("CV", e, Os, ItemCiv, InspecaoCiv, Inspetor, NumeroCiv, new DateTime(2025, 5, 11), Contato);
-            RelatorioDados.Sql("UPDATE SIVPP_CIPP SET NumeroCIV = @Civ, Normas = 'RTQ 5', Grupos = '1, 2', NumeroLacre = 'L-9' WHERE Id = @Id",
+            TesteBase.Sql("UPDATE SIVPP_CIPP SET NumeroCIV = @Civ, Normas = 'RTQ 5', Grupos = '1, 2', NumeroLacre = 'L-9' WHERE Id = @Id",
                 "@Civ", NumeroCiv, "@Id", Cipp);
         }
     

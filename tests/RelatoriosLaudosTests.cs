@@ -20,10 +20,10 @@ namespace SIVPP.Library.Tests
             Guid os = D.Os(e, n, new DateTime(2024, 5, 10, 14, 35, 0), c, "LAU0001");
             D.Veiculo(e, os, c, "LAU0001");
             string especie = D.TesteUnico("Carga ");
-            D.Sql("UPDATE SIVPP_Veiculos SET SIVPP_EspeciesTiposVeiculoId = @T WHERE SIVPP_OrdensServicoId = @Os",
+            Sql("UPDATE SIVPP_Veiculos SET SIVPP_EspeciesTiposVeiculoId = @T WHERE SIVPP_OrdensServicoId = @Os",
                 "@T", D.Ins("SIVPP_EspeciesTiposVeiculo", "Id", Guid.NewGuid(), "Descricao", especie), "@Os", os);
             Guid condutor = D.Contato("Motorista Laudo"), inspetor = D.Inspetor("Inspetor Laudo");
-            D.Sql("UPDATE SIVPP_OrdensServico SET Principal_ContatosCondutorId = @C WHERE Id = @Os", "@C", condutor, "@Os", os);
+            Sql("UPDATE SIVPP_OrdensServico SET Principal_ContatosCondutorId = @C WHERE Id = @Os", "@C", condutor, "@Os", os);
             D.Equipamento(e, os, "EQ-LAU");
             D.Certificado("CP", e, os, D.Item(os, n, D.Servico(e, "CIPP", D.TesteUnico("Tanque ")), "CIPP", 300, 0, "AP"), null, inspetor,
                 "4321", new DateTime(2025, 5, 10));

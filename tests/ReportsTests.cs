@@ -59,7 +59,7 @@ namespace SIVPP.Library.Tests
         public void InspecoesRealizadasRel_ItensDaOsComTotais()
         {
             var os = new RelatorioOsCompleta();
-            D.Sql("UPDATE SIVPP_Equipamentos SET Calotas = 4 WHERE SIVPP_OrdensServicoId = @Os", "@Os", os.Os);
+            Sql("UPDATE SIVPP_Equipamentos SET Calotas = 4 WHERE SIVPP_OrdensServicoId = @Os", "@Os", os.Os);
             var p = OrdemServicoItemPesquisa.New();
             p.SIVPP_OrdensServicoNumero = os.Numero; p.Situacao = "AP"; p.DataAberturaDe = "2024-05-10"; p.DataAberturaAte = "2024-05-10";
             var rel = InspecoesRealizadasRel.GetInspecoesRealizadas(p);
@@ -126,10 +126,10 @@ namespace SIVPP.Library.Tests
             // The CIV service's own procedure and the order's invoice number, as text too.
             D.Ins("SIVPP_DocumentosInspecoes", "Id", Guid.NewGuid(), "Norma", "Portaria CIV", "Nome", DocumentoInspecaoTests.Curto("C"),
                 "Descricao", "Portaria CIV", "TipoServico", "CIV");
-            D.Sql("UPDATE SIVPP_Servicos SET Procedimentos = 'P1' WHERE Id = (SELECT SIVPP_ServicosId FROM SIVPP_OrdensServicoItens WHERE Id = @Id)", "@Id", os.ItemCiv);
+            Sql("UPDATE SIVPP_Servicos SET Procedimentos = 'P1' WHERE Id = (SELECT SIVPP_ServicosId FROM SIVPP_OrdensServicoItens WHERE Id = @Id)", "@Id", os.ItemCiv);
             Guid nota = (Guid)D.Ins("SIVPP_NotasFiscais", "Id", Guid.NewGuid(), "Principal_EmpresasId", Empresa,
                 "Principal_ContatosContratanteId", os.Contato, "Numero", 4321);
-            D.Sql("UPDATE SIVPP_OrdensServico SET SIVPP_NotasFiscaisId = @N WHERE Id = @Id", "@N", nota, "@Id", os.Os);
+            Sql("UPDATE SIVPP_OrdensServico SET SIVPP_NotasFiscaisId = @N WHERE Id = @Id", "@N", nota, "@Id", os.Os);
             Civ civ = Civ.GetCiv(os.Os);
             StringAssert.EndsWith(" - P1", civ.OsServicoCIVProcedimento);
             Assert.AreEqual(new[] { "4321", "4321" }, new[] { civ.NotaFiscalNumero, civ.NotaFiscalNumeroString });
@@ -196,7 +196,7 @@ namespace SIVPP.Library.Tests
         public void OutrosRel_OsComItensECertificados()
         {
             var os = new RelatorioOsCompleta();
-            D.Sql("UPDATE SIVPP_ResponsaveisInspecao SET CPF = '12345678901' WHERE Id = @Id", "@Id", os.Inspetor);
+            Sql("UPDATE SIVPP_ResponsaveisInspecao SET CPF = '12345678901' WHERE Id = @Id", "@Id", os.Inspetor);
             var rel = OutrosRel.GetOrdemServico(os.Os);
             Assert.AreEqual(new object[] { os.Numero, os.Placa, "Administrador", os.NumeroCipp, os.NumeroCiv },
                 new object[] { rel.OsNumero, rel.OsPlaca, rel.OsAtendente, rel.OsCippNumeroCIPP, rel.OsCivNumeroCIV });

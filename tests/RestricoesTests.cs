@@ -25,7 +25,7 @@ namespace SIVPP.Library.Tests
             TipoDescontaminacao tipo = TipoDescontaminacao.New();
             tipo.Descricao = Unico("Tipo");
             tipo = tipo.Save();
-            OsTeste.Sql("INSERT INTO SIVPP_Descontaminacao (Id, InspecaoId, TipoDescontaminacaoId, UsuarioId, NumeroDescontaminacao) " +
+            Sql("INSERT INTO SIVPP_Descontaminacao (Id, InspecaoId, TipoDescontaminacaoId, UsuarioId, NumeroDescontaminacao) " +
                 "VALUES (@Id, @Inspecao, @Tipo, @Usuario, 1)", "@Id", Guid.NewGuid(), "@Inspecao", inspecao, "@Tipo", tipo.Id, "@Usuario", UsuarioId);
             ex = Assert.Throws<DatabaseValidationException>(() => TipoDescontaminacao.Delete(tipo.Id));
             Assert.AreEqual(M.FK_SIVPP_Descontaminacao_SIVPP_TipoDescontaminacao, ex.Message);

@@ -1,4 +1,6 @@
 using System;
+using System.Configuration;
+using System.Data.SqlClient;
 using NUnit.Framework;
 using SIVPP.Library.Security;
 
@@ -27,6 +29,20 @@ namespace SIVPP.Library.Tests
         public void Entrar()
         {
             Assert.IsTrue(SivppPrincipal.Login(Usuario, Senha, Modulo), "login do administrador da carga inicial");
+        }
+
+        /// <summary>Executa SQL no banco SIVPP, com os parâmetros (@) em pares nome/valor; null vai como NULL.</summary>
+        public static void Sql(string sql, params object[] pares)
+        {
+            using (var cn = new SqlConnection(ConfigurationManager.AppSettings["SIVPP2ConnectionString"]))
+            using (SqlCommand cm = cn.CreateCommand())
+            {
+                cm.CommandText = sql;
+                for (int i = 0; i < pares.Length; i += 2)
+                    cm.Parameters.AddWithValue((string)pares[i], pares[i + 1] ?? DBNull.Value);
+                cn.Open();
+                cm.ExecuteNonQuery();
+            }
         }
 
         protected static void Ok(TalberiaCoreSF.Mensagem m)

@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Data.SqlClient;
 using System.Linq;
 using NUnit.Framework;
@@ -19,25 +18,10 @@ namespace SIVPP.Library.Tests
     /// <summary>Service orders, their items, consultations and reports.</summary>
     public class OrdemServicoTests : TesteBase
     {
-        /// <summary>Companies and contacts belong to PrincipalLibrary: a test inserts its own rows.</summary>
-        internal static Guid Inserir(string tabela, params object[] pares)
-        {
-            using (var cn = new SqlConnection(ConfigurationManager.AppSettings["SIVPP2ConnectionString"]))
-            using (SqlCommand cm = cn.CreateCommand())
-            {
-                var nomes = Enumerable.Range(0, pares.Length / 2).Select(i => (string)pares[2 * i]).ToList();
-                cm.CommandText = string.Format("INSERT INTO {0} ({1}) VALUES (@{2})", tabela, string.Join(", ", nomes), string.Join(", @", nomes));
-                for (int i = 0; i < nomes.Count; i++) cm.Parameters.AddWithValue("@" + nomes[i], pares[2 * i + 1]);
-                cn.Open();
-                cm.ExecuteNonQuery();
-            }
-            return (Guid)pares[1];
-        }
-
         /// <summary>A company of its own, numbering its orders as "OS" + 5 digits + "-A" when numerada.</summary>
         internal static Guid NovaEmpresa(bool numerada)
         {
-            Guid id = Inserir("Principal_Empresas", "Id", Guid.NewGuid(), "Principal_GruposGerenciaisId", Grupo,
+            Guid id = (Guid)RelatorioDados.Ins("Principal_Empresas", "Id", Guid.NewGuid(), "Principal_GruposGerenciaisId", Grupo,
                 "NomeIdentificacaoRapida", Unico("E"), "NomeRazaoSocial", "Empresa de teste");
             if (numerada)
             {
@@ -50,7 +34,7 @@ namespace SIVPP.Library.Tests
 
         internal static Guid NovoContato(string nome)
         {
-            return Inserir("Principal_Contatos", "Id", Guid.NewGuid(), "Principal_GrupoGerencialId", Grupo,
+            return (Guid)RelatorioDados.Ins("Principal_Contatos", "Id", Guid.NewGuid(), "Principal_GrupoGerencialId", Grupo,
                 "CPF_CNPJ", new Random().Next(100000000, 999999999) + "-00", "Nome_RazaoSocial", nome);
         }
 
@@ -271,7 +255,7 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(2, pagina.TotalRowCount);
             string numeroCiv = Unico("CIV");
             OsTeste.NovoVeiculo(vence.Id);
-            Inserir("SIVPP_CIV", "Id", Guid.NewGuid(), "Principal_EmpresasId", empresa, "SIVPP_OrdensServicoId", vence.Id, "SIVPP_OrdensServicoItensId", i2.Id,
+            RelatorioDados.Ins("SIVPP_CIV", "Id", Guid.NewGuid(), "Principal_EmpresasId", empresa, "SIVPP_OrdensServicoId", vence.Id, "SIVPP_OrdensServicoItensId", i2.Id,
                 "NumeroCIV", numeroCiv, "SIVPP_ResponsaveisInspecaoInsId", Inspetor, "SIVPP_ResponsaveisInspecaoRTId", Inspetor);
             consulta.NumeroCIV = numeroCiv;
             Assert.AreEqual(vence.Id, ConsultaOrdemServicoViewListInfo.Get(consulta.GetFilter()).Single().Id);

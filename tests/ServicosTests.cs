@@ -155,15 +155,8 @@ namespace SIVPP.Library.Tests
         public void TabelaFamilias_LidaPelaViewComCriterio()
         {
             string a = DocumentoInspecaoTests.Curto("F"), b = DocumentoInspecaoTests.Curto("F");
-            using (var cn = new System.Data.SqlClient.SqlConnection(Database.SivppConnection))
-            using (var cm = cn.CreateCommand())
-            {
-                cn.Open();
-                cm.CommandText = "INSERT INTO SIVPP_TabelaFamilias (Id, IncluidoDataHora, Familia, GruposProdutosCompativeis) VALUES (@Id1, @Data, @A, 'G1,G2'), (@Id2, @Data, @B, 'G3')";
-                cm.Parameters.AddWithValue("@Id1", Guid.NewGuid()); cm.Parameters.AddWithValue("@Id2", Guid.NewGuid());
-                cm.Parameters.AddWithValue("@Data", DateTime.Now); cm.Parameters.AddWithValue("@A", a); cm.Parameters.AddWithValue("@B", b);
-                cm.ExecuteNonQuery();
-            }
+            Sql("INSERT INTO SIVPP_TabelaFamilias (Id, IncluidoDataHora, Familia, GruposProdutosCompativeis) VALUES (@Id1, @Data, @A, 'G1,G2'), (@Id2, @Data, @B, 'G3')",
+                "@Id1", Guid.NewGuid(), "@Id2", Guid.NewGuid(), "@Data", DateTime.Now, "@A", a, "@B", b);
             System.Collections.Generic.List<TabelaFamilias.TabelaFamiliaInfo> lista;
             Assert.IsTrue(TabelaFamilias.TabelaFamiliaInfo.TrySelect(out lista, "Familia = ? OR Familia = ?", a, b).Sucesso);
             CollectionAssert.AreEquivalent(new[] { "G1,G2", "G3" }, lista.Select(x => x.GruposProdutosCompativeis));

@@ -156,6 +156,18 @@ namespace SIVPP.Library.Tests
             Assert.GreaterOrEqual(Alerta.Delete(DateTime.Now), 1);
             CollectionAssert.AreEquivalent(new[] { mv.Id, ws.Id }, AlertaViewListInfo.GetByEmpresaId(empresa).Select(x => x.Id));
         }
+
+        [Test]
+        public void Alertas_ExclusaoPeloProprioAlertaRemoveSoEle()
+        {
+            Guid empresa = NovaEmpresa();
+            Alerta alerta = Salvar(empresa, "MV", DateTime.Now.AddDays(1)), outro = Salvar(empresa, "MV", DateTime.Now.AddDays(1));
+
+            alerta = Alerta.Get(alerta.Id);
+            alerta.Delete();
+            alerta.Save();
+            CollectionAssert.AreEqual(new[] { outro.Id }, AlertaViewListInfo.GetByEmpresaId(empresa).Select(x => x.Id));
+        }
     }
 
     /// <summary>Company extra data, accreditation data and web-service login.</summary>

@@ -227,9 +227,9 @@ CREATE OR REPLACE PROCEDURE SIVPP_Alertas_Update(IN p_Id CHAR(36) CHARACTER SET 
     CriadoNomeMaquina = p_CriadoNomeMaquina, CriadoDataHora = p_CriadoDataHora, ReconhecidoDataHora = p_ReconhecidoDataHora,
     ReconhecidoUsuarioNome = p_ReconhecidoUsuarioNome, ValidadeDataHora = p_ValidadeDataHora, Origem = p_Origem
   WHERE Id = p_Id//
--- Removes the alerts whose validity ended before the reference date.
-CREATE OR REPLACE PROCEDURE SIVPP_Alertas_Delete(IN p_DataReferencia DATETIME(3))
-  DELETE FROM SIVPP_Alertas WHERE ValidadeDataHora < p_DataReferencia//
+-- Removes the alert of the given Id, or the alerts whose validity ended before the reference date.
+CREATE OR REPLACE PROCEDURE SIVPP_Alertas_Delete(IN p_Id CHAR(36) CHARACTER SET ascii, IN p_DataReferencia DATETIME(3))
+  DELETE FROM SIVPP_Alertas WHERE Id = p_Id OR ValidadeDataHora < p_DataReferencia//
 
 -- ContatosServicos
 CREATE OR REPLACE PROCEDURE SIVPP_ContatosServicos_Get(IN p_Id CHAR(36) CHARACTER SET ascii)

@@ -662,7 +662,10 @@ namespace SIVPP.Library.Alertas
                 cm.CommandType = CommandType.StoredProcedure;
                 cm.CommandText = "SIVPP_Alertas_Delete";
 
-                cm.Parameters.AddWithValue("@DataReferencia", criteria.DataReferencia);
+                if (criteria.Id == Guid.Empty)
+                    cm.Parameters.AddWithValue("@DataReferencia", criteria.DataReferencia);
+                else
+                    cm.Parameters.AddWithValue("@Id", criteria.Id);
 
                 try
                 {

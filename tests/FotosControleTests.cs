@@ -138,6 +138,22 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual(string.Empty, operacoes[0].Key);
             Assert.AreEqual("CopiarVideos", operacoes[2].Value);
         }
+
+        [Test]
+        public void Eventos_ExclusaoPeloProprioEventoRemoveSoEle()
+        {
+            string metodo = Unico("Metodo");
+            Evento.RegistrarEvento(new OtimizaCoreSF.Mensagem(), Empresa, OperacaoEventoEnum.CopiarVideos, metodo, "SIVPP", "", "", "", "", "");
+            Evento.RegistrarEvento(new OtimizaCoreSF.Mensagem(), Empresa, OperacaoEventoEnum.EnviarFoto, metodo, "SIVPP", "", "", "", "", "");
+            EventoPesquisa p = EventoPesquisa.New();
+            p.Metodo = metodo;
+            EventoViewListInfo lista = EventoViewListInfo.Get(p.GetFilter(), "Operacao");
+
+            Evento evento = Evento.Get(lista[0].Id);
+            evento.Delete();
+            evento.Save();
+            Assert.AreEqual(new[] { lista[1].Id }, EventoViewListInfo.Get(p.GetFilter()).Select(e => e.Id).ToArray());
+        }
     }
 
     /// <summary>Change history in the Historico database.</summary>

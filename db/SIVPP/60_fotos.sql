@@ -313,9 +313,9 @@ CREATE OR REPLACE PROCEDURE SIVPP_Eventos_Get(IN p_Id CHAR(36) CHARACTER SET asc
   SELECT Id, EmpresaId, ComputadorOrigem, DataHoraOcorrencia, Descricao, Exception, Metodo, Operacao, StackTrace, Tela, Tipo,
     UsuarioLogado, NomeAplicacao, VersaoAplicacao, VersaoBanco, VersaoBancoHistoricos
   FROM SIVPP_Eventos WHERE Id = p_Id//
--- Removes the events that happened before the reference date.
-CREATE OR REPLACE PROCEDURE SIVPP_Eventos_Delete(IN p_DataReferencia DATETIME(3))
-  DELETE FROM SIVPP_Eventos WHERE DataHoraOcorrencia < p_DataReferencia//
+-- Removes the event of the given Id, or the events that happened before the reference date.
+CREATE OR REPLACE PROCEDURE SIVPP_Eventos_Delete(IN p_Id CHAR(36) CHARACTER SET ascii, IN p_DataReferencia DATETIME(3))
+  DELETE FROM SIVPP_Eventos WHERE Id = p_Id OR DataHoraOcorrencia < p_DataReferencia//
 
 -- RegistroMonitoramentoAreas
 CREATE OR REPLACE PROCEDURE SIVPP_RegistroMonitoramentoAreas_Add(IN p_Id CHAR(36) CHARACTER SET ascii, IN p_DataHoraInicio DATETIME(3),

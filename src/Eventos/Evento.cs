@@ -769,7 +769,10 @@ namespace SIVPP.Library.Eventos
 			{
 				cm.CommandType = System.Data.CommandType.StoredProcedure;
 				cm.CommandText = "SIVPP_Eventos_Delete";
-				cm.Parameters.AddWithValue("@DataReferencia", criteria.DataReferencia);
+				if (criteria.Id == System.Guid.Empty)
+				{ cm.Parameters.AddWithValue("@DataReferencia", criteria.DataReferencia); }
+				else
+				{ cm.Parameters.AddWithValue("@Id", criteria.Id); }
 
                     // A SqlException never falls through: CheckDataBaseRules always throws. So
                     // rowsAffected is returned only after the command succeeds.

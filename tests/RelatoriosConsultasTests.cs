@@ -44,6 +44,11 @@ namespace SIVPP.Library.Tests
             // A date that does not parse and the "all" choices put no condition.
             p.DataFim = "não é data"; p.Norma = "(TODAS)"; p.Situacao.Add("(TODOS)");
             Assert.AreEqual(4, InspecoesPorEscopoViewListInfo.GetCount(p));
+
+            // Sorted, and a page of one norm out of two.
+            Assert.AreEqual("RTQ 7c", InspecoesPorEscopoViewListInfo.Get(p, "Norma DESC")[0].Norma);
+            var pagina = InspecoesPorEscopoViewListInfo.Get(p, "Inspecoes DESC", 2, 2);
+            Assert.AreEqual(new object[] { "RTQ 7c", 2 }, new object[] { pagina.Single().Norma, pagina.TotalRowCount });
         }
 
         [Test]

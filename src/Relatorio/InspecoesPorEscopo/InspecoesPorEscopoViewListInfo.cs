@@ -123,11 +123,18 @@ namespace SIVPP.Library.Relatorio.InspecoesPorEscopo
 			{
 				pselect += " GROUP BY Norma ";
 			}
+      string sortOrder = criteria.SortOrder != string.Empty ? " ORDER BY " + criteria.SortOrder : string.Empty;
+      string sql = pselect + sortOrder;
+      if (criteria.RowEnd > 0)
+      {
+        sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, Grupo.* FROM ({1}) AS Grupo) as Result WHERE Row >= {2} AND Row <= {3} ORDER BY Row",
+          sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", pselect, criteria.RowStart, criteria.RowEnd);
+      }
 
       using (SqlCommand cm = cn.CreateCommand())
       {
         cm.CommandType = CommandType.Text;
-        cm.CommandText = pselect;
+        cm.CommandText = sql;
 
         using (SafeDataReader dr = new SafeDataReader(cm.ExecuteReader()))
         {
@@ -141,7 +148,14 @@ namespace SIVPP.Library.Relatorio.InspecoesPorEscopo
       if (criteria.RowEnd > 0)
       {
         if (criteria.RetrieveTotalRowCount == true)
-          _totalRowCount = Count;
+        {
+          using (SqlCommand cm = cn.CreateCommand())
+          {
+            cm.CommandType = CommandType.Text;
+            cm.CommandText = "SELECT COUNT(*) FROM (" + pselect + ") AS Grupo";
+            _totalRowCount = (int)cm.ExecuteScalar();
+          }
+        }
       }
       else
         _totalRowCount = Count;

@@ -29,6 +29,8 @@ namespace SIVPP.Library.Tests
                 "4321", new DateTime(2025, 5, 10));
             D.Certificado("CV", e, os, D.Item(os, n, D.Servico(e, "CIV", D.TesteUnico("Veículo ")), "CIV", 150, 0, "AP"), null, inspetor,
                 "8765", new DateTime(2025, 5, 11));
+            Sql("INSERT INTO Financeiro.Financeiro_Lancamentos (Id, Principal_EmpresasId, OsNumero, Sistema, Valor, Banco) VALUES (@Id, @E, @N, 'Os', 450, '341')",
+                "@Id", Guid.NewGuid(), "@E", e, "@N", n);
 
             var laudo = LaudosPersonalizados.GetLaudosPersonalizados(Os.Get(os));
             string xsd = Path.Combine(Path.GetTempPath(), D.TesteUnico("laudo") + ".xsd");
@@ -46,6 +48,7 @@ namespace SIVPP.Library.Tests
                     r["EquipamentoNumeroEquipamento"], r["EquipamentoFabricante"] });
             Assert.AreEqual(new DateTime(2024, 5, 10), laudo.CippDataInspecao.Date);
             Assert.AreEqual(new DateTime(2025, 5, 11), laudo.CivDataVencimento.Date);
+            Assert.AreEqual(new object[] { 450m, "341" }, new[] { r["RecebimentoItensValor"], r["RecebimentoItensBancoCodigo"] }, "o pagamento da OS");
             StringAssert.Contains("ContratanteEnderecoCompleto", File.ReadAllText(xsd));
             File.Delete(xsd);
 

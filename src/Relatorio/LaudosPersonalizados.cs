@@ -1306,6 +1306,36 @@ namespace SIVPP.Library.Relatorio
             get { return _recebimentoVerificaPagamento; }
         }
         #endregion
+        #region RecebimentoItens
+        public Csla.SmartDate RecebimentoItensDataVencimento
+        {
+            get { return _recebimentoItensDataVencimento; }
+        }
+        public Guid RecebimentoItensFormasPagamentoId
+        {
+            get { return _recebimentoItensFormasPagamentoId; }
+        }
+        public string RecebimentoItensBancoCodigo
+        {
+            get { return _recebimentoItensBancoCodigo; }
+        }
+        public string RecebimentoItensAgencia
+        {
+            get { return _recebimentoItensAgencia; }
+        }
+        public Csla.SmartDate RecebimentoItensDataLancamento
+        {
+            get { return _recebimentoItensDataLancamento; }
+        }
+        public Csla.SmartDate RecebimentoItensDataRecebimento
+        {
+            get { return _recebimentoItensDataRecebimento; }
+        }
+        public decimal RecebimentoItensValor
+        {
+            get { return _recebimentoItensValor; }
+        }
+        #endregion
         #region Indicação
         public int IndicacaoId
         {

@@ -29,7 +29,7 @@ namespace SIVPP.Library.Tests
                 "4321", new DateTime(2025, 5, 10));
             D.Certificado("CV", e, os, D.Item(os, n, D.Servico(e, "CIV", D.TesteUnico("Veículo ")), "CIV", 150, 0, "AP"), null, inspetor,
                 "8765", new DateTime(2025, 5, 11));
-            Sql("INSERT INTO Financeiro.Financeiro_Lancamentos (Id, Principal_EmpresasId, OsNumero, Sistema, Valor, Banco) VALUES (@Id, @E, @N, 'Os', 450, '341')",
+            Sql("INSERT INTO Financeiro.Financeiro_Lancamentos (Id, Principal_EmpresasId, OsNumero, Sistema, Valor, Banco) VALUES (@Id, @E, @N, 'SIVPP', 450, '341')",
                 "@Id", Guid.NewGuid(), "@E", e, "@N", n);
 
             var laudo = LaudosPersonalizados.GetLaudosPersonalizados(Os.Get(os));

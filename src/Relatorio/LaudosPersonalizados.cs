@@ -1973,11 +1973,11 @@ namespace SIVPP.Library.Relatorio
 
                 List<FinanceiroLibrary.Lancamentos.Lancamento> listaLancamento;
 
-                // The payment entry is looked up by order number, company and the order system.
+                // The payment entry is looked up by order number, company and the SIVPP system.
                 // The list comes back through the out parameter, and the returned value is not
                 // used.
                 var mensagem = FinanceiroLibrary.Lancamentos.Lancamento.TryGetByOsEmpresaSistema(os.Numero, os.Principal_EmpresasId, 
-                    FinanceiroLibrary.Lancamentos.LancamentoSistemasEnum.Os, true, out listaLancamento);
+                    FinanceiroLibrary.Lancamentos.LancamentoSistemasEnum.SIVPP, true, out listaLancamento);
 
                 // A blank entry stands in when no payment exists, so the fields below are read
                 // from a new object. When several exist, only the first is loaded in full.

@@ -107,14 +107,14 @@ namespace SIVPP.Library.Tests
         }
 
         [Test]
-        public void Os_RecebimentoSoExcluidoEmContaDeCapitalSemBoletoAtivo()
+        public void Os_RecebimentoSoExcluidoForaDeContaDeCapitalSemBoletoAtivo()
         {
             Guid capital = Guid.NewGuid(), corrente = Guid.NewGuid(), l1 = Guid.NewGuid(), l2 = Guid.NewGuid();
             using (var cn = new SqlConnection(Database.FinanceiroConnection))
             using (SqlCommand cm = cn.CreateCommand())
             {
                 cm.CommandText = "INSERT INTO Financeiro_Contas (Id, ContaTipo) VALUES (@C, 'ContaCapital'), (@D, 'ContaCorrente'); " +
-                    "INSERT INTO Financeiro_Lancamentos (Id, Principal_EmpresasId, Sequencia, ContaControleId) VALUES (@L1, @E, 7, @C), (@L2, @E, 8, @D); " +
+                    "INSERT INTO Financeiro_Lancamentos (Id, Principal_EmpresasId, Sequencia, ContaControleId) VALUES (@L1, @E, 7, @D), (@L2, @E, 8, @C); " +
                     "INSERT INTO Financeiro_LancamentosBoletos (Id, LancamentoId) VALUES (@B, @L1)";
                 foreach (var p in new[] { Tuple.Create("@C", capital), Tuple.Create("@D", corrente), Tuple.Create("@L1", l1),
                     Tuple.Create("@L2", l2), Tuple.Create("@E", Empresa), Tuple.Create("@B", Guid.NewGuid()) })

@@ -1596,10 +1596,10 @@ namespace SIVPP.Library.OrdemServico
             }
 
             // Verifica o tipo da conta de controle a que o título está associado
-            if (contaControle.ContaTipo != ContaTipoEnum.ContaCapital)
+            if (contaControle.ContaTipo == ContaTipoEnum.ContaCapital)
             {
-                // Only titles whose control account is ContaCapital may go on. Any other account
-                // type blocks deletion. The type text slot is filled with an empty string.
+                // A title whose control account is ContaCapital is not deleted by the SIVPP. Any
+                // other account type may go on. The type text slot is filled with an empty string.
                 msg = new Mensagem(string.Format(MensagemAlerta.SIVPPNaoExcluiLancamentoEmContaDeCapital, Excluir_, lancamento.Sequencia, TituloAPagarAReceber));
                 return msg;
             }

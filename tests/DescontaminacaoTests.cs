@@ -141,11 +141,15 @@ namespace SIVPP.Library.Tests
             Assert.AreEqual("4000", lida.ListaCompartimentos[0].Volume);
             Assert.AreEqual("Revisada", lida.Observacoes);
 
-            Descontaminacao b = Descontaminacao.New(inspecao);
+            Descontaminacao b = Descontaminacao.New(inspecao), c = Descontaminacao.New(inspecao);
             Assert.AreEqual(numero + 1, b.NumeroDescontaminacao);
-            b.TipoDescontaminacaoId = tipo.Id;
-            b.UsuarioId = Inspetor;
+            b.TipoDescontaminacaoId = c.TipoDescontaminacaoId = tipo.Id;
+            b.UsuarioId = c.UsuarioId = Inspetor;
             Assert.IsTrue(Descontaminacao.TrySave(ref b).Sucesso);
+            // c was opened before b was saved: it takes the number after b's when it is saved.
+            Assert.IsTrue(Descontaminacao.TrySave(ref c).Sucesso);
+            Assert.AreEqual(numero + 2, Descontaminacao.Get(c.Id).NumeroDescontaminacao);
+            Descontaminacao.Delete(c.Id);
             Assert.AreEqual(new[] { a.Id, b.Id }, DescontaminacaoViewListInfo.GetByInspecaoId(inspecao).OrderBy(x => x.NumeroDescontaminacao).Select(x => x.Id).ToArray());
             string filtro = string.Format("InspecaoId = '{0}'", inspecao);
             Assert.AreEqual(2, DescontaminacaoViewListInfo.GetCount(filtro));

@@ -252,8 +252,8 @@ namespace SIVPP.Library.Descontaminacoes
             // value when this line runs.
             _listaFinalidades = FinalidadeList.New(_id);
             InicializarListaCompartimentos();
-            // The number is read when the record is created, not when it is saved. Two records
-            // created before either is saved can therefore receive the same number.
+            // The number read here is shown until the record is saved. The insert reads it again,
+            // so two records created before either is saved receive different numbers.
             ObterProximoNumero();
             ValidationRules.CheckRules();
         }
@@ -382,7 +382,7 @@ namespace SIVPP.Library.Descontaminacoes
             try
             {
                 // The stored procedure must return a column named ProximoNumero. If no row comes
-                // back, _numeroDescontaminacao stays 0.
+                // back, _numeroDescontaminacao is left as it was (0 on a new record).
                 _numeroDescontaminacao = dr.GetInt32("ProximoNumero");
             }
             catch (Exception ex)
@@ -407,6 +407,7 @@ namespace SIVPP.Library.Descontaminacoes
                     throw new DatabaseConnectionException(cn, ex);
                 }
 
+                ExecuteFetchProximoNumero(cn);
                 ExecuteInsert(cn);
                 UpdateChildren(cn);
             }
